@@ -1,0 +1,19 @@
+namespace ArtControlLibrary.DisplayComponent.DXView
+{
+    /// <summary>
+    /// Camera motions: move along the view, slide sideways or vertically, and orbit.
+    /// </summary>
+    public enum MovingDirection : int
+    {
+        FORWARDS = 0,
+        BACKWARDS = 1,
+        SLIDELEFT = 2,
+        SLIDERIGHT = 3,
+        SLIDEUP = 4,
+        SLIDEDOWN = 5,
+        ORBITLEFT = 6,
+        ORBITRIGHT = 7,
+        ORBITUP = 8,
+        ORBITDOWN = 9,
+    }
+}

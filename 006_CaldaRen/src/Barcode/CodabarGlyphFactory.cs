@@ -1,0 +1,114 @@
+namespace CaldaRen.Barcode
+{
+    using System.Collections.Generic;
+
+    public sealed class CodabarGlyphFactory : GlyphFactory
+    {
+
+        private static CodabarGlyphFactory instance_ = null;
+
+        private static object synroot_ = new object();
+
+        private BarGlyph[] baseGlyphs_ = null;
+
+        private CompositeGlyph[] compositeGlyphs_ = null;
+
+        public static CodabarGlyphFactory Instance
+        {
+            get
+            {
+                if (instance_ == null)
+                {
+                    lock (synroot_)
+                    {
+                        if (instance_ == null)
+                        {
+                            instance_ = new CodabarGlyphFactory();
+                        }
+                    }
+                }
+                return instance_;
+            }
+        }
+
+        public override bool IsLegalString(string text)
+        {
+            foreach (char each in text)
+            {
+                if (!IsLegalCharacter(each))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public override Glyph[] GetGlyphs(string text, bool allowComposite)
+        {
+            List<Glyph> result = new List<Glyph>();
+            for (int i = 0; i < text.Length; i++)
+            {
+                result.AddRange(GetGlyphs(text[i], allowComposite));
+            }
+            return result.ToArray();
+        }
+
+        protected override BarGlyph[] GetGlyphs()
+        {
+            if (this.baseGlyphs_ == null)
+            {
+                baseGlyphs_ = new BarGlyph[20] {
+                    new VaryLengthGlyph('0', 3, 7),
+                    new VaryLengthGlyph('1', 6, 7),
+                    new VaryLengthGlyph('2', 9, 7),
+                    new VaryLengthGlyph('3', 0x10, 7),
+                    new VaryLengthGlyph('4', 0x21, 7),
+                    new VaryLengthGlyph('5', 0x30, 7),
+                    new VaryLengthGlyph('6', 0x12, 7),
+                    new VaryLengthGlyph('7', 0x18, 7),
+                    new VaryLengthGlyph('8', 0x24, 7),
+                    new VaryLengthGlyph('9', 0x41, 7),
+                    new VaryLengthGlyph('-', 0x23, 7),
+                    new VaryLengthGlyph('$', 0xD, 7),
+                    new VaryLengthGlyph(':', 0x29, 7),
+                    new VaryLengthGlyph('/', 0x1B, 7),
+                    new VaryLengthGlyph('.', 0x1C, 7),
+                    new VaryLengthGlyph('+', 0x13, 7),
+                    new VaryLengthGlyph('T', 0x1A, 7),
+                    new VaryLengthGlyph('*', 0x1A, 7),
+                    new VaryLengthGlyph('N', 0x1A, 7),
+                    new VaryLengthGlyph('E', 0x1A, 7)
+                };
+            }
+            return baseGlyphs_;
+        }
+
+        protected override CompositeGlyph[] GetCompositeGlyphs()
+        {
+            if (this.compositeGlyphs_ == null)
+            {
+                compositeGlyphs_ = new CompositeGlyph[0];
+            }
+            return compositeGlyphs_;
+        }
+        /// <summary>Is Legal character.</summary>
+        /// <param name="chr"> The character is being checked.</param>
+        /// <returns> Return true If the character is legal.</returns>
+        private bool IsLegalCharacter(char chr)
+        {
+            if (chr >= 0x30 && chr <= 0x39)
+            {
+                return true;
+            }
+            if (chr >= 0x41 && chr <= 0x44)
+            {
+                return true;
+            }
+            if (chr >= 0x61 && chr <= 0x64)
+            {
+                return true;
+            }
+            return (chr == 0x3a || chr == 0x2b || chr == 0x2e || chr == 0x24 || chr == 0x2f || chr == 0x2d);
+        }
+    }
+}

@@ -1,0 +1,699 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using DataTools;
+
+namespace ArtCad {
+	public partial class FormArtCad: Form { 
+
+		#region Functions
+
+    ArtDisplay.FormDisplay displayWindow = null;
+    /// <summary>
+    /// Host methods are looked up on the runtime type of the MDI parent. GetMethod returns null for
+    /// a name the type does not expose as a public instance method, and the Invoke below needs
+    /// GetModuleWindow to exist and to take one string.
+    /// </summary>
+    private void GetRefsToExternalFunctions() {
+      Type t = SettingsData.Globals.MdiParent.GetType();
+
+      _ShowCommandInfo = t.GetMethod("ShowCommandInfo", BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.Public);
+      _Execute = t.GetMethod("Execute", BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.Public);
+      _GetModuleFunction = t.GetMethod("GetModuleFunction", BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.Public);
+
+      _GetModuleWindow = t.GetMethod("GetModuleWindow", BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.Public);
+      _ActivateModule = t.GetMethod("ActivateModule", BindingFlags.Instance | BindingFlags.InvokeMethod | BindingFlags.Public);
+
+      // The "VIEW" window is fetched once and kept; the cast throws if the host returns a window
+      // of another type.
+      if (displayWindow == null) {
+        object[] args = { "VIEW" };
+        displayWindow = (ArtDisplay.FormDisplay)_GetModuleWindow.Invoke((object)SettingsData.Globals.MdiParent, args);
+      }
+    }
+
+
+    #endregion Functions
+
+    #region Event Handlers
+
+    private void FormArtCad_Load(object sender, EventArgs e) {
+      forceClose = false;
+
+      // Settings are read before the host references are resolved and before the toolbar combos
+      // and command window are created.
+      ReadArtCadSettings();
+
+      GetRefsToExternalFunctions();
+
+      // Each combo is a child window of an owner-drawn label on the tool strip and takes the
+      // label's height. Items["..."] looks up by item Name and returns null when absent, which
+      // makes the Handle access throw.
+      comboLayers = VeCAD.CboxCreate(controlResourceID: 101,
+                                                 parentHandle: ((OwnerToolStripLabel)objectPropertiesToolStrip.Items["layersLabel"]).Handle.ToInt32(),
+                                                 xPos: 0,
+                                                 yPos: 0,
+                                                 width: 210,
+                                                 height: layersLabel.Height,
+                                                 items: 330);
+
+
+      comboColours = VeCAD.CboxCreate(controlResourceID: 102,
+                                                 parentHandle: ((OwnerToolStripLabel)objectPropertiesToolStrip.Items["coloursLabel"]).Handle.ToInt32(),
+                                                 xPos: 0,
+                                                 yPos: 0,
+                                                 width: 100,
+                                                 height: coloursLabel.Height,
+                                                 items: 330);
+
+
+      comboLineType = VeCAD.CboxCreate(controlResourceID: 103,
+                                                 parentHandle: ((OwnerToolStripLabel)objectPropertiesToolStrip.Items["linetypesLabel"]).Handle.ToInt32(),
+                                                 xPos: 0,
+                                                 yPos: 0,
+                                                 width: 180,
+                                                 height: linetypesLabel.Height,
+                                                 items: 330);
+
+
+      comboLineWeight = VeCAD.CboxCreate(controlResourceID: 104,
+                                                 parentHandle: ((OwnerToolStripLabel)objectPropertiesToolStrip.Items["lineweightsLabel"]).Handle.ToInt32(),
+                                                 xPos: 0,
+                                                 yPos: 0,
+                                                 width: 110,
+                                                 height: lineweightsLabel.Height,
+                                                 items: 330);
+
+
+      comboDimensionStyles = VeCAD.CboxCreate(controlResourceID: 105,
+                                                 parentHandle: ((OwnerToolStripLabel)dimensionToolStrip.Items["dimensionStylesLabel"]).Handle.ToInt32(),
+                                                 xPos: 0,
+                                                 yPos: 0,
+                                                 width: 150,
+                                                 height: dimensionStylesLabel.Height,
+                                                 items: 330);
+
+      VeCAD.Update();
+
+      // The command window is sized to commandToolStrip as it is at load.
+      VeCAD.CWCreate(commandToolStrip.Handle.ToInt32(), 0, 0, commandToolStrip.Width, commandToolStrip.Height);
+
+      OnSetCaptionText(VeCAD.GetShortFileName());
+
+      // 3 is the Win32 SB_BOTH value, so both scroll bars of the drawing control are hidden.
+      CaldaRen.Win32.ShowScrollBar(VeCAD.Handle, 3, false);
+
+      // Focus goes to the drawing last so keystrokes such as F3 reach it.
+      VeCAD.WndSetFocus();
+    }
+
+
+    private void VeCAD_KeyDownEvent(object sender, AxVECAD_OCXLib._DVecadEvents_KeyDownEvent e) {
+      //This is to support key stroke object snaps (this is why I chose F3 - as followed by autocad) 
+      if (e.virtKey == (int)System.Windows.Forms.Keys.F3) {//F3 changes object snapping on and off
+        // The endpoint button's Enabled state is taken as the state of all eighteen items, so they
+        // must stay in step. Only Enabled changes here; Checked, and so the chosen modes, stay as
+        // they were.
+        bool LToolChecked = !endPointToolStripButton.Enabled;
+        endPointToolStripButton.Enabled = LToolChecked;
+        midPointToolStripButton.Enabled = LToolChecked;
+        centreToolStripButton.Enabled = LToolChecked;
+        pointToolStripButton.Enabled = LToolChecked;
+        intersectionToolStripButton.Enabled = LToolChecked;
+        perpendicularToolStripButton.Enabled = LToolChecked;
+        tangentToolStripButton.Enabled = LToolChecked;
+        nearestToolStripButton.Enabled = LToolChecked;
+        gripToolStripButton.Enabled = LToolChecked;
+
+        toEndpointToolStripMenuItem.Enabled = LToolChecked;
+        toMidpointToolStripMenuItem.Enabled = LToolChecked;
+        toCentreToolStripMenuItem.Enabled = LToolChecked;
+        toNodeToolStripMenuItem.Enabled = LToolChecked;
+        toIntersectionToolStripMenuItem.Enabled = LToolChecked;
+        toPerpendicularToolStripMenuItem.Enabled = LToolChecked;
+        toTangentToolStripMenuItem.Enabled = LToolChecked;
+        toNearestToolStripMenuItem.Enabled = LToolChecked;
+        toGripToolStripMenuItem.Enabled = LToolChecked;
+
+        VeCAD.WndSetFocus();
+      }
+    }
+
+    private void openToolStripMenuItem_Click(object sender, EventArgs e) {
+      OnOpen();
+    }
+
+    private void newToolStripMenuItem_Click(object sender, EventArgs e) {
+      OnFileNew();
+    }
+
+    private void recentToolStripMenuItem_Click(object sender, EventArgs e) {
+      OnOpenRecent();
+    }
+
+    private void standardToolStripMenuItem_CheckedChanged(object sender, EventArgs e) {
+      // The toolbar's visibility follows the menu item's check state.
+      standardToolStrip.Visible = standardToolStripMenuItem.Checked;
+    }
+    #endregion
+
+    #region ArtCAD Settings
+
+    private void ReadArtCadSettings() {
+      this.WindowState = ArtCad.Properties.Settings.Default.Maximized ? FormWindowState.Maximized : FormWindowState.Normal;
+
+      bShowTipAtStartup = ArtCad.Properties.Settings.Default.ShowTip;
+      tipIndex = ArtCad.Properties.Settings.Default.CurrentTip;
+
+      bShowNavigator = ArtCad.Properties.Settings.Default.ShowNavigator;
+      navX = ArtCad.Properties.Settings.Default.NavigatorLeft;
+      navY = ArtCad.Properties.Settings.Default.NavigatorTop;
+      navHeight = ArtCad.Properties.Settings.Default.NavigatorHeight;
+      navWidth = ArtCad.Properties.Settings.Default.NavigatorWidth;
+
+      cadProfile = ArtCad.Properties.Settings.Default.CadProfile;
+      // 15 is used when no profile is named or the profile fails to load.
+      charQuality = 15;
+
+      if (cadProfile.Length > 0) {
+        // ProfileLoad returns an int; any non-zero value counts as loaded.
+        bool loaded = System.Convert.ToBoolean(VeCAD.ProfileLoad(cadProfile));
+        if (loaded) { //get current character quality
+          charQuality = VeCAD.GetParam(5);
+        }
+      }
+
+      //restore character quality
+      VeCAD.SetParam(5, charQuality);
+
+      // Default drawing extension
+      fileExt = ArtCad.Properties.Settings.Default.DefaultFileExtension;
+      // Parameter 26 receives the stored default drawing extension.
+      VeCAD.SetParam(26, fileExt);
+
+
+      //with the new toolbar buttons, we need to set snapping modes separately, else it
+      //Annoyingly permits you to set both endpoint and nearest for instance.
+
+
+      VeCAD.SnapPutOn(ArtCad.Properties.Settings.Default.ObjectSnapOn ? 1 : 0);
+
+      // snapModeSaved keeps the chosen modes even while snapping is off; snapModeActive is what
+      // the control receives and is zero when snapping is off.
+      snapModeSaved = 0;
+      snapModeActive = 0;
+
+      //remove event handlers
+      RemoveSnapCheckedEvents();
+
+
+      // 511 is all nine snap bits together (1+2+4+...+256 = 2^9 - 1), so "all" and every single
+      // flag set give the same mask.
+      if (ArtCad.Properties.Settings.Default.ObjectSnapAll) {
+        snapModeSaved = 511;
+
+        endPointToolStripButton.Checked = true;
+        midPointToolStripButton.Checked = true;
+        centreToolStripButton.Checked = true;
+        pointToolStripButton.Checked = true;
+        intersectionToolStripButton.Checked = true;
+        perpendicularToolStripButton.Checked = true;
+        tangentToolStripButton.Checked = true;
+        nearestToolStripButton.Checked = true;
+        gripToolStripButton.Checked = true;
+
+        toEndpointToolStripMenuItem.Checked = true;
+        toMidpointToolStripMenuItem.Checked = true;
+        toCentreToolStripMenuItem.Checked = true;
+        toNodeToolStripMenuItem.Checked = true;
+        toIntersectionToolStripMenuItem.Checked = true;
+        toPerpendicularToolStripMenuItem.Checked = true;
+        toTangentToolStripMenuItem.Checked = true;
+        toNearestToolStripMenuItem.Checked = true;
+        toGripToolStripMenuItem.Checked = true;
+      }
+      else {
+        // Bit per mode: node 1, endpoint 2, midpoint 4, centre 8, nearest 16, intersection 32,
+        // perpendicular 64, tangent 128, grip 256. Endpoint plus midpoint alone gives 6.
+        if (ArtCad.Properties.Settings.Default.ObjectSnapEndpoint) snapModeSaved |= 2;
+        endPointToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapEndpoint;
+        toEndpointToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapEndpoint;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapMidpoint) snapModeSaved |= 4;
+        midPointToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapMidpoint;
+        toMidpointToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapMidpoint;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapCentre) snapModeSaved |= 8;
+        centreToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapCentre;
+        toCentreToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapCentre;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapGrip) snapModeSaved |= 256;
+        gripToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapGrip;
+        toGripToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapGrip;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapIntersection) snapModeSaved |= 32;
+        intersectionToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapIntersection;
+        toIntersectionToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapIntersection;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapNearest) snapModeSaved |= 16;
+        nearestToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNearest;
+        toNearestToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNearest;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapNode) snapModeSaved |= 1;
+        pointToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNode;
+        toNodeToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNode;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular) snapModeSaved |= 64;
+        perpendicularToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular;
+        toPerpendicularToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular;
+
+        if (ArtCad.Properties.Settings.Default.ObjectSnapTangent) snapModeSaved |= 128;
+        tangentToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapTangent;
+        toTangentToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapTangent;
+      }
+
+      AddSnapCheckedEvents();
+
+      // With snapping off, the control gets mode 0 while snapModeSaved still holds the choice, so
+      // turning snapping back on can restore it.
+      if (ArtCad.Properties.Settings.Default.ObjectSnapOn) snapModeActive = snapModeSaved; else snapModeActive = 0;
+
+      // Enabled follows ObjectSnapOn the same way the F3 handler toggles it.
+      endPointToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      midPointToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      centreToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      pointToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      intersectionToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      perpendicularToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      tangentToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      nearestToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      gripToolStripButton.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+
+      toEndpointToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toMidpointToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toCentreToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toNodeToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toIntersectionToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toPerpendicularToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toTangentToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toNearestToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+      toGripToolStripMenuItem.Enabled = ArtCad.Properties.Settings.Default.ObjectSnapOn;
+
+      VeCAD.SnapPutMode(snapModeActive);
+
+
+
+      VeCAD.GridPutShow(ArtCad.Properties.Settings.Default.GridShow ? 1 : 0);
+
+      VeCAD.GridPutSnap(ArtCad.Properties.Settings.Default.GridSnap ? 1 : 0);
+
+      // Only a stored level of exactly 1 maps to 1; every other value becomes 0.
+      VeCAD.GridPutLevel(ArtCad.Properties.Settings.Default.GridLevel == 1 ? 1 : 0);
+
+      VeCAD.GridPutSize(ArtCad.Properties.Settings.Default.GridSizeX, ArtCad.Properties.Settings.Default.GridSizeY, ArtCad.Properties.Settings.Default.GridSizeZ);
+      VeCAD.GridPutBoldStep(ArtCad.Properties.Settings.Default.GridBoldStepX, ArtCad.Properties.Settings.Default.GridBoldStepY, ArtCad.Properties.Settings.Default.GridBoldStepZ);
+
+      VeCAD.GridPutColor(0, ArtCad.Properties.Settings.Default.GridColour);
+      VeCAD.GridPutColor(1, ArtCad.Properties.Settings.Default.GridColourBold);
+
+      VeCAD.GridPutType(0, ArtCad.Properties.Settings.Default.GridType);
+      VeCAD.GridPutType(1, ArtCad.Properties.Settings.Default.GridTypeBold);
+
+      VeCAD.PolarPutOn(ArtCad.Properties.Settings.Default.PolarOn ? 1 : 0);
+      VeCAD.PolarPutAbs(ArtCad.Properties.Settings.Default.PolarAbsoluteAngle ? 1 : 0);
+      VeCAD.PolarPutDist(ArtCad.Properties.Settings.Default.PolarDistance);
+      VeCAD.PolarPutDistOn(ArtCad.Properties.Settings.Default.PolarDistanceOn ? 1 : 0);
+      VeCAD.PolarPutInc(ArtCad.Properties.Settings.Default.PolarIncrementAngle);
+    }
+
+    private void SaveArtCadSettings() {
+      // The stored snap on/off flag is read back from the control, not from the buttons.
+      ArtCad.Properties.Settings.Default.Maximized = this.WindowState == FormWindowState.Maximized ? true : false;
+
+      ArtCad.Properties.Settings.Default.ShowTip = bShowTipAtStartup;
+      ArtCad.Properties.Settings.Default.CurrentTip = tipIndex;
+
+      ArtCad.Properties.Settings.Default.ShowNavigator = bShowNavigator;
+      ArtCad.Properties.Settings.Default.NavigatorLeft = navX;
+      ArtCad.Properties.Settings.Default.NavigatorTop = navY;
+      ArtCad.Properties.Settings.Default.NavigatorHeight = navHeight;
+      ArtCad.Properties.Settings.Default.NavigatorWidth = navWidth;
+
+      //with the new toolbar buttons, we need to set snapping modes separately, else it
+      //Annoyingly permits you to set both endpoint and nearest for instance.
+      ArtCad.Properties.Settings.Default.ObjectSnapOn = System.Convert.ToBoolean(VeCAD.SnapGetOn());
+      // ObjectSnapAll is true only when all nine bits are set. The single flags are written too,
+      // so a later load of the per-mode branch rebuilds the same mask.
+      ArtCad.Properties.Settings.Default.ObjectSnapAll = (snapModeSaved == 511);
+      ArtCad.Properties.Settings.Default.ObjectSnapEndpoint = (snapModeSaved & 2) == 2;
+      ArtCad.Properties.Settings.Default.ObjectSnapCentre = (snapModeSaved & 8) == 8;
+      ArtCad.Properties.Settings.Default.ObjectSnapGrip = (snapModeSaved & 256) == 256;
+      ArtCad.Properties.Settings.Default.ObjectSnapIntersection = (snapModeSaved & 32) == 32;
+      ArtCad.Properties.Settings.Default.ObjectSnapMidpoint = (snapModeSaved & 4) == 4;
+      ArtCad.Properties.Settings.Default.ObjectSnapNearest = (snapModeSaved & 16) == 16;
+      ArtCad.Properties.Settings.Default.ObjectSnapNode = (snapModeSaved & 1) == 1;
+      ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular = (snapModeSaved & 64) == 64;
+      ArtCad.Properties.Settings.Default.ObjectSnapTangent = (snapModeSaved & 128) == 128;
+
+      ArtCad.Properties.Settings.Default.GridShow = System.Convert.ToBoolean(VeCAD.GridGetShow());
+      ArtCad.Properties.Settings.Default.GridSnap = System.Convert.ToBoolean(VeCAD.GridGetSnap());
+      ArtCad.Properties.Settings.Default.GridLevel = VeCAD.GridGetLevel();
+
+      // The locals are initialised because they are passed by ref.
+      double gridSizeX = 0.0;
+      double gridSizeY = 0.0;
+      double gridSizeZ = 0.0;
+      VeCAD.GridGetSize(ref gridSizeX, ref gridSizeY, ref gridSizeZ);
+      ArtCad.Properties.Settings.Default.GridSizeX = gridSizeX;
+      ArtCad.Properties.Settings.Default.GridSizeY = gridSizeY;
+      ArtCad.Properties.Settings.Default.GridSizeZ = gridSizeZ;
+
+      int gridBoldStepX = 0;
+      int gridBoldStepY = 0;
+      int gridBoldStepZ = 0;
+      VeCAD.GridGetBoldStep(ref gridBoldStepX, ref gridBoldStepY, ref gridBoldStepZ);
+      ArtCad.Properties.Settings.Default.GridBoldStepX = gridBoldStepX;
+      ArtCad.Properties.Settings.Default.GridBoldStepY = gridBoldStepY;
+      ArtCad.Properties.Settings.Default.GridBoldStepZ = gridBoldStepZ;
+
+      ArtCad.Properties.Settings.Default.GridColour = VeCAD.GridGetColor(0);
+      ArtCad.Properties.Settings.Default.GridColourBold = VeCAD.GridGetColor(1);
+      ArtCad.Properties.Settings.Default.GridType = VeCAD.GridGetType(0);
+      ArtCad.Properties.Settings.Default.GridTypeBold = VeCAD.GridGetType(1);
+      ArtCad.Properties.Settings.Default.PolarOn = System.Convert.ToBoolean(VeCAD.PolarGetOn());
+      ArtCad.Properties.Settings.Default.PolarAbsoluteAngle = System.Convert.ToBoolean(VeCAD.PolarGetAbs());
+      ArtCad.Properties.Settings.Default.PolarDistance = VeCAD.PolarGetDist();
+      ArtCad.Properties.Settings.Default.PolarDistanceOn = System.Convert.ToBoolean(VeCAD.PolarGetDistOn());
+      ArtCad.Properties.Settings.Default.PolarIncrementAngle = VeCAD.PolarGetInc();
+
+      // The settings file is written before the profile and drawing are saved, so a failure in
+      // those later steps does not lose the settings.
+      ArtCad.Properties.Settings.Default.Save();
+
+
+      //cache character quality
+      charQuality = VeCAD.GetParam(5);
+      // The profile is saved only when a profile name is set.
+      if (cadProfile.Length > 0) {
+        VeCAD.ProfileSave(cadProfile);
+      }
+
+      //cleanup selection
+      VeCAD.SelectEntity(0, 1);
+      // SelErase runs only when the selection count is positive.
+      if (VeCAD.SelCount() > 0) {
+        VeCAD.SelErase();
+      }
+
+      int tstyle = VeCAD.GetFirstTStyle();
+      while (tstyle != 0) {
+        string tstyleName = VeCAD.TStyleGetName(tstyle);
+        tstyle = VeCAD.GetNextTStyle(tstyle);
+      }
+
+      // The drawing is written under a fixed name resolved by Globals.GetFullPath.
+      VeCAD.FileSaveAs(SettingsData.Globals.GetFullPath("ArtCAD.vec"));
+    }
+
+    #endregion
+
+    #region Menu command wrappers
+
+    private void OnTipOfTheDay() {
+      string lFilePath = SettingsData.Globals.GetFullPath("TipOfDay.txt");
+
+      // The tip dialog works on ints passed by ref; any non-zero show flag it returns becomes
+      // true.
+      int lShowTip = bShowTipAtStartup ? 1 : 0;
+      int lTipIndex = tipIndex;
+      VeCAD.TipOfTheDay(VeCAD.Handle.ToInt32(), lFilePath, ref lShowTip, ref lTipIndex);
+      bShowTipAtStartup = (lShowTip != 0);
+      tipIndex = lTipIndex;
+    }
+
+    public void Execute(string cmd) {
+      string MyCmd, Function;
+      string[] Param;
+
+      if (cmd.Length > 0)
+      {
+        DataTools.Methods.ProcessCommand(cmd, out MyCmd, out Function, out Param);
+        for (int i = 0; i < Param.Length; i++) {
+          @params.Add(Param[i]);
+        }
+
+        // The function name is upper-cased and trimmed so the comparisons below can be exact. An
+        // empty name falls back to activeFunction.
+        Function = Function.ToUpper();
+        Function = Function.Trim();
+        if (Function.Length == 0) Function = activeFunction;
+
+        // Mouse events carry no function of their own and are routed to activeFunction.
+        if (String.Compare(Function, "MOUSEDOWN") == 0) {
+          Function = activeFunction;
+        }
+        else if (String.Compare(Function, "MOUSEUP") == 0) {
+          Function = activeFunction;
+        }
+        else if (String.Compare(Function, "MOUSEMOVE") == 0) {
+          Function = activeFunction;
+        }
+
+        // Only UNDO and CANCEL act. UNDO goes through OnEditUndo to command code 301; CANCEL
+        // clears activeFunction, so later empty or mouse functions resolve to an empty name.
+        if (String.Compare(Function, "REFRESHSELECTION") == 0) {
+          @params.Clear();
+        }
+        else if (String.Compare(Function, "UNDO") == 0) {
+          OnEditUndo();
+          @params.Clear();
+        }
+        else if (String.Compare(Function, "ENTITYID") == 0) {
+          @params.Clear();
+        }
+        else if (String.Compare(Function, "CANCEL") == 0) {
+          activeFunction = "";
+          @params.Clear();
+        }
+        else {
+          @params.Clear();
+        }
+      }
+    }
+
+    protected void OnSetCaptionText(string captionText) {
+      this.Text = captionText;
+    }
+
+    public void OnOpen() {
+      // Only a successful open adds the file to the recent list.
+      if (OnFileOpen(null)) {
+        VeCAD.RecentAdd(VeCAD.GetFileName());
+      }
+    }
+
+    public void OnOpenRecent() {
+      int recentIndex = 1;
+      // recentIndex starts at 1 and is passed by ref to the dialog. Nothing happens if the dialog
+      // returns zero.
+      if (System.Convert.ToBoolean(VeCAD.RecentDialog(this.Handle.ToInt32(), ref recentIndex))) {
+        string fileName = VeCAD.RecentGetFileName();
+        // An empty name from the recent list starts a new drawing instead of opening one.
+        if (fileName.Length > 0) {
+          OnFileOpen(fileName);
+        }
+        else {
+          OnFileNew();
+        }
+      }
+    }
+
+    protected bool OnFileOpen(string filename) {
+      bool opened = System.Convert.ToBoolean(VeCAD.FileOpen(filename));
+      // The caption changes only when the file opened.
+      if (opened) {
+        OnSetCaptionText(VeCAD.GetShortFileName());
+      }
+      return opened;
+    }
+
+    public void OnFileNew() {
+      VeCAD.FileNew();
+      OnSetCaptionText(VeCAD.GetShortFileName());
+    }
+
+    protected void OnRedraw() {
+      VeCAD.WndRedraw();
+    }
+
+    protected void OnSetFocus() {
+      VeCAD.WndSetFocus();
+    }
+
+    /// <summary>
+    /// The numbers are VeCAD command codes; each wrapper only forwards its code through
+    /// Execute(int).
+    /// </summary>
+    public void OnZoomExt() { Execute(102); }
+    protected void OnZoomIn() { Execute(103); }
+    protected void OnZoomOut() { Execute(104); }
+    public void OnZoomPrev() { Execute(105); }
+    public void OnZoomWindow() { Execute(106); }
+    protected void OnZoomSel() { Execute(108); }
+
+    protected void On3dBack() { Execute(136); }
+    protected void On3dBottom() { Execute(132); }
+    protected void On3dFront() { Execute(135); }
+    protected void On3dLeft() { Execute(133); }
+    protected void On3dNe() { Execute(139); }
+    protected void On3dNw() { Execute(130); }
+    protected void On3dRight() { Execute(134); }
+    protected void On3dSe() { Execute(138); }
+    protected void On3dSw() { Execute(137); }
+    protected void On3dTop() { Execute(131); }
+    protected void On3dVpoint() { Execute(141); }
+
+    protected void OnPanPoint() { Execute(112); }
+    public void OnPanRtime() { Execute(111); }
+    public void OnZoomRtime() { Execute(107); }
+
+    public void OnFileSave() {
+      VeCAD.FileSave();
+    }
+
+    protected void OnFileSaveAs() {
+      // The caption changes only when the save succeeded.
+      if (System.Convert.ToBoolean(VeCAD.FileSaveAs(null))) {
+        OnSetCaptionText(VeCAD.GetShortFileName());
+      }
+    }
+
+    protected void OnFilePrintsetup() {
+      VeCAD.PrintSetup();
+    }
+
+    protected void OnFilePrintpreview() { Execute(903); }
+    public void OnFilePrint() { Execute(901); }
+    protected void OnPreviewExit() { Execute(904); }
+    public void OnPreviewPrint() { Execute(902); }
+
+    protected void OnToolsOptions() { Execute(951); }
+    public void OnToolsArea() { Execute(953); }
+    public void OnToolAreaip() { Execute(963); }
+    public void OnToolsDistance() { Execute(952); }
+    protected void OnToolDistalong() { Execute(964); }
+    protected void OnToolCalibrate() { Execute(954); }
+    protected void OnToolDwginfo() { Execute(955); }
+
+    protected void OnFmtLayer() { Execute(801); }
+    protected void OnLayersOrder() { Execute(802); }
+    protected void OnFmtColor() { Execute(803); }
+    protected void OnFmtLinetype() { Execute(804); }
+    protected void OnFmtLineweight() { Execute(805); }
+    protected void OnFmtTextstyle() { Execute(806); }
+    protected void OnFmtDimstyle() { Execute(807); }
+    protected void OnFmtPntstyle() { Execute(808); }
+    protected void OnFmtMlinestyle() { Execute(809); }
+    protected void OnFmtPage() { Execute(810); }
+    protected void OnViewPage() { Execute(125); }
+    protected void OnViewBlock() { Execute(811); }
+    protected void OnFmtAttman() { Execute(322); }
+
+    protected void OnDrawLine() { Execute(205); }
+    protected void OnDrawRay() { Execute(206); }
+    protected void OnDrawXline() { Execute(207); }
+    protected void OnDrawCircCr() { Execute(221); }
+    protected void OnDrawCircCd() { Execute(222); }
+    protected void OnDrawCirc2p() { Execute(223); }
+    protected void OnDrawCirc3p() { Execute(224); }
+    protected void OnDrawArc3p() { Execute(229); }
+    protected void OnDrawArcSca() { Execute(231); }
+    protected void OnDrawArcSce() { Execute(230); }
+    protected void OnDrawArcScl() { Execute(232); }
+    protected void OnDrawArcSea() { Execute(233); }
+    protected void OnDrawArcSed() { Execute(234); }
+    protected void OnDrawArcSer() { Execute(235); }
+    protected void OnDrawArcCsa() { Execute(237); }
+    protected void OnDrawArcCse() { Execute(236); }
+    protected void OnDrawArcCsl() { Execute(238); }
+    protected void OnDrawArcContinue() { Execute(239); }
+    protected void OnDrawEllipse() { Execute(211); }
+    protected void OnDrawPolyline() { Execute(209); }
+    protected void OnDrawMline() { Execute(208); }
+    protected void OnDrawRect() { Execute(212); }
+    protected void OnDrawPolygon() { Execute(210); }
+    protected void OnDrawSpline() { Execute(242); }
+
+    protected void OnInsImage() { Execute(253); }
+    protected void OnInsImageManager() { Execute(255); }
+    protected void OnInsXref() { Execute(254); }
+    protected void OnInsXrefManager() { Execute(256); }
+
+    protected void OnDrawText() { Execute(245); }
+    protected void OnDrawMtext() { Execute(249); }
+    protected void OnDrawWintext() { Execute(250); }
+    protected void OnDrawPointSingle() { Execute(201); }
+    protected void OnDrawHatch() { Execute(246); }
+
+    protected void OnInsBlock() { Execute(252); }
+    protected void OnCreateBlock() { Execute(257); }
+    protected void OnInsAttdef() { Execute(258); }
+
+    public void OnEditUndo() { Execute(301); }
+    public void OnEditRedo() { Execute(302); }
+    public void OnEditCut() { Execute(303); }
+    public void OnEditCbCopy() { Execute(304); }
+    public void OnEditPaste() { Execute(305); }
+    protected void OnEditErase() { Execute(311); }
+    protected void OnEditCopy() { Execute(312); }
+    protected void OnEditMove() { Execute(313); }
+    protected void OnEditRotate() { Execute(314); }
+    protected void OnEditScale() { Execute(315); }
+    protected void OnEditMirror() { Execute(316); }
+    protected void OnEditExplode() { Execute(317); }
+    protected void OnEditJoin() { Execute(318); }
+    protected void OnEditTrim() { Execute(319); }
+    protected void OnEditExtend() { Execute(320); }
+    protected void OnEditFillet() { Execute(324); }
+    protected void OnEditUnselect() { Execute(911); }
+    protected void OnEditProp() { Execute(306); }
+    protected void OnEditAttrib() { Execute(321); }
+    protected void OnRepeatLast() { Execute(913); }
+
+    protected void OnToolAids() { Execute(956); }
+    protected void OnExportAvshp() { Execute(931); }
+    /// <summary>
+    /// OnToolAvshpLat and OnToolConvert share code 962, and OnToolAvshpInsert and OnToolInsertAvshp
+    /// share 941.
+    /// </summary>
+    protected void OnToolAvshpLat() { Execute(962); }
+    protected void OnToolAvshpInsert() { Execute(941); }
+    protected void OnToolConvert() { Execute(962); }
+    protected void OnToolInsertAvshp() { Execute(941); }
+
+    protected void OnSelectByhandler() { Execute(507); }
+    protected void OnSelectBykey() { Execute(510); }
+    protected void OnSelectBylayer() { Execute(508); }
+    protected void OnSelectBytext() { Execute(509); }
+    protected void OnSelectBypoint() { Execute(501); }
+    protected void OnSelectByrect() { Execute(502); }
+    protected void OnSelectBydist() { Execute(505); }
+    protected void OnSelectBypolygon() { Execute(503); }
+    protected void OnSelectBypolyline() { Execute(504); }
+
+    protected void OnToolRasterize() { Execute(942); }
+    protected void OnViewOnlycurlayer() { Execute(142); }
+
+    /// <summary>
+    /// This int overload is separate from the public Execute(string); an int argument picks this
+    /// one.
+    /// </summary>
+    protected void Execute(int Cmd) {
+      VeCAD.Execute(Cmd);
+    }
+
+    #endregion
+
+
+  }
+}
