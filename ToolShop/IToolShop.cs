@@ -1,0 +1,10 @@
+namespace ToolShop
+{
+    /// <summary>
+    /// What the modules ask of the main window through a cast of their MdiParent.
+    /// </summary>
+    public interface IToolShop
+    {
+        UndoManager GetUndoManager();
+    }
+}
