@@ -135,9 +135,9 @@ namespace ArtTouch
             {
                 // Multiselect is mapped to the selection mode of gr before the touch dialog opens.
                 if (Multiselect)
-                    gr.SelectionMode = SelectionMode.MultiExtended;
+                    FileListView.SelectionMode = SelectionMode.MultiExtended;
                 else
-                    gr.SelectionMode = SelectionMode.One;
+                    FileListView.SelectionMode = SelectionMode.One;
 
                 DialogResult dr = base.ShowDialog();
                 return dr;

@@ -96,7 +96,7 @@ namespace ArtTouch
                     object oldValue = e.NewSelection.PropertyDescriptor.GetValue(target);
                     // Reached by reflection because it is not public. It is invoked after every
                     // write with the item and the old value.
-                    MethodInfo info = typeof(PropertyGrid).GetMethod("OnPropertyValueSet", BindingFlags.NonPublic | BindingFlags.Instance);
+                    MethodInfo info = typeof(PropertyGrid).GetMethod("OnPropertyValueSet", BindingFlags.NonPublic | BindingFlags.Instance) ?? typeof(PropertyGrid).GetMethod("OnPropertyValueChangedInternal", BindingFlags.NonPublic | BindingFlags.Instance);
                     // Free-text strings get the keyboard. Strings with standard values fall
                     // through to the pick list below.
                     if (type == typeof(string))
