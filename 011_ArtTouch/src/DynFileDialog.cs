@@ -39,7 +39,7 @@ namespace ArtTouch
 
 		private bool autoScrollFolder = true;
 
-		public string InitialDirectory = Path.GetPathRoot(Environment.SystemDirectory);
+		public string InitialDirectory = Path.GetPathRoot(Environment.SystemDirectory + Path.DirectorySeparatorChar);
 
 		public string SelectedDirectory
 		{
