@@ -71,8 +71,10 @@ namespace ArtTouch
                 text = text.StartsWith("-") ? text.Substring(1) : "-" + text;
             else if (key == ".")
             {
-                if (text.IndexOf('.') < 0)
-                    text += (text.Length == 0 || text == "-") ? "0." : ".";
+                // The point is typed as the culture's decimal separator, so Convert.ToDouble reads it.
+                string point = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
+                if (text.IndexOf(point) < 0)
+                    text += (text.Length == 0 || text == "-") ? "0" + point : point;
             }
             else
                 text += key;
