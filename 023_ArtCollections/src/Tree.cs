@@ -9,9 +9,9 @@ namespace ArtCollections
     /// this class does not handle events, it is a fast non-threadsafe 
     /// implementation that can be embedded in a class library internally.
     /// </summary>
-    public class Tree<T> : ICollection<T>
+    public partial class Tree<T> : ICollection<T>
     {
-        public class Node : ICollection<T>
+        public partial class Node : ICollection<T>
         {
             #region public node members
 
@@ -400,11 +400,12 @@ namespace ArtCollections
         }
 
         /// <summary>
-        /// not implemented
+        /// Adds the item as a new top-level node; the first one added becomes the Root.
         /// </summary>
         public void Add(T item)
         {
-            throw new NotSupportedException();
+            AddTopLevel(new Node(item));
+            ++mSize;
         }
 
         /// <summary>

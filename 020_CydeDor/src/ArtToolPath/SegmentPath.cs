@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CydeDor;
 using DataTools;
+using Methods = CydeDor.Methods;
 
 namespace ArtToolPath
 {

@@ -7,6 +7,9 @@ namespace CydeDor {
 	public class DPoint2D {
 		private const double TWO_PI = 2 * Math.PI;
 
+		public DPoint2D() {
+		}
+
 		public DPoint2D(double x, double y) {
 			_x = x;
 			_y = y;

@@ -34,6 +34,9 @@ namespace CydeDor
         /// <summary>Tangents at P2.</summary>
         /// <returns>Vector2D.</returns>
         public abstract Vector2D Tangent2();
+        /// <summary>Makes a copy of this curve, of the same type.</summary>
+        /// <returns>DSegment2D.</returns>
+        public abstract DSegment2D Duplicate();
 
         /// <summary>Initializes a new instance of the <see cref="DSegment2D" /> class.</summary>
         protected DSegment2D()
@@ -1374,6 +1377,102 @@ namespace CydeDor
             double minCrossRadius = Quadratics.AutoSolution1(b, underRoot, c);
 
             return new CyclicRange(minCrossRadius / d, maxCrossRadius / d);
+        }
+
+        /// <summary>Finds the range of bulges of the arcs from start to end that pass within tolerance of the test point.</summary>
+        /// <param name="start">Start point of the arcs.</param>
+        /// <param name="end">End point of the arcs.</param>
+        /// <param name="test">The point the arcs must pass near.</param>
+        /// <param name="tolerance">The largest distance between an arc and the test point.</param>
+        /// <returns>The cyclic range of bulges; it crosses infinity when arcs of nearly a full turn qualify,
+        /// and it is full when the test point lies within tolerance of start or end.</returns>
+        public static CyclicRange CalculateBulgeLimits(DPoint2D start, DPoint2D end, DPoint2D test, double tolerance)
+        {
+            // Local frame: origin at the middle of the chord, x from start to end, y to its left.
+            // Every circle through both ends has its centre at (0, k).
+            double d = DPoint2D.Distance(start, end) / 2;
+            Vector2D ux = (end.ToVector2D() - start.ToVector2D()).Normalized();
+            Vector2D uy = ux.Rotate90();
+            Vector2D mid = (start.ToVector2D().Plus(end.ToVector2D())).Times(0.5);
+            Vector2D p = new Vector2D((test.ToVector2D() - mid).Dot(ux), (test.ToVector2D() - mid).Dot(uy));
+            Vector2D a = new Vector2D(-d, 0);
+            Vector2D b = new Vector2D(d, 0);
+            double t = Math.Abs(tolerance);
+            if ((p - a).Length <= t || (p - b).Length <= t)
+            {
+                return CyclicRange.Full;
+            }
+
+            // The circles of the family that touch the tolerance circle around the test point bound
+            // the range. Touching means |p - c| = r +- t, which gives
+            // 4(py^2 - t^2) k^2 - 4 L py k + (L^2 - 4 t^2 d^2) = 0, with L = px^2 + py^2 - d^2 - t^2.
+            double L = p.X * p.X + p.Y * p.Y - d * d - t * t;
+            double qa = 4 * (p.Y * p.Y - t * t);
+            double qb = -4 * L * p.Y;
+            double qc = L * L - 4 * t * t * d * d;
+            List<Vector2D> touching = new List<Vector2D>();
+            if (Math.Abs(qa) <= 1e-12 * Math.Max(1.0, Math.Abs(qb)))
+            {
+                // The chord's own line is one of the touching circles.
+                touching.Add(new Vector2D(p.X, 0));
+                if (qb != 0)
+                {
+                    touching.Add(TouchingPoint(p, t, d, -qc / qb));
+                }
+            }
+            else
+            {
+                double root = Math.Sqrt(Math.Max(0.0, qb * qb - 4 * qa * qc));
+                touching.Add(TouchingPoint(p, t, d, (-qb + root) / (2 * qa)));
+                touching.Add(TouchingPoint(p, t, d, (-qb - root) / (2 * qa)));
+            }
+
+            double lower = double.PositiveInfinity;
+            double upper = double.NegativeInfinity;
+            foreach (Vector2D q in touching)
+            {
+                double bulge = ThreePointBulge(a, q, b);
+                lower = Math.Min(lower, bulge);
+                upper = Math.Max(upper, bulge);
+            }
+            // The arc through the test point itself lies inside the range; when it is not between
+            // the two limits the range runs through infinity.
+            double own = ThreePointBulge(a, p, b);
+            if (own >= lower && own <= upper)
+            {
+                return new CyclicRange(lower, upper);
+            }
+            return new CyclicRange(upper, lower);
+        }
+
+        /// <summary>The point where the circle through (-d, 0) and (d, 0) with centre (0, k) touches the circle of radius t around p.</summary>
+        private static Vector2D TouchingPoint(Vector2D p, double t, double d, double k)
+        {
+            Vector2D centre = new Vector2D(0, k);
+            Vector2D toCentre = centre - p;
+            double r = Math.Sqrt(d * d + k * k);
+            double distance = toCentre.Length;
+            if (distance == 0)
+            {
+                return p;
+            }
+            // Outside the circle the touching point faces the centre, inside it faces away.
+            return distance >= r ? p + toCentre * (t / distance) : p - toCentre * (t / distance);
+        }
+
+        /// <summary>The bulge of the arc from a through q to b: positive when q lies right of a to b (counterclockwise arc).</summary>
+        private static double ThreePointBulge(Vector2D a, Vector2D q, Vector2D b)
+        {
+            Vector2D qa = a - q;
+            Vector2D qb = b - q;
+            double cross = qb.Y * qa.X - qb.X * qa.Y;
+            double dot = qb.X * qa.X + qb.Y * qa.Y;
+            if (cross == 0)
+            {
+                // On the chord's line: between the ends the arc is flat, beyond them it is a full turn.
+                return dot < 0 ? 0 : double.PositiveInfinity;
+            }
+            return -(qa.Length * qb.Length + dot) / cross;
         }
 
         /// <summary>Tests if the specified segments share both end points and, for arcs, the bulge.</summary>

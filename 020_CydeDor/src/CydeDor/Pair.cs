@@ -12,6 +12,14 @@ namespace CydeDor {
 		/// </summary>
 		/// <param name="value1">The value of the first object in the pair</param>
 		/// <param name="value2">The value of the second object in the pair</param>
+		public Pair() {
+		}
+
+		/// <summary>
+		/// Initializes the Pair
+		/// </summary>
+		/// <param name="value1">The value of the first object in the pair</param>
+		/// <param name="value2">The value of the second object in the pair</param>
 		public Pair(T1 value1, T2 value2) {
 			// Both values stay settable afterwards; there is no equality override, so pairs
 			// compare by reference.

@@ -163,6 +163,17 @@ namespace CydeDor
 		}
 		
 		/// <summary>
+		/// The coordinates of this point in the frame of the given axes placed at origin: the
+		/// distances of (this - origin) along x, y and z. For unit axes at right angles, x * X + y
+		/// * Y + z * Z + origin maps the result back.
+		/// </summary>
+		public Vector3D ProjectToAxes( Vector3D x, Vector3D y, Vector3D z, Vector3D origin )
+		{
+			Vector3D v = this.Minus( origin );
+			return new Vector3D( v.Dot( x ), v.Dot( y ), v.Dot( z ) );
+		}
+		
+		/// <summary>
 		/// Drops Z; the explicit cast from Vector3D uses this.
 		/// </summary>
 		public Vector2D ToVector2D()

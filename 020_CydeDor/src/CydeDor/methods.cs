@@ -1051,7 +1051,7 @@ namespace CydeDor
         /// For an arc, the chord is divided by MathExtention.Sgn of half the included angle.
         /// GetPoint2D and the trimming methods treat the result as the distance along the arc.
         /// </summary>
-        public static double Length2D(DSegment2D segment)
+        public static double Length2D(this DSegment2D segment)
         {
             if (segment == null)
             {
@@ -1081,7 +1081,7 @@ namespace CydeDor
             return ret;
         }
 
-        public static double Length3D(DSegment2D segment)
+        public static double Length3D(this DSegment2D segment)
         {
             if (segment == null)
             {
@@ -1152,7 +1152,7 @@ namespace CydeDor
         /// never exceeds maxAngleRadians. The first and last points are the arc's own P1 and P2, so
         /// the ends join neighbouring segments exactly.
         /// </summary>
-        public static IList<DLine2D> ToLines(DArc2D arc, double maxError, double maxAngleRadians)
+        public static IList<DLine2D> ToLines(this DArc2D arc, double maxError, double maxAngleRadians)
         {
             // A whole arc's sagitta is the bulge times half the chord, so a single line is
             // returned when that sagitta is below maxError / 2.
@@ -1269,7 +1269,7 @@ namespace CydeDor
         /// Lines are passed through DSegment2D.Duplicate, arcs are split with ToLines, and any
         /// other type is rejected.
         /// </summary>
-        public static IList<DLine2D> ToLines(IList<DSegment2D> path, double maxError, double maxAngleRadians)
+        public static IList<DLine2D> ToLines(this IList<DSegment2D> path, double maxError, double maxAngleRadians)
         {
             var line = new List<DLine2D>();
             foreach (var s in path)
@@ -1320,7 +1320,7 @@ namespace CydeDor
         /// As GetPoint2D but clamped against Length3D. On arcs, Z changes in proportion to the
         /// distance travelled.
         /// </summary>
-        public static DPoint3D GetPoint3D(DSegment2D segment, double lengthAlongSegment)
+        public static DPoint3D GetPoint3D(this DSegment2D segment, double lengthAlongSegment)
         {
             if (lengthAlongSegment >= Length3D(segment))
             {
@@ -1411,7 +1411,7 @@ namespace CydeDor
         /// Point at a given distance along a segment, clamped: at or past Length2D it gives P2, at
         /// or below zero it gives P1. A zero-bulge arc is handled as a straight line.
         /// </summary>
-        public static DPoint2D GetPoint2D(DSegment2D segment, double lengthAlongSegment)
+        public static DPoint2D GetPoint2D(this DSegment2D segment, double lengthAlongSegment)
         {
             if (lengthAlongSegment >= Length2D(segment))
             {
@@ -1564,7 +1564,7 @@ namespace CydeDor
         /// <summary>
         /// As GetRemainderAfter2D, with lengths, and the line's direction, measured in 3D.
         /// </summary>
-        public static DSegment2D GetRemainderAfter3D(DSegment2D segment, double lengthAlongSegment)
+        public static DSegment2D GetRemainderAfter3D(this DSegment2D segment, double lengthAlongSegment)
         {
             if (lengthAlongSegment <= 0)
             {
@@ -1604,7 +1604,7 @@ namespace CydeDor
         /// is passed through DSegment2D.Duplicate. At or past the end a zero-length line at P2 is
         /// returned, never null.
         /// </summary>
-        public static DSegment2D GetRemainderAfter2D(DSegment2D segment, double lengthAlongSegment)
+        public static DSegment2D GetRemainderAfter2D(this DSegment2D segment, double lengthAlongSegment)
         {
             if (lengthAlongSegment <= 0)
             {
@@ -1676,7 +1676,7 @@ namespace CydeDor
             return ret;
         }
 
-        public static DSegment2D GetUntil3D(DSegment2D segment, double lengthAlongSegment)
+        public static DSegment2D GetUntil3D(this DSegment2D segment, double lengthAlongSegment)
         {
             if (lengthAlongSegment <= 0)
             {
@@ -1715,7 +1715,7 @@ namespace CydeDor
         /// zero-length line at P1; past the end the whole segment is passed through
         /// DSegment2D.Duplicate.
         /// </summary>
-        public static DSegment2D GetUntil2D(DSegment2D segment, double lengthAlongSegment)
+        public static DSegment2D GetUntil2D(this DSegment2D segment, double lengthAlongSegment)
         {
             if (lengthAlongSegment <= 0)
             {
@@ -1872,7 +1872,7 @@ namespace CydeDor
         /// Unit tangent in the direction of travel. For a counter-clockwise arc it is the outward
         /// radius turned +90°; for a clockwise arc, turned -90°.
         /// </summary>
-        public static Vector2D TangentAt2D(DSegment2D segment, double lengthAlongSegment)
+        public static Vector2D TangentAt2D(this DSegment2D segment, double lengthAlongSegment)
         {
             DArc2D arc = null;
             {
@@ -1948,7 +1948,7 @@ namespace CydeDor
             return ret;
         }
 
-        public static bool IsWithin2D(IList<DSegment2D> closedArea, DPoint2D point)
+        public static bool IsWithin2D(this IList<DSegment2D> closedArea, DPoint2D point)
         {
             return IsWithin2D(closedArea, point.X, point.Y);
         }

@@ -465,7 +465,7 @@ namespace DataTools {
 					// A run of one-in-one-out nodes is crossed as a single step. A run that
 					// returns to its own start is a loop and is skipped.
 					while (pe2.NextNode.IncomingPathSegments.Count == 1 && pe2.NextNode.OutgoingPathSegments.Count == 1) {
-						dist += Methods.Length2D (pe2.Segment);
+						dist += CydeDor.Methods.Length2D (pe2.Segment);
 						if (dist >= tempmin) {
 							stopped = true;
 							break;
@@ -481,7 +481,7 @@ namespace DataTools {
 						continue;
 					if (pe2.NextNode.OutgoingPathSegments.Count == 0 && pe2.NextNode.IncomingPathSegments.Count == 1)		//end in an 'o'
 						continue;
-					dist += Methods.Length2D (pe2.Segment);
+					dist += CydeDor.Methods.Length2D (pe2.Segment);
 					if (dist >= tempmin)
 						continue;
 					path.Add (pe2);
@@ -707,14 +707,14 @@ namespace DataTools {
 			for (int i = 0; i < junction1.Count; i++) {
 				if (i > 0 && junction1 [i].PreviousNode == junction2 [0].PreviousNode)
 					break;
-				curlen += Methods.Length2D (junction1 [i].Segment);
+				curlen += CydeDor.Methods.Length2D (junction1 [i].Segment);
 				if (curlen >= shortestLength)
 					break;
 				double localDist = 0;
 				for (int j = 0; j < junction2.Count; j++) {
 					if (j > 0 && junction1 [0].PreviousNode == junction2 [j].PreviousNode)
 						break;
-					localDist += Methods.Length2D (junction2 [j].Segment);
+					localDist += CydeDor.Methods.Length2D (junction2 [j].Segment);
 					if (localDist + curlen >= shortestLength)
 						break;
 					if (junction1 [i].NextNode == junction2 [j].NextNode) {
@@ -1114,7 +1114,7 @@ namespace DataTools {
 								lefttop.Add(node2.OutgoingPathSegments[0].Segment);
 								node2 = node2.OutgoingPathSegments[0].NextNode;
 							}
-							if(Methods.IsWithin2D(lefttop, node.OutgoingPathSegments[1].Segment.P2)) {
+							if(CydeDor.Methods.IsWithin2D(lefttop, node.OutgoingPathSegments[1].Segment.P2)) {
 								if(pos2) {
 									rightbot = new List<DSegment2D>();
 									rightbot.Add (node.OutgoingPathSegments[1].Segment);
@@ -1246,7 +1246,7 @@ namespace DataTools {
 									node2 = node2.OutgoingPathSegments[0].NextNode;
 								}
 							}
-							if(Methods.IsWithin2D(rightbot, node.OutgoingPathSegments[0].Segment.P2)) {
+							if(CydeDor.Methods.IsWithin2D(rightbot, node.OutgoingPathSegments[0].Segment.P2)) {
 								if(pos1) {
 									bool loopClock1 = DSegment2D.IsClockwise(lefttop);
 									bool loopClock2 = DSegment2D.IsClockwise(rightbot);

@@ -4,6 +4,18 @@ using System.Linq;
 
 namespace CydeDor.ParametricShapes {
 	public class ParaEllipse : ParametricShape {
+		public ParaEllipse() {
+		}
+
+		public ParaEllipse(double width, double height) : this() {
+			Width = width;
+			Height = height;
+		}
+
+		public ParaEllipse(ParametricShape other) : this() {
+			ConvertShape(this, other);
+		}
+
 
 		public override double Width {
 			get {

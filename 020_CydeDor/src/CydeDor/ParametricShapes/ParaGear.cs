@@ -8,6 +8,21 @@ namespace CydeDor.ParametricShapes {
 	/// Width is the diameter and Height always mirrors it, so the gear stays round.
 	/// </summary>
 	public class ParaGear : ParametricShape, ISquareParametricShape {
+		public ParaGear() {
+			NumberOfTeeth = 10;
+			TipPercentage = 50;
+		}
+
+		public ParaGear(double width, double height) : this() {
+			Width = width;
+			Height = height;
+			ToothHeight = width / 10;
+		}
+
+		public ParaGear(ParametricShape other) : this() {
+			ConvertShape(this, other);
+		}
+
 
 		[DisplayName("Diameter")]
 		public override double Width {
@@ -95,12 +110,12 @@ namespace CydeDor.ParametricShapes {
 			if(scaleX < 0) {
 				// A negative factor mirrors about the reference; X moves by the scaled diameter,
 				// in the direction set by whether the reference is on the right.
-				int pd = Ref.ToString().EndsWith("R") ? -1 : 1;
+				int pd = Ref.Code().EndsWith("R") ? -1 : 1;
 				X += Width * scaleX * pd;
 				scaleX = Math.Abs(scaleX);
 			}
 			if(scaleY < 0) {
-				int pd = Ref.ToString().StartsWith("T") ? 1 : -1;
+				int pd = Ref.Code().StartsWith("T") ? 1 : -1;
 				Y += Width * scaleY * pd;
 				scaleY = Math.Abs(scaleY);
 			}

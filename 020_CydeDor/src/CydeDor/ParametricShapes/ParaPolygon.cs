@@ -3,6 +3,19 @@ using System.Collections.Generic;
 
 namespace CydeDor.ParametricShapes {
 	public class ParaPolygon : ParametricShape {
+		public ParaPolygon() {
+			Sides = 6;
+		}
+
+		public ParaPolygon(double width, double height) : this() {
+			Width = width;
+			Height = height;
+		}
+
+		public ParaPolygon(ParametricShape other) : this() {
+			ConvertShape(this, other);
+		}
+
 		private int _Sides;
 		public int Sides {
 			get {

@@ -3,6 +3,20 @@ using System.Collections.Generic;
 namespace CydeDor.ParametricShapes {
 	[System.ComponentModel.TypeDescriptionProvider(typeof(ParaRoundedRectangleTypeDescriptionProvider))]
 	public class ParaRoundedRectangle : ParametricShape {
+		public ParaRoundedRectangle() {
+			MatchingCorners = true;
+		}
+
+		public ParaRoundedRectangle(double width, double height) : this() {
+			Width = width;
+			Height = height;
+			TopLeftRadius = System.Math.Min(width, height) / 4;
+		}
+
+		public ParaRoundedRectangle(ParametricShape other) : this() {
+			ConvertShape(this, other);
+		}
+
 		private bool _MatchingCorners;
 		public bool MatchingCorners {
 			get {

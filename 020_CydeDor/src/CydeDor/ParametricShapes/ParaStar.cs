@@ -10,6 +10,23 @@ namespace CydeDor.ParametricShapes
     // Class for a parametric star
     public class ParaStar : ParametricShape, ISquareParametricShape
     {
+        public ParaStar()
+        {
+            NumberOfPoints = 5;
+        }
+
+        public ParaStar(double width, double height) : this()
+        {
+            Width = width;
+            Height = height;
+            InnerDiameter = width / 2;
+        }
+
+        public ParaStar(ParametricShape other) : this()
+        {
+            ConvertShape(this, other);
+        }
+
         // Inner diameter
         private double _InnerDiameter;
         // Number of points
@@ -85,13 +102,13 @@ namespace CydeDor.ParametricShapes
                 // A negative factor mirrors the shape by shifting its position by Width times the
                 // factor, and then only the magnitude is applied. For example, Width 10, scale -2
                 // and k=1 give X -= 20.
-                int k = (Ref.ToString().EndsWith("C"))? -1 : 1;
+                int k = (Ref.Code().EndsWith("C"))? -1 : 1;
                 X += Width * scaleX * k;
                 scaleX = Math.Abs(scaleX);
             }
             if (scaleY < 0)
             {
-                int k = (Ref.ToString().StartsWith("C")) ? 1 : -1;
+                int k = (Ref.Code().StartsWith("C")) ? 1 : -1;
                 Y += Width * scaleY * k;
                 scaleY = Math.Abs(scaleY);
             }

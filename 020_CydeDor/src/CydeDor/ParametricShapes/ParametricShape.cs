@@ -136,12 +136,12 @@ namespace CydeDor.ParametricShapes {
 				// A negative factor mirrors the shape; X moves by the scaled width, e.g. BL with
 				// width 10 and factor -1 moves X by -10. A right-side reference moves it the other
 				// way.
-				int pd = Ref.ToString().EndsWith("R") ? -1 : 1;
+				int pd = Ref.Code().EndsWith("R") ? -1 : 1;
 				X += Width * scaleX * pd;
 				scaleX = Math.Abs(scaleX);
 			}
 			if(scaleY < 0) {
-				int pd = Ref.ToString().StartsWith("T") ? 1 : -1;
+				int pd = Ref.Code().StartsWith("T") ? 1 : -1;
 				Y += Height * scaleY * pd;
 				scaleY = Math.Abs(scaleY);
 			}
@@ -195,7 +195,7 @@ namespace CydeDor.ParametricShapes {
 			DPoint2D v = new DPoint2D();
 			// Enum names are read as two letters: the first is T, C or B for vertical, the second
 			// L, C or R for horizontal. Any other letter leaves 0.
-			string refstr = Enum.GetName(typeof(ReferenceLocation), Ref);
+			string refstr = Ref.Code();
 			if(refstr[0] == 'T') {
 				v.Y = 1;
 			} else if(refstr[0] == 'C') {

@@ -50,6 +50,41 @@ namespace CydeDor.ParametricShapes
         /// The lower right corner of the <see cref="Shape"/> is located at the specified 
         /// coordinate.
         /// </summary>
-        BR = 9
+        BR = 9,
+        /// <summary>The same as <see cref="TL"/>.</summary>
+        TopLeft = TL,
+        /// <summary>The same as <see cref="TC"/>.</summary>
+        TopCenter = TC,
+        /// <summary>The same as <see cref="TR"/>.</summary>
+        TopRight = TR,
+        /// <summary>The same as <see cref="CL"/>.</summary>
+        MiddleLeft = CL,
+        /// <summary>The same as <see cref="CC"/>.</summary>
+        Center = CC,
+        /// <summary>The same as <see cref="CR"/>.</summary>
+        MiddleRight = CR,
+        /// <summary>The same as <see cref="BL"/>.</summary>
+        LowerLeft = BL,
+        /// <summary>The same as <see cref="BC"/>.</summary>
+        LowerCenter = BC,
+        /// <summary>The same as <see cref="BR"/>.</summary>
+        LowerRight = BR
+    }
+
+    /// <summary>
+    /// The two-letter names of the reference locations. Each location has two names (TL and
+    /// TopLeft), so the shapes read the two-letter one here rather than through ToString.
+    /// </summary>
+    public static class ReferenceLocationNames
+    {
+        private static readonly string[] codes = { "TL", "TC", "TR", "CL", "CC", "CR", "BL", "BC", "BR" };
+
+        /// <summary>
+        /// Gets the two-letter name of the location: T, C or B, then L, C or R.
+        /// </summary>
+        public static string Code(this ReferenceLocation location)
+        {
+            return codes[(int)location - 1];
+        }
     }
 }

@@ -6,6 +6,8 @@ namespace CydeDor.PathIntersection
     public enum BiasType
     {
         Left = 0,
-        Right = 1
+        Right = 1,
+        ToLeft = Left,
+        LengthOnRight = Right
     }    
 }
