@@ -5,6 +5,7 @@ using ArtCollections;
 using ArtToolPath;
 using CydeDor;
 using CydeDor.Optimizations;
+using CydeDor.PathIntersection;
 using CydeDor.ParametricShapes;
 using RalbeTec;
 using Xunit;
@@ -267,6 +268,63 @@ namespace Tests
             rect.Scale(-2, -1);
             Assert.Equal(-7, rect.X, 9);
             Assert.Equal(20, rect.Width, 9);
+        }
+
+        [Fact]
+        public void SpiralLeadOutLeavesTheContourAtTheAngle()
+        {
+            var square = Square(0, 0, 100);
+            var start = new DPoint2D(50, 0);
+
+            var leadOut = SpiralPath.AngledShiftedPath(square, Math.PI / 4, start, 0, 50, 5, 0.01, false, false);
+            var leadIn = SpiralPath.AngledShiftedPath(square, Math.PI / 4, start, 0, 50, 5, 0.01, false, true);
+            var reversed = SpiralPath.AngledShiftedPath(square, Math.PI / 4, start, 0, 50, 5, 0.01, true, false);
+
+            // The lead-out leaves the start point forward along the contour and 45 degrees into
+            // it; the lead-in arrives at the start point the same way; reversed, it goes backward.
+            double side = 5 * Math.Sqrt(0.5);
+            Assert.Equal(start, leadOut[0].P1);
+            Assert.Equal(5, Methods.Length2D(leadOut), 9);
+            Assert.Equal(50 + side, leadOut.Last().P2.X, 9);
+            Assert.Equal(side, leadOut.Last().P2.Y, 9);
+            Assert.Equal(start, leadIn.Last().P2);
+            Assert.Equal(50 - side, leadIn[0].P1.X, 9);
+            Assert.Equal(side, leadIn[0].P1.Y, 9);
+            Assert.Equal(50 - side, reversed.Last().P2.X, 9);
+            Assert.Equal(side, reversed.Last().P2.Y, 9);
+        }
+
+        [Fact]
+        public void PathIntersectionEngineFindsAndCutsOutLoops()
+        {
+            // The path crosses itself at (5,0): first on its first segment, again on its fourth.
+            var path = new List<DLine2D>
+            {
+                new DLine2D(0, 0, 10, 0), new DLine2D(10, 0, 10, 5), new DLine2D(10, 5, 5, 5),
+                new DLine2D(5, 5, 5, -5), new DLine2D(5, -5, 8, -5),
+            };
+            double loopLength = 0;
+            Assert.False(PathIntersectionEngine.RemoveFirstIntersectionAroundSegmentIndex2D(path, 2, loop => { loopLength = Methods.Length2D(loop.Cast<DSegment2D>()); return false; }));
+            Assert.Equal(20, loopLength, 9);
+            Assert.Equal(5, path.Count);
+
+            Assert.True(PathIntersectionEngine.RemoveFirstIntersectionAroundSegmentIndex2D(path, 2));
+            Assert.Equal(3, path.Count);
+            Assert.Equal(new DPoint2D(5, 0), path[0].P2);
+            Assert.Equal(new DPoint2D(5, 0), path[1].P1);
+            Assert.Equal(new DPoint2D(8, -5), path[2].P2);
+            Assert.False(PathIntersectionEngine.RemoveFirstIntersectionAroundSegmentIndex2D(path, 1));
+
+            // Of two crossings, the one nearest the start of both paths together is found.
+            var line = new List<DLine2D> { new DLine2D(0, 0, 10, 0) };
+            var hat = new List<DLine2D> { new DLine2D(2, -1, 2, 1), new DLine2D(2, 1, 8, 1), new DLine2D(8, 1, 8, -1) };
+            int index1, index2;
+            double position1, position2;
+            Assert.True(PathIntersectionEngine.FindFirstIntersection2D(line, hat, out index1, out position1, out index2, out position2));
+            Assert.Equal(0, index1);
+            Assert.Equal(2, position1, 9);
+            Assert.Equal(0, index2);
+            Assert.Equal(1, position2, 9);
         }
 
         [Fact]
