@@ -16,7 +16,6 @@ namespace CydeDor.ParametricShapes {
 			ConvertShape(this, other);
 		}
 
-
 		public override double Width {
 			get {
 				return base.Width;

@@ -23,7 +23,6 @@ namespace CydeDor.ParametricShapes {
 			ConvertShape(this, other);
 		}
 
-
 		[DisplayName("Diameter")]
 		public override double Width {
 			get {
