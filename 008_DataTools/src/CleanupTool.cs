@@ -321,7 +321,7 @@ namespace DataTools
         public static void ExtractSegmentFromPath(ref IList<DSegment2D> path, int index)
         {
             DSegment2D off = path[index];
-            DPoint3D mid = off.P13D / off.P23D;
+            DPoint3D mid = (off.P13D + off.P23D) / 2;
 
             int prev = FindPrevSegment(path, index, off);
             int next = FindNextSegment(path, index, off);
