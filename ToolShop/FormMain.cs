@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using SettingsData;
 
 namespace ToolShop
 {
@@ -18,6 +19,14 @@ namespace ToolShop
             Text = "ToolShop";
             IsMdiContainer = true;
             WindowState = FormWindowState.Maximized;
+
+            // What the modules read of the main window, and the job's first worksheet.
+            Globals.MdiParent = this;
+            Globals.MainInterface = typeof(FormMain);
+            Globals.Execute = typeof(FormMain).GetMethod(nameof(Execute));
+            Globals.ActivateSelect = typeof(FormMain).GetMethod(nameof(ActivateSelect));
+            if (Globals.GetWorkSheets().Count == 0)
+                Globals.AddWorkSheet();
         }
 
         /// <summary>The modules, by the key their commands use.</summary>
@@ -26,6 +35,16 @@ namespace ToolShop
         public UndoManager GetUndoManager()
         {
             return undoManager;
+        }
+
+        /// <summary>
+        /// Brings the select module forward, when there is one.
+        /// </summary>
+        public void ActivateSelect()
+        {
+            Form select;
+            if (modules.TryGetValue("SELECT", out select))
+                select.Activate();
         }
 
         /// <summary>

@@ -10,6 +10,10 @@ namespace SettingsData
     /// </summary>
     public static class Globals_ATP
     {
+        /// <summary>The cut orders that run a cut-order command: inside shapes first, or outside first.</summary>
+        public const string InsideOut = "Inside Out";
+        public const string OutsideIn = "Outside In";
+
         /// <summary>
         /// Property <c>EnableATP</c> EnableATP
         /// </summary>

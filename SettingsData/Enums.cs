@@ -1,0 +1,69 @@
+using System.ComponentModel;
+
+namespace SettingsData
+{
+    /// <summary>What a label printout is of.</summary>
+    public enum PrintMode
+    {
+        Parts,
+        Sheet,
+        Nest,
+        Remnant,
+        Waste,
+        Scrap,
+        Production,
+        SheetNesting,
+        SheetCutting,
+        SheetRouteText,
+        SheetStockLabel,
+        NestPartLabel,
+        TagPartLabel,
+        RemnantLabel,
+        ArtMasterNest,
+        NestingExchange,
+        PrintBinLabel,
+        PrintBundleLabel,
+        PrintBundleBarCode,
+        PrintBarCode,
+        PrintMessage
+    }
+
+    /// <summary>Which way the finishing cut across a nested sheet runs.</summary>
+    public enum RailCutDirection
+    {
+        [Description("Vertical")]
+        Right,
+        [Description("Horizontal")]
+        Up,
+        [Description("Up and right")]
+        UpRight,
+        [Description("Up and left")]
+        UpLeft,
+        [Description("Down and right")]
+        DownRight,
+        [Description("Down and left")]
+        DownLeft,
+        /// <summary>The vertical cut: the same as Right.</summary>
+        VerticalCut = Right
+    }
+
+    /// <summary>How the toolpathing of a nest is chosen.</summary>
+    public enum ToolpathByOptions
+    {
+        ByLayer,
+        ByTemplate,
+        ByCutLayers,
+        BySettings,
+        /// <summary>The layers' own templates: the same as ByLayer.</summary>
+        BY_LAYERS = ByLayer
+    }
+
+    /// <summary>What machine output is ordered by, in the order of preference.</summary>
+    public enum OutputOrderingEnum
+    {
+        NoOrdering,
+        LayerNameOrdering,
+        ShapeOrdering,
+        ToolOrdering
+    }
+}
