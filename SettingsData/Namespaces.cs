@@ -43,8 +43,20 @@ namespace SettingsData.SettingTables
 
 namespace SettingsData.Objects
 {
-    /// <summary>Marks the namespace of the settings objects.</summary>
-    internal static class ObjectsNamespace
+    /// <summary>The keys of the display's buffers that highlight a toolpath and its nodes.</summary>
+    public static class Solution
     {
+        public const string TPHighlightLayer = "TPHighlightLayer";
+        public const string TPNodeHighlight = "TPNodeHighlight";
+    }
+}
+
+namespace SettingsData.DrawingData
+{
+    /// <summary>What the drawing data's template provider tells of database transactions.</summary>
+    public static class TemplateDataProvider
+    {
+        /// <summary>A database transaction of the template provider.</summary>
+        public delegate void DBTransactionEventHandler(object sender, System.EventArgs e);
     }
 }

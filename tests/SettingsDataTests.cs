@@ -371,5 +371,57 @@ namespace Tests
             var confusing = new List<ToolParameter> { new ToolParameter(ToolParameter.CutWidth), new ToolParameter(ToolParameter.CutWidth), new ToolParameter(ToolParameter.Depth) { Code = "D" } };
             Assert.Equal(4, ToolTypeBuilder.GenerateWarnings(confusing).Count);
         }
+
+        [Fact]
+        public void TemplatesAreFoundByLibraryAndDefaultItemsByMaterial()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "SettingsDataTests" + Guid.NewGuid().ToString("N"));
+            string oldDir = SettingsData.Properties.Settings.Default.ToolShopDir;
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var library = new ToolpathingTemplates();
+                library.Templates.Add("Outside 6mm", new ToolpathingStrategy { MainToolChangerNumber = 2 });
+                library.Templates.Add("Engrave", new ToolpathingStrategy { MainToolChangerNumber = 5 });
+                using (var stream = File.Create(Path.Combine(dir, AllTemplates.ToolpathingFile)))
+                    new BinaryFormatter().Serialize(stream, library);
+                SettingsData.Properties.Settings.Default.ToolShopDir = dir;
+
+                Assert.Equal(2, AllTemplates.LoadToolpathingTemplates().Templates["Outside 6mm"].MainToolChangerNumber);
+                Assert.Equal(5, AllTemplates.LoadToolpathingTemplates().CurrentStrategy.MainToolChangerNumber);
+                Assert.Empty(AllTemplates.LoadCentrelineTemplates().Templates);
+                IList<TemplateMapItem> master = AllTemplates.LoadMasterTemplates().GetMachiningTemplates();
+                Assert.Equal(new[] { false, true, true }, master.Select(TemplateCategories.IsTemplateItem));
+                Assert.Equal(TemplateCategory.Toolpath, master[1].Category);
+
+                // A category entry of the master list shows as a heading with its new, default and empty entries.
+                TemplateCategory marker = master[0].Category;
+                var defaultEntry = new TemplateMapItemDisplay(null, "d", "", TemplateCategories.GetDefaultCategoryFromCategory(marker));
+                Assert.True(TemplateCategories.IsDefaultItem(defaultEntry));
+                Assert.Equal(marker, TemplateCategories.GetCategoryFromDefaultDisplayCategory(defaultEntry.Category));
+                Assert.True(TemplateCategories.IsNewItem(new TemplateMapItemDisplay(null, "n", "", TemplateCategories.GetNewCategoryFromCategory(marker))));
+                Assert.False(TemplateCategories.IsTemplateItem(defaultEntry));
+
+                // A layer's default item names the category whose material template decides.
+                TemplateCategory category;
+                Assert.True(TemplateCategories.IsDefaultItem(TemplateCategories.GetDefaultItemFromCategory(TemplateCategory.Toolpath), out category));
+                Assert.Equal(TemplateCategory.Toolpath, category);
+                Assert.False(TemplateCategories.IsDefaultItem("Outside 6mm", out category));
+                var materialTemplates = new MaterialTemplates(new[]
+                {
+                    new MaterialTemplate { Material = "MDF", MinimumThickness = 0, MaximumThickness = 12, Category = TemplateCategory.Toolpath, TemplateName = "Engrave" },
+                    new MaterialTemplate { Material = "MDF", MinimumThickness = 12, MaximumThickness = 25, Category = TemplateCategory.Toolpath, TemplateName = "Outside 6mm" }
+                });
+                string lookedFor;
+                Assert.Equal("Outside 6mm", materialTemplates.DatasetGetTemplateByMaterialAndThickness("mdf", 18, TemplateCategory.Toolpath, out lookedFor));
+                Assert.Null(materialTemplates.DatasetGetTemplateByMaterialAndThickness("MDF", 30, TemplateCategory.Toolpath, out lookedFor));
+                Assert.Null(materialTemplates.DatasetGetTemplateByMaterialAndThickness("MDF", 18, TemplateCategory.Contour, out lookedFor));
+            }
+            finally
+            {
+                SettingsData.Properties.Settings.Default.ToolShopDir = oldDir;
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
