@@ -85,13 +85,5 @@ namespace SettingsData
     {
         /// <summary>Raised when a machine has been installed.</summary>
         public static event EventHandler MachineInstalled;
-
-        /// <summary>Tells the listeners that a machine has been installed.</summary>
-        internal static void OnMachineInstalled()
-        {
-            EventHandler handler = MachineInstalled;
-            if (handler != null)
-                handler(null, EventArgs.Empty);
-        }
     }
 }
