@@ -152,23 +152,24 @@ namespace SettingsData
 
         private static string printDialogTitle;
 
-        /// <summary>The title the next print dialog is shown with.</summary>
+        /// <summary>
+        /// The title the next print dialog is shown with: the next modal window that comes up
+        /// over the main window gets it.
+        /// </summary>
         public static void SetPrintDialogTitle(string title)
         {
+            Application.Idle -= RetitlePrintDialog;
             printDialogTitle = title;
-            EventHandler retitle = null;
-            retitle = delegate
-            {
-                Form active = Form.ActiveForm;
-                if (active != null && active != MdiParent && active.Modal)
-                {
-                    Application.Idle -= retitle;
-                    if (printDialogTitle != null)
-                        active.Text = printDialogTitle;
-                    printDialogTitle = null;
-                }
-            };
-            Application.Idle += retitle;
+            Application.Idle += RetitlePrintDialog;
+        }
+
+        private static void RetitlePrintDialog(object sender, EventArgs e)
+        {
+            Form active = Form.ActiveForm;
+            if (active == null || active == MdiParent || !active.Modal)
+                return;
+            Application.Idle -= RetitlePrintDialog;
+            active.Text = printDialogTitle;
         }
 
         /// <summary>The screen's dots per inch.</summary>
