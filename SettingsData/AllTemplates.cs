@@ -48,6 +48,7 @@ namespace SettingsData
         internal const string CentrelineFile = "CentrelineTemplates.dat";
         internal const string DrillPointFile = "DrillPointTemplates.dat";
         internal const string TextFile = "TextTemplates.dat";
+        internal const string NestingFile = "NestTempMan.xml";
 
         private static readonly object templatesLockObject = new object();
         private static readonly Dictionary<string, KeyValuePair<DateTime, ToolpathingTemplates>> loaded = new Dictionary<string, KeyValuePair<DateTime, ToolpathingTemplates>>();
@@ -76,6 +77,32 @@ namespace SettingsData
         public static ToolpathingTemplates LoadTextTemplates()
         {
             return Load(TextFile);
+        }
+
+        /// <summary>
+        /// The nesting templates, read afresh from their XML file on each call. Throws
+        /// FileNotFoundException while none have been saved.
+        /// </summary>
+        public static ArtNesting.NestingStrategyMap LoadNestingTemplates()
+        {
+            lock (templatesLockObject)
+            {
+                using (FileStream stream = File.OpenRead(Globals.GetFullPath(NestingFile)))
+                {
+                    return (ArtNesting.NestingStrategyMap)new XmlSerializer(typeof(ArtNesting.NestingStrategyMap)).Deserialize(stream);
+                }
+            }
+        }
+
+        public static void SaveNestingTemplates(ArtNesting.NestingStrategyMap templates)
+        {
+            lock (templatesLockObject)
+            {
+                using (FileStream stream = File.Create(Globals.GetFullPath(NestingFile)))
+                {
+                    new XmlSerializer(typeof(ArtNesting.NestingStrategyMap)).Serialize(stream, templates);
+                }
+            }
         }
 
         /// <summary>All libraries, as they are now.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Xml.Serialization;
 using SettingsData;
 
 namespace ArtNesting
@@ -194,7 +195,7 @@ namespace ArtNesting
         /// <summary>
         /// Set while the strategy is edited as a template rather than for a nest run.
         /// </summary>
-        [Browsable(false)]
+        [Browsable(false), XmlIgnore]
         public bool IsAtp
         {
             get { return isAtp; }
@@ -204,7 +205,7 @@ namespace ArtNesting
         /// <summary>
         /// The layer names a rail-cut layer can be chosen from. Not saved and not copied.
         /// </summary>
-        [Browsable(false)]
+        [Browsable(false), XmlIgnore]
         public List<string> AvailableLayers
         {
             get { return availableLayers; }
