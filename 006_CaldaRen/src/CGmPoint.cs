@@ -36,6 +36,10 @@ namespace CaldaRen
             y = y0;
             z = z0;
         }
+
+        public CGmPoint(CGmPoint pt) : this(pt.x, pt.y, pt.z)
+        {
+        }
         #endregion
 
         #region 公有方法

@@ -33,19 +33,13 @@ namespace CaldaRen
         private static Dictionary<string, IProgressReporter> FAllReporters = 
             new Dictionary<string, IProgressReporter>();
         /// <summary>
-        /// Loads ProgressForms.dll from the entry assembly's folder on first use and caches the
-        /// type. Because throwOnError is true, a missing assembly or type throws rather than
-        /// returning false.
+        /// The progress window type, the program's own ProgressForm, cached on first use.
         /// </summary>
         public static bool RetrieveReporterType()
         {
             if (ReporterType == null)
             {
-                string assemblyPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + Path.DirectorySeparatorChar;
-                string file = Path.Combine(assemblyPath, "ProgressForms.dll");
-                Assembly ad = Assembly.LoadFile(file);
-
-                ReporterType = ad.GetType("ProgressForms.ProgressReporter", true, true);
+                ReporterType = typeof(ProgressForm);
                 return ReporterType != null;
             }
             return true;

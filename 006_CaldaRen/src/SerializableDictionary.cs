@@ -16,6 +16,14 @@ namespace CaldaRen
     [Serializable]
     public class SerializableDictionary<TKey, TVal> : Dictionary<TKey, TVal>, IXmlSerializable, ISerializable
     {
+        public SerializableDictionary()
+        {
+        }
+
+        public SerializableDictionary(IDictionary<TKey, TVal> dictionary) : base(dictionary)
+        {
+        }
+
         #region ISerializable Members
         /// <summary>
         /// Entries are re-added in stored order into a dictionary built with the default comparer.

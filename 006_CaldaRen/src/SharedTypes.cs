@@ -98,7 +98,10 @@ namespace CaldaRen
 		CR = 6,
 		BL = 7,
 		BC = 8,
-		BR = 9
+		BR = 9,
+		TopLeft = 1, TopCenter = 2, TopCentre = 2, TopRight = 3,
+		MiddleLeft = 4, CenterLeft = 4, MiddleCenter = 5, CenterCenter = 5, Center = 5, Centre = 5, MiddleRight = 6, CenterRight = 6,
+		BottomLeft = 7, LowerLeft = 7, BottomCenter = 8, BottomCentre = 8, LowerCenter = 8, BottomRight = 9, LowerRight = 9
 	}
 
 	[CLSCompliant(false)]

@@ -11,7 +11,7 @@ namespace CaldaRen
     /// <summary>
     /// Reads/Writes XmlObject from files
     /// </summary>
-    public static class XmlSerialization
+    public static partial class XmlSerialization
     {
         /// <summary>
         /// Base Tool Shop Installation Direcotry

@@ -25,6 +25,29 @@ namespace CaldaRen.Barcode
 		Code25StandardC, //Checkdigit
 		Code25InterleavedNC, //No Check Digit
 		Code25InterleavedC, //Checkdigit
+		Code39,
+		Code39X, //Full ASCII
+		Code93X, //Full ASCII
+		Code128B,
+		EAN13,
+		EAN8,
+		UPCA,
+		UPCE,
+		UPCA_plus2,
+		UPCE_plus2,
+		UPCExtension2,
+		UPCExtension5,
+		Codabar,
+		ITF,
+		GS1_128_UCC128_CCA,
+		GS1_128_UCC128_CCB,
+		GS1_128_UCC128_CCC,
+		GS1_128_UCC128_EAN128,
+		_1D_Code2Of5Industrial,
+		None = Unknown,
+		CODE39 = Code39,
+		CODE93 = Code93,
+		CODE128_B = Code128B,
 	}
 
 	public enum Code128SpecialGlyph

@@ -259,20 +259,20 @@ namespace CaldaRen.Dxf
         // the array of variable names corresponding to special entity values
         private static readonly string[] specialValueNames =
             {
-                "ViewTwistAngle",
+                "LinetypeScale",
+                "LinetypeName",
+                "Elevation",
+                "Thickness",
+                "Color",
+                "PaperSpace",
+                "ExtrusionDirectionX",
+                "ExtrusionDirectionY",
+                "ExtrusionDirectionZ",
+                "Handle",
+                "Layer",
                 "AppID",
-                "PaperSpaceRegenXmax",
-                "PaperSpaceRegenYmax",
-                "UcsOrthoView",
-                "PaperSpaceUcsOrthoView",
-                "PaperSpaceRegenXmin",
-                "PaperSpaceRegenYmin",
-                "PaperSpaceUcsOrigX",
-                "PaperSpaceUhcsOrigY",
-                "PaperSpaceUcsOrigZ",
-                "PaperSpaceUcsXDirX",
-                "PaperSpaceUsYDirX",
-                "PaperSpaceUcsOrthoView"
+                "ExtendedString",
+                "ExtendedLong"
             };
 
 
@@ -325,7 +325,7 @@ namespace CaldaRen.Dxf
             for (int k = 0; k < specialGroupCodes.Length; k++)
             {
                 // specialGroupCodes, specialValueTypes and specialValueNames are likewise read in
-                // step. Code 62 maps to "UcsOrthoView" and int.
+                // step. Code 62 maps to "Color" and int.
                 specialNames.Add(specialGroupCodes[k], specialValueNames[k]);
                 specialTypes.Add(specialGroupCodes[k], specialValueTypes[k]);
             }

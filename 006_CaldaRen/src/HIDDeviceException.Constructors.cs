@@ -1,0 +1,11 @@
+using System;
+
+namespace CaldaRen
+{
+    public partial class HIDDeviceException
+    {
+        public HIDDeviceException(string strMessage) : base(strMessage)
+        {
+        }
+    }
+}
