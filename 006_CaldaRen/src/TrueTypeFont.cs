@@ -34,29 +34,27 @@ namespace CaldaRen
 
 		#region  <<  SelectObject  >>
 
-		[DllImport("gdi32.dll")]
-		static extern c_PTR SelectObject( c_PTR p0, c_PTR p1 );
+		// gdi32 through its stand-in (stubs/Gdi32), which draws the outlines itself under Mono.
+		static c_PTR SelectObject( c_PTR p0, c_PTR p1 ) { return Gdi32.SelectObject( p0, p1 ); }
 
 		#endregion
 
 		#region  <<  GetFontUnicodeRanges  >>
 
-		[DllImport("gdi32.dll")]
-		static extern t_WinDWORD GetFontUnicodeRanges( c_PTR p0, c_PTR p1 );
+		static t_WinDWORD GetFontUnicodeRanges( c_PTR p0, c_PTR p1 ) { return Gdi32.GetFontUnicodeRanges( p0, p1 ); }
 
 		#endregion
 
 		#region  <<  GetGlyphOutline  >>
 
-		[DllImport("gdi32.dll")]
-		static extern t_WinDWORD GetGlyphOutline( c_PTR p0
+		static t_WinDWORD GetGlyphOutline( c_PTR p0
 		                                        , t_WinUINT p1
 		                                        , t_WinUINT p2
 		                                        , [OutAttribute] out Win32.GLYPHMETRICS p3
 		                                        , t_WinDWORD p4
 		                                        , c_PTR p5
 		                                        , ref Win32.MAT2 p6
-		                                        );
+		                                        ) { return Gdi32.GetGlyphOutline( p0, p1, p2, out p3, p4, p5, ref p6 ); }
 
 		#endregion
 
