@@ -244,6 +244,84 @@ namespace Tests
         }
 
         [Fact]
+        public void TrueTypeTextBecomesClosedOutlines()
+        {
+            string substitute = string.Empty;
+            double length;
+            List<CydeDor.DSegment2D> outline = TrueTypeFont.GetTextOutLine("L", "DejaVu Sans", FontStyle.Regular,
+                0, 0, 0, 0, 10, ReferenceLocation.BL, ref substitute, out length);
+            // The L is one closed contour of six lines standing on the baseline, as tall as the T.
+            Assert.Equal(6, outline.Count);
+            for (int i = 0; i < outline.Count; i++)
+            {
+                CydeDor.DSegment2D next = outline[(i + 1) % outline.Count];
+                Assert.Equal(outline[i].P2.X, next.P1.X, 6);
+                Assert.Equal(outline[i].P2.Y, next.P1.Y, 6);
+            }
+            Assert.Equal(0, outline.Min(s => s.P1.Y), 1);
+            Assert.Equal(10, outline.Max(s => s.P1.Y), 1);
+            Assert.InRange(length, outline.Max(s => s.P1.X), 10);
+
+            // Aligned top right, the text hangs left of and below the insertion point.
+            List<CydeDor.DSegment2D> topRight = TrueTypeFont.GetTextOutLine("LO", "DejaVu Sans", FontStyle.Regular,
+                0, 0, 0, 0, 10, ReferenceLocation.TR, ref substitute, out length);
+            Assert.InRange(topRight.Max(s => s.P1.X), -1.5, 0);
+            Assert.InRange(topRight.Min(s => s.P1.Y), -10.3, -10); // the O dips below the baseline
+            Assert.True(topRight.Count > 20); // the O's curves come out as many short lines
+        }
+
+        // An SHX shapes file: shape 0 names the font (above 10, below 2), L and T are drawn with
+        // pen up/down, an (x, y) move and length/direction vectors.
+        private static byte[] ShapesFile()
+        {
+            var shapes = new List<KeyValuePair<ushort, byte[]>>
+            {
+                new KeyValuePair<ushort, byte[]>(0, new byte[] { (byte)'T', 0, 10, 2, 0, 0 }),
+                new KeyValuePair<ushort, byte[]>('L', new byte[] { 0, 2, 8, 0, 10, 1, 0xAC, 0x60, 2, 0x20, 0 }),
+                new KeyValuePair<ushort, byte[]>('T', new byte[] { 0, 2, 8, 0, 10, 1, 0x80, 2, 0x48, 1, 0xAC, 2, 0x60, 0 }),
+            };
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            writer.Write(System.Text.Encoding.ASCII.GetBytes("AutoCAD-86 shapes 1.0\r\n\x1A"));
+            writer.Write((ushort)0);
+            writer.Write((ushort)'T');
+            writer.Write((ushort)shapes.Count);
+            foreach (var shape in shapes)
+            {
+                writer.Write(shape.Key);
+                writer.Write((ushort)shape.Value.Length);
+            }
+            foreach (var shape in shapes)
+                writer.Write(shape.Value);
+            return stream.ToArray();
+        }
+
+        [Fact]
+        public void ShxTextBecomesStrokes()
+        {
+            // The SHX folder under the program is a hidden string; with the id as text the file
+            // is looked for at the program folder + "-17852185" + the font name.
+            string path = Path.GetDirectoryName(Application.ExecutablePath) + "-17852185" + "cadtest.shx";
+            File.WriteAllBytes(path, ShapesFile());
+            try
+            {
+                string substitute = string.Empty;
+                double length;
+                List<CydeDor.DSegment2D> strokes = TrueTypeFont.GetTextOutLine("LL", "cadtest.shx", FontStyle.Regular,
+                    0, 0, 0, 0, 10, ReferenceLocation.BL, ref substitute, out length);
+                Assert.Equal(16, length, 6);
+                Assert.Equal(new[] { "0,10-0,0", "0,0-6,0", "8,10-8,0", "8,0-14,0" },
+                    strokes.Select(s => s.P1.X + "," + s.P1.Y + "-" + s.P2.X + "," + s.P2.Y).ToArray());
+                Assert.Throws<FileNotFoundException>(() => TrueTypeFont.GetTextOutLine("L", "missing.shx", FontStyle.Regular,
+                    0, 0, 0, 0, 10, ReferenceLocation.BL, ref substitute, out length));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void ProgressReporterFollowsABackgroundWorker()
         {
             using (var owner = new Form())
@@ -264,6 +342,8 @@ namespace Tests
                 ProgressReporter.Close("CaldaRenTests");
                 Assert.True(reporter.IsDisposed);
                 Assert.Null(ProgressReporter.GetProgressByKey("CaldaRenTests", false));
+                // Closing the first open form ends the reporters' thread.
+                owner.Close();
             }
         }
     }
