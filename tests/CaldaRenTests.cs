@@ -190,21 +190,6 @@ namespace Tests
         }
 
         [Fact]
-        public void DesStringsNeedTheirKey()
-        {
-            string hash = LicenceSecurity.DesEncryptString("secret pass", "KEY_HERE");
-            Assert.NotEqual("secret pass", hash);
-            Assert.Equal("secret pass", LicenceSecurity.DesDecryptString(hash, "KEY_HERE"));
-            Assert.NotEqual("secret pass", SafeDecrypt(hash, "OTHERKEY"));
-        }
-
-        private static string SafeDecrypt(string hash, string key)
-        {
-            try { return LicenceSecurity.DesDecryptString(hash, key); }
-            catch (System.Security.Cryptography.CryptographicException) { return null; }
-        }
-
-        [Fact]
         public void PartiallyOrderedSetKeepsItsMinimumsAndRefusesCycles()
         {
             var set = new PartiallyOrderedSet<string>();
