@@ -137,13 +137,13 @@ namespace ArtControlLibrary
             Color foreColour = ForeColor;
             Font font = Font;
             // implement the 'itemcolors' property on readONLY basis
-            Type itemcolors = item.GetType().GetInterface("Itemcolors");
+            Type itemcolors = item.GetType().GetInterface("IItemCustomStyle");
             // The interface is found by its name. The method's result must be an ItemCustomStyle
             // or the cast throws, and a null result keeps the control's ForeColor and Font.
             if (itemcolors != null)
             {
                 // retrieve method pointer
-                System.Reflection.MethodInfo getItemcolors = itemcolors.GetMethod("GetItemcolors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod);
+                System.Reflection.MethodInfo getItemcolors = itemcolors.GetMethod("GetItemStyle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.InvokeMethod);
                 // succes to retrieve it
                 if (getItemcolors != null)
                 {

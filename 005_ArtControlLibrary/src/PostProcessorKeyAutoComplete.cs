@@ -137,7 +137,7 @@ namespace ArtControlLibrary
                         int index = window.list.IndexFromPoint(e.Location);
                         if (index != -1)
                         {
-                            AppleLastWord(window.GetSelected());
+                            AppleLastWord(window.GetSelected().ToString());
                             CloseWindowSafe();
                         }
                     };
@@ -181,7 +181,7 @@ namespace ArtControlLibrary
                     CloseWindowSafe();
                 else if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Tab)
                 {
-                    AppleLastWord(window.GetSelected());
+                    AppleLastWord(window.GetSelected().ToString());
                     CloseWindowSafe();
                 }
                 else if (e.KeyCode == Keys.Escape)
@@ -218,7 +218,7 @@ namespace ArtControlLibrary
             {
                 if (KeyCode == Keys.Return || KeyCode == Keys.Tab)
                 {
-                    AppleLastWord(window.GetSelected());
+                    AppleLastWord(window.GetSelected().ToString());
                     CloseWindowSafe();
                 }
                 else if (KeyCode == Keys.Escape)
