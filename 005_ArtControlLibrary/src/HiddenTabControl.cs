@@ -5,41 +5,36 @@ namespace ArtControlLibrary
 {
     /// <summary>
     /// Tab control whose tab headers can be hidden, so that the program switches pages itself
-    /// (SelectedIndex) and the pages fill the control.
+    /// (SelectedIndex). Hidden, the pages fill the whole control and cover the headers.
     /// </summary>
     public class HiddenTabControl : TabControl
     {
         private bool showTabHeaders = true;
-        private Size shownItemSize;
-        private TabAppearance shownAppearance;
-        private TabSizeMode shownSizeMode;
 
         public bool ShowTabHeaders
         {
             get { return showTabHeaders; }
             set
             {
-                if (value == showTabHeaders)
-                {
-                    return;
-                }
                 showTabHeaders = value;
-                if (value)
+                // The pages take their bounds from DisplayRectangle.
+                foreach (TabPage page in this.TabPages)
                 {
-                    this.Appearance = shownAppearance;
-                    this.SizeMode = shownSizeMode;
-                    this.ItemSize = shownItemSize;
+                    page.Bounds = this.DisplayRectangle;
                 }
-                else
+                this.Invalidate();
+            }
+        }
+
+        public override Rectangle DisplayRectangle
+        {
+            get
+            {
+                if (showTabHeaders)
                 {
-                    // Headers one pixel high, drawn flat, leave the whole control to the page.
-                    shownItemSize = this.ItemSize;
-                    shownAppearance = this.Appearance;
-                    shownSizeMode = this.SizeMode;
-                    this.Appearance = TabAppearance.FlatButtons;
-                    this.SizeMode = TabSizeMode.Fixed;
-                    this.ItemSize = new Size(0, 1);
+                    return base.DisplayRectangle;
                 }
+                return new Rectangle(0, 0, this.Width, this.Height);
             }
         }
     }
