@@ -640,6 +640,8 @@ namespace ArtControlLibrary
 
     public class ToolStripCheckBox : ToolStripControlHost
     {
+        public ToolStripCheckBox() : base(new CheckBox()) { }
+
         public bool Checked
         {
             // The hosted Control must be a CheckBox, or the cast throws InvalidCastException.
