@@ -60,6 +60,23 @@ namespace CaldaRen
             return toReturn;
         }
 
+        /// <summary>
+        /// Empties the dictionary (the job database's Clear and New).
+        /// </summary>
+        public virtual void Clear()
+        {
+            rwLock.EnterWriteLock();
+
+            try
+            {
+                dictionaryImpl.Clear();
+            }
+            finally
+            {
+                rwLock.ExitWriteLock();
+            }
+        }
+
         public virtual bool ContainsKey(TKey key)
         {
             bool toReturn;
