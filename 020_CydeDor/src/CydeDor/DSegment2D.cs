@@ -4,6 +4,7 @@ using System.Linq;
 using RalbeTec;
 using System.Reflection;
 using CydeDor.Optimizations;
+using ProtoBuf;
 
 namespace CydeDor
 {
@@ -11,11 +12,16 @@ namespace CydeDor
     /// that might contain a vertical component</summary>
     /// 
     [Serializable()]
+    [ProtoContract(UseProtoMembersOnly = true)]
+    [ProtoInclude(10, typeof(DLine2D))]
+    [ProtoInclude(11, typeof(DArc2D))]
     public abstract class DSegment2D
     {
         /// <summary>The start point of this curve</summary>
+        [ProtoMember(1)]
         private DPoint2D _p1;
         /// <summary>The end point of this curve</summary>
+        [ProtoMember(2)]
         private DPoint2D _p2;
 
 
