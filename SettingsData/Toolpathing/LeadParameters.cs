@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using ProtoBuf;
 
 namespace SettingsData.Toolpathing
 {
@@ -21,14 +22,16 @@ namespace SettingsData.Toolpathing
     /// angle the arc sweeps (degrees). Every change is reported through PropertyChanged.
     /// </summary>
     [Serializable]
+    [ProtoContract]
+    [ProtoInclude(10, typeof(LeadoutParameters))]
     public class LeadinParameters : INotifyPropertyChanged
     {
-        private LeadinType type = LeadinType.None;
-        private double length;
-        private double radius;
-        private double angle;
-        private double arcAngle;
-        private bool ignoreRestrictions;
+        [ProtoMember(1)] private LeadinType type = LeadinType.None;
+        [ProtoMember(2)] private double length;
+        [ProtoMember(3)] private double radius;
+        [ProtoMember(4)] private double angle;
+        [ProtoMember(5)] private double arcAngle;
+        [ProtoMember(6)] private bool ignoreRestrictions;
 
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
@@ -97,6 +100,7 @@ namespace SettingsData.Toolpathing
 
     /// <summary>How a toolpath is left: the same values as a lead-in.</summary>
     [Serializable]
+    [ProtoContract]
     public class LeadoutParameters : LeadinParameters
     {
         public LeadoutParameters()

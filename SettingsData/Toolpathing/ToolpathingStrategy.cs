@@ -81,24 +81,24 @@ namespace SettingsData.Toolpathing
                     case "Leadin": this.leadin = (LeadinParameters)entry.Value; break;
                     case "Leadout": this.leadout = (LeadoutParameters)entry.Value; break;
                     case "CleanupPassParameters": this.cleanupPassParameters = (CleanupPassParameters)entry.Value; break;
-                    case "MainToolChangerNumber": this.MainToolChangerNumber = (int)entry.Value; break;
-                    case "PrepiercingToolChangerNumber": this.PrepiercingToolChangerNumber = (int)entry.Value; break;
-                    case "HasPrePiercing": this.HasPrePiercing = (bool)entry.Value; break;
-                    case "AutoPlaceBridges": this.AutoPlaceBridges = (bool)entry.Value; break;
-                    case "CentreLineEngraving": this.CentreLineEngraving = (bool)entry.Value; break;
-                    case "DrillPointToolPathing": this.DrillPointToolPathing = (bool)entry.Value; break;
-                    case "HasInlay": this.HasInlay = (bool)entry.Value; break;
-                    case "IsReconstructed": this.IsReconstructed = (bool)entry.Value; break;
-                    case "TextToolPathing": this.TextToolPathing = (bool)entry.Value; break;
-                    case "ThreadMilling": this.ThreadMilling = (bool)entry.Value; break;
-                    case "ToolpathOpenContours": this.ToolpathOpenContours = (bool)entry.Value; break;
+                    case "MainToolChangerNumber": this.MainToolChangerNumber = info.GetInt32(entry.Name); break;
+                    case "PrepiercingToolChangerNumber": this.PrepiercingToolChangerNumber = info.GetInt32(entry.Name); break;
+                    case "HasPrePiercing": this.HasPrePiercing = info.GetBoolean(entry.Name); break;
+                    case "AutoPlaceBridges": this.AutoPlaceBridges = info.GetBoolean(entry.Name); break;
+                    case "CentreLineEngraving": this.CentreLineEngraving = info.GetBoolean(entry.Name); break;
+                    case "DrillPointToolPathing": this.DrillPointToolPathing = info.GetBoolean(entry.Name); break;
+                    case "HasInlay": this.HasInlay = info.GetBoolean(entry.Name); break;
+                    case "IsReconstructed": this.IsReconstructed = info.GetBoolean(entry.Name); break;
+                    case "TextToolPathing": this.TextToolPathing = info.GetBoolean(entry.Name); break;
+                    case "ThreadMilling": this.ThreadMilling = info.GetBoolean(entry.Name); break;
+                    case "ToolpathOpenContours": this.ToolpathOpenContours = info.GetBoolean(entry.Name); break;
                     case "OpenContourOffset": this.OpenContourOffset = (ToolpathOffset)entry.Value; break;
-                    case "RampingAngle": this.RampingAngle = (double)entry.Value; break;
+                    case "RampingAngle": this.RampingAngle = info.GetDouble(entry.Name); break;
                     case "RampingOption": this.RampingOption = (RampingOptions)entry.Value; break;
-                    case "StartingDepthAbsolute": this.StartingDepthAbsolute = (double)entry.Value; break;
+                    case "StartingDepthAbsolute": this.StartingDepthAbsolute = info.GetDouble(entry.Name); break;
                     case "LayerName": this.LayerName = (string)entry.Value; break;
                     case "MaterialName": this.MaterialName = (string)entry.Value; break;
-                    case "MaterialThickness": this.MaterialThickness = (double?)entry.Value; break;
+                    case "MaterialThickness": this.MaterialThickness = entry.Value == null ? (double?)null : info.GetDouble(entry.Name); break;
                 }
             }
             this.mainTool = ReadTool(info, MainPrefix);
