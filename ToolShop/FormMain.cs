@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using ArtDataSet;
 using SettingsData;
 
 namespace ToolShop
@@ -13,6 +14,8 @@ namespace ToolShop
     {
         private readonly UndoManager undoManager = new UndoManager();
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
+        private readonly ArtTSDataBase dataBase;
+        private const string JobFileFilter = "Job files (*.tslr)|*.tslr|All files (*.*)|*.*";
 
         public FormMain()
         {
@@ -27,6 +30,57 @@ namespace ToolShop
             Globals.ActivateSelect = typeof(FormMain).GetMethod(nameof(ActivateSelect));
             if (Globals.GetWorkSheets().Count == 0)
                 Globals.AddWorkSheet();
+
+            dataBase = new ArtTSDataBase();
+
+            MenuStrip menu = new MenuStrip();
+            ToolStripMenuItem file = new ToolStripMenuItem("&File");
+            file.DropDownItems.Add("&New", null, (s, e) => NewJob());
+            file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
+            file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
+            menu.Items.Add(file);
+            MainMenuStrip = menu;
+            Controls.Add(menu);
+        }
+
+        /// <summary>The one job database, handed to each module.</summary>
+        public ArtTSDataBase DataBase => dataBase;
+
+        /// <summary>File, New: empties the job.</summary>
+        public void NewJob()
+        {
+            dataBase.Clear();
+        }
+
+        /// <summary>File, Open: the job in the file replaces the current one.</summary>
+        public void OpenJob(string fileName)
+        {
+            dataBase.Clear();
+            dataBase.Load(fileName);
+        }
+
+        /// <summary>File, Save: the format follows the extension (ArtTSDataBase.Save).</summary>
+        public void SaveJob(string fileName)
+        {
+            dataBase.Save(fileName);
+        }
+
+        private void OpenJobFromDialog()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog { Filter = JobFileFilter })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    OpenJob(dialog.FileName);
+            }
+        }
+
+        private void SaveJobFromDialog()
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog { Filter = JobFileFilter })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                    SaveJob(dialog.FileName);
+            }
         }
 
         /// <summary>The modules, by the key their commands use.</summary>

@@ -13,11 +13,11 @@ namespace ArtDataSet
 			IEnumerable<Entity> listToFilter = entityList;
 			// Every entity's layer must already be in LayerSet, which AddLayerData ensures for
 			// entities added here.
-			return listToFilter.Filter((e) => LayerSet[e.Layer].Visible);
+			return DelegateFunctions.Filter(listToFilter, (e) => LayerSet[e.Layer].Visible);
 		}
 		///<summary>this function gets all entities in the collection that are associated with the argument layer</summary>
 		public IEnumerable<Entity> EntitiesOnLayer(IEnumerable<Entity> entityList, String layer) {
-			return entityList.Filter( (e) => e.Layer.ToUpper() == layer.ToUpper());
+			return DelegateFunctions.Filter(entityList,  (e) => e.Layer.ToUpper() == layer.ToUpper());
 		}
 		///<summary>this function gets all entities in the collection that are associated with any one of the layers in
 		/// the parameter set
@@ -26,17 +26,17 @@ namespace ArtDataSet
 			// The caller's array is upper-cased in place. Null entries stay null and never match,
 			// since Array.Find returns null only when nothing matches.
 			for (int i = 0; i < layers.Length; i++) { if (layers[i] != null) layers[i] = layers[i].ToUpper(); }
-			return entityList.Filter((e) => Array.Find(layers, (s) => s == e.Layer.ToUpper()) != null);
+			return DelegateFunctions.Filter(entityList, (e) => Array.Find(layers, (s) => s == e.Layer.ToUpper()) != null);
 		}
 		public IEnumerable<Entity> EntitiesOnSheetNumber(Int32 sheetNumber) {
 			// The values are copied to a list, so the filter works on the registry as it was at
 			// call time.
-			List<Entity> list = new List<Entity>(this.cm.Values);
-			return list.Filter((e) => e.SheetNumber == sheetNumber);
+			List<Entity> list = new List<Entity>(this.entities.Values);
+			return DelegateFunctions.Filter(list, (e) => e.SheetNumber == sheetNumber);
 		}
 		public IEnumerable<Entity> ChildEntitiesOnSheetNumber(Int32 sheetNumber) {
-			List<Entity> list = new List<Entity>(this.cn.Values);
-			return list.Filter((e) => e.SheetNumber == sheetNumber);
+			List<Entity> list = new List<Entity>(this.childEntities.Values);
+			return DelegateFunctions.Filter(list, (e) => e.SheetNumber == sheetNumber);
 		}
 		#endregion
 
@@ -190,12 +190,12 @@ namespace ArtDataSet
 		//adds a shape to the internal entity registry.
 		public void Add(Entity entity, IList<KeyValuePair<Entity, int>> additionalCutOrder) {
 			if (entity == null) throw new ArgumentNullException("entity");
-			if (!cm.ContainsKey(entity.EntityID)) {
+			if (!entities.ContainsKey(entity.EntityID)) {
 				// An empty layer is replaced before AddLayerData, which keys on e.Layer.
 				if (entity.Layer == null || entity.Layer == String.Empty) {
 					entity.Layer = CurrentDefaultLayer;
 				}
-				cm.Add(entity.EntityID, entity);
+				entities.Add(entity.EntityID, entity);
 				AddLayerData(entity);
 				ChangeRecord change = new ChangeRecord();	//because a registry change involvers the registry, the
 				//cutting order list, the discovery dictionary AND the reverse registry, it's involves two registry change records
@@ -206,19 +206,19 @@ namespace ArtDataSet
 					foreach (OpenContour openContour in cShape.OpenContours) {
 						OpenContour contour = openContour;
 						//We ensure that there are no duplicate entity contour IDs by allocating a new one if necessary
-						while (cn.ContainsKey(contour.EntityID)) {
+						while (childEntities.ContainsKey(contour.EntityID)) {
 							contour.AllocateNewID();
 						}
 						AddLayerData(contour);
-						cn.Add(contour.EntityID, contour);
+						childEntities.Add(contour.EntityID, contour);
 					}
 					foreach (ClosedShape hole in cShape.Holes) {
 						ClosedShape holeContour = hole;
-						while (cn.ContainsKey(holeContour.EntityID)) {
+						while (childEntities.ContainsKey(holeContour.EntityID)) {
 							holeContour.AllocateNewID();
 						}
 						AddLayerData(holeContour);
-						cn.Add(holeContour.EntityID, holeContour);
+						childEntities.Add(holeContour.EntityID, holeContour);
 					}
 				}
 				#endregion
@@ -232,20 +232,20 @@ namespace ArtDataSet
 						if (tShape != null) {
 							#region open contours
 							foreach (OpenContour oc in tShape.OpenContours) {
-								while (cn.ContainsKey(oc.EntityID)) {
+								while (childEntities.ContainsKey(oc.EntityID)) {
 									oc.AllocateNewID();
 								}
 								AddLayerData(oc);
-								cn.Add(oc.EntityID, oc);
+								childEntities.Add(oc.EntityID, oc);
 							}
 							#endregion
 							#region holes
 							foreach (ClosedShape hole in tShape.Holes) {
-								while (cn.ContainsKey(hole.EntityID)) {
+								while (childEntities.ContainsKey(hole.EntityID)) {
 									hole.AllocateNewID();
 								}
 								AddLayerData(hole);
-								cn.Add(hole.EntityID, hole); 
+								childEntities.Add(hole.EntityID, hole); 
 							}
 							#endregion
 						}
@@ -273,7 +273,7 @@ namespace ArtDataSet
 		}
 
 		public Boolean ContainsKey(Int32 entityID) {
-			return cm.ContainsKey(entityID);
+			return entities.ContainsKey(entityID);
 		}
 		private static List<KeyValuePair<Entity, int>> GetToolPathPairs(Entity e) {
 			List<KeyValuePair<Entity, Int32>> addPaths = new List<KeyValuePair<Entity, int>>();
@@ -404,7 +404,7 @@ namespace ArtDataSet
 				IList<Entity> unGrouped = UngroupIgnoreLinks(containingGroup);
 				// The group is rebuilt from every member except the entity, which is left
 				// standalone.
-				Group(unGrouped.Filter((e) => e != entity));
+				Group(DelegateFunctions.Filter(unGrouped, (e) => e != entity));
 			}
 		}
 		//Records a change in the actions log and erases the entity all at once.  Should only 
@@ -416,7 +416,7 @@ namespace ArtDataSet
 			// ungrouping.
 			if (GetContainingGroup(entity) != null) throw new ArgumentException("Can't delete a child element selectively (use DeleteChildElement instead)", "entity");
 			RemoveToolPaths(entity, true);
-			if (cm.ContainsKey(entity.EntityID)) {
+			if (entities.ContainsKey(entity.EntityID)) {
 				RemoveLayerData(entity);
 				ChangeRecord change = new ChangeRecord();
 				change.ChangeType = ChangeType.Delete;
@@ -462,7 +462,7 @@ namespace ArtDataSet
 			RemoveToolPaths(childEntity, true);
 			// The child leaves cn before the parent's list. PreviousIndex keeps its position so
 			// undo can reinsert it in the same slot.
-			cn.Remove(childEntity.EntityID);
+			childEntities.Remove(childEntity.EntityID);
 			if (openContour != null) {
 				parentEntity.OpenContours.RemoveAt(index);
 			} else {
@@ -493,11 +493,11 @@ namespace ArtDataSet
 		}
 		//removes an entity from the internal entity registry
 		private void RemoveLayerData(Entity e) {
-			if (cp.ContainsKey(e.EntityID)) {
-				cp.Remove(e.EntityID);
+			if (selectedIndividualEntities.ContainsKey(e.EntityID)) {
+				selectedIndividualEntities.Remove(e.EntityID);
 			}
-			if (cm.ContainsKey(e.EntityID)) {
-				cm.Remove(e.EntityID);
+			if (entities.ContainsKey(e.EntityID)) {
+				entities.Remove(e.EntityID);
 			}
 			// The layer itself stays in LayerSet even when its last entity is removed.
 			if (EntitiesByLayer.ContainsKey(e.Layer)) {
@@ -506,8 +506,8 @@ namespace ArtDataSet
 					nonLayerData.Remove(e.EntityID);
 				}
 			}
-			if (cn.ContainsKey(e.EntityID)) {
-				cn.Remove(e.EntityID);
+			if (childEntities.ContainsKey(e.EntityID)) {
+				childEntities.Remove(e.EntityID);
 			}
 			ClosedShape closedEntity = e as ClosedShape;
 			if (closedEntity != null) {
@@ -544,7 +544,7 @@ namespace ArtDataSet
 			contour.AddRawLinearToolPath(toolPath);
 			contour.ToolpathsNeedUpdate = true;
 			// A new linear path gets the highest index and goes to the end of the cut order.
-			co.Add(new KeyValuePair<Entity, int>(contour, contour.LinearToolPathCount() - 1));
+			cutOrder.Add(new KeyValuePair<Entity, int>(contour, contour.LinearToolPathCount() - 1));
 			ChangeRecord change = new ChangeRecord();
 			change.AddEntity(contour);
 			change.AddToolPath(toolPath);
@@ -562,13 +562,13 @@ namespace ArtDataSet
 			// closed path is 2 and the fill is 3. The old cut order is saved in the change before
 			// PlaceToolPath runs.
 			if ((shape.FillCount() != 0) || (shape.ThreadMillCount() != 0)) {
-				change.SetCutOrder(new List<KeyValuePair<Entity, Int32>>(co));
+				change.SetCutOrder(new List<KeyValuePair<Entity, Int32>>(cutOrder));
 				Int32 newPos = shape.ClosedToolPathCount() - 1;
 				PlaceToolPath(shape, newPos);
 			} else {
 				// With no fill or thread mill paths the new index is the highest one, so appending
 				// it to the cut order is enough.
-				co.Add(new KeyValuePair<Entity, int>(shape, shape.ClosedToolPathCount() - 1));
+				cutOrder.Add(new KeyValuePair<Entity, int>(shape, shape.ClosedToolPathCount() - 1));
 			}
 			change.AddEntity(shape);
 			change.AddToolPath(toolPath);
@@ -580,7 +580,7 @@ namespace ArtDataSet
 			if (textObject == null) throw new ArgumentNullException("textObject");
 			textObject.RawTextToolPaths.Add(toolPath);
 			textObject.ToolpathsNeedUpdate = true;
-			co.Add(new KeyValuePair<Entity, Int32>(textObject, textObject.RawTextToolPaths.Count - 1));
+			cutOrder.Add(new KeyValuePair<Entity, Int32>(textObject, textObject.RawTextToolPaths.Count - 1));
 			ChangeRecord change = new ChangeRecord();
 			change.AddEntity(textObject);
 			change.AddToolPath(toolPath);

@@ -15,7 +15,7 @@ namespace ArtDataSet
 				throw new ArgumentNullException("contour");
 			// Only entities in cm are accepted, so a contour held as the child of a shape in cn is
 			// rejected.
-			if (!this.cm.ContainsKey(contour.EntityID))
+			if (!this.entities.ContainsKey(contour.EntityID))
 				throw new ArgumentException("Cannot reverse contour not in this database", "contour");
 
 			// Reversing is its own inverse, so undo simply reverses again.
@@ -270,48 +270,48 @@ namespace ArtDataSet
 			case ChangeType.Add:
 				if (this.GetContainingGroup(change.Entity) != null)
 					throw new ApplicationException(App.ExceptionMessages.Group_RemoveEntityFromGroup);
-				this.cm.Remove(change.Entity.EntityID);
-				if (this.cp.ContainsKey(change.Entity.EntityID))
-					this.cp.Remove(change.Entity.EntityID);
+				this.entities.Remove(change.Entity.EntityID);
+				if (this.selectedIndividualEntities.ContainsKey(change.Entity.EntityID))
+					this.selectedIndividualEntities.Remove(change.Entity.EntityID);
 				this.EntitiesByLayer[change.Entity.Layer].Remove(change.Entity.EntityID);
 				ClosedShape shape1 = change.Entity as ClosedShape;
 				if (shape1 != null)
 				{
 					foreach (ClosedShape hole in shape1.Holes)
 					{
-						this.cn.Remove(hole.EntityID);
+						this.childEntities.Remove(hole.EntityID);
 						this.EntitiesByLayer[hole.Layer].Remove(hole.EntityID);
 					}
 					foreach (OpenContour contour in shape1.OpenContours)
 					{
-						this.cn.Remove(contour.EntityID);
+						this.childEntities.Remove(contour.EntityID);
 						this.EntitiesByLayer[contour.Layer].Remove(contour.EntityID);
 					}
 				}
 				break;
 			case ChangeType.Delete:
-				this.cm.Add(change.Entity.EntityID, change.Entity);
+				this.entities.Add(change.Entity.EntityID, change.Entity);
 				this.EntitiesByLayer[change.Entity.Layer].Add(change.Entity.EntityID, change.Entity);
 				ClosedShape shape2 = change.Entity as ClosedShape;
 				if (shape2 != null)
 				{
 					foreach (ClosedShape hole2 in shape2.Holes)
 					{
-						this.cn.Add(hole2.EntityID, hole2);
+						this.childEntities.Add(hole2.EntityID, hole2);
 						this.EntitiesByLayer[hole2.Layer].Add(hole2.EntityID, hole2);
 					}
 					foreach (OpenContour contour2 in shape2.OpenContours)
 					{
-						this.cn.Add(contour2.EntityID, contour2);
+						this.childEntities.Add(contour2.EntityID, contour2);
 						this.EntitiesByLayer[contour2.Layer].Add(contour2.EntityID, contour2);
 					}
 				}
 				break;
 			case ChangeType.Join:
-				this.cm.Remove(change.Entity.EntityID);
+				this.entities.Remove(change.Entity.EntityID);
 				// Undoing a join drops the joined entity and restores both original entities.
-				this.cm.Add(change.PreviousEntities[0].EntityID, change.PreviousEntities[0]);
-				this.cm.Add(change.PreviousEntities[1].EntityID, change.PreviousEntities[1]);
+				this.entities.Add(change.PreviousEntities[0].EntityID, change.PreviousEntities[0]);
+				this.entities.Add(change.PreviousEntities[1].EntityID, change.PreviousEntities[1]);
 				break;
 			case ChangeType.Reverse:
 				(change.Entity as OpenContour).ReverseRawSegments();
@@ -338,7 +338,7 @@ namespace ArtDataSet
 				// A null PreviousCutOrder means the add only appended one cut order entry at the
 				// end. Otherwise the saved order replaces the whole list.
 				if (change.PreviousCutOrder == null)
-					this.co.RemoveAt(this.co.Count - 1);
+					this.cutOrder.RemoveAt(this.cutOrder.Count - 1);
 				else
 					this.db_SetCutOrder(change.PreviousCutOrder);
 				break;
@@ -394,13 +394,13 @@ namespace ArtDataSet
 				change.Entity.ToolpathsNeedUpdate = true;
 				break;
 			case ChangeType.ChangeCutOrder:
-				this.co = new List<KeyValuePair<Entity, int>>(change.PreviousCutOrder);
+				this.cutOrder = new List<KeyValuePair<Entity, int>>(change.PreviousCutOrder);
 				break;
 			case ChangeType.AppendToCutOrder:
 				// For this type PreviousCutOrder holds the appended entries, so their count is the
 				// number removed from the end.
 				int count = change.PreviousCutOrder.Count<KeyValuePair<Entity, int>>();
-				this.co.RemoveRange(this.co.Count - count, count);
+				this.cutOrder.RemoveRange(this.cutOrder.Count - count, count);
 				break;
 			case ChangeType.ReplaceLeadin:
 				ClosedToolPath path = change.ToolPath as ClosedToolPath;
@@ -421,20 +421,20 @@ namespace ArtDataSet
 					hole.IsOutsideShape = false;
 					hole.SetParent(shapeWithHierarchy);
 					// Restored holes move from the top-level map cm back into the child map cn.
-					this.cm.Remove(hole.EntityID);
-					this.cn.Add(hole.EntityID, hole);
-					if (this.cp.ContainsKey(hole.EntityID))
-						this.cp.Remove(hole.EntityID);
+					this.entities.Remove(hole.EntityID);
+					this.childEntities.Add(hole.EntityID, hole);
+					if (this.selectedIndividualEntities.ContainsKey(hole.EntityID))
+						this.selectedIndividualEntities.Remove(hole.EntityID);
 				}
 				foreach (OpenContour contour in change.PreviousOpenContours)
 				{
 					shapeWithHierarchy.OpenContours.Add(contour);
 					contour.IsOutsideShape = false;
 					contour.SetParent(shapeWithHierarchy);
-					this.cm.Remove(contour.EntityID);
-					this.cn.Add(contour.EntityID, contour);
-					if (this.cp.ContainsKey(contour.EntityID))
-						this.cp.Remove(contour.EntityID);
+					this.entities.Remove(contour.EntityID);
+					this.childEntities.Add(contour.EntityID, contour);
+					if (this.selectedIndividualEntities.ContainsKey(contour.EntityID))
+						this.selectedIndividualEntities.Remove(contour.EntityID);
 				}
 				break;
 			case ChangeType.AddChildElement:
@@ -443,8 +443,8 @@ namespace ArtDataSet
 				else
 					(change.Entity as ClosedShape).Holes.Remove(change.ChildEntity as ClosedShape);
 				change.ChildEntity.SetParent(null);
-				this.cm.Add(change.ChildEntity.EntityID, change.ChildEntity);
-				this.cn.Remove(change.ChildEntity.EntityID);
+				this.entities.Add(change.ChildEntity.EntityID, change.ChildEntity);
+				this.childEntities.Remove(change.ChildEntity.EntityID);
 				break;
 			case ChangeType.DeleteChildElement:
 				// Children are reinserted at their old position so their order is kept.
@@ -452,7 +452,7 @@ namespace ArtDataSet
 					(change.Entity as ClosedShape).OpenContours.Insert(change.PreviousIndex, change.ChildEntity as OpenContour);
 				else
 					(change.Entity as ClosedShape).Holes.Insert(change.PreviousIndex, change.ChildEntity as ClosedShape);
-				this.cn.Add(change.ChildEntity.EntityID, change.ChildEntity);
+				this.childEntities.Add(change.ChildEntity.EntityID, change.ChildEntity);
 				break;
 			case ChangeType.Move:
 			case ChangeType.Rotate:
@@ -479,16 +479,16 @@ namespace ArtDataSet
 				}
 				break;
 			case ChangeType.Group:
-				this.cl.Remove(change.CurrentGroup.ID);
-				if (this.cq.ContainsKey(change.CurrentGroup.ID))
-					this.cq.Remove(change.CurrentGroup.ID);
+				this.groups.Remove(change.CurrentGroup.ID);
+				if (this.selectedGroups.ContainsKey(change.CurrentGroup.ID))
+					this.selectedGroups.Remove(change.CurrentGroup.ID);
 				break;
 			case ChangeType.Ungroup:
-				this.cl.Add(change.PreviousGroup.ID, change.PreviousGroup);
+				this.groups.Add(change.PreviousGroup.ID, change.PreviousGroup);
 				foreach (Entity entity in change.PreviousGroup.Entities)
 				{
-					if (this.cp.ContainsKey(entity.EntityID))
-						this.cp.Remove(entity.EntityID);
+					if (this.selectedIndividualEntities.ContainsKey(entity.EntityID))
+						this.selectedIndividualEntities.Remove(entity.EntityID);
 				}
 				break;
 			case ChangeType.LayerChange:
@@ -497,14 +497,14 @@ namespace ArtDataSet
 				this.EntitiesByLayer[change.Entity.Layer].Add(change.Entity.EntityID, change.Entity);
 				break;
 			case ChangeType.ChangeSheetNumber:
-				change.Entity.SetSheetNumber(change.PreviousSheetNumber);
+				change.Entity.setSheetNumberSilently(change.PreviousSheetNumber);
 				break;
 			case ChangeType.Negate:
 				// Negation is its own inverse, so undo toggles the flag again.
 				change.Entity.IsOutsideShape = !change.Entity.IsOutsideShape;
 				break;
 			case ChangeType.Link:
-				this.co = new List<KeyValuePair<Entity, int>>(change.PreviousCutOrder);
+				this.cutOrder = new List<KeyValuePair<Entity, int>>(change.PreviousCutOrder);
 				// The source lock is always taken before the destination lock.
 				lock (change.LinkData.Source.ToolPathLockObject)
 				{
@@ -518,7 +518,7 @@ namespace ArtDataSet
 				}
 				break;
 			case ChangeType.DeLink:
-				this.co = new List<KeyValuePair<Entity, int>>(change.PreviousCutOrder);
+				this.cutOrder = new List<KeyValuePair<Entity, int>>(change.PreviousCutOrder);
 				lock (change.LinkData.Source.ToolPathLockObject)
 				{
 					lock (change.LinkData.Destination.ToolPathLockObject)
@@ -533,19 +533,19 @@ namespace ArtDataSet
 			case ChangeType.AddFill:
 				(change.Entity as ClosedShape).RemoveFill((change.Entity as ClosedShape).FillCount() - 1);
 				if (change.PreviousCutOrder == null)
-					this.co.RemoveAt(this.co.Count - 1);
+					this.cutOrder.RemoveAt(this.cutOrder.Count - 1);
 				else
 					this.db_SetCutOrder(change.PreviousCutOrder);
 				break;
 			case ChangeType.RemoveFill:
-				(change.Entity as ClosedShape).InsertFill(change.PreviousToolpathIndex, change.PreviousToolPath as Engraving);
+				(change.Entity as ClosedShape).InsertFill(change.ToolpathIndex, change.ToolPath as Engraving);
 				this.db_SetCutOrder(change.PreviousCutOrder);
 				break;
 			case ChangeType.AddThreadMill:
 				ClosedShape shape4 = change.Entity as ClosedShape;
 				shape4.RemoveThreadMill(shape4.ThreadMillCount() - 1);
 				if (change.PreviousCutOrder == null)
-					this.co.RemoveAt(this.co.Count - 1);
+					this.cutOrder.RemoveAt(this.cutOrder.Count - 1);
 				else
 					this.db_SetCutOrder(change.PreviousCutOrder);
 				break;
@@ -555,7 +555,7 @@ namespace ArtDataSet
 				change.Entity.ToolpathsNeedUpdate = true;
 				break;
 			case ChangeType.UpdateThreadMillPrefillIndicies:
-				(change.PreviousToolPath as ThreadMill).SetPrefillIndicies(change.PreviousPrefillIndicies);
+				(change.ToolPath as ThreadMill).setPrefillToolpathIndicies(change.PreviousPrefillIndicies);
 				change.Entity.ToolpathsNeedUpdate = true;
 				break;
 			case ChangeType.ModifyShape:
@@ -591,7 +591,7 @@ namespace ArtDataSet
 						}
 						change.Entity.ToolpathsNeedUpdate = true;
 						if (change.PreviousCutOrder == null)
-							this.co.RemoveAt(this.co.Count - 1);
+							this.cutOrder.RemoveAt(this.cutOrder.Count - 1);
 						else
 							this.db_SetCutOrder(change.PreviousCutOrder);
 					}
@@ -608,7 +608,7 @@ namespace ArtDataSet
 						}
 					}
 					if (change.PreviousCutOrder == null)
-						this.co.RemoveAt(this.co.Count - 1);
+						this.cutOrder.RemoveAt(this.cutOrder.Count - 1);
 					else
 						this.db_SetCutOrder(change.PreviousCutOrder);
 					change.Entity.ToolpathsNeedUpdate = true;
@@ -639,13 +639,13 @@ namespace ArtDataSet
 
 		private void db_SetCutOrder(IEnumerable<KeyValuePair<Entity, int>> cutOrder)
 		{
-			this.co = new List<KeyValuePair<Entity, int>>(cutOrder);
+			this.cutOrder = new List<KeyValuePair<Entity, int>>(cutOrder);
 		}
 
 		public void ClearUndoBuffer(bool raiseEvent = true)
 		{
 			this.db_undo().Clear();
-			this.cv = 0;
+			this.consecutiveChanges = 0;
 			if (raiseEvent)
 				this.db_raiseUndoBufferSizeChangedEvent();
 		}
@@ -659,41 +659,41 @@ namespace ArtDataSet
 			// stops at the first step that does not fit, so older, smaller steps are dropped as
 			// well. Example: sizes 5, 2, 3 (oldest first) with max 6 keep 3 and 2, remove one
 			// step, and set cv to 5.
-			for (int i = this.cj.Count - 1; i >= 0; i--)
+			for (int i = this.undoBuffer.Count - 1; i >= 0; i--)
 			{
-				if (resultSize + this.cj[i].Count > maxRemainingSize)
+				if (resultSize + this.undoBuffer[i].Count > maxRemainingSize)
 					break;
 				resultRecords++;
-				resultSize += this.cj[i].Count;
+				resultSize += this.undoBuffer[i].Count;
 			}
 			// The counts come from cj but the removal is done on db_undo(), so both must refer to
 			// the same list.
-			this.db_undo().RemoveRange(0, this.cj.Count - resultRecords);
-			this.cv = resultSize;
+			this.db_undo().RemoveRange(0, this.undoBuffer.Count - resultRecords);
+			this.consecutiveChanges = resultSize;
 			if (raiseEvent)
 				this.db_raiseUndoBufferSizeChangedEventNoCancel();
 		}
 
 		public void ClearUndoBufferMaxCompoundSteps(int maxSteps, bool raiseEvent = true)
 		{
-			if (maxSteps < this.cj.Count)
+			if (maxSteps < this.undoBuffer.Count)
 			{
 				// Example: with 5 steps and maxSteps 3, two are removed. If ck is set and the
 				// newest step is empty, only one is removed, leaving 3 real steps plus the empty
 				// one.
-				int index = this.cj.Count - maxSteps;
-				if (this.ck)
+				int index = this.undoBuffer.Count - maxSteps;
+				if (this.isMultipleStepEnabled)
 				{
 					// have to remove the extra empty compound step that we create
-					if (this.cj.Count > 0 && this.cj[this.cj.Count - 1].Count == 0)
+					if (this.undoBuffer.Count > 0 && this.undoBuffer[this.undoBuffer.Count - 1].Count == 0)
 						index--;
 				}
 				this.db_undo().RemoveRange(0, index);
-				this.cv = 0;
+				this.consecutiveChanges = 0;
 				// cv is recounted as the total number of records left in all steps.
-				foreach (List<ChangeRecord> records in this.cj)
+				foreach (List<ChangeRecord> records in this.undoBuffer)
 				{
-					this.cv += records.Count;
+					this.consecutiveChanges += records.Count;
 				}
 				if (raiseEvent)
 					this.db_raiseUndoBufferSizeChangedEventNoCancel();
@@ -702,14 +702,14 @@ namespace ArtDataSet
 
 		public void Clear()
 		{
-			this.cm.Clear();
-			this.cn.Clear();
-			this.co.Clear();
-			this.cp.Clear();
-			this.cq.Clear();
+			this.entities.Clear();
+			this.childEntities.Clear();
+			this.cutOrder.Clear();
+			this.selectedIndividualEntities.Clear();
+			this.selectedGroups.Clear();
 			this.EntitiesByLayer.Clear();
 			this.LayerSet.Clear();
-			this.cl.Clear();
+			this.groups.Clear();
 
 			// The buffer is emptied before the Clear record is added, so that record becomes the
 			// only entry. Undoing Clear throws NotSupportedException.
@@ -734,7 +734,7 @@ namespace ArtDataSet
 				// considered.
 				if (parent != null)
 				{
-					ClosedShape shapeParent = entity.OutsideShape;
+					Entity shapeParent = entity.OutsideShape;
 					if (shapeParent != parent)
 						continue;
 				}

@@ -167,14 +167,14 @@ namespace ArtDataSet
         public void SelectItem(int index)
         {
             // An index not in cm is ignored.
-            if (cm.ContainsKey(index))
-                SelectItem(cm[index]);
+            if (entities.ContainsKey(index))
+                SelectItem(entities[index]);
         }
 
         public void UnSelectItem(int index)
         {
-            if (cm.ContainsKey(index))
-                UnSelectItem(cm[index]);
+            if (entities.ContainsKey(index))
+                UnSelectItem(entities[index]);
         }
 
         public void SelectItem(Entity entity)
@@ -186,12 +186,12 @@ namespace ArtDataSet
             else
             {
                 // An entity that is already selected is left alone and no change is logged.
-                if (!cp.ContainsKey(entity.EntityID))
+                if (!selectedIndividualEntities.ContainsKey(entity.EntityID))
                 {
-                    cp.Add(entity.EntityID, entity);
+                    selectedIndividualEntities.Add(entity.EntityID, entity);
 
                     ChangeRecord cr = new ChangeRecord();
-                    cr.Type = ChangeType.SelectionChanged;
+                    cr.SetType(ChangeType.SelectionChanged);
                     cr.AddChange(entity);
                     LogChange(cr, false);
                 }
@@ -209,14 +209,14 @@ namespace ArtDataSet
         //No real need to deal with the ShapeInGroup option here, since you can't select a part of a group anyway
         public void SelectItem(Group group)
         {
-            if (!cq.ContainsKey(group.ID))
+            if (!selectedGroups.ContainsKey(group.ID))
             {
-                cq.Add(group.ID, group);
+                selectedGroups.Add(group.ID, group);
 
                 // The record for a group selection carries only the change type, with no entity
                 // attached.
                 ChangeRecord cr = new ChangeRecord();
-                cr.Type = ChangeType.SelectionChanged;
+                cr.SetType(ChangeType.SelectionChanged);
                 LogChange(cr, false);
             }
         }
@@ -229,12 +229,12 @@ namespace ArtDataSet
                 UnSelectItem(groupInEntity);
             else
             {
-                if (cp.ContainsKey(entity.EntityID))
+                if (selectedIndividualEntities.ContainsKey(entity.EntityID))
                 {
-                    cp.Remove(entity.EntityID);
+                    selectedIndividualEntities.Remove(entity.EntityID);
 
                     ChangeRecord cr = new ChangeRecord();
-                    cr.Type = ChangeType.SelectionChanged;
+                    cr.SetType(ChangeType.SelectionChanged);
                     cr.AddChange(entity);
                     LogChange(cr, false);
                 }
@@ -252,12 +252,12 @@ namespace ArtDataSet
         public void UnSelectItem(Group group)
         {
             //remove the item from seleciton
-            if (cq.ContainsKey(group.ID))
+            if (selectedGroups.ContainsKey(group.ID))
             {
-                cq.Remove(group.ID);
+                selectedGroups.Remove(group.ID);
 
                 ChangeRecord cr = new ChangeRecord();
-                cr.Type = ChangeType.SelectionChanged;
+                cr.SetType(ChangeType.SelectionChanged);
                 LogChange(cr, false);
             }
         }
@@ -284,7 +284,7 @@ namespace ArtDataSet
             {
                 throw new ArgumentNullException("entity");
             }
-            if (cp.ContainsKey(entity.EntityID))
+            if (selectedIndividualEntities.ContainsKey(entity.EntityID))
                 return true;
             // A grouped entity counts as selected when its group is, even though the entity itself
             // is not in cp.
@@ -300,7 +300,7 @@ namespace ArtDataSet
             {
                 throw new ArgumentNullException("group");
             }
-            return (cq.ContainsKey(group.ID));
+            return (selectedGroups.ContainsKey(group.ID));
         }
 
         public void SelectAllOnLayer(List<Entity> entityList, string layer)
@@ -748,11 +748,11 @@ namespace ArtDataSet
         {
             // Clears entity and group selection together and always logs a change, even when
             // nothing was selected.
-            cp.Clear();
-            cq.Clear();
+            selectedIndividualEntities.Clear();
+            selectedGroups.Clear();
 
             ChangeRecord cr = new ChangeRecord();
-            cr.Type = ChangeType.SelectionChanged;
+            cr.SetType(ChangeType.SelectionChanged);
             LogChange(cr, false);
         }
 
@@ -844,7 +844,7 @@ namespace ArtDataSet
             // lists the loose entities and groups as they were passed.
             cr.AddChange(objectEntities.ToArray());
             cr.AddChange(objectGroups.ToArray());
-            cr.Type = ChangeType.Group;
+            cr.SetType(ChangeType.Group);
             foreach (Entity entity in objectEntities)
             {
                 // Loose entities are unselected first, because once grouped they can only be
@@ -858,7 +858,7 @@ namespace ArtDataSet
                 objectEntities.AddRange(UngroupIgnoreLinks(group));
             }
             Group newGroup = new Group(objectEntities);
-            cl.Add(newGroup.ID, newGroup);
+            groups.Add(newGroup.ID, newGroup);
             cr.AddChange(newGroup);
             LogChange(cr);
             return newGroup;
@@ -870,20 +870,20 @@ namespace ArtDataSet
             {
                 throw new ArgumentNullException("group");
             }
-            if (!cl.ContainsKey(group.ID))
+            if (!groups.ContainsKey(group.ID))
             {
                 // Only groups registered in cl can be dissolved.
                 throw new ArgumentException(CaldaRen.Properties.Resources.TSDKGroupBelongstoAnother, "group");
             }
             ChangeRecord cr = new ChangeRecord();
-            cr.Type = ChangeType.Ungroup;
+            cr.SetType(ChangeType.Ungroup);
             cr.AddRemovedGroup(group);
-            cl.Remove(group.ID);
+            groups.Remove(group.ID);
             // Dropping the group from cq keeps the selection from naming a group that no longer
             // exists.
-            if (cq.ContainsKey(group.ID))
+            if (selectedGroups.ContainsKey(group.ID))
             {
-                cq.Remove(group.ID);
+                selectedGroups.Remove(group.ID);
             }
             LogChange(cr);
             return group.Entities;

@@ -421,7 +421,7 @@ namespace ArtDataSet
 		public Group GetGroup(int index)
 		{
 			// Null when no group has that index.
-			return this.cl.ContainsKey(index) ? this.cl[index] : null;
+			return this.groups.ContainsKey(index) ? this.groups[index] : null;
 		}
 
 		/// <summary>
@@ -502,7 +502,7 @@ namespace ArtDataSet
 			change.SetChangeType(ChangeType.Link);
 			change.SetLinkData(linkData);
 			// The order is copied before anything changes so undo can restore it.
-			change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.co));
+			change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.cutOrder));
 
 			#region Adjust shape linking in a thread safe way
 
@@ -522,7 +522,7 @@ namespace ArtDataSet
 			#endregion  // Adjust shape linking in a thread safe way
 
 			int desitnationLoc =
-				this.co.IndexOf(
+				this.cutOrder.IndexOf(
 					new KeyValuePair<Entity, int>(linkData.Destination, linkData.DestinationToolpathIndex));
 			// Only the head of a linked chain is kept in the output order, so walk back along
 			// PreviousLink to find the head of the chain the source belongs to.
@@ -536,30 +536,30 @@ namespace ArtDataSet
 				curLink = start.GetToolPathAtIndex(startTPIndex).PreviousLink;
 			}
 
-			int startLocation = this.co.IndexOf(new KeyValuePair<Entity, int>(start, startTPIndex));
+			int startLocation = this.cutOrder.IndexOf(new KeyValuePair<Entity, int>(start, startTPIndex));
 			// When the head was not in the order yet, the destination entry is dropped and the
 			// head appended, so the joined chain appears once.
 			if (startLocation < 0)
 			{
 				//This isn't already in the ordering, so remove the desitnation
 				if (desitnationLoc >= 0)
-					this.co.RemoveAt(desitnationLoc);
+					this.cutOrder.RemoveAt(desitnationLoc);
 
-				this.co.Add(new KeyValuePair<Entity, int>(start, startTPIndex));
+				this.cutOrder.Add(new KeyValuePair<Entity, int>(start, startTPIndex));
 			}
 			else
 			{
 				if (desitnationLoc >= 0)
 				{
-					this.co.RemoveAt(desitnationLoc);
+					this.cutOrder.RemoveAt(desitnationLoc);
 					if (startLocation < desitnationLoc)
 					{
-						this.co.Insert(desitnationLoc, new KeyValuePair<Entity, int>(start, startTPIndex));
+						this.cutOrder.Insert(desitnationLoc, new KeyValuePair<Entity, int>(start, startTPIndex));
 						// Example: with co = [H, X, D], removing D gives [H, X], inserting H at 2
 						// gives [H, X, H], and removing index 0 leaves [X, H], so the joined chain
 						// takes the later of the two places. When the head comes after the
 						// destination, only the destination entry is dropped.
-						this.co.RemoveAt(startLocation);
+						this.cutOrder.RemoveAt(startLocation);
 					}
 				}
 			}
@@ -612,7 +612,7 @@ namespace ArtDataSet
 
 			ChangeRecord change = new ChangeRecord();
 			change.SetChangeType(ChangeType.DeLink);
-			change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.co));
+			change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.cutOrder));
 
 			// The tool path must have a next link; without one the lock below throws a
 			// NullReferenceException.
@@ -645,13 +645,13 @@ namespace ArtDataSet
 
 					// The destination is inserted right after the chain head, so it becomes the
 					// head of its own chain in the output order.
-					int startLoc = co.IndexOf(new KeyValuePair<Entity, int>(start, startTPIndex));
+					int startLoc = cutOrder.IndexOf(new KeyValuePair<Entity, int>(start, startTPIndex));
 
 					// Insert a new start into the ordering
 					if (startLoc >= 0)
 					{
 						//Add the destination after the start point;
-						this.co.Insert(startLoc + 1,
+						this.cutOrder.Insert(startLoc + 1,
 							new KeyValuePair<Entity, int>(previousLD.Destination, previousLD.DestinationToolpathIndex));
 					}
 
@@ -725,7 +725,7 @@ namespace ArtDataSet
 					ChangeRecord change = new ChangeRecord();
 
 					// Snapshot taken before the output order is changed.
-					change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.co));
+					change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.cutOrder));
 
 					this.RemoveFillFromOutputOrder(cs, tpIndex);
 					// Prefill indices are fill indices, so they get toolpathIndex, not tpIndex,
@@ -827,12 +827,12 @@ namespace ArtDataSet
 				// its index move up first.
 				if (shape.ThreadMillCount() == 0)
 				{
-					this.co.Add(new KeyValuePair<Entity, int>(shape, fillIndex));
+					this.cutOrder.Add(new KeyValuePair<Entity, int>(shape, fillIndex));
 				}
 				else
 				{
 					// need to update output order...
-					change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.co));
+					change.SetPreviousOutputOrder(new List<KeyValuePair<Entity, int>>(this.cutOrder));
 					this.InsertFillFromOutputOrder(shape, fillIndex);
 				}
 
@@ -844,7 +844,7 @@ namespace ArtDataSet
 				this.OnDataChanged(change, false);
 
 				// Both branches append the new entry last, so this is the fill's entry.
-				return this.co.Last();
+				return this.cutOrder.Last();
 			}
 		}
 
@@ -857,21 +857,21 @@ namespace ArtDataSet
 		{
 			// go through each output order and readjust the toolpath index
 			// by 1 if it has an index at or above the inserted index.
-			for (int i = this.co.Count - 1; i >= 0; i--)
+			for (int i = this.cutOrder.Count - 1; i >= 0; i--)
 			{
-				var outputInstance = this.co[i];
+				var outputInstance = this.cutOrder[i];
 				if (outputInstance.Key.EntityID == shape.EntityID)
 				{
-                    int index = this.co[i].Value;
+                    int index = this.cutOrder[i].Value;
 					if (index >= fillIndex)
 					{
-                        this.co.RemoveAt(i);
-						this.co.Insert(i, new KeyValuePair<Entity, int>(shape, index + 1));
+                        this.cutOrder.RemoveAt(i);
+						this.cutOrder.Insert(i, new KeyValuePair<Entity, int>(shape, index + 1));
 					}
 				}
 			}
 
-			this.co.Add(new KeyValuePair<Entity, int>(shape, fillIndex));
+			this.cutOrder.Add(new KeyValuePair<Entity, int>(shape, fillIndex));
 		}
 		#endregion // Methods
 	}

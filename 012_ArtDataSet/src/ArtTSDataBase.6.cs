@@ -108,7 +108,7 @@ namespace ArtDataSet
 
                             for (x = contour.LinearToolPathCount() - 1; x >= 0; x--)
                             {
-                                ToolpathBase tp = (ToolpathBase)contour[x];
+                                ToolPath tp = contour.GetRawToolPath(x);
 
                                 if (!tp.IsCleanupPass)
                                 {
@@ -153,9 +153,9 @@ namespace ArtDataSet
                             #region ClosedContour
                             for (x = shape.ClosedToolPathCount() - 1; x >= 0; x--)
                             {
-                                if (!shape[x].IsCleanupPass)
+                                if (!shape.GetRawToolPath(x).IsCleanupPass)
                                 {
-                                    if (!shape[x].CheckToolpathValidity())
+                                    if (!shape.GetRawToolPath(x).CheckToolpathValidity())
                                     {
                                         RemoveToolPath(entity, x);
                                         count++;
@@ -479,12 +479,12 @@ namespace ArtDataSet
 
                 case ChangeType.ReplaceLeadin:
                     {
-                        ClosedShape cs = cr.Entity as ClosedShape;
-                        if (cs == null)
+                        ClosedShape closedShape = cr.Entity as ClosedShape;
+                        if (closedShape == null)
                         {
                             throw new ArgumentException("invalid entity", "cr");
                         }
-                        ReplaceLeadin(cs, cr.ToolpathIndex, cr.SegmentIndex, cr.PositionOnSegment, cr.LeadinParameters, cr.LeadoutParameters);
+                        ReplaceLeadin(closedShape, cr.ToolpathIndex, cr.SegmentIndex, cr.PositionOnSegment, cr.LeadinParameters, cr.LeadoutParameters);
                         break;
                     }
                 case ChangeType.Reverse:
@@ -541,7 +541,7 @@ namespace ArtDataSet
         IEnumerator<Entity> IEnumerable<Entity>.GetEnumerator()
         {
 
-            return cm.Values.GetEnumerator();
+            return entities.Values.GetEnumerator();
         }
 
 
@@ -753,12 +753,12 @@ namespace ArtDataSet
         /// </summary>
         public SafeLayersLibrary LayersLibrary
         {
-            get { return this.dc; }
+            get { return this._safeLayers; }
         }
 
         private void Set_LayersLibrary(SafeLayersLibrary value)
         {
-            this.dc = value;
+            this._safeLayers = value;
         }
 
 
@@ -770,10 +770,10 @@ namespace ArtDataSet
         /// </summary>
         public MaterialTemplates MaterialTemplates
         {
-            get { return this.dd; }
+            get { return this.materialTemplates; }
             set
             {
-                dd = value;
+                materialTemplates = value;
             }
         }
 
@@ -787,7 +787,7 @@ namespace ArtDataSet
             get
             {
                 //keep local since this value may change simultaneously with the call.
-                string returnValue = this.de;
+                string returnValue = this.currentDefaultLayer;
 
                 //don't allow a null value
                 if (returnValue == null)
@@ -800,7 +800,7 @@ namespace ArtDataSet
 
             set
             {
-                this.de = value;
+                this.currentDefaultLayer = value;
             }
         }
         #endregion
@@ -824,8 +824,8 @@ namespace ArtDataSet
         /// </summary>
         public List<Layer> LayersImported
         {
-            get { return this.df; }
-            set { this.df = value; }
+            get { return this.layersImported; }
+            set { this.layersImported = value; }
         }
 
 
@@ -839,7 +839,7 @@ namespace ArtDataSet
         public SafeDictionary<string, Layer> LayerSet
         {
             [DebuggerStepThrough]
-            get { return this.dg; }
+            get { return this._layerSet; }
         }
 
 
@@ -850,7 +850,7 @@ namespace ArtDataSet
         public SafeDictionary<string, SafeDictionary<int, Entity>> EntitiesByLayer
         {
             [DebuggerStepThrough]
-            get { return this.dh; }
+            get { return this._entitiesByLayer; }
         }
 
         #endregion
@@ -877,7 +877,7 @@ namespace ArtDataSet
 
                 BinaryFormatter serializer = new BinaryFormatter();
 
-                if (fileExtension.ToUpper() == ".TSLR")
+                if (fileExtension.ToUpper() != ".TSLR")
                 {
                     ArtDataSet.SaveFileTypes.SaveDatabaseFormat_1_6_0 BinarySaveFile = new ArtDataSet.SaveFileTypes.SaveDatabaseFormat_1_6_0(this);
 
@@ -996,7 +996,7 @@ namespace ArtDataSet
         /// <param name="settings">Settings for oversize using older save files</param>
         public void Load(string filename, SaveDatabaseSettings_1_5_0 settings)
         {
-            ct = new List<string>();
+            loadWarnings = new List<string>();
 
             using (FileStream inStream = new FileStream(filename, FileMode.Open))
             {
@@ -1082,15 +1082,15 @@ namespace ArtDataSet
 
                     if (settings != null)
                     {
-                        settings.Warnings.AddRange(ct);
+                        settings.Warnings.AddRange(loadWarnings);
                     }
 
                     Globals.ListMissingTools = false;
                 }
             }
 
-            ct.Clear();
-            ct = null;
+            loadWarnings.Clear();
+            loadWarnings = null;
         }
 
         #endregion Load
@@ -1129,12 +1129,12 @@ namespace ArtDataSet
                     //the CutOrder not be changed.
                     SetSheetNumber(e.ChangeRecord.Entity, enumerator.Current);
 
-                    if (ct == null)
+                    if (loadWarnings == null)
                     {
-                        ct = new List<string>();
+                        loadWarnings = new List<string>();
                     }
 
-                    ct.Add(string.Format("WorkSheet {0} is not defined.  The entity has been placed on WorkSheet {1} instead.", oldSheet, enumerator.Current));
+                    loadWarnings.Add(string.Format("WorkSheet {0} is not defined.  The entity has been placed on WorkSheet {1} instead.", oldSheet, enumerator.Current));
 
                 }
 

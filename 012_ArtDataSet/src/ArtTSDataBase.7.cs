@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Diagnostics;
-using CydeDor.Lines;
 using CydeDor;
 using System.Linq;
 using CaldaRen;
@@ -109,7 +108,7 @@ namespace ArtDataSet
     /// <summary>
     /// A class designed to determine properties about a change the user makes.
     /// </summary>
-    public class ChangeRecord
+    public partial class ChangeRecord
     {
         #region Class Variables
         /// <summary>

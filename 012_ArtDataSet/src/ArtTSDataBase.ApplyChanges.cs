@@ -42,7 +42,7 @@ namespace ArtDataSet
                     c.ToolpathsNeedUpdate = true;
                     // The new path is taken to be the last one, at index count minus one, so it is
                     // appended to co.
-                    co.Add(new KeyValuePair<Entity, int>(c, c.LinearToolPathCount() - 1));
+                    cutOrder.Add(new KeyValuePair<Entity, int>(c, c.LinearToolPathCount() - 1));
                 }
             }
             else
@@ -67,14 +67,14 @@ namespace ArtDataSet
                         // path, so appending its index to co is enough.
                         if (cs.FillCount() == 0 && cs.ThreadMillCount() == 0)
                         {
-                            co.Add(new KeyValuePair<Entity, int>(cs, cs.ClosedToolPathCount() - 1));
+                            cutOrder.Add(new KeyValuePair<Entity, int>(cs, cs.ClosedToolPathCount() - 1));
                         }
                         else
                         {
                             // Otherwise the new path sits in front of the fills or thread mills.
                             // co is copied before ReOrder so the record keeps the order as it was.
                             // Worked: 2 closed paths (after adding) give index 1.
-                            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(co));
+                            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
                             index = cs.ClosedToolPathCount() - 1;
                             ReOrder(cs, index);
                         }
@@ -87,13 +87,13 @@ namespace ArtDataSet
                         {
                             // This index assumes the new engraving is counted in FillCount. With 2
                             // closed paths and 3 fills after adding, it is 2 + 3 - 1 = 4.
-                            co.Add(new KeyValuePair<Entity, int>(cs, cs.ClosedToolPathCount() + cs.FillCount() - 1));
+                            cutOrder.Add(new KeyValuePair<Entity, int>(cs, cs.ClosedToolPathCount() + cs.FillCount() - 1));
                         }
                         else
                         {
                             // Thread mills follow this block, so the same snapshot-then-ReOrder
                             // step is taken as for closed paths.
-                            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(co));
+                            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
                             index = cs.ClosedToolPathCount() + cs.FillCount() - 1;
 
                             ReOrder(cs, index);
@@ -105,7 +105,7 @@ namespace ArtDataSet
                         // Thread mills are the last block, so the new one is the last raw path.
                         // Worked: 2 closed paths, 1 fill and 2 thread mills give 2 + 1 + 2 - 1 =
                         // 4.
-                        co.Add(new KeyValuePair<Entity, int>(cs, cs.ClosedToolPathCount() + cs.FillCount() + cs.ThreadMillCount() - 1));
+                        cutOrder.Add(new KeyValuePair<Entity, int>(cs, cs.ClosedToolPathCount() + cs.FillCount() + cs.ThreadMillCount() - 1));
                     }
                 }
             }
@@ -164,9 +164,9 @@ namespace ArtDataSet
 
             // co is snapshotted for the record, then every entry of this entity is dropped.
             // Walking backwards keeps RemoveAt from skipping the entry after a removed one.
-            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(co));
-            for (int i = co.Count - 1; i >= 0; i--)
-                if (co[i].Key.EntityID == entity.EntityID) co.RemoveAt(i);
+            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
+            for (int i = cutOrder.Count - 1; i >= 0; i--)
+                if (cutOrder[i].Key.EntityID == entity.EntityID) cutOrder.RemoveAt(i);
             entity.RemoveToolPaths();
             change.SetHashedRoot(entity);
             change.AddCauseChange(ChangeType.RemoveToolPaths);
@@ -206,7 +206,7 @@ namespace ArtDataSet
             ChangeRecord change = new ChangeRecord();
             // co is copied before RemoveTPO shifts indices, so the record keeps the order from
             // before the removal.
-            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(co));
+            change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
             RemoveTPO(entity, toolpathIndex);
             entity.RemoveToolPath(toolpathIndex);
             change.SetHashedRoot(entity);
@@ -258,7 +258,7 @@ namespace ArtDataSet
             circle.AddThreadMillRawToolPath(threadMill);
             // Thread mills are the last block of raw paths, so the new one sits at the last raw
             // index.
-            co.Add(new KeyValuePair<Entity, int>(circle, circle.GetRawToolPaths().Count - 1));
+            cutOrder.Add(new KeyValuePair<Entity, int>(circle, circle.GetRawToolPaths().Count - 1));
             ChangeRecord change = new ChangeRecord();
             change.SetHashedRoot(circle);
             change.AddToolpath(threadMill);
@@ -281,7 +281,7 @@ namespace ArtDataSet
                 // Multiple undo is turned on only if it was off, and turned off in finally only by
                 // the call that turned it on. The nested removals below then run inside one span,
                 // and an outer caller's span is left open.
-                bool hasMutli = ck;
+                bool hasMutli = isMultipleStepEnabled;
                 if (!hasMutli) EnableMutipleUndo();
 
                 try
@@ -301,7 +301,7 @@ namespace ArtDataSet
                     // after 2 prefills go it is 2 + 1 + 1 = 4.
                     index = toolpathIndex + cs.ClosedToolPathCount() + cs.FillCount();
                     ChangeRecord change = new ChangeRecord();
-                    change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(co));
+                    change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
                     RemoveTPO(cs, index);
                     cs.RemoveToolPath(index);
                     change.SetHashedRoot(cs);
@@ -325,19 +325,19 @@ namespace ArtDataSet
         /// </summary>
         void RemoveTPO(Entity e, int toolpathIndex)
         {
-            for (int i = co.Count - 1; i >= 0; i--)
+            for (int i = cutOrder.Count - 1; i >= 0; i--)
             {
-                KeyValuePair<Entity, int> p = co[i];
+                KeyValuePair<Entity, int> p = cutOrder[i];
                 if (p.Key.EntityID != e.EntityID) continue;
                 if (p.Value < toolpathIndex) continue;
-                if (p.Value == toolpathIndex) co.RemoveAt(i);
+                if (p.Value == toolpathIndex) cutOrder.RemoveAt(i);
                 else
                 {
-                    co.RemoveAt(i);
+                    cutOrder.RemoveAt(i);
                     // KeyValuePair is immutable, so the lowered entry is a new pair put back at
                     // the same position.
                     KeyValuePair<Entity, int> q = new KeyValuePair<Entity, int>(p.Key, p.Value - 1);
-                    co.Insert(i, q);
+                    cutOrder.Insert(i, q);
                 }
             }
         }
@@ -357,12 +357,12 @@ namespace ArtDataSet
             change.AddCauseChange(ChangeType.ChangeCutOrder);
             // The current list goes to the record and co becomes a copy, so the removals below do
             // not touch the list the record was given.
-            change.SetOldToolpathOrder(co);
+            change.SetOldToolpathOrder(cutOrder);
 
-            co = new List<KeyValuePair<Entity, int>>(co);
-            for (int i = co.Count - 1; i >= 0; i--)
+            cutOrder = new List<KeyValuePair<Entity, int>>(cutOrder);
+            for (int i = cutOrder.Count - 1; i >= 0; i--)
             {
-                Entity e = co[i].Key;
+                Entity e = cutOrder[i].Key;
                 // An entry is kept only when it is on another sheet and its entity, or the outside
                 // shape it sits in, is still in Entities. Entries for this sheet and for entities
                 // no longer present are dropped.
@@ -372,10 +372,10 @@ namespace ArtDataSet
 
                     if (flag) continue;
                 }
-                co.RemoveAt(i);
+                cutOrder.RemoveAt(i);
             }
             // The new order for the sheet goes after all kept entries.
-            co.AddRange(newCutOrder);
+            cutOrder.AddRange(newCutOrder);
             AddChangeRecord(change);
             ApplyChangeRecord(change);
         }
@@ -384,10 +384,10 @@ namespace ArtDataSet
         {
             ChangeRecord change = new ChangeRecord();
             change.AddCauseChange(ChangeType.ChangeCutOrder);
-            change.SetOldToolpathOrder(co);
+            change.SetOldToolpathOrder(cutOrder);
             // co becomes a new list, so neither the caller's sequence nor the list given to the
             // record is shared with it.
-            co = new List<KeyValuePair<Entity, int>>(newCutOrder);
+            cutOrder = new List<KeyValuePair<Entity, int>>(newCutOrder);
             AddChangeRecord(change);
             ApplyChangeRecord(change);
         }
@@ -401,7 +401,7 @@ namespace ArtDataSet
             ChangeRecord change = new ChangeRecord();
             change.AddCauseChange(ChangeType.AppendToCutOrder);
             change.SetOldToolpathOrder(part);
-            co.AddRange(part);
+            cutOrder.AddRange(part);
             AddChangeRecord(change);
             ApplyChangeRecord(change);
         }
@@ -431,8 +431,8 @@ namespace ArtDataSet
                 change.SetHashedRoot(entity);
                 // The previous start point, lead-in and lead-out are captured, and the record is
                 // added, before they are overwritten below.
-                change.PreviousStartSegmentNumber = tp.StartSegmentNumber;
-                change.PreviousStartPositionOnSegment = tp.StartPositionOnSegment;
+                change.SetPreviousSegmentIndex(tp.StartSegmentNumber);
+                change.SetPreviousPositionOnSegment(tp.StartPositionOnSegment);
                 change.PreviousLeadinParameters = tp.Leadin;
                 change.PreviousLeadoutParameters = tp.Leadout;
                 change.AddCauseChange(ChangeType.ReplaceLeadin);
@@ -486,7 +486,7 @@ namespace ArtDataSet
                 }
             }
 
-            entity.MoveInternal(dx, dy, dz);
+            entity.RawMove(dx, dy, dz);
 
             // Component records are applied before the root's.
             foreach (ChangeRecord chgrcd in processedChanges)
@@ -533,10 +533,10 @@ namespace ArtDataSet
         {
             ChangeRecord change = new ChangeRecord();
             change.AddCauseChange(ChangeType.Move);
-            change.PreviousDX = e.DX;
-            change.PreviousDY = e.DY;
-            change.PreviousDZ = e.DZ;
-            change.PreviousDTheta = e.DTheta;
+            change.SetPreviousDX(e.DX);
+            change.SetPreviousDY(e.DY);
+            change.SetPreviousDZ(e.DZ);
+            change.SetPreviousDTheta(e.DTheta);
             change.SetHashedRoot(e);
             ClosedShape theClosedShape = e as ClosedShape;
             if (theClosedShape != null)
@@ -613,7 +613,7 @@ namespace ArtDataSet
             AddChangeRecord(change);
             ApplyChangeRecord(change);
 
-            entity.ScaleInternal(center, scale);
+            entity.RawScaleFrom(center, scale);
 
             IList<DSegment2D> tt = entity.Segments;
             if (theClosedShape != null)
@@ -661,7 +661,7 @@ namespace ArtDataSet
                 }
             }
 
-            entity.RotateInternal(xCentre, yCentre, radians);
+            entity.RawRotate(xCentre, yCentre, radians);
 
             foreach (ChangeRecord chgrcd in processedChanges)
                 ApplyChangeRecord(chgrcd);
@@ -698,8 +698,8 @@ namespace ArtDataSet
                 entity.InternalOpenContours().Clear();
                 foreach (ClosedShape hole in change.PreviousHoles)
                 {
-                    cm.Add(hole.EntityID, hole);
-                    cn.Remove(hole.EntityID);
+                    entities.Add(hole.EntityID, hole);
+                    childEntities.Remove(hole.EntityID);
                     // Each released child becomes an outside shape with no parent. Its ID moves
                     // from cn to cm, the reverse of AddChildElement.
                     hole.IsOutsideShape = true;
@@ -707,8 +707,8 @@ namespace ArtDataSet
                 }
                 foreach (OpenContour contour in change.PreviousOpenContours)
                 {
-                    cm.Add(contour.EntityID, contour);
-                    cn.Remove(contour.EntityID);
+                    entities.Add(contour.EntityID, contour);
+                    childEntities.Remove(contour.EntityID);
                     contour.IsOutsideShape = true;
                     contour.SetOutsideShape(null);
                 }
@@ -746,8 +746,8 @@ namespace ArtDataSet
             change.SetHashedRoot(outside);
             change.AddChildEntity(inside);
             // The child's ID moves from cm to cn, the reverse of RemoveHierarchy.
-            cm.Remove(inside.EntityID);
-            cn.Add(inside.EntityID, inside);
+            entities.Remove(inside.EntityID);
+            childEntities.Add(inside.EntityID, inside);
             inside.SetOutsideShape(outside);
             AddChangeRecord(change);
             ApplyChangeRecord(change);
@@ -775,8 +775,8 @@ namespace ArtDataSet
             if (contour1.Layer != contour2.Layer) throw new ArgumentException("The contours are on different layers.", "contour2");
             if (contour1.Segments.Count == 0) throw new ArgumentException("The contour has no segments.", "contour1");
             if (contour2.Segments.Count == 0) throw new ArgumentException("The contour has no segments.", "contour2");
-            if (!cm.ContainsKey(contour1.EntityID)) throw new ArgumentException("The contour is not a top-level entity.", "contour1");
-            if (!cm.ContainsKey(contour2.EntityID)) throw new ArgumentException("The contour is not a top-level entity.", "contour2");
+            if (!entities.ContainsKey(contour1.EntityID)) throw new ArgumentException("The contour is not a top-level entity.", "contour1");
+            if (!entities.ContainsKey(contour2.EntityID)) throw new ArgumentException("The contour is not a top-level entity.", "contour2");
             if (!contour1.Segments[contour1.Segments.Count - 1].P23D.IsWithinDistance(contour2.Segments[0].P13D, tolerance))
                 throw new ArgumentException("The end of the contour does not meet the start of the other contour.", "contour1");
 
@@ -840,7 +840,7 @@ namespace ArtDataSet
             // Layer, sheet and properties come from contour1 only. The layers are equal by the
             // check above.
             change.Entity.Layer = contour1.Layer;
-            change.Entity.SetSheetNumberInternal(contour1.SheetNumber);
+            change.Entity.setSheetNumberSilently(contour1.SheetNumber);
             if (contour1.Properties != null)
             {
                 foreach (KeyValuePair<string, CProp> property in contour1.Properties)
@@ -856,11 +856,11 @@ namespace ArtDataSet
 
             // Both contours leave cm and cp, and the joined entity is added to cm before the
             // record is added.
-            cm.Remove(contour1.EntityID);
-            cm.Remove(contour2.EntityID);
-            if (cp.ContainsKey(contour1.EntityID)) cp.Remove(contour1.EntityID);
-            if (cp.ContainsKey(contour2.EntityID)) cp.Remove(contour2.EntityID);
-            cm.Add(change.Entity.EntityID, change.Entity);
+            entities.Remove(contour1.EntityID);
+            entities.Remove(contour2.EntityID);
+            if (selectedIndividualEntities.ContainsKey(contour1.EntityID)) selectedIndividualEntities.Remove(contour1.EntityID);
+            if (selectedIndividualEntities.ContainsKey(contour2.EntityID)) selectedIndividualEntities.Remove(contour2.EntityID);
+            entities.Add(change.Entity.EntityID, change.Entity);
             AddChangeRecord(change);
             ApplyChangeRecord(change);
 

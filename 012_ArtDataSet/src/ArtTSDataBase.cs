@@ -67,8 +67,8 @@ namespace ArtDataSet
             if (DataChanged != null)
             {
                 DatabaseChangedEventArgs e = new DatabaseChangedEventArgs();
-                e.ChangeRecord = changeRecord;
-                e.Apply = apply;
+                e.SetChangeRecord(changeRecord);
+                e.SetIsUndo(apply);
                 DataChanged.Invoke(this, e);
             }
         }
@@ -105,7 +105,7 @@ namespace ArtDataSet
                 return;
             // Selection changes are not undoable data changes, so they must never enter the undo
             // buffer.
-            if (cr.Type == ChangeType.SelectionChanged || cr.Type == ChangeType.Undefined)
+            if (cr.Type == ChangeType.SelectionChanged || cr.Type == ChangeType.None)
                 throw new ArgumentException("Attempted to access utility collection-editing function with invalid parameter eventType.");
             #endregion
 

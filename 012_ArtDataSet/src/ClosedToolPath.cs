@@ -13,7 +13,7 @@ namespace ArtDataSet
     /// <summary>
     /// The set of points on a curve that needs to be machined for a drag-knife shape.
     /// </summary>
-    public class ClosedToolPath : LinearToolPath
+    public partial class ClosedToolPath : LinearToolPath
     {
         #region Constructors
 
@@ -144,7 +144,7 @@ namespace ArtDataSet
         /// <summary>
         /// Whether this toolpath is for an out-hole (typically true) or an inner cavity (typically false)
         /// </summary>
-        public bool IsInnerToolpath { get { return mIsInnerToolpath; } }
+        public bool IsInnerToolpath { get { return mIsInnerToolpath; } internal set { SetIsInnerToolpath(value); } }
 
         internal void SetIsInnerToolpath(bool value)
         {
@@ -1393,7 +1393,7 @@ namespace ArtDataSet
         public LeadinParameters Leadin
         {
             get { return mLeadin; }
-
+            internal set { SetLeadin(value); }
         }
 
         internal void SetLeadin(LeadinParameters p)
@@ -1417,7 +1417,7 @@ namespace ArtDataSet
         public LeadoutParameters Leadout
         {
             get { return mLeadout; }
-
+            internal set { SetLeadout(value); }
         }
 
         internal void SetLeadout(LeadoutParameters p)

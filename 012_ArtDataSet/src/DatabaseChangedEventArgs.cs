@@ -3,7 +3,6 @@ using System;
 using CaldaRen;
 using ArtCollections;
 using CydeDor;
-using CydeDor.Text;
 
 using SettingsData.Constraints;
 using SettingsData;

@@ -12,7 +12,7 @@ namespace ArtDataSet
 	/// <summary>
 	/// Defines a collection of 2D segments and related properties specific to engraving.
 	/// </summary>
-	public class Engraving : ToolPath
+	public partial class Engraving : ToolPath
 	{
 
 

@@ -13,10 +13,10 @@ using System.Reflection;
 
 namespace ArtDataSet
 {
-  public abstract class Entity
+  public abstract partial class Entity
   {
     private Entity _outside;
-    public Entity OutsideShape { get { return this._outside; } }
+    public Entity OutsideShape { get { return this._outside; } internal set { this._outside = value; } }
     internal void setOutsideSilently(Entity val) { this._outside = val; }
 
     private bool _outsideshape = true;
@@ -41,6 +41,7 @@ namespace ArtDataSet
     public virtual int SheetNumber
     {
       get { return this._sheetnumber; }
+      internal set { setSheetNumberSilently(value); }
     }
     internal virtual void setSheetNumberSilently(int val)
     {
@@ -627,6 +628,7 @@ namespace ArtDataSet
     public virtual IList<DSegment2D> RawSegments
     {
       get { return this._rawSegs; }
+      internal set { setSegmentsSilently(value); }
     }
 
     internal virtual void setSegmentsSilently(IList<DSegment2D> val)
@@ -656,7 +658,7 @@ namespace ArtDataSet
       List<Entity> retVal = new List<Entity>();
       IList<DSegment2D> segments = list;
       // Every segment gets an empty layer name, so shapes are split only by endpoint gaps.
-      foreach (Entity e in Generate(new List<KeyValuePair<DSegment2D, string>>(segments.Map(seg => new KeyValuePair<DSegment2D, String>(seg, string.Empty))), tolerance, true))
+      foreach (Entity e in Generate(new List<KeyValuePair<DSegment2D, string>>(DelegateFunctions.Map(segments, seg => new KeyValuePair<DSegment2D, String>(seg, string.Empty))), tolerance, true))
       {
         retVal.Add(e);
       }
@@ -670,7 +672,7 @@ namespace ArtDataSet
     {
       IList<DSegment2D> sss = segs;
       // Every segment gets an empty layer name, so shapes are split only by endpoint gaps.
-      var _segToKVpair = new List<KeyValuePair<DSegment2D, string>>(sss.Map(seg => new KeyValuePair<DSegment2D, String>(seg, string.Empty)));
+      var _segToKVpair = new List<KeyValuePair<DSegment2D, string>>(DelegateFunctions.Map(sss, seg => new KeyValuePair<DSegment2D, String>(seg, string.Empty)));
       return Generate(_segToKVpair, tolerance, doArcCleanup);
     }
 
@@ -751,7 +753,7 @@ namespace ArtDataSet
       {
         if (currentShapeList.Count > 0)
         {
-          List<DSegment2D> curSegList = new List<DSegment2D>(currentShapeList.Map(kvp => kvp.Key));
+          List<DSegment2D> curSegList = new List<DSegment2D>(DelegateFunctions.Map(currentShapeList, kvp => kvp.Key));
           retVal.Add(GenerateEntity(curSegList, tolerance));
           retVal[retVal.Count - 1].Layer = currentShapeList[0].Value;
         }
@@ -775,7 +777,7 @@ namespace ArtDataSet
       }
 
       //make sure no segments are a null move, keeping one if all of them are.
-      IList<DSegment2D> nonNullSegs = new List<DSegment2D>(segs.Filter(s => s.P13D != s.P23D));
+      IList<DSegment2D> nonNullSegs = new List<DSegment2D>(DelegateFunctions.Filter(segs, s => s.P13D != s.P23D));
       if (nonNullSegs.Count == 0)
       {
         // When every segment has zero length, all but the last are removed from the caller's own
@@ -789,7 +791,7 @@ namespace ArtDataSet
       }
 
       //flat arcs become lines.
-      foreach (DSegment2D seg in segs.Map(s => (s is DArc2D && ((DArc2D)s).Bulge == 0.0) ? new DLine3D(s.P13D, s.P23D) : s))
+      foreach (DSegment2D seg in DelegateFunctions.Map(segs, s => (s is DArc2D && ((DArc2D)s).Bulge == 0.0) ? new DLine3D(s.P13D, s.P23D) : s))
         entity._rawSegs.Add(seg);
 
 
@@ -906,7 +908,7 @@ namespace ArtDataSet
       {
         retVal.NextLink.setReversedKeepSilently(
           new List<DSegment2D>(
-            retVal.NextLink.getUnreversedSegs().Map(
+            DelegateFunctions.Map(retVal.NextLink.getUnreversedSegs(),
               seg => UpdatedSegment(seg, dx, dy, dz, dtheta))));
       }
       retVal.setPreviousLinkSilently(tp.PreviousLink);

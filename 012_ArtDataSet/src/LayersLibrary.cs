@@ -4,7 +4,7 @@ namespace ArtDataSet {
     using System.Data;
     using System.Windows.Forms;
 
-    public class LayersLibrary : IEnumerable<SettingsData.ToolShopDataSet.LayerLibraryRow>, ICollection<Layer>, IDisposable {
+    public partial class LayersLibrary : IEnumerable<SettingsData.ToolShopDataSet.LayerLibraryRow>, ICollection<Layer>, IDisposable {
         SettingsData.ToolShopDataSet dataSet;
         BindingSource bindingSource;
         DataView dataView;

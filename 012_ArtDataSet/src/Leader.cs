@@ -194,44 +194,45 @@ namespace ArtDataSet
       /// Components are moved first and then the base entity, so both stay in step. Scale and
       /// Mirror use the same order.
       /// </summary>
-      internal override void Translate(double x, double y, double z)
+      internal override void RawMove(double x, double y, double z)
       {
          foreach (Entity shape in ((IComplexShape)this).ComponentShapes)
          {
-            shape.Translate(x, y, z);
+            shape.RawMove(x, y, z);
          }
-         base.Translate(x, y, z);
+         base.RawMove(x, y, z);
       }
 
-      internal override void Scale(double x, double y, double z)
+      internal override void RawRotate(double x, double y, double z)
       {
          foreach (Entity shape in ((IComplexShape)this).ComponentShapes)
          {
-            shape.Scale(x, y, z);
+            shape.RawRotate(x, y, z);
          }
-         base.Scale(x, y, z);
+         base.RawRotate(x, y, z);
       }
 
-      internal override void Mirror(DPoint3D first, DPoint3D second)
+      internal override void RawScaleFrom(DPoint3D first, DPoint3D second)
       {
          foreach (Entity shape in ((IComplexShape)this).ComponentShapes)
          {
-            shape.Mirror(first, second);
+            shape.RawScaleFrom(first, second);
          }
-         base.Mirror(first, second);
+         base.RawScaleFrom(first, second);
       }
 
       public override int SheetNumber
       {
          get { return base.SheetNumber; }
-         internal set
-         {
+      }
+
+      internal override void setSheetNumberSilently(int value)
+      {
             foreach (Entity shape in ((IComplexShape)this).ComponentShapes)
             {
-               shape.SheetNumber = value;
+               shape.setSheetNumberSilently(value);
             }
-            base.SheetNumber = value;
-         }
+            base.setSheetNumberSilently(value);
       }
 
       protected internal override bool ToolpathsNeedUpdate

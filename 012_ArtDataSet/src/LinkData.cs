@@ -8,7 +8,7 @@ namespace ArtDataSet
    /// Connection between toolpaths of two shapes. It holds the shapes, their toolpath indexes, the
    /// raw path and the computed link path, and raises PropertyChanged on each set.
    /// </summary>
-   public class LinkData : INotifyPropertyChanged
+   public partial class LinkData : INotifyPropertyChanged
    {
       private ClosedShape m_sourceRoot;
       private ClosedShape m_destRoot;

@@ -153,10 +153,10 @@ namespace ArtDataSet
 
     public void UnsafeMove(double dx, double dy, double dz)
     {
-      _UnsafeMove(dx, dy, dz);
+      RawMove(dx, dy, dz);
     }
 
-    internal override void _UnsafeMove(double dx, double dy, double dz)
+    internal override void RawMove(double dx, double dy, double dz)
     {
       // Text Shapes are already moved
       foreach (Entity leaderShape in LeaderLineShapes)
@@ -166,16 +166,16 @@ namespace ArtDataSet
         if (leaderShape is ClosedShape)
         {
           if (leaderShape.IsOutsideShape)
-            ((ClosedShape)leaderShape)._UnsafeMove(dx, dy, dz);
+            ((ClosedShape)leaderShape).RawMove(dx, dy, dz);
         }
         else if (leaderShape is OpenContour)
-          ((OpenContour)leaderShape)._UnsafeMove(dx, dy, dz);
+          ((OpenContour)leaderShape).RawMove(dx, dy, dz);
       }
       // Leaders are moved before the text part.
-      base._UnsafeMove(dx, dy, dz);
+      base.RawMove(dx, dy, dz);
     }
 
-    internal override void _UnsafeRotateAboutOrigin(double dx, double dy, double dTheta)
+    internal override void RawRotate(double dx, double dy, double dTheta)
     {
       // Text Shapes are already moved
       foreach (Entity leaderShape in LeaderLineShapes)
@@ -183,12 +183,12 @@ namespace ArtDataSet
         if (leaderShape is ClosedShape)
         {
           if (leaderShape.IsOutsideShape)
-            ((ClosedShape)leaderShape)._UnsafeRotateAboutOrigin(dx, dy, dTheta);
+            ((ClosedShape)leaderShape).RawRotate(dx, dy, dTheta);
         }
         else if (leaderShape is OpenContour)
-          ((OpenContour)leaderShape)._UnsafeRotateAboutOrigin(dx, dy, dTheta);
+          ((OpenContour)leaderShape).RawRotate(dx, dy, dTheta);
       }
-      base._UnsafeRotateAboutOrigin(dx, dy, dTheta);
+      base.RawRotate(dx, dy, dTheta);
     }
 
 
@@ -203,12 +203,12 @@ namespace ArtDataSet
     /// <summary>
     /// Leaders take the same sheet number so both parts stay on one sheet.
     /// </summary>
-    internal override void _SetSheetNumber(int newSheetNumber)
+    internal override void setSheetNumberSilently(int newSheetNumber)
     {
-      base._SetSheetNumber(newSheetNumber);
+      base.setSheetNumberSilently(newSheetNumber);
       foreach (Entity leaderShape in LeaderLineShapes)
       {
-        leaderShape._SetSheetNumber(newSheetNumber);
+        leaderShape.setSheetNumberSilently(newSheetNumber);
       }
     }
 

@@ -10,7 +10,7 @@ namespace ArtDataSet
   /// Open contour that keeps raw tool paths and a derived list of the same paths offset by DX, DY
   /// and rotated by DTheta. All access goes through _toolPathLock.
   /// </summary>
-  public class OpenContour : Entity
+  public partial class OpenContour : Entity
   {
 
     private List<LinearToolPath> _rawToolPathMemory = new List<LinearToolPath>();  // Raw tool path
@@ -44,7 +44,7 @@ namespace ArtDataSet
         LinearToolPath otherLtp = other._rawToolPathMemory[toolPathIndex];
         if (otherLtp.CleanupPass != null)
         {
-          int otherToolPathIndex = other._rawToolPathMemory.IndexOf(otherLtp.CleanupPass);
+          int otherToolPathIndex = other._rawToolPathMemory.IndexOf((LinearToolPath)otherLtp.CleanupPass);
           if (otherToolPathIndex >= 0)
             _rawToolPathMemory[toolPathIndex].CleanupPass = _rawToolPathMemory[otherToolPathIndex];
         }
@@ -192,7 +192,7 @@ namespace ArtDataSet
         {
           if (_rawToolPathMemory[index].CleanupPass != null)
           {
-            _rawToolPathUpdatedMemory[index].CleanupPass = _rawToolPathUpdatedMemory[_rawToolPathMemory.IndexOf(_rawToolPathMemory[index].CleanupPass)];
+            _rawToolPathUpdatedMemory[index].CleanupPass = _rawToolPathUpdatedMemory[_rawToolPathMemory.IndexOf((LinearToolPath)_rawToolPathMemory[index].CleanupPass)];
           }
         }
       }
@@ -371,7 +371,7 @@ namespace ArtDataSet
       cs.Layer = oc.Layer;
       cs.OutsideShape = oc.OutsideShape;
       cs.Properties = oc.Properties;
-      cs._SetSheetNumber(oc.SheetNumber);
+      cs.setSheetNumberSilently(oc.SheetNumber);
       // All flags are set so everything derived is rebuilt for the closed shape.
       cs.SegmentsNeedUpdate = true;
       cs.ToolpathsNeedUpdate = true;

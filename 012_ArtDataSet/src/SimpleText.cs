@@ -7,7 +7,7 @@ using CydeDor;
 using SettingsData;
 
 namespace ArtDataSet {
-	public class SimpleText : Entity, IComplexShape{
+	public partial class SimpleText : Entity, IComplexShape{
 		private int mArtCadStyleID;
 		private int mnLength = 0;
 		private double mdAngle;
@@ -399,52 +399,52 @@ namespace ArtDataSet {
       }
     }
     public void UnsafeMove(double dx, double dy, double dz) {
-      this.Move(dx, dy, dz);
+      this.RawMove(dx, dy, dz);
     }
 		/// <summary>
 		/// Unlike Move and Rotate, scaling applies to every child shape whatever its outside flag.
 		/// </summary>
-		internal override void Scale(DPoint3D refPt, DPoint3D scale) {
+		internal override void RawScaleFrom(DPoint3D refPt, DPoint3D scale) {
 			mBaseLocation = mBaseLocation.ScaleFrom(refPt.ToDPoint2D(), scale.X, scale.Y);
 			foreach(Entity shape in GetChildShapes()) {
-				shape.Scale(refPt, scale);
+				shape.RawScaleFrom(refPt, scale);
 			}
-			base.Scale(refPt, scale);
+			base.RawScaleFrom(refPt, scale);
 		}
     /// <summary>
     /// Only closed shapes flagged as outside and open contours are moved here. A closed shape in
     /// the letter list with its flag off is not moved by this loop.
     /// </summary>
-    internal override void Move(double dx, double dy, double dz) {
+    internal override void RawMove(double dx, double dy, double dz) {
 			foreach(Entity shape in Shapes) {
         if(shape is ClosedShape){
           if(shape.IsOutsideShape)
-            ((ClosedShape)shape).Move(dx, dy, dz);
+            ((ClosedShape)shape).RawMove(dx, dy, dz);
         }else if(shape is OpenContour){
-          ((OpenContour)shape).Move(dx, dy, dz);
+          ((OpenContour)shape).RawMove(dx, dy, dz);
         }
 			}
-			base.Move(dx, dy, dz);
+			base.RawMove(dx, dy, dz);
 		}
-		internal override void Rotate(double rCenterX, double rCenterY, double rDeltaTheta) {
+		internal override void RawRotate(double rCenterX, double rCenterY, double rDeltaTheta) {
 			foreach(Entity shape in Shapes) {
 				if(shape is ClosedShape) {
 					if (shape.IsOutsideShape)
-						((ClosedShape) shape).Rotate(rCenterX,rCenterY,rDeltaTheta);
+						((ClosedShape) shape).RawRotate(rCenterX,rCenterY,rDeltaTheta);
 				} else if(shape is OpenContour) {
-					((OpenContour)shape).Rotate(rCenterX,rCenterY,rDeltaTheta);
+					((OpenContour)shape).RawRotate(rCenterX,rCenterY,rDeltaTheta);
 				}
 			}
-			base.Rotate(rCenterX,rCenterY,rDeltaTheta);
+			base.RawRotate(rCenterX,rCenterY,rDeltaTheta);
 		}
     public override int SheetNumber {
       get { return base.SheetNumber; }
     }
-    internal override void SetSheetNumber(int SheetNumber) {
-			base.SetSheetNumber(SheetNumber);
+    internal override void setSheetNumberSilently(int SheetNumber) {
+			base.setSheetNumberSilently(SheetNumber);
 
 			foreach(Entity labelToolpath in LetterShapes) {
-				labelToolpath.SetSheetNumber(SheetNumber);
+				labelToolpath.setSheetNumberSilently(SheetNumber);
 			}
 		}
 
@@ -492,11 +492,11 @@ namespace ArtDataSet {
 			DPoint2D baseLocation = new DPoint2D(other.BaseLocation);
 			baseLocation.X -= other.BaselineLength;
 			SimpleText result = Create(text, other.FontName, other.FontStyle, other.Layer, other.Angle, other.ObliqueAngle, other.RelativeXScale, other.Height, baseLocation, other.Alignment);
-      result.SetSheetNumber(other.SheetNumber);
+      result.setSheetNumberSilently(other.SheetNumber);
 			// Rotation about the origin must come before the move. Reversing the order would place
 			// the text elsewhere.
-			result.Rotate(0,0,other.DTheta);
-			result.Move(other.DX,other.DY,other.DZ);
+			result.RawRotate(0,0,other.DTheta);
+			result.RawMove(other.DX,other.DY,other.DZ);
 			return result;
 		}
 

@@ -6,13 +6,13 @@ using CydeDor;
 using ProtoBuf;
 using SettingsData;
 
-namespace LordeBex
+namespace ArtDataSet
 {
   // Represents a graphical item composed of arcs, lines, piercepoints, and leadins.
   /// <summary>
   /// This class represents a closed shape, wot in real world is a shape of a part or what it is to be cut. This is made up of segments and tool paths which tell the machine how to cut this shape. This class represents all contours with the exception of open contours. For an open contour, use the OpenContour class. As of this version of libraries, the ClosedShape class can have parent-child relationships and ClosedShapes may have other ClosedShapes contained within it as well as open contours.
   /// </summary>
-  public class ClosedShape : Entity
+  public partial class ClosedShape : Entity
   {
     private List<ClosedShape> holes = new List<ClosedShape>();
     private List<OpenContour> openContours = new List<OpenContour>();
@@ -102,7 +102,7 @@ namespace LordeBex
 
         if (tp.CleanupPass != null)
         {
-          int index = other.closedToolPaths.IndexOf(tp.CleanupPass);
+          int index = other.closedToolPaths.IndexOf((ClosedToolPath)tp.CleanupPass);
 
           if (index >= 0)
           {
@@ -123,7 +123,7 @@ namespace LordeBex
 
         if (tp.CleanupPass != null)
         {
-          int index = other.fillTPs.IndexOf(tp.CleanupPass);
+          int index = other.fillTPs.IndexOf((Engraving)tp.CleanupPass);
 
           if (index >= 0)
           {
@@ -144,7 +144,7 @@ namespace LordeBex
 
         if (tp.CleanupPass != null)
         {
-          int index = other.threadToolPaths.IndexOf(tp.CleanupPass);
+          int index = other.threadToolPaths.IndexOf((ThreadMill)tp.CleanupPass);
 
           if (index >= 0)
           {
@@ -780,7 +780,7 @@ namespace LordeBex
         {
           if (this.closedToolPaths[i].CleanupPass != null)
           {
-            this.closedTPs[i].CleanupPass = this.closedTPs[this.closedToolPaths.IndexOf(this.closedToolPaths[i].CleanupPass)];
+            this.closedTPs[i].CleanupPass = this.closedTPs[this.closedToolPaths.IndexOf((ClosedToolPath)this.closedToolPaths[i].CleanupPass)];
           }
         }
 
@@ -799,7 +799,7 @@ namespace LordeBex
         {
           if (this.fillTPs[i].CleanupPass != null)
           {
-            this.engravings[i].CleanupPass = this.engravings[this.fillTPs.IndexOf(this.fillTPs[i].CleanupPass)];
+            this.engravings[i].CleanupPass = this.engravings[this.fillTPs.IndexOf((Engraving)this.fillTPs[i].CleanupPass)];
           }
         }
 
@@ -814,7 +814,7 @@ namespace LordeBex
         {
           if (this.threadToolPaths[i].CleanupPass != null)
           {
-            this.threadMills[i].CleanupPass = this.threadMills[this.threadToolPaths.IndexOf(this.threadToolPaths[i].CleanupPass)];
+            this.threadMills[i].CleanupPass = this.threadMills[this.threadToolPaths.IndexOf((ThreadMill)this.threadToolPaths[i].CleanupPass)];
           }
         }
       }
@@ -827,7 +827,7 @@ namespace LordeBex
     /// <param name="dy">Double new Y absolute position to shift to.</param>
     /// <param name="dz">Double new Z absolute position to shift to.</param>
     /// <param name="dtheta">Double new angular absolute position to shift to.</param>
-    internal override void SetPositionInternal(double dx, double dy, double dz, double dtheta) // friend access
+    internal override void RawTranslate(double dx, double dy, double dz, double dtheta) // friend access
     {
       // This compare must run before the base call, because DX, DY, DZ and DTheta still hold the
       // old values here. A change of angle forces a full bounds recompute. A pure move only adds
@@ -844,7 +844,7 @@ namespace LordeBex
       }
 
       // sets position for any shapes contained within this shape also.
-      base.SetPositionInternal(dx, dy, dz, dtheta);
+      base.RawTranslate(dx, dy, dz, dtheta);
     }
 
     /// <summary>
@@ -1104,22 +1104,22 @@ namespace LordeBex
     /// <param name="dx">X shift value to shift the geometry by.</param>
     /// <param name="dy">Y shift value to shift the geometry by.</param>
     /// <param name="dtheta">Angular shift value to shift the geometry by.</param>
-    internal override void RotateGeometryInternal(double dx, double dy, double dtheta) // friend access
+    internal override void RawMove(double dx, double dy, double dtheta) // friend access
     {
       lock (PropertyLock)
       {
-        base.RotateGeometryInternal(dx, dy, dtheta);
+        base.RawMove(dx, dy, dtheta);
 
         // Holes and open contours get the same transform as the outline, so they keep their place
         // relative to it.
         foreach (ClosedShape h in Holes)
         {
-          h.RotateGeometryInternal(dx, dy, dtheta);
+          h.RawMove(dx, dy, dtheta);
         }
 
         foreach (OpenContour open in OpenContours)
         {
-          open.RotateGeometryInternal(dx, dy, dtheta);
+          open.RawMove(dx, dy, dtheta);
         }
 
         cachedShift += new Vector3D(dx, dy, dtheta);
@@ -1133,21 +1133,21 @@ namespace LordeBex
     /// <param name="dx">Double value representing the center of the X-mirror line.</param>
     /// <param name="dy">Double value representing the center of the Y-mirror line.</param>
     /// <param name="dtheta">Double value representing the angle of the mirror line.</param>
-    internal override void FlipGeometryInternal(double dx, double dy, double dtheta) // friend access
+    internal override void RawRotate(double dx, double dy, double dtheta) // friend access
     {
       lock (PropertyLock)
       {
-        base.FlipGeometryInternal(dx, dy, dtheta);
+        base.RawRotate(dx, dy, dtheta);
 
         // Children are mirrored about the same line so they stay inside the flipped outline.
         foreach (ClosedShape h in Holes)
         {
-          h.FlipGeometryInternal(dx, dy, dtheta);
+          h.RawRotate(dx, dy, dtheta);
         }
 
         foreach (OpenContour open in OpenContours)
         {
-          open.FlipGeometryInternal(dx, dy, dtheta);
+          open.RawRotate(dx, dy, dtheta);
         }
 
         // Mirrored extents cannot be obtained by shifting the old ones, so a full recompute is
@@ -1172,20 +1172,20 @@ namespace LordeBex
     /// </summary>
     /// <param name="sheetNumber">Integer value representing the sheet that this shape is on.</param>
     [System.Runtime.CompilerServices.SpecialName]
-    internal override void set_SheetNumberInternal(int sheetNumber) // friend access
+    internal override void setSheetNumberSilently(int sheetNumber) // friend access
     {
-      base.set_SheetNumberInternal(sheetNumber);
+      base.setSheetNumberSilently(sheetNumber);
 
       // Children are given the sheet number as read back from this shape after the base set, so
       // they always end up on the same sheet as their parent.
       foreach (ClosedShape h in Holes)
       {
-        h.set_SheetNumberInternal(this.SheetNumber);
+        h.setSheetNumberSilently(this.SheetNumber);
       }
 
       foreach (OpenContour open in OpenContours)
       {
-        open.set_SheetNumberInternal(this.SheetNumber);
+        open.setSheetNumberSilently(this.SheetNumber);
       }
     }
 
@@ -1351,7 +1351,7 @@ namespace LordeBex
       oc.Layer = cs.Layer;
       oc.OutsideShape = cs.OutsideShape;
       oc.Properties = cs.Properties;
-      oc.set_SheetNumberInternal(cs.SheetNumber);
+      oc.setSheetNumberSilently(cs.SheetNumber);
 
       // All three flags are raised so that the new contour builds its segments, tool paths and
       // bounds on first use.

@@ -9,7 +9,7 @@ namespace ArtDataSet.SaveFileTypes
     /// This class is a versioned serializable form of the ClosedShape class.
     /// </summary>
     [Serializable()]
-    sealed class ClosedShapeData_1_5_1
+    sealed partial class ClosedShapeData_1_5_1
     {
         /// <summary>
         /// Holes and open contours are each stored as a full entity record, so their own segments,
@@ -52,7 +52,7 @@ namespace ArtDataSet.SaveFileTypes
             {
                 openContours.Add(new EntityData_1_5_1(openContour, null));
             }
-            foreach (ClosedToolPath toolPath in cs.ClosedToolPaths)
+            foreach (ClosedToolPath toolPath in cs.GetClosedextPaths())
             {
                 toolPaths.Add(new ToolPathData_1_5_1(toolPath, links));
                 if (toolPath.CleanupPass != null)
@@ -63,7 +63,7 @@ namespace ArtDataSet.SaveFileTypes
                     toolpathCleanupPassIndicies.Add(cs.GetClosedToolPathIndexOf(toolPath),cs.GetClosedToolPathIndexOf((ClosedToolPath)toolPath.CleanupPass));
                 }
             }
-            foreach (Engraving engraving in cs.Engravings)
+            foreach (Engraving engraving in cs.GetFillextPaths())
             {
                 engravings.Add(new ToolPathData_1_5_1(engraving, links));
                 if (engraving.CleanupPass != null)
@@ -73,7 +73,7 @@ namespace ArtDataSet.SaveFileTypes
                     engravingCleanupPassIndicies.Add(cs.GetFillIndexOf(engraving), cs.GetFillIndexOf((Engraving)engraving.CleanupPass));
                 }
             }
-            foreach (ThreadMill threadMill in cs.ThreadMills)
+            foreach (ThreadMill threadMill in cs.GetThreadMillextPaths())
             {
                 threadMills.Add(new ToolPathData_1_5_1(threadMill, links));
                 if (threadMill.CleanupPass != null)
@@ -179,7 +179,7 @@ namespace ArtDataSet.SaveFileTypes
     /// </summary>
     [Serializable()]
     [ProtoBuf.ProtoContract(UseProtoMembersOnly = true)]
-    sealed class ClosedShapeData_1_5_1_Proto
+    sealed partial class ClosedShapeData_1_5_1_Proto
     {
         [ProtoBuf.ProtoMember(1, AsReference = true, DynamicType = true)]
         ArrayList holes_proto = new ArrayList();
@@ -221,7 +221,7 @@ namespace ArtDataSet.SaveFileTypes
             {
                 openContours_proto.Add(new EntityData_1_5_1_Proto(openContour, null));
             }
-            foreach (ClosedToolPath toolPath in cs.ClosedToolPaths)
+            foreach (ClosedToolPath toolPath in cs.GetClosedextPaths())
             {
                 toolPaths_proto.Add(new ToolPathData_1_5_1_Proto(toolPath, links));
                 if (toolPath.CleanupPass != null)
@@ -229,7 +229,7 @@ namespace ArtDataSet.SaveFileTypes
                     toolpathCleanupPassIndicies_proto.Add(cs.GetClosedToolPathIndexOf(toolPath), cs.GetClosedToolPathIndexOf((ClosedToolPath)toolPath.CleanupPass));
                 }
             }
-            foreach (Engraving engraving in cs.Engravings)
+            foreach (Engraving engraving in cs.GetFillextPaths())
             {
                 engravings_proto.Add(new ToolPathData_1_5_1_Proto(engraving, links));
                 if (engraving.CleanupPass != null)
@@ -237,7 +237,7 @@ namespace ArtDataSet.SaveFileTypes
                     engravingCleanupPassIndicies_proto.Add(cs.GetFillIndexOf(engraving), cs.GetFillIndexOf((Engraving)engraving.CleanupPass));
                 }
             }
-            foreach (ThreadMill threadMill in cs.ThreadMills)
+            foreach (ThreadMill threadMill in cs.GetThreadMillextPaths())
             {
                 threadMills_proto.Add(new ToolPathData_1_5_1_Proto(threadMill, links));
                 if (threadMill.CleanupPass != null)

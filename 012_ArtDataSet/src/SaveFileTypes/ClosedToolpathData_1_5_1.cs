@@ -9,7 +9,7 @@ namespace ArtDataSet.SaveFileTypes
     /// in this record.
     /// </summary>
     [Serializable()]
-    internal sealed class ClosedToolpathData_1_5_1
+    internal sealed partial class ClosedToolpathData_1_5_1
     {
         private SettingsData.Toolpathing.LeadinParameters leadin;
         /// <summary>
@@ -70,7 +70,7 @@ namespace ArtDataSet.SaveFileTypes
     /// </summary>
     [Serializable()]
     [ProtoBuf.ProtoContract(UseProtoMembersOnly = true)]
-    internal sealed class ClosedToolpathData_1_5_1_Proto
+    internal sealed partial class ClosedToolpathData_1_5_1_Proto
     {
         [ProtoBuf.ProtoMember(1)]
         private SettingsData.Toolpathing.LeadinParameters leadin;

@@ -8,7 +8,7 @@ namespace ArtDataSet.SaveFileTypes
     /// This class is a versioned serializable form of a complex shape.
     /// </summary>
     [Serializable()]
-    sealed class ComplexShapeData_1_6_0
+    sealed partial class ComplexShapeData_1_6_0
     {
         /// <summary>
         /// Only SimpleText is supported. A null here means the record holds no data, and getEntity
@@ -55,7 +55,7 @@ namespace ArtDataSet.SaveFileTypes
     /// </summary>
     [Serializable()]
     [ProtoBuf.ProtoContract(UseProtoMembersOnly = true)]
-    sealed class ComplexShapeData_1_6_0_Proto
+    sealed partial class ComplexShapeData_1_6_0_Proto
     {
         [ProtoBuf.ProtoMember(1)]
         SimpleTextData_1_6_0_Proto simpleTextData_Proto;

@@ -9,7 +9,7 @@ namespace ArtDataSet.SaveFileTypes
     /// ClosedShapeData_1_5_1 rejects this type.
     /// </summary>
     [Serializable()]
-    internal sealed class EngravingData_1_5_1
+    internal sealed partial class EngravingData_1_5_1
     {
         SettingsData.Engraving.EngravingStrategy strategy;
         /// <summary>
@@ -63,7 +63,7 @@ namespace ArtDataSet.SaveFileTypes
     /// </summary>
     [Serializable()]
     [ProtoBuf.ProtoContract(UseProtoMembersOnly = true)]
-    internal sealed class EngravingData_1_5_1_Proto
+    internal sealed partial class EngravingData_1_5_1_Proto
     {
         [ProtoBuf.ProtoMember(1)]
         SettingsData.Engraving.EngravingStrategy_Proto_2_0 strategy_proto;

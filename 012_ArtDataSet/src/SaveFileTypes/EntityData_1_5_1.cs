@@ -7,7 +7,7 @@ namespace ArtDataSet.SaveFileTypes
     /// This class is a versioned serializable form of the Entity class.
     /// </summary>
     [Serializable()]
-    sealed class EntityData_1_5_1
+    sealed partial class EntityData_1_5_1
     {
         /// <summary>
         /// isClosedShape selects which of closedShapeData and openContourData is filled; the other

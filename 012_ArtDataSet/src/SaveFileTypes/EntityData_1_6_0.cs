@@ -13,7 +13,7 @@ namespace ArtDataSet.SaveFileTypes
     /// </summary>
     [Serializable]
     [SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible")]
-    internal sealed class EntityData_1_6_0
+    internal sealed partial class EntityData_1_6_0
     {
         private int id;
 

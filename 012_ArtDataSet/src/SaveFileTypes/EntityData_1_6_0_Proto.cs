@@ -16,7 +16,7 @@ namespace ArtDataSet.SaveFileTypes
     /// </summary>
     [Serializable]
     [ProtoContract(UseProtoMembersOnly = true)]
-    internal sealed class EntityData_1_6_0_Proto
+    internal sealed partial class EntityData_1_6_0_Proto
     {
         /// <summary>
         /// Tag numbers are the wire format. Changing or reusing one breaks existing files. Tag 1 is

@@ -7,7 +7,7 @@ namespace ArtDataSet.SaveFileTypes
 
     [Serializable]
     [SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible")]
-    internal sealed class GroupData_1_4_1
+    internal sealed partial class GroupData_1_4_1
     {
         private ArrayList entities = new ArrayList();
 

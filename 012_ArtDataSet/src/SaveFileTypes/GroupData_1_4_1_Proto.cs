@@ -7,7 +7,7 @@ namespace ArtDataSet.SaveFileTypes
 {
     [Serializable]
     [ProtoContract(UseProtoMembersOnly = true)]
-    internal sealed class GroupData_1_4_1_Proto
+    internal sealed partial class GroupData_1_4_1_Proto
     {
         /// <summary>
         /// Tag 1 holds the member ids. A List&lt;int&gt; carries the same content as the binary

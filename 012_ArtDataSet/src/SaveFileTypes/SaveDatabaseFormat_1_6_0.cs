@@ -485,7 +485,7 @@ namespace ArtDataSet.SaveFileTypes
                     }
                 }
 
-                dataBase.ee(cutOrderPairs);
+                dataBase.SetCutOrder(cutOrderPairs);
             }
             catch (Exception ex)
             {

@@ -13,7 +13,7 @@ namespace ArtDataSet.SaveFileTypes
 	#region LinkData_1_5_0
 	[Serializable]
 	[ProtoContract(UseProtoMembersOnly = true)]
-	internal sealed class LinkData_1_5_0
+	internal sealed partial class LinkData_1_5_0
 	{
 		public LinkData_1_5_0( LinkData e )
 		{
@@ -85,7 +85,7 @@ namespace ArtDataSet.SaveFileTypes
 	#region OpenContourData_1_5_1
 	
 	[Serializable]
-	internal sealed class OpenContourData_1_5_1
+	internal sealed partial class OpenContourData_1_5_1
 	{		
 		public OpenContourData_1_5_1( OpenContour e )
 		{
@@ -131,7 +131,7 @@ namespace ArtDataSet.SaveFileTypes
 
 	[Serializable]
 	[ProtoContract(UseProtoMembersOnly=true)]
-	internal sealed class OpenContourData_1_5_1_Proto
+	internal sealed partial class OpenContourData_1_5_1_Proto
 	{
 		public OpenContourData_1_5_1_Proto( OpenContour e )
 		{
@@ -271,7 +271,7 @@ namespace ArtDataSet.SaveFileTypes
 						if( this.settings == null || this.settings.RestoreOrphans )
 							entityLookup.Add( i.ID(), i.ToMemoryData() );
 						else
-							throw new InvalidOperationException( strings.EntityNoParentMessage );
+							throw new InvalidOperationException( Globals.EmbeddedStrings.ParentShapeNotSaved );
 					}
 				}
 				List<IList<Entity>> groupResults = new List<IList<Entity>>();
@@ -293,7 +293,7 @@ namespace ArtDataSet.SaveFileTypes
 						}
 						catch( KeyNotFoundException )
 						{
-							this.warningMessages.Add( strings.BadShapesInLink );
+							this.warningMessages.Add( Globals.EmbeddedStrings.NoLongerExists );
 						}
 					}
 				}
@@ -338,7 +338,7 @@ namespace ArtDataSet.SaveFileTypes
 				if( Exc is Serialization.SerializationException
 				|| Exc is InvalidOperationException
 				|| Exc is InvalidCastException )
-					throw new InvalidOperationException( strings.DatabaseNotReadable, Exc );
+					throw new InvalidOperationException( Globals.EmbeddedStrings.CorruptFile, Exc );
 				else
 					throw;
 			}

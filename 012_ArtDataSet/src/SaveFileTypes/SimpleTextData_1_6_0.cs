@@ -6,7 +6,7 @@ using CydeDor;
 namespace ArtDataSet.SaveFileTypes
 {
     [Serializable]
-    internal sealed class SimpleTextData_1_6_0
+    internal sealed partial class SimpleTextData_1_6_0
     {
         string strText = string.Empty;
         string strFont = string.Empty;

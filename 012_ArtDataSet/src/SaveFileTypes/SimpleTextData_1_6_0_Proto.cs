@@ -9,7 +9,7 @@ namespace ArtDataSet.SaveFileTypes
 {
     [Serializable]
     [ProtoContract(UseProtoMembersOnly = true)]
-    internal sealed class SimpleTextData_1_6_0_Proto
+    internal sealed partial class SimpleTextData_1_6_0_Proto
     {
         [ProtoMember(1, AsReference = true, DynamicType = true)]
         private ArrayList letterShapes_Proto = new ArrayList();

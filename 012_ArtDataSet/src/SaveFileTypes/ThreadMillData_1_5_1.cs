@@ -8,7 +8,7 @@ using SettingsData.Toolpathing;
 namespace ArtDataSet.SaveFileTypes
 {
     [Serializable]
-    internal sealed class ThreadMillData_1_5_1
+    internal sealed partial class ThreadMillData_1_5_1
     {
         private ToolpathingStrategy strategy;
         private EngravingStrategy preFillStrategy;
@@ -23,7 +23,7 @@ namespace ArtDataSet.SaveFileTypes
                 preFillStrategy = new EngravingStrategy(mill.PrefillStrategy);
             baseCircle = new DCircle2D(mill.BaseCircle);
             isCleanupPass = mill.IsCleanupPass;
-            preFillToolpathIndicies = new ArrayList(mill.PrefillToolpathIndicies);
+            preFillToolpathIndicies = new ArrayList(mill.PrefillToolpathIndicies.ToList());
         }
 
         public ThreadMill ToThreadMill()

@@ -9,7 +9,7 @@ namespace ArtDataSet.SaveFileTypes
 {
     [Serializable]
     [ProtoContract(UseProtoMembersOnly = true)]
-    internal sealed class ThreadMillData_1_5_1_Proto
+    internal sealed partial class ThreadMillData_1_5_1_Proto
     {
         [ProtoMember(1)]
         private ToolpathingStrategy_Proto strategy_proto;

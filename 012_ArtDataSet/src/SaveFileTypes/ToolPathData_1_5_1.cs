@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.Serialization;
 using CydeDor;
-using ArtMachiningLogic;
 using ProtoBuf;
-using Settings;
 
 namespace ArtDataSet.SaveFileTypes
 {
@@ -12,7 +10,7 @@ namespace ArtDataSet.SaveFileTypes
 	/// The 1_5_1 version of the ToolPathData.
 	/// </summary>
 	[Serializable]
-	internal sealed class ToolPathData_1_5_1
+	internal sealed partial class ToolPathData_1_5_1
 	{
 		LinearToolPathData_1_5_1 linearToolpathData;
 		EngravingData_1_5_1 engravingData;
@@ -106,7 +104,7 @@ namespace ArtDataSet.SaveFileTypes
 	/// </summary>
 	[Serializable]
 	[ProtoContract(UseProtoMembersOnly=true)]
-	internal sealed class ToolPathData_1_5_1_Proto
+	internal sealed partial class ToolPathData_1_5_1_Proto
 	{
 		/// <summary>
 		/// Tag numbers are part of the saved format; renumbering makes existing files load into the

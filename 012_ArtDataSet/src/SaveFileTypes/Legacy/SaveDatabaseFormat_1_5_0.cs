@@ -263,7 +263,7 @@ namespace ArtDataSet.SaveFileTypes.Legacy
                 {
                     m.Link(link);
                 }
-                m.EntityOrders(entityOrderContent);
+                m.SetCutOrder(entityOrderContent);
             }
             catch (Exception ex)
             {
