@@ -9,6 +9,13 @@ namespace ArtDataSet
 		Leadin,
 		Leadout,
 		Overburn,
-		Bridge
+		Bridge,
+		/// <summary>A segment of an engraving that has no segment types, or of a thread mill pass's lead-in or main path.</summary>
+		RETRACT,
+		// The names 008's toolpath output uses for the same kinds.
+		Normal = Ordinary,
+		LeadIn = Leadin,
+		LeadOut = Leadout,
+		LEADOUT = Leadout
 	}
 }
