@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using ProtoBuf;
 
 namespace SettingsData
@@ -11,8 +12,29 @@ namespace SettingsData
     [Serializable]
     public class MaterialSetSaveData_1_5_0
     {
+        // The formatters keep the sheets as two arrays: SOAP reads a generic dictionary back with empty values.
+        [NonSerialized]
         private SortedDictionary<int, Material> sheets = new SortedDictionary<int, Material>();
+        private int[] sheetNumbers;
+        private Material[] sheetMaterials;
         private int currentSheet;
+
+        [OnSerializing]
+        private void OnSerializing(StreamingContext context)
+        {
+            sheetNumbers = new int[sheets.Count];
+            sheetMaterials = new Material[sheets.Count];
+            sheets.Keys.CopyTo(sheetNumbers, 0);
+            sheets.Values.CopyTo(sheetMaterials, 0);
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            sheets = new SortedDictionary<int, Material>();
+            for (int i = 0; sheetNumbers != null && i < sheetNumbers.Length; i++)
+                sheets.Add(sheetNumbers[i], sheetMaterials[i]);
+        }
 
         public MaterialSetSaveData_1_5_0()
         {

@@ -142,6 +142,7 @@ namespace Tests
 
                 other.OpenJob(file);
                 AssertSameJob(main.DataBase, other.DataBase);
+                Assert.All(SettingsData.Globals.GetWorkSheets(), n => Assert.NotNull(SettingsData.Globals.GetWorkSheetMaterial(n)));
             }
         }
 
