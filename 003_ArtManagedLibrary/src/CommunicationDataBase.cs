@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ART;
 using System.Xml;
 using System.IO.Compression;
 using System.Security.Cryptography;

@@ -16,6 +16,7 @@ using RalbeTec;
 using CydeDor;
 using SettingsData;
 using DataTools;
+using Methods = DataTools.Methods;
 
 
 namespace ArtManagedLibrary

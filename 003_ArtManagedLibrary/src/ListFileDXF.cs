@@ -174,7 +174,7 @@ namespace ArtManagedLibrary
 
             if (index == -1)
             {
-                this.layers.Add(new Layer(layer, LayerType.Cut));
+                this.layers.Add(new Layer(layer, LayerType.Cutting));
             }
         }
 

@@ -228,7 +228,7 @@ namespace ArtManagedLibrary
 					}
 				case "SPINDLENUMBER":
 					{
-						currentPP.SetSpindleSpeed(val);
+						currentPP.SetSpindleSpeed(val, false);
 						return true;
 					}
 				case "XPOSITION_ARC_PREV":
@@ -472,7 +472,7 @@ namespace ArtManagedLibrary
 					sheetsToExport.Add(Globals.WorkSheet);
 				foreach (int sheetNo in sheetsToExport)
 				{
-				    if (exportMode == ExportModeEnum.CurrentSelection)
+				    if (exportMode == ExportModeEnum.Selection)
 					cutOrder = dataSet.CutOrderOfSelection(
 							       dataSet.Selection);
 				    else
@@ -1759,11 +1759,11 @@ namespace ArtManagedLibrary
 				if (!currentToolNumber.HasValue || currentToolNumber.Value != toolNumber)
 				{
 					currentToolNumber = toolNumber;
-					foreach (string pp_line in _ToolpathMachineCode(hasExportedTC ? PPExportEvents.BeforeToolChange : PPExportEvents.BeforeFirstToolChange))
+					foreach (string pp_line in _ToolpathMachineCode(hasExportedTC ? PPExportEvents.BeforeSubsequentToolChange : PPExportEvents.BeforeFirstToolChange))
 						yield return pp_line;
 					currentPP.SetTNumber(toolNumber);
 					currentPP.SetToolParameters(outputObject);
-					foreach (string pp_line in _ToolpathMachineCode(hasExportedTC ? PPExportEvents.AfterToolChange : PPExportEvents.AfterFirstToolChange))
+					foreach (string pp_line in _ToolpathMachineCode(hasExportedTC ? PPExportEvents.SubsequentToolChange : PPExportEvents.FirstToolChange))
 						yield return pp_line;
 					hasExportedTC = true;
 				}
