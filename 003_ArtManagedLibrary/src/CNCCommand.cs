@@ -24,7 +24,7 @@ namespace ArtManagedLibrary {
 				}
 				case CNCCommandTypeEnum.GCode:
 				{
-					StringBuilder sb = new StringBuilder("<");
+					StringBuilder sb = new StringBuilder("<G");
 					sb.Append(PrimaryCodeNumber);
 					if (X.HasValue) sb.Append(" <X " + ConvertDoubleToCode(X.Value));
 					if (Y.HasValue) sb.Append(" <Y " + ConvertDoubleToCode(Y.Value));
@@ -339,7 +339,7 @@ namespace ArtManagedLibrary {
 			string gCodeI = @"(<\s*I\s*(?<I>" + val + @"\s*))?";
 			string gCodeJ = @"(<\s*J\s*(?<J>" + val + @"\s*))?";
 			string feed = @"(<\s*F\s*(?<F>" + val + @"\s*))?";
-			string gCode = @"(?<gCode>G\d\d)";
+			string gCode = @"G(?<gCode>\d+(\.\d+)?)";
 
 			// Match a G code command string into subgroups labeled with the names gCode, X, Y, Z, I, J, and F.
 			string gCodeCommand = @"^\s*(&|<\s*)?" + gCode + @"\s*" + gCodeX + gCodeY + gCodeZ + gCodeI + gCodeJ + feed + @"(>)?\s*$";
@@ -349,7 +349,7 @@ namespace ArtManagedLibrary {
 			string otherCommands = @"^\s*(&|<\s*)?" + feedRate + @"(>)?\s*$";
 			Regex otherCommandsRegex = new Regex(otherCommands);
 			// Match code with anything within parenthesis following it.
-			string generalCommands = @"^\s*(&|<\s*)?(?<code>" + @"([^\(<& ]*)" + @")((\(\s*(?<data>([^\(\)]|(\(\))|(\(Data\)))*)\s*\))\s*)*(>)?\s*$";
+			string generalCommands = @"^\s*(&|<\s*)?(?<code>" + @"([^\(<& \d\.-]*)" + @")(?<pCodeLetter>-?\d+(\.\d*)?)?((\(\s*(?<data>([^\(\)]|(\(\))|(\(Data\)))*)\s*\))\s*)*(>)?\s*$";
 			Regex generalCommandsRegex = new Regex(generalCommands);
 
 			// The order matters. A line that is a G code is never tried as a bare feed rate or a
@@ -398,6 +398,7 @@ namespace ArtManagedLibrary {
 				result.CommandType = CNCCommandTypeEnum.FCode;
 				Match match = otherCommandsRegex.Match(command);
 				result.FeedRate = double.Parse(match.Groups["F"].Value);
+				result.PrimaryCodeNumber = match.Groups["F"].Value.Trim();
 				return result;
 			} else if (generalCommandsRegex.IsMatch(command)) {
 				CNCCommand result = new CNCCommand();
@@ -411,8 +412,8 @@ namespace ArtManagedLibrary {
 					switch (name) {
 						case "code":
 							result.CodeLetter = val2.Value;
-							// Only a code that is exactly "M" becomes MCode. "M30" stays
-							// GeneralCode with CodeLetter "M30".
+							// Only a code that is exactly "M" becomes MCode. "M30" is an
+							// MCode with number "30"; "MX30" stays GeneralCode "MX".
 							if (result.CodeLetter == "M")
 								result.CommandType = CNCCommandTypeEnum.MCode;
 							break;
@@ -459,11 +460,11 @@ namespace ArtManagedLibrary {
 					Parameters.Add(new CNCCommand((CNCCommand)o));
 				else
 					Parameters.Add(o);
-			Material = other.Material;
+			material = other.material;
 			Text = other.Text;
-			Thickness = other.Thickness;
-			Width = other.Width;
-			Height = other.Height;
+			thickness = other.thickness;
+			width = other.width;
+			height = other.height;
 		}
 
 		private CNCCommandTypeEnum commandType;
