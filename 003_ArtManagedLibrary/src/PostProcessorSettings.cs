@@ -896,9 +896,9 @@ namespace ArtManagedLibrary {
           RegexOptions.IgnoreCase | RegexOptions.Singleline);
       }
 
-      // The pattern matches '<' and the text after it up to, but not including, the next '>'.
+      // The pattern matches '<', the text after it and the next '>'.
       var replace = Regex.Replace(CodeBlock,
-                                  @"<([^>]*)",
+                                  @"<([^>]*)>",
                                   new MatchEvaluator(
                                       delegate(Match m) {
                                         if (m == null) return string.Empty;
@@ -918,7 +918,7 @@ namespace ArtManagedLibrary {
                                           token = token.Remove(digitIndex, token.Length - digitIndex - 1); // Kill ":6"
                                         }
 
-                                        string key = token;
+                                        string key = token.Trim('<', '>');
 
                                         switch (key) {
                                           #region Keys
@@ -1038,7 +1038,7 @@ namespace ArtManagedLibrary {
                                       }));
 
       // more replacements to perform until we have parsed out all the tokens
-      if (Regex.IsMatch(replace, @"<([^>]*)")) {
+      if (Regex.IsMatch(replace, @"<([^>]*)>")) {
         // Replacement values that still contain '<' are expanded again with the same commit mode.
         replace = ConvertBlockKeysToValues(replace, commitModals);
       }
