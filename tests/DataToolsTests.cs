@@ -159,6 +159,8 @@ namespace Tests
                 Assert.Equal(4, joined.RawSegments.Count);
                 Assert.Equal("CUT", joined.Layer);
                 Assert.Equal(new Entity[] { joined, apart }.OrderBy(e => e.EntityID), db.OrderBy(e => e.EntityID));
+                // Closing the window the progress window hangs from ends its thread too.
+                main.Close();
             }
 
             // A segment shorter than the limit goes; its neighbours meet at its middle.

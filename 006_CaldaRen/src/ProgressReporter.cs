@@ -85,8 +85,11 @@ namespace CaldaRen
                 {
                     lock ("ProgressReporter")
                     {
-                        if (UIThread == null)
+                        // The loop ends when the first open form closes; a later reporter
+                        // starts a new one.
+                        if (UIThread == null || !UIThread.IsAlive)
                         {
+                            ProgressHost = null;
                             // Background thread, so it does not keep the process alive. The loop
                             // waits up to about one second for the host handle.
                             UIThread = new System.Threading.Thread(RunMessageLoop);
@@ -103,7 +106,7 @@ namespace CaldaRen
                         }
                     }
 
-                    while (ProgressHost == null) System.Threading.Thread.Sleep(1);
+                    while (ProgressHost == null || !ProgressHost.IsHandleCreated) System.Threading.Thread.Sleep(1);
                     // Called from any other thread, the whole lookup is repeated on the host
                     // thread, so the reporter form is created there.
                     if (ProgressHost.InvokeRequired)
