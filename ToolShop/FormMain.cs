@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ArtDataSet;
+using ArtDisplay;
+using Qios.DevSuite.Components.Ribbon;
 using SettingsData;
 
 namespace ToolShop
@@ -16,6 +18,12 @@ namespace ToolShop
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
         private readonly ArtTSDataBase dataBase;
         private const string JobFileFilter = "Job files (*.tslr)|*.tslr|All files (*.*)|*.*";
+        private readonly QRibbon ribbon = new QRibbon { Dock = DockStyle.Top, Height = 120 };
+        private readonly ToolStripPanel toolStrips = new ToolStripPanel { Dock = DockStyle.Top };
+        private readonly StatusStrip statusStrip = new StatusStrip();
+        private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
+        private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
+        private FormDisplay display;
 
         public FormMain()
         {
@@ -41,6 +49,10 @@ namespace ToolShop
             menu.Items.Add(file);
             MainMenuStrip = menu;
             Controls.Add(menu);
+
+            // The modules' ribbon pages and tool strips, and the command line and mouse position.
+            statusStrip.Items.AddRange(new ToolStripItem[] { commandLine, coordinates });
+            Controls.AddRange(new Control[] { toolStrips, ribbon, statusStrip });
         }
 
         /// <summary>The one job database, handed to each module.</summary>
@@ -83,6 +95,23 @@ namespace ToolShop
             }
         }
 
+        /// <summary>The display comes first: every other module asks for it.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+        }
+
+        /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
+        private Form OpenModule(Form module, string key)
+        {
+            module.MdiParent = this;
+            modules[key] = module;
+            module.GetType().GetMethod("SetDataBase", new[] { typeof(ArtTSDataBase) })?.Invoke(module, new object[] { dataBase });
+            module.Show();
+            return module;
+        }
+
         /// <summary>The modules, by the key their commands use.</summary>
         public IDictionary<string, Form> Modules => modules;
 
@@ -102,7 +131,8 @@ namespace ToolShop
         }
 
         /// <summary>
-        /// Runs a command: "MODULE:command" goes to that module's Execute; an unknown module is not broadcast.
+        /// Runs a command: "MODULE:command" goes to that module's Execute, with its line end (the display
+        /// reads a command only when it ends with one); an unknown module is not broadcast.
         /// </summary>
         public object Execute(object cmd)
         {
@@ -113,8 +143,125 @@ namespace ToolShop
             int colon = text.IndexOf(':');
             Form module;
             if (colon > 0 && modules.TryGetValue(text.Substring(0, colon), out module))
-                return module.GetType().GetMethod("Execute", new[] { typeof(string) })?.Invoke(module, new object[] { text.Substring(colon + 1) });
+                return module.GetType().GetMethod("Execute", new[] { typeof(string) })?.Invoke(module, new object[] { ((string)cmd).Substring(colon + 1) });
             return null;
+        }
+
+        // ---- What the modules look up on the main window by name (one method per name). ----
+
+        /// <summary>The command host FormDisplay talks to: this window.</summary>
+        public FormMain cg_Main => this;
+
+        /// <summary>A property of this window by name (FormDisplay asks for "cg_Main").</summary>
+        public object GetToolShopFormMainProerty(string name)
+        {
+            return GetType().GetProperty(name)?.GetValue(this, null);
+        }
+
+        /// <summary>A line for the command line.</summary>
+        public void Send_Text(string text)
+        {
+            commandLine.Text = text == null ? string.Empty : text.TrimEnd('\r', '\n');
+        }
+
+        /// <summary>Text goes to the command line (FormDisplay sends its wheel and zoom steps so); an item is disabled.</summary>
+        public void DisableMenus(object item)
+        {
+            if (item is string)
+                Send_Text((string)item);
+            else
+                SetEnabled(item, false);
+        }
+
+        /// <summary>Takes a module's ribbon pages into the main ribbon.</summary>
+        public void EnableMenus(object moduleRibbon)
+        {
+            QRibbon source = moduleRibbon as QRibbon;
+            if (source == null || source == ribbon)
+                return;
+            List<QRibbonPage> pages = new List<QRibbonPage>();
+            foreach (Control control in source.Controls)
+                if (control is QRibbonPage)
+                    pages.Add((QRibbonPage)control);
+            foreach (QRibbonPage page in pages)
+            {
+                source.Controls.Remove(page);
+                ribbon.Controls.Add(page);
+                page.Enabled = true;
+            }
+        }
+
+        /// <summary>A module's tool strip the main window keeps, switched off.</summary>
+        public void DisableToolbar(object strip)
+        {
+            SetEnabled(strip, false);
+        }
+
+        /// <summary>A module's tool strip shown on the main window.</summary>
+        public void EnableToolbar(object strip)
+        {
+            ToolStrip toolStrip = strip as ToolStrip;
+            if (toolStrip == null)
+                return;
+            if (toolStrip.Parent != toolStrips)
+                toolStrips.Join(toolStrip);
+            toolStrip.Visible = true;
+            toolStrip.Enabled = true;
+        }
+
+        /// <summary>A module's button was pressed: the window its Tag carries comes forward.</summary>
+        public void Menu_WaitCursor(object button)
+        {
+            Form module = (button as ToolStripItem)?.Tag as Form;
+            if (module != null && module.MdiParent == this)
+                module.Activate();
+        }
+
+        /// <summary>The mouse's world position, on the status bar.</summary>
+        public void ShowMouseCoordinates(double x, double y, double z)
+        {
+            coordinates.Text = string.Format("{0:0.###}, {1:0.###}, {2:0.###}", x, y, z);
+        }
+
+        /// <summary>The display (FormDraw).</summary>
+        public FormDisplay GetFormDisplay(string name)
+        {
+            return display;
+        }
+
+        /// <summary>The display, brought forward (FormSelect).</summary>
+        public FormDisplay ShowDisplay(string name)
+        {
+            if (display != null)
+                display.Activate();
+            return display;
+        }
+
+        /// <summary>A module by its command key ("VIEW" is the display).</summary>
+        public Form GetModuleWindow(string key)
+        {
+            Form module;
+            return key != null && modules.TryGetValue(key, out module) ? module : null;
+        }
+
+        /// <summary>A child window by its class name, with or without "Form" ("Display", "FormDisplay", "FormSelect").</summary>
+        public Form GetChildForm(string name)
+        {
+            foreach (Form module in modules.Values)
+            {
+                string type = module.GetType().Name;
+                if (string.Equals(type, name, StringComparison.OrdinalIgnoreCase) || string.Equals(type, "Form" + name, StringComparison.OrdinalIgnoreCase))
+                    return module;
+            }
+            return null;
+        }
+
+        private static void SetEnabled(object item, bool enabled)
+        {
+            if (item is Control)
+                ((Control)item).Enabled = enabled;
+            else if (item is ToolStripItem)
+                ((ToolStripItem)item).Enabled = enabled;
         }
     }
 }

@@ -134,7 +134,7 @@ namespace Qios.DevSuite.Components.Ribbon
     }
 
     /// <summary>A ribbon tab page: holds ribbon panels (Items) and shows their controls in a row.</summary>
-    public class QRibbonPage : FlowLayoutPanel
+    public class QRibbonPage : FlowLayoutPanel, ISupportInitialize
     {
         public QRibbonPage()
         {
@@ -159,6 +159,14 @@ namespace Qios.DevSuite.Components.Ribbon
         internal void RaiseActivated()
         {
             Activated?.Invoke(this, EventArgs.Empty);
+        }
+
+        void ISupportInitialize.BeginInit()
+        {
+        }
+
+        void ISupportInitialize.EndInit()
+        {
         }
 
         private void Refill()

@@ -17,10 +17,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
     using ArtDataSet;
     using System.Diagnostics.CodeAnalysis;
     using CydeDor;
-    using ART.Toolkit;
     using System.Security;
     using SettingsData;
-    using CydeDor.MiscHelpers;
 
     #endregion
 

@@ -2,14 +2,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 {
    using CaldaRen.DelegateTypes;
    using CaldaRen.StringUtils;
-   using ArtControlLibrary.DisplayComponent.Appearance;
-   using ArtControlLibrary.DisplayComponent.DXControlTypes;
    using ArtControlLibrary.DisplayComponent.DXDisplay;
-   using ArtControlLibrary.DisplayComponent.DXModels;
    using ArtControlLibrary.DisplayComponent.DXTiming;
    using ArtControlLibrary.DisplayComponent.DXView;
    using ArtControlLibrary.DisplayComponent.VertexHandlers;
-   using ArtCollections.Collections;
    using ArtDataSet;
    using CydeDor;
    using ArtMessageBox;
@@ -359,11 +355,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                  // none. It is then raised to the highest sheet number found in any buffer key, so
                  // buffers left behind by sheets that have since been deleted still fall inside
                  // the loop below.
-                 int maxSheet = SettingsData.Globals.GetWorkSheets().Collapse((first, second) => Math.Max(first, second), 1);
+                 int maxSheet = DelegateFunctions.Collapse(SettingsData.Globals.GetWorkSheets(), (first, second) => Math.Max(first, second), 1);
                  foreach (string str in VertexBuffers.Keys)
                  {
                     int sheet;
-                    if (str.TryGetWorkSheetNumber(out sheet))
+                    if (Globals.TryGetWorkSheetNumber(str, out sheet))
                     {
                        maxSheet = Math.Max(maxSheet, sheet);
                     }

@@ -10,7 +10,6 @@ using System.Drawing;
 using CydeDor;
 using CaldaRen;
 using System.Collections.Generic;
-using Microsoft.VisualC;
 using SettingsData;
 using SettingsData.Toolpathing;
 using ArtControlLibrary.DisplayComponent.VertexHandlers;
@@ -27,7 +26,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
          * called when an existing DXF part is edited and the 'Pos' value of the part has been
          * changed. 
          */
-        public void RegenerateStartPointMarkersVB(List<StartPointData> startpoints, int workSheet, IReadOnlyIndexedCollection<string, ArtDataSet.Layer> systemLayers)
+        public void RegenerateStartPointMarkersVB(List<StartPointData> startpoints, int workSheet, SafeDictionary<string, ArtDataSet.Layer> systemLayers)
         {
             // Clear the vertex buffer for the start point markers
             LineSegmentList startPointMarkersVB = VertexBuffers[Globals.GetStartPointMarkerName(workSheet)];

@@ -6,7 +6,6 @@ using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX.DirectInput;
 using System.Threading;
-using Microsoft.VisualC;
 using System.IO;
 using Qios.DevSuite.Components;
 

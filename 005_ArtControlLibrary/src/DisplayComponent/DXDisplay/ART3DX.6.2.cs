@@ -123,7 +123,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 bridgesVB.BeginLayerRegion(curEntity.Layer, curEntity.EntityID.ToString());
 
                 OpenContour opencontour = (OpenContour)curEntity;
-                foreach (ToolPath path in opencontour.ToolPaths)
+                foreach (ToolPath path in opencontour.GetToolPaths())
                 {
                     SelectToolpathChildObjectType(curBridgeColor, currentColor, worksheetVB, bridgesVB, path, curEntity.EntityID, curEntity.Layer, scaleFactor);
                 }
@@ -151,12 +151,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 //All the toolpath
                 currentColor = SettingsData.Globals.ColorToolPath;
 
-                foreach (ClosedToolPath closedToolPath in complexE.ToolPaths)
+                foreach (ClosedToolPath closedToolPath in complexE.GetClosedToolPaths())
                 {
                     SelectToolpathChildObjectType(curBridgeColor, currentColor, worksheetVB, bridgesVB, closedToolPath, curEntity.EntityID, curEntity.Layer, scaleFactor);
                 }
 
-                foreach (Engraving curEngraving in complexE.Engravings)
+                foreach (Engraving curEngraving in complexE.GetFills())
                 {
                     SelectToolpathChildObjectType(curBridgeColor, currentColor, worksheetVB, bridgesVB, curEngraving, curEntity.EntityID, curEntity.Layer, scaleFactor);
                 }

@@ -2,18 +2,7 @@ using CaldaRen;
 using CaldaRen.Collections.Generic;
 using ArtControlLibrary;
 using CydeDor;
-using CydeDor.DataStructures.DCEL3;
-using CydeDor.DataStructures.HDS;
-using CydeDor.DataStructures.Quadtree.QuadtreeNode;
-using CydeDor.DataStructures.Quadtree.QuadtreeNode.Base;
-using CydeDor.Mesh3D.Coord;
-using CydeDor.Shape;
-using CydeDor.Shape.intersections.tvec2;
-using CydeDor.Util;
 using ArtMessageBox;
-using Collections;
-using Collections.Generic;
-using Collections.VertexBuffers;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -21,26 +10,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ArtDataSet;
-using Collections.VertexBuffers.Base;
-using Collections.VertexBuffers.Base.Handles;
-using Collections.VertexBuffers.Segments.Splits;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
-using ArtControlLibrary.FrameworkControls.Display;
-using ArtControlLibrary.InteractionTools;
-using ArtControlLibrary.InteractionTools.MoveEventArgs;
-using ArtControlLibrary.FrameworkControls.LayerSets;
-using ArPatternEditor.DisplayComponent.DXDisplay.Renderer;
-using JALDETO.Utils;
-using Point2d = CydeDor.Mesh3D.Coord.Point2d;
-using Point3d = CydeDor.Mesh3D.Coord.Point3d;
-using ArtControlLibrary.SnapSettings;
 using ArtControlLibrary.DisplayComponent;
-using DXDisplay.Filters;
 using Width = CaldaRen.Width;
-using CydeDor.Texture;
-using CydeDor.Util.Triangle_library;
-using ArPatternEditor.DisplayComponent.DXDisplay.Collision;
 
 namespace ArtControlLibrary.DisplayComponent.DXDisplay {
   public partial class ART3DX : UserControl {
@@ -484,12 +457,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
         OnCreateVertexBufferDragBox(m_pVertexBufferDragBox, null);
 
       }
-    }
-
-    void OnDeviceLost(object src, EventArgs e) {
-    }
-
-    void OnDeviceReset(object src, EventArgs e) {
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
     /// <summary>
     /// Just stores data.
     /// </summary>
-    public class CutOrderData
+    public partial class CutOrderData
     {
         /// <summary>
         /// Keeps the field defaults: empty layer, sheet 1, and the external-shape colour from

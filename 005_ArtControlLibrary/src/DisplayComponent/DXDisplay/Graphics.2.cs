@@ -434,7 +434,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             DeviceSettings current = new DeviceSettings();
 
             current.AdapterFormat = CurrentDeviceSettings.AdapterFormat;
-            current.AdapterOrdinal = CurrentDeviceSettings.AdapterOrdinal;
+            current.AdapterOrdinal = (int)CurrentDeviceSettings.AdapterOrdinal;
 
             if (windowType == DeviceType.Hardware)
             {

@@ -6,7 +6,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
     /// <summary>
     /// Contains the data associated with the rendering event.
     /// </summary>
-    public class RenderingEventArgs : EventArgs
+    public partial class RenderingEventArgs : EventArgs
     {
         /// <summary>
         /// Constructs a new <see cref="RenderingEventArgs"/> instance.

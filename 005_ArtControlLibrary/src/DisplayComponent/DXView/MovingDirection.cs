@@ -15,5 +15,14 @@ namespace ArtControlLibrary.DisplayComponent.DXView
         ORBITRIGHT = 7,
         ORBITUP = 8,
         ORBITDOWN = 9,
+        // The names FormDisplay uses for the same motions.
+        Left = SLIDELEFT,
+        Right = SLIDERIGHT,
+        Up = SLIDEUP,
+        Down = SLIDEDOWN,
+        OrbitLeft = ORBITLEFT,
+        OrbitRight = ORBITRIGHT,
+        OrbitUp = ORBITUP,
+        OrbitDown = ORBITDOWN,
     }
 }

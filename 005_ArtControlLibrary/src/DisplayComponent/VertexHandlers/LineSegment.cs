@@ -5,7 +5,7 @@ using System.Drawing;
 
 namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 {
-    public class LineSegment
+    public partial class LineSegment
     {
         Vector3 _p1;
         Vector3 _p2;
