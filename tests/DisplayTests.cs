@@ -273,8 +273,14 @@ namespace Tests
         }
             private static LinearToolPath ToolPathAlong(params DSegment2D[] segments)
         {
+            // A tool 2 wide cutting 6 deep, with no lead-in or lead-out.
+            Type type = SettingsData.Toolpathing.ToolTypeBuilder.GenerateToolType(new List<SettingsData.Toolpathing.ToolParameter>
+                { SettingsData.Toolpathing.ToolParameter.ToolName, SettingsData.Toolpathing.ToolParameter.CutWidth, SettingsData.Toolpathing.ToolParameter.Depth }, 1);
+            object tool = Activator.CreateInstance(type);
+            type.GetProperty(SettingsData.Toolpathing.ToolParameter.CutWidth.Name).SetValue(tool, 2.0);
+            type.GetProperty(SettingsData.Toolpathing.ToolParameter.Depth.Name).SetValue(tool, 6.0);
             LinearToolPath path = new LinearToolPath(new List<DSegment2D>(segments));
-            path.Strategy = new SettingsData.Toolpathing.ToolpathingStrategy();
+            path.Strategy = new SettingsData.Toolpathing.ToolpathingStrategy { MainTool = tool };
             return path;
         }
 

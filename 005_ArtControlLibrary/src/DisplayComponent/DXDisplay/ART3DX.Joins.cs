@@ -76,9 +76,14 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         {
             CreateSelectionMeshes();
             this.Resize += ART3DX_Resize;
-            // The constructor subscribed to the global worksheet manager; once the control and its
-            // device are disposed, a sheet change must not ask it to redraw.
-            this.Disposed += (s, e) => SettingsData.Globals.WorksheetManager.SheetPropertiesChanged -= _SheetManagerEvent;
+            // The constructor subscribed to the global worksheet manager and started the snap
+            // search; once the control and its device are disposed, a sheet change must not ask it
+            // to redraw and the search stops.
+            this.Disposed += (s, e) =>
+            {
+                SettingsData.Globals.WorksheetManager.SheetPropertiesChanged -= _SheetManagerEvent;
+                snapFinder.Enabled = false;
+            };
             it += OnCreateDevice;
             it += (s, e) => { CreateFonts(); lb(); ka(); };
             return true;
@@ -270,10 +275,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             get { return m_DrawingList; }
         }
 
-        /// <summary>Groups the database's entities by worksheet for the coming build.</summary>
+        /// <summary>Groups the database's entities by worksheet for the coming build; every sheet has a list.</summary>
         private void SetDrawingListForRender()
         {
             DrawingListData list = new DrawingListData();
+            foreach (int sheet in SettingsData.Globals.GetWorkSheets())
+                list.Entities[sheet] = new List<Entity>();
             if (database != null)
             {
                 foreach (IGrouping<int, Entity> sheet in database.Entities.GroupBy(e => e.SheetNumber))
