@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ArtControlLibrary.DisplayComponent.DXDisplay;
@@ -269,6 +270,33 @@ namespace Tests
                 Assert.Equal(SnapFinder.SnapTypes.EndPoint, snaps.snapType);
                 Assert.Equal(100, snaps.nearestPoint.X, 6);
                 Assert.Equal(50, snaps.nearestPoint.Y, 6);
+            }
+        }
+
+        [Fact]
+        public void TheSnapSearchSeesOnlyNormalShapesOfAVisibleSheet()
+        {
+            using (var main = new FormMain())
+            {
+                FormDisplay display = Open(main);
+                ClosedShape first = Rectangle(0, 0, 100, 50), second = Rectangle(200, 0, 260, 40);
+                Load(main, first, second);
+                Settle(display);
+                second.DisplayData.DisplayState = DisplayStateEnum.Hidden;
+                Assert.Equal(new Entity[] { first }, display.Art3D.SheetEntitiesInCameraView(Globals.WorkSheet).ToArray());
+                // With every layer of the sheet hidden the sheet shows nothing.
+                Dictionary<Layer, bool> layers = main.DataBase.LayerSet.Values.ToDictionary(l => l, l => l.Visible);
+                try
+                {
+                    foreach (Layer layer in layers.Keys)
+                        layer.Visible = false;
+                    Assert.Empty(display.Art3D.SheetEntitiesInCameraView(Globals.WorkSheet));
+                }
+                finally
+                {
+                    foreach (KeyValuePair<Layer, bool> layer in layers)
+                        layer.Key.Visible = layer.Value;
+                }
             }
         }
             private static LinearToolPath ToolPathAlong(params DSegment2D[] segments)
