@@ -25,6 +25,15 @@ namespace ArtDataSet
       }
 
       /// <summary>
+      /// A leader of these label shapes and this guide line, as the DXF import builds it.
+      /// </summary>
+      public Leader(IList<Entity> labelShapes, OpenContour leaderLine)
+      {
+         LabelShapes = labelShapes;
+         LeaderLine = leaderLine;
+      }
+
+      /// <summary>
       /// End point of the leader line's last segment. It is null when there is no leader line or
       /// the line has no segments.
       /// </summary>
