@@ -36,6 +36,8 @@ namespace ArtManagedLibrary
             public string ExportEvent;
             public string CodeBlock;
 
+            // The XML serializer of the post-processor definition builds each entry empty first.
+            public ToolSequenceEvent() { }
             public ToolSequenceEvent(string tooltype, string exportEvent, string codeblock)
             { Tooltype = tooltype; ExportEvent = exportEvent; CodeBlock = codeblock; }
 
