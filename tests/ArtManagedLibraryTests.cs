@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using ArtDataSet;
+using ArtManagedLibrary;
+using CydeDor;
+using SettingsData;
+using ToolShop;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// 003_ArtManagedLibrary: CNC programs read into the job, a DXF drawing read into the job, and a job
+    /// written through a post-processor definition. Nothing in the program starts these yet; each is a
+    /// library call on the main window's job, run on the library's own background worker (its progress
+    /// window needs the main window open), and the tests wait for its completion event.
+    /// </summary>
+    public class ArtManagedLibraryTests : IDisposable
+    {
+        private readonly string dir;
+
+        public ArtManagedLibraryTests()
+        {
+            dir = Path.Combine(Path.GetTempPath(), "artmanaged" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        private string WriteFile(string name, params string[] lines)
+        {
+            string path = Path.Combine(dir, name);
+            File.WriteAllLines(path, lines);
+            return path;
+        }
+
+        // The worker reports its completion through the main window's message queue, so the queue is
+        // pumped while waiting.
+        private static RunWorkerCompletedEventArgs Wait(ManualResetEvent done, Func<RunWorkerCompletedEventArgs> result)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!done.WaitOne(20) && DateTime.Now < end)
+                System.Windows.Forms.Application.DoEvents();
+            RunWorkerCompletedEventArgs e = result();
+            Assert.NotNull(e);
+            Assert.Null(e.Error);
+            return e;
+        }
+
+        // A program in the controller's own notation: settings, a feed, a tool, then moves. The arc (G2)
+        // switches cutting on, and the straight move after it closes the first program; the second
+        // program starts with that move again and inherits the feed and the tool.
+        private static readonly string[] Program =
+        {
+            "Mat <Steel>",
+            "Thick <3>",
+            "<F 200>",
+            "T5",
+            "<G0 <X 0 <Y 0>",
+            "<G1 <X 10 <Y 0>",
+            "<G2 <X 20 <Y 0 <I 15 <J 0>",
+            "<G1 <X 20 <Y 10>",
+            "<G1 <X 0 <Y 10 <F 300>",
+        };
+
+        [Fact]
+        public void CncProgramIsReadIntoTheJobOneContourPerProgram()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                RunWorkerCompletedEventArgs result = null;
+                ManualResetEvent done = new ManualResetEvent(false);
+                using (CNCParser parser = new CNCParser(main.DataBase))
+                {
+                    parser.runWorkerCompleted = (s, e) => { result = e; done.Set(); };
+                    Assert.True(parser.ParseCNCInput(WriteFile("job.nc", Program)));
+                    Assert.True((bool)Wait(done, () => result).Result);
+                }
+
+                List<OpenContour> contours = main.DataBase.OfType<OpenContour>().ToList();
+                Assert.Equal(2, contours.Count);
+                IList<DSegment2D> first = contours[0].Segments;
+                Assert.Equal(4, first.Count);
+                Assert.IsType<DArc3D>(first[2]);
+                Assert.True(first[3].P2.IsWithinDistance(new DPoint2D(20, 10), 1e-9));
+                // The second program starts where the first ended.
+                Assert.True(contours[1].Segments.First().P1.IsWithinDistance(new DPoint2D(20, 10), 1e-9));
+                Assert.True(contours[1].Segments.Last().P2.IsWithinDistance(new DPoint2D(0, 10), 1e-9));
+            }
+        }
+
+        [Fact]
+        public void CommandSetCarriesTheModalSettingsIntoTheNextProgram()
+        {
+            List<CNCCommand> commands = Program.Select(CNCCommand.ParseCNCCommand).ToList();
+            CNCCommandSet set = new CNCCommandSet(commands);
+            set.ProcessCommands();
+
+            Assert.Equal("Steel", set.MaterialSetting.Material);
+            Assert.Equal(3, set.ThicknessSetting.Thickness);
+            Assert.Equal(2, set.Programs.Count);
+            CNCCommandSubset second = set.Programs[1];
+            Assert.Equal(new[] { "F200", "T5" }, second.PreSettings.Select(c => c.GetCommandText()));
+            // The move that closed the first program opens the second.
+            Assert.Equal(set.Programs[0].Toolpath.Last(), second.Toolpath.First());
+            Assert.Equal(300, second.Toolpath.Last().FeedRate);
+        }
+
+        [Fact]
+        public void CommandTextReadsBackToTheSameCommand()
+        {
+            foreach (string line in new[] { "<G2 <X 20.00 <Y 0.00 <I 15.00 <J 0.00", "F200", "T5", "M30", "Size <1000:500>" })
+            {
+                CNCCommand command = CNCCommand.ParseCNCCommand(line);
+                Assert.NotEqual(CNCCommandTypeEnum.InvalidCommand, command.CommandType);
+                Assert.Equal(line, command.GetCommandText());
+            }
+            CNCCommand arc = CNCCommand.ParseCNCCommand("&G2 <X 20 <Y 0 (centre follows) <I 15 <J 0");
+            Assert.Equal("2", arc.PrimaryCodeNumber);
+            Assert.Equal(15, arc.ArcCenterI);
+            Assert.Equal(CNCCommandTypeEnum.InvalidCommand, CNCCommand.ParseCNCCommand("G01 X5 Y5").CommandType);
+            Assert.Equal(CNCCommandTypeEnum.InvalidCommand, CNCCommand.ParseCNCCommand("Thick <thin>").CommandType);
+        }
+
+        [Fact]
+        public void ConflictingMaterialSettingsStopTheProgram()
+        {
+            List<CNCCommand> commands = new[] { "Mat <Steel>", "<F 200>", "Mat <Steel>", "Mat <Brass>" }.Select(CNCCommand.ParseCNCCommand).ToList();
+            Assert.Throws<ArgumentException>(() => new CNCCommandSet(commands).ProcessCommands());
+        }
+
+        private static string[] Line(string layer, double x1, double y1, double x2, double y2)
+        {
+            return new[] { "0", "LINE", "8", layer, "10", x1.ToString(), "20", y1.ToString(), "30", "0", "11", x2.ToString(), "21", y2.ToString(), "31", "0" };
+        }
+
+        // A 50 x 30 outline of four lines on layer PARTS, and a lone line on layer MARK.
+        private string WriteDrawing(string name)
+        {
+            List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
+            lines.AddRange(Line("PARTS", 0, 0, 50, 0));
+            lines.AddRange(Line("PARTS", 50, 0, 50, 30));
+            lines.AddRange(Line("PARTS", 50, 30, 0, 30));
+            lines.AddRange(Line("PARTS", 0, 30, 0, 0));
+            lines.AddRange(Line("MARK", 10, 10, 20, 10));
+            lines.AddRange(new[] { "0", "ENDSEC", "0", "EOF" });
+            return WriteFile(name, lines.ToArray());
+        }
+
+        private static void ReadDrawing(FormMain main, string file)
+        {
+            RunWorkerCompletedEventArgs result = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            using (DXFParserManaged parser = new DXFParserManaged(main.DataBase, main))
+            {
+                parser.ParsingCompleted = (s, e) => { result = e; done.Set(); };
+                Assert.True(parser.parseDXFInput(file, null));
+                Assert.True((bool)Wait(done, () => result).Result);
+            }
+        }
+
+        [Fact]
+        public void DxfDrawingIsReadIntoTheJob()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                ReadDrawing(main, WriteDrawing("plan.dxf"));
+
+                ClosedShape outline = main.DataBase.OfType<ClosedShape>().Single();
+                Assert.Equal("PARTS", outline.Layer);
+                Assert.Equal(50, outline.Bounds.Width, 6);
+                Assert.Equal(30, outline.Bounds.Height, 6);
+                OpenContour mark = main.DataBase.OfType<OpenContour>().Single();
+                Assert.Equal("MARK", mark.Layer);
+            }
+        }
+
+        [Fact]
+        public void JobIsWrittenThroughAPostProcessorDefinition()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                // The definition: a start-of-file character, a start block naming the sheet's material
+                // and the job's own variable, and an end block.
+                PostProcessorSettings definition = new PostProcessorSettings();
+                definition.FileStartReadChar = "%";
+                definition.ProgramStartBlock = "(<MATERIAL_NAME>)\nO<JOB>";
+                definition.ProgramEndBlock = "M30";
+                definition.GlobalVariableDefinitions.Add(new PostProcessorVariable { Name = "JOB", Value = "1234" });
+                string post = Path.Combine(dir, "mill.tspost");
+                definition.SaveToFile(ref post);
+
+                string output = Path.Combine(dir, "job.nc");
+                RunWorkerCompletedEventArgs result = null;
+                ManualResetEvent done = new ManualResetEvent(false);
+                using (MachineOutput machine = new MachineOutput(main.DataBase, null))
+                {
+                    machine.RunWorkerCompleted += (s, e) => { result = e; done.Set(); };
+                    machine.WriteMachineOutput(output, post, ExportModeEnum.CurrentSheet, false);
+                    Assert.True(((ResultParameters)Wait(done, () => result).Result).RetVal);
+                    Assert.Equal(new[] { output }, machine.ExportedFilenames);
+                }
+
+                string material = Globals.GetWorkSheetMaterial(Globals.WorkSheet).Name;
+                Assert.Equal(new[] { "%", "(" + material + ")", "O1234", "M30" }, File.ReadAllLines(output));
+            }
+        }
+
+        [Fact]
+        public void ModalCoordinatesAreWrittenOnlyWhenTheyChange()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings();
+            definition.ModalCoordinate = true;
+            definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+            definition.ResetTempVariables();
+            const string block = "G01 <X_POSITION> <Y_POSITION>";
+
+            definition.SetNextXYZ(10, 20, null);
+            Assert.Equal("G01 X10 Y20", definition.ConvertBlockKeysToValues(block, true).Trim());
+            definition.SetNextXYZ(10, 35, null);
+            Assert.Equal("G01 Y35", definition.ConvertBlockKeysToValues(block, true).Trim());
+            // A preview shows the values in force without taking them as written.
+            Assert.Equal("G01 X10 Y35", definition.ConvertBlockKeysToValues(block, false).Trim());
+        }
+    }
+}
