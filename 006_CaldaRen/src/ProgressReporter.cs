@@ -85,10 +85,12 @@ namespace CaldaRen
                 {
                     lock ("ProgressReporter")
                     {
-                        if (UIThread == null)
+                        // A loop that ended with the first open form is started again, with a new host.
+                        if (UIThread == null || !UIThread.IsAlive)
                         {
                             // Background thread, so it does not keep the process alive. The loop
                             // waits up to about one second for the host handle.
+                            ProgressHost = null;
                             UIThread = new System.Threading.Thread(RunMessageLoop);
                             UIThread.Name = "TitularProgressReporterThread";
                             UIThread.IsBackground = true;
