@@ -185,6 +185,27 @@ namespace Tests
         }
 
         [Fact]
+        public void JobIsWrittenToDxfAndReadBack()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                ReadDrawing(main, WriteDrawing("plan.dxf"));
+                // The writer writes a file per worksheet: the shapes go on the current one.
+                foreach (Entity shape in main.DataBase.ToList())
+                    main.DataBase.SetSheetNumber(shape, Globals.WorkSheet);
+                // The writer takes the folder up to the last backslash, as on Windows; Mono reads the
+                // backslash as a folder separator.
+                DXFParserManaged.WriteToDXF(main.DataBase, dir + "\\copy.dxf", false, 1.0);
+
+                main.NewJob();
+                ReadDrawing(main, Path.Combine(dir, "copy.dxf"));
+                Assert.Equal("PARTS", main.DataBase.OfType<ClosedShape>().Single().Layer);
+                Assert.Equal("MARK", main.DataBase.OfType<OpenContour>().Single().Layer);
+            }
+        }
+
+        [Fact]
         public void JobIsWrittenThroughAPostProcessorDefinition()
         {
             using (FormMain main = new FormMain())
