@@ -14,8 +14,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 003_ArtManagedLibrary: CNC programs read into the job, a DXF drawing read into the job, and a job
-    /// written through a post-processor definition. Nothing in the program starts these yet; each is a
+    /// 003_ArtManagedLibrary: CNC programs read into the job, a DXF drawing read into the job and written
+    /// back out, and a job written through a post-processor definition. Nothing in the program starts these yet; each is a
     /// library call on the main window's job, run on the library's own background worker (its progress
     /// window needs the main window open), and the tests wait for its completion event.
     /// </summary>
