@@ -129,12 +129,12 @@ namespace ArtDraw
                 if (_cartesianRadio.Checked)
                 {
                     d1 = SettingsData.Units.fromMM(d1);
-                    FormDraw.Instance.Execute(string.Format("FormDraw.set_FromLengths({0},{1},{2},{3})",
+                    FormDraw.Instance.Execute(string.Format("SETRECTPOS {0},{1},{2},{3}",
                         d1, d2, d3, pin));
                 }
                 else
                 {
-                    FormDraw.Instance.Execute(string.Format("FormDraw.set_FromAngles({0},{1},{2},{3})",
+                    FormDraw.Instance.Execute(string.Format("SETRADIIPOS {0},{1},{2},{3}",
                         d1, d2, d3, pin));
                 }
             }
@@ -177,12 +177,12 @@ namespace ArtDraw
                 if (_cartesianRadio.Checked)
                 {
                     d1 = SettingsData.Units.toMM(d1);
-                    FormDraw.Instance.Execute(string.Format("FormDraw.set_FromLengths({0},{1},{2},{3})",
+                    FormDraw.Instance.Execute(string.Format("SETRECTPOS {0},{1},{2},{3}",
                         d1, d2, d3, pin));
                 }
                 else
                 {
-                    FormDraw.Instance.Execute(string.Format("FormDraw.set_FromAngles({0},{1},{2},{3})",
+                    FormDraw.Instance.Execute(string.Format("SETRADIIPOS {0},{1},{2},{3}",
                         d1, SettingsData.Units.fromMM(d2), d3, pin));
                 }
                 // put a canonical string in the text boxes
@@ -264,14 +264,14 @@ namespace ArtDraw
             }
             else if (_polarRadio.Checked)
             {
-                DPoint3D p = (DPoint3D)FormDraw.Instance.Execute("FormDraw.get_PolylineLength");
+                DPoint3D p = (DPoint3D)FormDraw.Instance.Execute("GETMOUSE3DPOS");
                 if (null != p)
                 {
                     // With pinning on, the fields show the offset from the previous node rather
                     // than the full value.
                     if (_pinAxesCheck.Checked)
                     {
-                        DPoint3D prevPoint = (DPoint3D)FormDraw.Instance.Execute("FormDraw.get_PreviousNodePreviewPosition");
+                        DPoint3D prevPoint = (DPoint3D)FormDraw.Instance.Execute("GETRECTPREV");
                         p -= prevPoint;
                     }
 

@@ -230,7 +230,7 @@ namespace ArtDraw
                 hlpevent.Handled = true;
             };
             if (tip.ShowDialog() == DialogResult.OK)
-                FormDraw.Instance.Execute("chamfer " + tip.Value);
+                FormDraw.Instance.Execute("FLATFILLET " + tip.Value);
         }
 
         #endregion
@@ -531,7 +531,7 @@ namespace ArtDraw
                     hlpevent.Handled = true;
                 };
                 if (tip.ShowDialog(this) == DialogResult.OK)
-                    FormDraw.Instance.Execute("fillet " + tip.Value);
+                    FormDraw.Instance.Execute("ROUNDFILLET " + tip.Value);
             };
             // 
             // moveGroup

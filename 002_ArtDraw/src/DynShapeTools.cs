@@ -19,6 +19,8 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
+using DXDisplay = ArtControlLibrary.DisplayComponent.DXDisplay;
+
 namespace ArtDraw
 {
     public partial class DynShapeTools : Form

@@ -18,7 +18,6 @@ using ArtControlLibrary.DisplayComponent.VertexHandlers;
 using ArtControlLibrary.DisplayComponent.DXDisplay;
 
 using SD = System.Drawing;
-using MS = Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Qio = Qios.DevSuite.Components;
 
@@ -26,6 +25,8 @@ using SettingsData;
 
 namespace ArtDraw
 {
+    using MS = Microsoft.DirectX;
+
     public class FormDraw : Form
     {
 
@@ -1155,6 +1156,8 @@ namespace ArtDraw
 
                     // "ARC" is shorthand for ArcEndPoint. Other names are matched against
                     // DrawingLineType ignoring case, and an unknown name throws.
+                    // The drawing tool window sends the first letter of its button: L, A or S.
+                    ParameterList[0] = ParameterList[0].ToUpper() == "L" ? "Line" : ParameterList[0].ToUpper() == "S" ? "Spline" : ParameterList[0].ToUpper() == "A" ? "ArcMidPoint" : ParameterList[0];
                     if (ParameterList[0].ToUpper() == "ARC")
                     {
                         ParameterList[0] = DrawingLineType.ArcEndPoint.ToString();
