@@ -2143,7 +2143,7 @@ namespace ArtDraw
                             Change.SheetNumber = SettingsData.Globals.WorkSheet;
                             Change.Entity = OldOwner;
                             Change.ChildEntity = Undo;
-                            Change.Type = ChangeType.DetachChildShape;
+                            Change.Type = ChangeType.DeleteChildElement;
                             dataBase.EnactChange(Change);
 
                         }
@@ -2168,7 +2168,7 @@ namespace ArtDraw
                         Change.SheetNumber = SettingsData.Globals.WorkSheet;
                         Change.Entity = OldOwner;
                         Change.ChildEntity = Undo;
-                        Change.Type = ChangeType.AddChildShape;
+                        Change.Type = ChangeType.AddChildElement;
                         dataBase.EnactChange(Change);
 
                     }
@@ -2202,7 +2202,7 @@ namespace ArtDraw
                         Change.SheetNumber = SettingsData.Globals.WorkSheet;
                         Change.Path = new List<DSegment2D>(Redo.RawSegments);
                         Change.Entity = Undo;
-                        Change.Type = ChangeType.ModifyEntity;
+                        Change.Type = ChangeType.ModifyShape;
                         dataBase.EnactChange(Change);
 
                     }
