@@ -38,6 +38,11 @@ namespace ArtDraw
 
 		private GroupBox cornersGroupBox;
 
+		public DynOffsetPathSettings()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// Also runs from FormClosing, so the fields and stored settings take the inputs whenever
 		/// the dialog closes, Cancel included.

@@ -694,7 +694,7 @@ namespace ArtDraw
             foreach (Type type in list)
             {
                 Bitmap bitmap = new Bitmap(iconSize, iconSize, alpha ? System.Drawing.Imaging.PixelFormat.Format32bppArgb : System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-                using (var g = Graphics.FromImage(bitmap))
+                using (var g = System.Drawing.Graphics.FromImage(bitmap))
                 {
                     if (!alpha)
                     {

@@ -1723,9 +1723,9 @@ namespace ArtDraw
 
             foreach (DPoint2D p in this.SnapPreviewDots)
             {
-                vert = new LineSegment(VertexType.CoPlanar, new MS.Vector3((float)p.X - vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X + vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
+                vert = new LineSegment(VertexType.Absolute, new MS.Vector3((float)p.X - vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X + vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
                 ShapeLine.Add(editingEntity.Layer, vert, true);
-                vert = new LineSegment(VertexType.CoPlanar, new MS.Vector3((float)p.X + vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X - vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
+                vert = new LineSegment(VertexType.Absolute, new MS.Vector3((float)p.X + vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X - vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
                 ShapeLine.Add(editingEntity.Layer, vert, true);
             }
 
@@ -1762,7 +1762,7 @@ namespace ArtDraw
                     headPoint = newVertex;
                 }
 
-                LineSegment seg = new LineSegment(VertexType.CoPlanar,
+                LineSegment seg = new LineSegment(VertexType.Absolute,
                     MS.Vector3.Add(MS.Vector3.Empty, headPoint * radius), MS.Vector3.Add(MS.Vector3.Empty, newVertex * radius),
                     MS.Vector3.Empty, col);
 
@@ -1783,34 +1783,34 @@ namespace ArtDraw
 
             LineSegmentList list = new LineSegmentList();
 
-            LineSegment block1 = new LineSegment(VertexType.CoPlanar,
+            LineSegment block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(-halfsize, -halfsize, 0), new MS.Vector3(halfsize, -halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
-            block1 = new LineSegment(VertexType.CoPlanar,
+            block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(halfsize, -halfsize, 0), new MS.Vector3(halfsize, halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
-            block1 = new LineSegment(VertexType.CoPlanar,
+            block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(halfsize, halfsize, 0), new MS.Vector3(-halfsize, halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
-            block1 = new LineSegment(VertexType.CoPlanar,
+            block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(-halfsize, halfsize, 0), new MS.Vector3(-halfsize, -halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
             if (shouldCross)
             {
-                block1 = new LineSegment(VertexType.CoPlanar,
+                block1 = new LineSegment(VertexType.Absolute,
                         new MS.Vector3(-halfsize, halfsize, 0), new MS.Vector3(halfsize, -halfsize, 0),
                         MS.Vector3.Empty, col);
                 list.Add(block1);
 
-                block1 = new LineSegment(VertexType.CoPlanar,
+                block1 = new LineSegment(VertexType.Absolute,
                         new MS.Vector3(halfsize, halfsize, 0), new MS.Vector3(-halfsize, -halfsize, 0),
                         MS.Vector3.Empty, col);
                 list.Add(block1);
