@@ -9,7 +9,7 @@ namespace ToolShop
     /// The main window: an MDI container that holds the modules, hands each the one job database,
     /// and routes "MODULE:command" text to the module's Execute.
     /// </summary>
-    public class FormMain : Form, IToolShop
+    public partial class FormMain : Form, IToolShop
     {
         private readonly UndoManager undoManager = new UndoManager();
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
@@ -19,6 +19,7 @@ namespace ToolShop
             Text = "ToolShop";
             IsMdiContainer = true;
             WindowState = FormWindowState.Maximized;
+            InitializePanels();
 
             // What the modules read of the main window, and the job's first worksheet.
             Globals.MdiParent = this;

@@ -78,7 +78,7 @@ namespace CylaRen
 					{
 						CheckBox cb = (CheckBox)uiElement;
 						AccessoryButton ab = (AccessoryButton)cb.Tag;
-						int bitIsHigh = MachController.I.GetStatus(null, ab.TriggerStatusBit);
+						int bitIsHigh = MachController.I.GetStatus(null, ab.TriggerStatusBit, null);
 						cb.Checked = (bitIsHigh == 0 ? false : true);
 					}
 				}

@@ -13,6 +13,24 @@ namespace CylaRen
 	[Serializable]
 	public class Cell
 	{
+		public Cell()
+		{
+		}
+
+		/// <summary>
+		/// Cell number with one offset, size and park place for each of the ten axes.
+		/// </summary>
+		public Cell(int number)
+		{
+			this.number = number;
+			offset = new double[10];
+			offsetName = new string[10];
+			size = new double[10];
+			sizeName = new string[10];
+			park = new double[10];
+			parkName = new string[10];
+		}
+
 		int number;
 		public int Number { get { return number; } set { number = value; } }
 		string gcode;

@@ -20,6 +20,8 @@ using ArtDisplay;
 using ArtTouch;
 using ArtTransform;
 using ArtControlLibrary;
+using Material = Microsoft.DirectX.Direct3D.Material;
+using Font = System.Drawing.Font;
 
 namespace CylaRen
 {
@@ -448,7 +450,7 @@ namespace CylaRen
 
                                     string materialName = SettingsData.Globals.WorksheetManager.CurrentMaterial.Name;
 
-                                    CylaRen.Tools.Tool t1 = CylaRen.Tools.ToolLibrary.I.GetTool(tool, SettingsData.Globals.WorkSheetThickness, materialName);
+                                    CylaRen.Tools.Tool t1 = CylaRen.ToolLibrary.I.GetTool(tool, SettingsData.Globals.WorkSheetThickness, materialName);
                                 }
 
                                 this.DynStatus.treeViewInfo.Nodes.Add("Bounds ", "Bounds ");

@@ -628,7 +628,7 @@ namespace CylaRen
         /// </summary>
         public void SendCommand(string OUTSTRING)
         {
-            if (!IsControllerConnect())
+            if (!IsControllerConnect() && !this.Demo)
                 return;
             
             if (this.testing)
@@ -680,7 +680,7 @@ namespace CylaRen
 
         public void SendCode(string OUTcode)
         {
-            if (!IsControllerConnect())
+            if (!IsControllerConnect() && !this.Demo)
                 return;
             
             if (this.testing)
@@ -1513,7 +1513,7 @@ namespace CylaRen
         }
         public void SETCURRENTSEGMENT(int SegmentNumber)
         {
-            if (DynAuto.cutdirection == DynAuto.CutDirection.LeftToRight)
+            if (DynAuto.cutdirection == Direction.Forward)
             {
                 SendCommand("ACLB1D=" + SegmentNumber);
             }
@@ -1549,7 +1549,7 @@ namespace CylaRen
 
         public void SetToolInJob(bool value, bool ForceCmd)
         {
-            if (DynAuto.cutdirection == DynAuto.CutDirection.LeftToRight || ForceCmd)
+            if (DynAuto.cutdirection == Direction.Forward || ForceCmd)
             {
                 this.SendCommand("SETTOOL" + (value == true ? 1 : 0));
             }

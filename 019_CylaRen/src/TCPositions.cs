@@ -55,6 +55,12 @@ namespace CylaRen
             DisengageTCStatus = string.Empty;
         }
 
+        public TCPositions(int toolNumber)
+            : this()
+        {
+            ToolNumber = toolNumber;
+        }
+
         /// <summary>
         /// The leading tab sorts this entry ahead of the others when the grid lists names
         /// alphabetically.

@@ -17,6 +17,12 @@ namespace CylaRen
 
     public class UserAccountControl
     {
+        public UserAccountControl(bool load)
+        {
+            if (load)
+                Load();
+        }
+
         public string RecoveryPassword()
         {
             int Phrase = DateTime.Now.Day + DateTime.Now.Month + DateTime.Now.Year +

@@ -348,6 +348,12 @@ namespace Microsoft.DirectX
             this = Scaling(x, y, z);
         }
 
+        /// <summary>Makes this matrix the scaling by the vector's x, y and z.</summary>
+        public void Scale(Vector3 v)
+        {
+            this = Scaling(v.X, v.Y, v.Z);
+        }
+
         /// <summary>Turns y towards z by angle radians (clockwise looking down +X towards the origin, left-handed).</summary>
         public static Matrix RotationX(float angle)
         {

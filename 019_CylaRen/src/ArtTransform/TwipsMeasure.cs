@@ -37,7 +37,7 @@ namespace ArtTransform
             int retVal;
 
             IntPtr hDC = GetDC(System.IntPtr.Zero); // get the screen dc
-            if (direction == TwipsMeasureDirection.X)
+            if (direction == TwipsMeasureDirection.Horizontal)
                 retVal = GetDeviceCaps(hDC, 88);      // LOGPIXELSX
             else
                 retVal = GetDeviceCaps(hDC, 90);      // LOGPIXELSY

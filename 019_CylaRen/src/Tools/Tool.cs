@@ -4,7 +4,6 @@ using CydeDor;
 using System.ComponentModel;
 using SettingsData.Toolpathing;
 using System.Xml.Serialization;
-using CylaRen.Settings;
 using System.Reflection;
 using ArtControlLibrary.DisplayComponent.DXDisplay;
 using System.Windows.Forms;

@@ -1,0 +1,23 @@
+namespace CylaRen
+{
+    public partial class UserLogin
+    {
+        /// <summary>
+        /// For reading the accounts file.
+        /// </summary>
+        public UserLogin()
+        {
+        }
+
+        /// <summary>
+        /// An account with its password; hashed tells that password is already the stored hash.
+        /// The validity hash is made from the three.
+        /// </summary>
+        public UserLogin(string username, string password, int accessLevel, bool hashed)
+        {
+            Username = username;
+            AccessLevel = accessLevel;
+            ChangePassword(password, hashed);
+        }
+    }
+}
