@@ -9,7 +9,7 @@ namespace ToolShop
     /// <summary>
     /// What the modules place in the main window and look up on it by name: the tool-strip panels
     /// (the second is the machine front end's touch column), the tool strips they add, the status
-    /// bar, the main menu, and the other module windows.
+    /// bar and the other module windows.
     /// </summary>
     public partial class FormMain
     {
@@ -20,12 +20,10 @@ namespace ToolShop
         };
         private readonly List<ToolStrip> toolStrips = new List<ToolStrip>();
         private readonly StatusStrip statusBar = new StatusStrip { Name = "statusBar" };
-        private readonly MenuStrip mainMenu = new MenuStrip { Name = "mainMenu" };
 
         private void InitializePanels()
         {
-            Controls.AddRange(new Control[] { toolStripPanels[0], toolStripPanels[1], statusBar, mainMenu });
-            MainMenuStrip = mainMenu;
+            Controls.AddRange(new Control[] { toolStripPanels[0], toolStripPanels[1], statusBar });
         }
 
         public ToolStripPanel[] GetToolStripPanels()

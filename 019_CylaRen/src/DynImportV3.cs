@@ -283,7 +283,7 @@ namespace CylaRen
             // Only rows with Ltubnum = 0 are read. Tools with no matching Tooling or Materials row
             // are dropped by the inner joins.
             OleDbCommand mvars = new OleDbCommand("SELECT * FROM Toolbits l INNER JOIN Tooling t ON l.ToolBit_Number=t.TOOLNAME INNER JOIN Materials m ON m.MAT_Code=t.MATERIALCODE " +
-                        "WHERE l.Ltubnum = 0 ORDER BY l.ToolBit_Number" + Gwindow, toolAccessDB);
+                        "WHERE l.Ltubnum = 0 ORDER BY l.ToolBit_Number, " + Gwindow, toolAccessDB);
 
             OleDbDataReader toolreader = mvars.ExecuteReader();
 

@@ -34,6 +34,7 @@ namespace CylaRen
         {
             if (obj == null)
                 return false;
+            path = LocalPath(path);
             try
             {
                 string folder = Path.GetDirectoryName(path);
@@ -56,6 +57,7 @@ namespace CylaRen
         /// </summary>
         public static T DeserializeObjXml<T>(string path)
         {
+            path = LocalPath(path);
             if (!File.Exists(path))
                 return default(T);
             try
@@ -84,9 +86,18 @@ namespace CylaRen
                 if (value != null)
                     return value;
             }
-            if (paths.Any(File.Exists))
+            if (paths.Any(p => File.Exists(LocalPath(p))))
                 Trace.WriteLine("FailSafeDeserializing: " + string.Join(", ", texts));
             return default(T);
+        }
+
+        /// <summary>
+        /// The settings files are named with Windows separators; elsewhere they stand for the
+        /// system's own.
+        /// </summary>
+        private static string LocalPath(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
         }
 
         /// <summary>
