@@ -124,7 +124,7 @@ namespace CylaRen
             // MachController.I sees this instance.
             I = this;
 
-            if (System.IO.File.Exists(ProgramPath.ArtMach3Folder + "CylaRen.xml"))
+            if (System.IO.File.Exists(ProgramPath.ArtMach3Folder + Settings.SaveFile))
             {
                 this.settings = Settings.Deserialize();
             }

@@ -6,11 +6,12 @@ namespace CylaRen
     public static class ProgramPath
     {
         /// <summary>
-        /// The folder of CylaRen.xml: the program's own folder, with its separator.
+        /// The folder of the machine settings file: the working folder, where Settings writes it
+        /// and the front end keeps its other settings files.
         /// </summary>
         public static string ArtMach3Folder
         {
-            get { return Settings.ExeDir; }
+            get { return string.Empty; }
         }
     }
 }

@@ -417,14 +417,14 @@ namespace CylaRen.Tools
         /// </summary>
         public void ApplyToolObject(object TSTool)
         {
-            Width = (double)getTSToolProperty(TSTool, "ToolWidth");
-            MaximumFeed = (double)getTSToolProperty(TSTool, "Feed");
-            ToolNumber = (int)getTSToolProperty(TSTool, "ToolNumber");
+            Width = (double)getTSToolProperty(TSTool, ToolParameter.CutWidth.Name);
+            MaximumFeed = (double)getTSToolProperty(TSTool, ToolParameter.XYFeedRate.Name);
+            ToolNumber = (int)getTSToolProperty(TSTool, ToolParameter.ToolNumber.Name);
             try
             {
                 // The length is twice the cut depth but at least 30; depth 12 gives 30 and depth
                 // 20 gives 40.
-                TotalLength = Math.Max(30,(double)getTSToolProperty(TSTool, "CutDepth") * 2);
+                TotalLength = Math.Max(30,(double)getTSToolProperty(TSTool, ToolParameter.Depth.Name) * 2);
             }
             catch { }
             // Acceleration is reset to 50 percent on every apply, overriding any earlier value.
