@@ -15,17 +15,19 @@ namespace SettingsData
         SheetNesting,
         SheetCutting,
         SheetRouteText,
-        SheetStockLabel,
-        NestPartLabel,
-        TagPartLabel,
-        RemnantLabel,
         ArtMasterNest,
         NestingExchange,
         PrintBinLabel,
         PrintBundleLabel,
         PrintBundleBarCode,
         PrintBarCode,
-        PrintMessage
+        PrintMessage,
+        // The label designer (013 DynFormatLabel) names four of the modes its printer
+        // (FormArtLabelPrinter) opens it with by other names: the same modes.
+        TagPartLabel = Parts,
+        SheetStockLabel = Sheet,
+        RemnantLabel = Waste,
+        NestPartLabel = SheetNesting
     }
 
     /// <summary>Which way the finishing cut across a nested sheet runs.</summary>

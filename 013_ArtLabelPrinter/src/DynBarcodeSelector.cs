@@ -46,7 +46,7 @@ namespace ArtLabelPrinter
         /// setCheck must run before updateBarcodeType, because the preview symbologies are read
         /// from the buttons' Checked states.
         /// </summary>
-        public DynBarcodeSelector(BarcodeSymbology Symbology, string ExampleText)
+        public DynBarcodeSelector(BarcodeSymbology Symbology, string ExampleText = null)
         {
             InitializeComponent();
 

@@ -17,6 +17,11 @@ namespace ArtLabelPrinter
     {
         private String _sName;
         private LabelItemType _sType;
+        public LabelItemInfo(String text, LabelItemType itemType)
+        {
+            this._sName = text;
+            this._sType = itemType;
+        }
         public String GetText()
         {
             return this._sName;

@@ -40,6 +40,15 @@ namespace ArtLabelPrinter
         Rectangle sheetImageBounds;
         PrintPreviewDialog previewDialog;
 
+        public PartLabelPrintDocument() : this(null)
+        {
+        }
+
+        public PartLabelPrintDocument(PrintPreviewDialog previewDialog)
+        {
+            InitializeSettings(previewDialog);
+        }
+
         public ArtTSDataBase DataSet
         {
             get

@@ -465,8 +465,8 @@ namespace ArtLabelPrinter
                                     // 100 becomes 160 x 80.
                                     int w = Convert.ToInt32(var["W"]);
                                     int h = Convert.ToInt32(var["H"]);
-                                    float ow = m_mtl.Width;
-                                    float or = m_mtl.Height;
+                                    float ow = (float)m_mtl.Width;
+                                    float or = (float)m_mtl.Height;
                                     or *= w / ow;
                                     ow *= w / ow;
                                     if (or > h)
@@ -477,7 +477,7 @@ namespace ArtLabelPrinter
 
                                     // Scale factor from sheet units to image pixels (160 / 96 ≈
                                     // 1.67 in the example).
-                                    float arc = ow / m_mtl.Width;
+                                    float arc = ow / (float)m_mtl.Width;
 
                                     //The image for the shape
                                     System.Drawing.Bitmap ig = new Bitmap((int)ow + 4, (int)or + 4);

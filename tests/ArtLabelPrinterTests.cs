@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ArtDataSet;
+using ArtLabelPrinter;
+using CaldaRen;
+using CaldaRen.Barcode;
+using CydeDor;
+using SettingsData;
+using Xunit;
+using LabelSettings = ArtLabelPrinter.Properties.Settings;
+
+namespace Tests
+{
+    /// <summary>
+    /// The label printer (013): part and sheet label documents printed to a preview, and a label
+    /// layout saved in the designer and read back. Preview and print through the label printer
+    /// pass the licence gate, which refuses here, so these begin at the print documents.
+    /// </summary>
+    public class ArtLabelPrinterTests : IDisposable
+    {
+        private const int PageWidth = 300;
+        private const int PageHeight = 150;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "ArtLabelPrinterTests_" + Guid.NewGuid().ToString("N"));
+        private readonly string oldToolShopDir;
+
+        public ArtLabelPrinterTests()
+        {
+            Directory.CreateDirectory(folder);
+            oldToolShopDir = SettingsData.Properties.Settings.Default.ToolShopDir;
+            SettingsData.Properties.Settings.Default.ToolShopDir = folder;
+            MaterialLibrary.Reload();
+            // The old single layout setting is moved into the part settings once; done here so
+            // it does not override the layouts the tests set.
+            LabelSettings.Default.labelLayoutFile = string.Empty;
+            if (Globals.GetWorkSheets().Count == 0)
+                Globals.AddWorkSheet();
+        }
+
+        public void Dispose()
+        {
+            SettingsData.Properties.Settings.Default.ToolShopDir = oldToolShopDir;
+            MaterialLibrary.Reload();
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// Prints a document page by page onto white bitmaps, as the preview does. Mono's own
+        /// Print() refuses without an installed printer, so the page events are raised here.
+        /// </summary>
+        private static List<Bitmap> PrintToPreview(PrintDocument document)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            MethodInfo begin = typeof(PrintDocument).GetMethod("OnBeginPrint", flags);
+            MethodInfo page = typeof(PrintDocument).GetMethod("OnPrintPage", flags);
+            MethodInfo end = typeof(PrintDocument).GetMethod("OnEndPrint", flags);
+            List<Bitmap> pages = new List<Bitmap>();
+            Rectangle bounds = new Rectangle(0, 0, PageWidth, PageHeight);
+            begin.Invoke(document, new object[] { new PrintEventArgs() });
+            PrintPageEventArgs e;
+            do
+            {
+                Bitmap bitmap = new Bitmap(PageWidth, PageHeight);
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.White);
+                    e = new PrintPageEventArgs(g, bounds, bounds, document.DefaultPageSettings);
+                    page.Invoke(document, new object[] { e });
+                }
+                pages.Add(bitmap);
+            }
+            while (e.HasMorePages && !e.Cancel && pages.Count < 20);
+            end.Invoke(document, new object[] { new PrintEventArgs() });
+            return pages;
+        }
+
+        /// <summary>What a label with this text at (10, 10) and its Code 128 barcode in (10, 60, 200, 50) looks like.</summary>
+        private static Bitmap ExpectedLabel(string text, string barcode)
+        {
+            Bitmap bitmap = new Bitmap(PageWidth, PageHeight);
+            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Font font = new Font("Arial", 12f, FontStyle.Regular, GraphicsUnit.Point))
+            {
+                g.Clear(Color.White);
+                g.DrawString(text, font, new SolidBrush(Color.FromArgb(Color.Black.ToArgb())), 10, 10, new StringFormat());
+                g.DrawImage(BarcodeDrawFactory.GetSymbology(BarcodeSymbology.Code128).Draw(barcode, 40, 50, 160, 200), 10, 60, 200, 50);
+            }
+            return bitmap;
+        }
+
+        private static void AssertSameImage(Bitmap expected, Bitmap actual)
+        {
+            Assert.Equal(expected.Size, actual.Size);
+            int differences = 0;
+            for (int y = 0; y < expected.Height; y++)
+                for (int x = 0; x < expected.Width; x++)
+                    if (expected.GetPixel(x, y).ToArgb() != actual.GetPixel(x, y).ToArgb())
+                        differences++;
+            Assert.Equal(0, differences);
+        }
+
+        private static bool IsBlank(Bitmap bitmap)
+        {
+            for (int y = 0; y < bitmap.Height; y++)
+                for (int x = 0; x < bitmap.Width; x++)
+                    if (bitmap.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+                        return false;
+            return true;
+        }
+
+        private static List<DSegment2D> Square(double x, double y, double size)
+        {
+            return new List<DSegment2D>
+            {
+                new DLine2D(x, y, x + size, y),
+                new DLine2D(x + size, y, x + size, y + size),
+                new DLine2D(x + size, y + size, x, y + size),
+                new DLine2D(x, y + size, x, y),
+            };
+        }
+
+        /// <summary>A layout table with one text and one barcode item, in the columns the document reads.</summary>
+        private string WriteLayout(string table, string[] columns, object[] text, object[] barcode, string fileName)
+        {
+            DataSet layout = new DataSet("Layout");
+            DataTable items = layout.Tables.Add(table);
+            foreach (string column in columns)
+                items.Columns.Add(column);
+            items.Rows.Add(text);
+            items.Rows.Add(barcode);
+            string path = Path.Combine(folder, fileName);
+            layout.WriteXml(path);
+            return path;
+        }
+
+        private static PrintingSettings LabelSettingsFor(string layoutPath)
+        {
+            PrintingSettings settings = new PrintingSettings();
+            settings.PrintSize = new PaperSize("Label", PageWidth, PageHeight);
+            settings.PrintLandscape = false;
+            settings.SetLayoutFilePath(layoutPath);
+            return settings;
+        }
+
+        [Fact]
+        public void PartLabelsOfAJobOfThreePartsPreviewOnePageEachWithThePartsFieldAndBarcode()
+        {
+            ArtTSDataBase db = new ArtTSDataBase();
+            string[] names = { "P-100", "P-200", "P-300" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                ClosedShape part = new ClosedShape(Square(i * 20, 0, 10));
+                part.Layer = "LABELS";
+                db.Add(part);
+                db.SetSheetNumber(part, Globals.WorkSheet);
+                part.Properties["CustomData"] = new CProp("CustomData", names[i]);
+            }
+            // A shape on another layer gets no label.
+            ClosedShape other = new ClosedShape(Square(100, 0, 10));
+            other.Layer = "CUT";
+            db.Add(other);
+            db.SetSheetNumber(other, Globals.WorkSheet);
+
+            string black = Color.Black.ToArgb().ToString();
+            string[] columns = { "Type", "Value", "Left", "Top", "Width", "Height", "FontName", "FontSize", "Bold", "Italic", "Underline", "Color" };
+            string layout = WriteLayout("Items", columns,
+                new object[] { "TextString", "FIELD.CUSTOM", "10", "10", "200", "30", "Arial", "12", "False", "False", "False", black },
+                new object[] { "BoundsBox", "BarcodeImage-Code128-FIELD.CUSTOM", "10", "60", "200", "50", "Arial", "12", "False", "False", "False", black },
+                "parts.layt");
+            LabelSettings.Default.PartsPrintingSettings = LabelSettingsFor(layout);
+            LabelSettings.Default.LabelLayers = new StringCollection { "LABELS" };
+
+            PartLabelPrintDocument document = new PartLabelPrintDocument();
+            document.DataSet = db;
+            // The current sheet, as a range of pages (the last page of a range is not printed).
+            document.PrinterSettings.PrintRange = PrintRange.SomePages;
+            document.PrinterSettings.FromPage = Globals.WorkSheet;
+            document.PrinterSettings.ToPage = Globals.WorkSheet + 1;
+            List<Bitmap> pages = PrintToPreview(document);
+
+            Assert.Equal(3, pages.Count);
+            for (int i = 0; i < names.Length; i++)
+                AssertSameImage(ExpectedLabel(names[i], names[i]), pages[i]);
+        }
+
+        [Fact]
+        public void PartLabelsWithNoLabelLayerPrintNothing()
+        {
+            ArtTSDataBase db = new ArtTSDataBase();
+            ClosedShape part = new ClosedShape(Square(0, 0, 10));
+            part.Layer = "LABELS";
+            db.Add(part);
+            db.SetSheetNumber(part, Globals.WorkSheet);
+            string[] columns = { "Type", "Value", "Left", "Top", "Width", "Height" };
+            string layout = WriteLayout("Items", columns,
+                new object[] { "BoundsBox", "BarcodeImage-Code128-FIELD.CUSTOM", "10", "60", "200", "50" },
+                new object[] { "BoundsBox", "layoutpreview", "10", "10", "100", "40" },
+                "parts.layt");
+            LabelSettings.Default.PartsPrintingSettings = LabelSettingsFor(layout);
+            LabelSettings.Default.LabelLayers = new StringCollection();
+
+            PartLabelPrintDocument document = new PartLabelPrintDocument();
+            document.DataSet = db;
+            // The current sheet, as a range of pages (the last page of a range is not printed).
+            document.PrinterSettings.PrintRange = PrintRange.SomePages;
+            document.PrinterSettings.FromPage = Globals.WorkSheet;
+            document.PrinterSettings.ToPage = Globals.WorkSheet + 1;
+            string message = null;
+            ArtMessageBox.MessageBoxEx.useTouch = true;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                ArtMessageBox.DynMessageBox box = Application.OpenForms.OfType<ArtMessageBox.DynMessageBox>().FirstOrDefault(f => f.Visible);
+                if (box == null)
+                    return;
+                timer.Stop();
+                message = box.Message;
+                ArtMessageBox.MessageBoxEx.killAllBoxes();
+            };
+            timer.Start();
+            List<Bitmap> pages;
+            try
+            {
+                pages = PrintToPreview(document);
+            }
+            finally
+            {
+                timer.Dispose();
+                ArtMessageBox.MessageBoxEx.useTouch = false;
+            }
+
+            Assert.StartsWith("Could not find any Labels to print.", message);
+            Assert.Single(pages);
+            Assert.True(IsBlank(pages[0]));
+        }
+
+        [Fact]
+        public void SheetLabelsPrintOnePageForEachSheetOfTheLibraryWithItsKeywordsAndBarcode()
+        {
+            ToolShopDataSet.MaterialLibraryDataTable library = new ToolShopDataSet.MaterialLibraryDataTable();
+            library.AddMaterialLibraryRow("MDF", 18, 2440, 1220, 5, false);
+            library.AddMaterialLibraryRow("MDF", 18, 1200, 800, 1, true);
+            library.WriteXml(Path.Combine(folder, "MaterialLibrary.xml"), XmlWriteMode.WriteSchema);
+            MaterialLibrary.Reload();
+
+            string black = Color.Black.ToArgb().ToString();
+            string[] columns = { "Path", "Text", "X", "Y", "W", "H", "FontName", "FontSize", "Bold", "Italic", "Underline", "Color" };
+            string layout = WriteLayout("LabelItems", columns,
+                new object[] { "Text", "REMNANT", "10", "10", "200", "30", "Arial", "12", "False", "False", "False", black },
+                new object[] { "Image", "barcode-Code128-ID", "10", "60", "200", "50", "Arial", "12", "False", "False", "False", black },
+                "sheets.lay");
+
+            // Ids without a library row are left out.
+            SheetLabelPrintDocument document = new SheetLabelPrintDocument(LabelSettingsFor(layout), new[] { 1, 7, 2 }, null, PrintMode.Sheet);
+            document.DataSet = new ArtTSDataBase();
+            document.PrinterSettings.PrintRange = PrintRange.AllPages;
+            List<Bitmap> pages = PrintToPreview(document);
+
+            Assert.Equal(2, pages.Count);
+            AssertSameImage(ExpectedLabel("Sheet", "1"), pages[0]);
+            AssertSameImage(ExpectedLabel("Remnant", "2"), pages[1]);
+        }
+    }
+}
