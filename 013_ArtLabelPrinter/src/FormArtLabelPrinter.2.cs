@@ -1025,7 +1025,7 @@ namespace ArtLabelPrinter
 					OpenDesigner(SettingsData.PrintMode.Sheet);
 					_ExecArgs.Clear();
 				}
-				else if (command.Trim() == "LABELWSTPRINT")
+				else if (command.Trim() == "WPRNEDITOR")
 				{
 					OpenDesigner(SettingsData.PrintMode.Waste);
 					_ExecArgs.Clear();
