@@ -19,8 +19,6 @@ namespace ToolShop
         private readonly ArtTSDataBase dataBase;
         private const string JobFileFilter = "Job files (*.tslr)|*.tslr|All files (*.*)|*.*";
         private readonly QRibbon ribbon = new QRibbon { Dock = DockStyle.Top, Height = 120 };
-        private readonly ToolStripPanel toolStrips = new ToolStripPanel { Dock = DockStyle.Top };
-        private readonly StatusStrip statusStrip = new StatusStrip();
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
         private FormDisplay display;
@@ -52,8 +50,8 @@ namespace ToolShop
             Controls.Add(menu);
 
             // The modules' ribbon pages and tool strips, and the command line and mouse position.
-            statusStrip.Items.AddRange(new ToolStripItem[] { commandLine, coordinates });
-            Controls.AddRange(new Control[] { toolStrips, ribbon, statusStrip });
+            statusBar.Items.AddRange(new ToolStripItem[] { commandLine, coordinates });
+            Controls.Add(ribbon);
         }
 
         /// <summary>The one job database, handed to each module.</summary>
@@ -204,8 +202,8 @@ namespace ToolShop
             ToolStrip toolStrip = strip as ToolStrip;
             if (toolStrip == null)
                 return;
-            if (toolStrip.Parent != toolStrips)
-                toolStrips.Join(toolStrip);
+            if (toolStrip.Parent != toolStripPanels[0])
+                toolStripPanels[0].Join(toolStrip);
             toolStrip.Visible = true;
             toolStrip.Enabled = true;
         }
@@ -243,18 +241,6 @@ namespace ToolShop
         {
             Form module;
             return key != null && modules.TryGetValue(key, out module) ? module : null;
-        }
-
-        /// <summary>A child window by its class name, with or without "Form" ("Display", "FormDisplay", "FormSelect").</summary>
-        public Form GetChildForm(string name)
-        {
-            foreach (Form module in modules.Values)
-            {
-                string type = module.GetType().Name;
-                if (string.Equals(type, name, StringComparison.OrdinalIgnoreCase) || string.Equals(type, "Form" + name, StringComparison.OrdinalIgnoreCase))
-                    return module;
-            }
-            return null;
         }
 
         private static void SetEnabled(object item, bool enabled)

@@ -136,14 +136,6 @@ namespace Qios.DevSuite.Components.Ribbon
     /// <summary>A ribbon tab page: holds ribbon panels (Items) and shows their controls in a row.</summary>
     public class QRibbonPage : FlowLayoutPanel, ISupportInitialize
     {
-        void ISupportInitialize.BeginInit()
-        {
-        }
-
-        void ISupportInitialize.EndInit()
-        {
-        }
-
         public QRibbonPage()
         {
             WrapContents = false;
