@@ -99,6 +99,7 @@ namespace ToolShop
         {
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+            OpenSelectAndTransform();
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>

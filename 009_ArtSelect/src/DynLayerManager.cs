@@ -1506,7 +1506,7 @@ namespace ArtSelect
                         // layer type, and entries with no match are ignored.
                         if (mode == 0 || mode == 1)
                         {
-                            this._Database.LayersLibrary.DataSetImportFromSnapshot(mode == 0, out imported, deserializedSnapshot);
+                            this._Database.LayersLibrary.DataSetImportFromSnapshot(mode == 0, ref imported, deserializedSnapshot);
                         }
                         else
                         {
@@ -2905,7 +2905,7 @@ System.Environment.NewLine +
                                 // rows off the job only update entries that already exist.
                                 if (row.CurrentJob && !_Database.LayerSet.ContainsKeyInCapital(row.Name))
                                 {
-                                    _Database.LayerSet.Add(new KeyValuePair<string, Layer>(row.Name, new Layer(row.Name, LayerType.Inherited)));
+                                    _Database.LayerSet.Add(new KeyValuePair<string, Layer>(row.Name, new Layer(row.Name, LayerType.Cutting)));
                                 }
 
                                 string currentName = _Database.LayerSet.FindKeyInCapital(row.Name);
@@ -2960,7 +2960,7 @@ System.Environment.NewLine +
                     {
                         if (!this._Database.LayerSet.ContainsKeyInCapital(layerItem.Name))
                         {
-                            this._Database.LayerSet.Add(new KeyValuePair<string, Layer>(layerItem.Name, new Layer(layerItem.Name, LayerType.Inherited)));
+                            this._Database.LayerSet.Add(new KeyValuePair<string, Layer>(layerItem.Name, new Layer(layerItem.Name, LayerType.Cutting)));
                         }
 
                         string currentName = this._Database.LayerSet.FindKeyInCapital(layerItem.Name);
@@ -3029,7 +3029,7 @@ System.Environment.NewLine +
                 {
                     if (!this._Database.LayerSet.ContainsKeyInCapital(newLayerItem.Name))
                     {
-                        Layer newLayer = new Layer(newLayerItem.Name, LayerType.Inherited);
+                        Layer newLayer = new Layer(newLayerItem.Name, LayerType.Cutting);
                         newLayer.Visible = newLayerItem.Visible;
                         newLayer.Locked = newLayerItem.Locked;
                         newLayer.Import = newLayerItem.Import;

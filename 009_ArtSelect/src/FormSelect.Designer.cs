@@ -742,7 +742,7 @@ namespace ArtSelect
             SettingsData.MachineConfiguration.MachineInstalled +=
                 new EventHandler(theSettings_MachineInstalled);
             formCoreAddRibbon.Invoke(MdiParent, new object[] { ribbon1 });
-            SettingsData.Globals.WorksheetManager.WorksheetAddedOrDeleted += new EventHandler<SheetEventArgs>(
+            SettingsData.Globals.WorksheetManager.WorksheetAddedOrDeleted += worksheetAddedOrDeleted = new EventHandler<SheetEventArgs>(
                 (o, a) =>
                 {
                     if (this.InvokeRequired)
@@ -755,7 +755,7 @@ namespace ArtSelect
                     }
                 }
                 );
-            SettingsData.Globals.WorksheetManager.CurrentWorksheetDeleted += new EventHandler((o, a) =>
+            SettingsData.Globals.WorksheetManager.CurrentWorksheetDeleted += currentWorksheetDeleted = new EventHandler((o, a) =>
                 {
                     Execute("REFRESH");
 

@@ -121,12 +121,12 @@ namespace ArtSelect
             }
 
             ResourceManager icons = new ResourceManager("ArtSelect.Properties.Resources",
-                Assembly.GetEntryAssembly());
+                typeof(FormSelect).Assembly);
             object obj;
 
             // When present, the RotateCursor icon also serves as the image of selMulti.
             obj = icons.GetObject("RotateCursor");
-            if (obj != null)
+            if (obj is Icon)
             {
                 this.selMulti.Image = ((Icon)obj).ToBitmap();
             }
@@ -2251,7 +2251,7 @@ namespace ArtSelect
                             item.Click += delegate(object itemSender, EventArgs itemArgs)
                             {
                                 if (theDataBase.IsSelectionValidForOperation(
-                                    EntityOperationType.ChangeSheetNumber, true,
+                                    EntityOperationType.MoveToSheet, true,
                                     "Cannot Set Worksheet On Any Shape"))
                                 {
                                     // The item text must split on spaces into exactly two words,
@@ -3146,7 +3146,7 @@ namespace ArtSelect
                 && theDataBase.SelectedCount > 0)
             {
                 if (theDataBase.IsSelectionValidForOperation(
-                                    EntityOperationType.ChangeLayer, true,
+                                    EntityOperationType.MoveToLayer, true,
                                     "Move to Another Layer"))
                 {
                     DynMoveToLayer dynMove = new DynMoveToLayer(theDataBase,
@@ -3344,6 +3344,7 @@ namespace ArtSelect
 
         protected override void Dispose(bool disposing)
         {
+            DetachFromWorksheets();
             // The cursors and the database are released even when disposing is false.
             if (mMoveCursor != null)
             {

@@ -571,6 +571,26 @@ namespace ArtTransform
                     InputStack.Add(string.Empty);
                 }
 
+                // Sent by the CAD editor (016) after it hands shapes back and before it takes them.
+                else if (string.Compare(command, "simplecleanup", true) == 0)
+                {
+                    SimpleCleanup();
+                    current_command = string.Empty;
+                    InputStack.Clear();
+                    InputStack.Add(string.Empty);
+                }
+
+                else if (string.Compare(command, "removehierarchy", true) == 0)
+                {
+                    if (RemoveHierarchy())
+                    {
+                        data_set.OnSelectionChangedForLayerListComboBox();
+                    }
+                    current_command = string.Empty;
+                    InputStack.Clear();
+                    InputStack.Add(string.Empty);
+                }
+
                 #endregion                
                 else
                 {
@@ -591,7 +611,7 @@ namespace ArtTransform
         {            
             if (data_set != null && data_set.SelectedCount > 0)
             {
-                if (data_set.IsSelectionValidForOperation(EntityOperationType.Redimension, true, "Extents"))
+                if (data_set.IsSelectionValidForOperation(EntityOperationType.Move, true, "Extents"))
                 {
                     MoveTo(0, 0, 0, (int)ReferenceLocation.BottomLeft, false, true);
                 }
@@ -796,7 +816,7 @@ namespace ArtTransform
         {            
             if (data_set.SelectedCount > 0)
             {
-                if (data_set.IsSelectionValidForOperation(EntityOperationType.LinearCopy, true, "ArrayCopy"))
+                if (data_set.IsSelectionValidForOperation(EntityOperationType.Copy, true, "ArrayCopy"))
                 {
                     RefreshExtents();
                     DynLinearCopy dlg = new DynLinearCopy(this);
@@ -993,7 +1013,7 @@ namespace ArtTransform
         {
             if (data_set.SelectedCount > 0)
             {
-                if (data_set.IsSelectionValidForOperation(EntityOperationType.ArrayCopy, true, "Array Copy"))
+                if (data_set.IsSelectionValidForOperation(EntityOperationType.CopyArray, true, "Array Copy"))
                 {
                     ArrayCopy(0, 0, 0, 0, 0, false, true, true);
                 }
@@ -1194,7 +1214,11 @@ namespace ArtTransform
                     {
                         if (toolpath.NextLink != null)
                         {
-                            links_list.Add(new LinkData(toolpath.NextLink));
+                            LinkData link = toolpath.NextLink;
+                            links_list.Add(new LinkData { Source = link.Source, Destination = link.Destination,
+                                SourceToolpathIndex = link.SourceToolpathIndex, DestinationToolpathIndex = link.DestinationToolpathIndex,
+                                SourceRootEntity = link.SourceRootEntity, DestinationRootEntity = link.DestinationRootEntity,
+                                TransitionSegments = link.TransitionSegments });
                         }
                     }
                 }
@@ -1364,7 +1388,7 @@ namespace ArtTransform
 
         private void ScaleToFeedrateButtonClicked(object sender, EventArgs e)
         {
-            if (data_set.IsSelectionValidForOperation(EntityOperationType.ScaleToFeedrate, true, "Scale To Feedrate"))
+            if (data_set.IsSelectionValidForOperation(EntityOperationType.CleanUp, true, "Scale To Feedrate"))
             {
                 CheckSortButton();
                 displayWindow.Art3D.m_CurrentView.FreezeCamera = true;
@@ -1381,7 +1405,7 @@ namespace ArtTransform
 
         private void ClosedShapeCorrectButtonClicked(object sender, EventArgs e)
         {
-            if (data_set.IsSelectionValidForOperation(EntityOperationType.ClosedShapeCorrect, true, "Closed Shape Correct"))
+            if (data_set.IsSelectionValidForOperation(EntityOperationType.Hierarchy, true, "Closed Shape Correct"))
             {
                 CheckSortButton();
                 displayWindow.Art3D.m_CurrentView.FreezeCamera = true;
@@ -1942,7 +1966,7 @@ namespace ArtTransform
 
         private void JoinEntitiesButtonClicked(object sender, EventArgs e)
         {
-            if (data_set.IsSelectionValidForOperation(EntityOperationType.GeometricalChange, true, "Join Entities"))
+            if (data_set.IsSelectionValidForOperation(EntityOperationType.ReverseOpenContours, true, "Join Entities"))
             {
                 JoinEntities();
             }
@@ -2112,7 +2136,7 @@ namespace ArtTransform
         /// </summary>
         private void data_set_DataChanged1(object sender, DatabaseChangedEventArgs e)
         {
-            if (e.ChangeRecord.Type != ChangeType.GroupItems || e.IsUndo)
+            if (e.ChangeRecord.Type != ChangeType.RemoveHierarchy || e.IsUndo)
             {
                 throw new InvalidOperationException("An impropper database call was made on the event data_set_DataChanged1");
             }

@@ -33,7 +33,7 @@ namespace ArtTransform
         {
             Entity en;
 
-            if (e.ChangeRecord.Type == ChangeType.ClearAndAdd)
+            if (e.ChangeRecord.Type == ChangeType.RemoveHierarchy)
             {
                 foreach (ClosedShape c in e.ChangeRecord.PreviousHoles)
                 {
@@ -162,12 +162,12 @@ namespace ArtTransform
             for (Int32 i = parents.Count - 1; i >= 0; --i)
             {
                 HierarchyNode p = parents[i];
-                if (Methods.IsWithinEntity2D(new_p.entity, p.entity))
+                if (DataTools.Methods.IsWithinEntity2D(new_p.entity, p.entity))
                 {
                     parents.RemoveAt(i);
                     addToRightLocation(new_p.children, p);
                 }
-                else if (Methods.IsWithinEntity2D(p.entity, new_p.entity))
+                else if (DataTools.Methods.IsWithinEntity2D(p.entity, new_p.entity))
                 {
                     addToRightLocation(p.children, new_p);
                     to_add = true;
@@ -263,7 +263,7 @@ namespace ArtTransform
                 foreach (ClosedShape o in shapes)
                 {
                     // Each text is grouped with the first overlapping shape only.
-                    if (Methods.Intersects(t, o))
+                    if (DataTools.Methods.Intersects(t, o))
                     {
                         // Groups are looked up for each pair, so a group made for an earlier text
                         // is used instead of its member.

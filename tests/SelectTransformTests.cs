@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using ArtDataSet;
+using ArtSelect;
+using ArtTransform;
+using CydeDor;
+using SettingsData;
+using ToolShop;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The select module (009) and the transform module (022) as the main window runs them: its
+    /// "SELECT:" and "TRANSFORM:" commands, the ribbon items, and the commands FormSelect hands
+    /// back to the main window.
+    /// </summary>
+    public class SelectTransformTests
+    {
+        private FormMain main;
+        private ArtTSDataBase db;
+
+        /// <summary>
+        /// The main window with its modules, made on the test's own thread: FormSelect marshals
+        /// layer changes to the window's thread and waits for them.
+        /// </summary>
+        private IDisposable Start()
+        {
+            main = new FormMain();
+            main.Show();
+            // A display of a working size: picking turns world points into its pixels and back.
+            Form display = main.Modules["VIEW"];
+            display.WindowState = FormWindowState.Normal;
+            display.Size = new System.Drawing.Size(800, 600);
+            Application.DoEvents();
+            db = main.DataBase;
+            return new Closing(main);
+        }
+
+        /// <summary>Closes the main window (which also ends the progress windows' thread) and disposes it.</summary>
+        private sealed class Closing : IDisposable
+        {
+            private readonly Form form;
+
+            public Closing(Form form)
+            {
+                this.form = form;
+            }
+
+            public void Dispose()
+            {
+                form.Close();
+                form.Dispose();
+            }
+        }
+
+        private static List<DSegment2D> Square(double x, double y, double size)
+        {
+            return new List<DSegment2D>
+            {
+                new DLine2D(x, y, x + size, y),
+                new DLine2D(x + size, y, x + size, y + size),
+                new DLine2D(x + size, y + size, x, y + size),
+                new DLine2D(x, y + size, x, y),
+            };
+        }
+
+        private ClosedShape AddSquare(double x, double y, double size)
+        {
+            ClosedShape shape = new ClosedShape(Square(x, y, size));
+            db.Add(shape);
+            db.SetSheetNumber(shape, Globals.WorkSheet);
+            return shape;
+        }
+
+        private Bounds SelectionBounds()
+        {
+            Bounds bounds = null;
+            foreach (Entity entity in db.Selection)
+                bounds = bounds == null ? new Bounds(entity.Bounds) : bounds.Combine(entity.Bounds);
+            return bounds;
+        }
+
+        private static void AssertBounds(Bounds b, double xMin, double yMin, double xMax, double yMax)
+        {
+            Assert.Equal(xMin, b.XMin, 6);
+            Assert.Equal(yMin, b.YMin, 6);
+            Assert.Equal(xMax, b.XMax, 6);
+            Assert.Equal(yMax, b.YMax, 6);
+        }
+
+        /// <summary>
+        /// Runs a modal dialog's work: when a dialog of type T opens, fill is called on it from
+        /// the dialog's own message loop.
+        /// </summary>
+        private static void WhenDialogOpens<T>(Action<T> fill, Action open) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    fill(dialog);
+                }
+            };
+            timer.Start();
+            try
+            {
+                open();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>A control of a module's form or dialog, by its field name.</summary>
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+        }
+
+        [Fact]
+        public void BoxSelectsTwoShapesAndInvertsThem()
+        {
+            using (Start())
+            {
+                ClosedShape a = AddSquare(0, 0, 10);
+                ClosedShape b = AddSquare(20, 0, 10);
+                ClosedShape far = AddSquare(100, 100, 10);
+
+                main.Execute("SELECT:" + Constants.SELECT_POINTS + " -5,-5,35,15");
+
+                Assert.Equal(new[] { a, b }.OrderBy(e => e.EntityID), db.Selection.OrderBy(e => e.EntityID));
+
+                main.Execute("SELECT:" + Constants.INVERSE_DRAWING);
+
+                Assert.False(a.IsOutsideShape);
+                Assert.False(b.IsOutsideShape);
+                Assert.True(far.IsOutsideShape);
+            }
+        }
+
+        [Fact]
+        public void SelectionMovesRotatesAboutItsCentreAndScales()
+        {
+            using (Start())
+            {
+                AddSquare(0, 0, 10);
+                AddSquare(20, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                main.Execute("TRANSFORM:moveselected 10,20,0");
+                AssertBounds(SelectionBounds(), 10, 20, 40, 30);
+
+                // A quarter turn about the centre (25, 25) stands the 30 by 10 box upright.
+                Globals.NudgeRotation = 90;
+                main.Execute("TRANSFORM:rotateselectedcw 0");
+                AssertBounds(SelectionBounds(), 20, 10, 30, 40);
+
+                // The scale dialog, at 200 % about its default centre point.
+                WhenDialogOpens<DynScale>(dialog =>
+                {
+                    Field<ComboBox>(dialog, "methodComboBox").SelectedIndex = 0;
+                    Field<MaskedTextBox>(dialog, "txtWidth").Text = "200";
+                    Field<MaskedTextBox>(dialog, "txtHeight").Text = "200";
+                    Field<Button>(dialog, "OKbtn").PerformClick();
+                }, () => RibbonItem("scaleRibbonItem").PerformActivate());
+                AssertBounds(SelectionBounds(), 15, -5, 35, 55);
+            }
+        }
+
+        [Fact]
+        public void ArrayCopyMakesTwoByThreeWithGaps()
+        {
+            using (Start())
+            {
+                AddSquare(0, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                // Gaps of 5 and 2 between the copies: the pitch is the shape's size plus the gap.
+                main.Execute("TRANSFORM:arraycopy 5,2,0,2,3,0");
+
+                List<Bounds> shapes = db.EntitiesOnSheetNumber(Globals.WorkSheet).Select(e => e.Bounds).ToList();
+                Assert.Equal(6, shapes.Count);
+                HashSet<string> corners = new HashSet<string>(shapes.Select(b => Math.Round(b.XMin, 6) + "," + Math.Round(b.YMin, 6)));
+                Assert.Equal(6, corners.Count);
+                Assert.Contains("0,0", corners);
+                Assert.Equal(new[] { 0.0, 15.0 }, shapes.Select(b => Math.Round(b.XMin, 6)).Distinct().OrderBy(x => x));
+                Assert.Equal(new[] { 0.0, 12.0, 24.0 }, shapes.Select(b => Math.Round(b.YMin, 6)).Distinct().OrderBy(y => y));
+            }
+        }
+
+        [Fact]
+        public void CleanupJoinsTwoNearEnds()
+        {
+            using (Start())
+            {
+                OpenContour first = new OpenContour(new List<DSegment2D> { new DLine2D(0, 0, 10, 0) });
+                OpenContour second = new OpenContour(new List<DSegment2D> { new DLine2D(10.0001, 0, 20, 0) });
+                db.Add(first);
+                db.Add(second);
+                db.SetSheetNumber(first, Globals.WorkSheet);
+                db.SetSheetNumber(second, Globals.WorkSheet);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                // As the CAD editor (016) sends it.
+                main.Execute("Transform:SimpleCleanup\n");
+
+                Entity joined = Assert.Single(db.EntitiesOnSheetNumber(Globals.WorkSheet));
+                Assert.Equal(0, joined.Bounds.XMin, 6);
+                Assert.Equal(20, joined.Bounds.XMax, 6);
+            }
+        }
+
+        private Qios.DevSuite.Components.Ribbon.QRibbonItem RibbonItem(string name)
+        {
+            return Field<Qios.DevSuite.Components.Ribbon.QRibbonItem>(main.Modules["TRANSFORM"], name);
+        }
+    }
+}
