@@ -187,7 +187,6 @@ namespace ArtSelect
             // 
             this.DataGridView_Dock_Style_Layer.AllowUserToResizeRows = false;
             this.DataGridView_Dock_Style_Layer.AutoGenerateColumns = false;
-            this.DataGridView_Dock_Style_Layer.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             this.DataGridView_Dock_Style_Layer.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.DataGridView_Dock_Style_Layer.Columns.AddRange(new DataGridViewColumn[] {
             this.dgvColLayerName,
@@ -199,6 +198,7 @@ namespace ArtSelect
             this.dgvColImport,
             this.dgvColHierarchy,
             this.dgvColInvertShape});
+            this.DataGridView_Dock_Style_Layer.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             this.DataGridView_Dock_Style_Layer.DataSource = this.gmlmboxLayerManager;
             this.DataGridView_Dock_Style_Layer.GroupedView = false;
             this.DataGridView_Dock_Style_Layer.Location = new System.Drawing.Point(5, 46);

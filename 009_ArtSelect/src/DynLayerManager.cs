@@ -782,7 +782,7 @@ namespace ArtSelect
             }
             else
             {
-                gmlmboxLayerManager.Sort = "Name, Material, Thickness, CurrentJob";
+                gmlmboxLayerManager.Sort = "Name, Material, Thickness";
             }
 
             // The binding source moves to the first row only when there is more than one row.
