@@ -176,6 +176,24 @@ namespace Tests
         }
 
         [Fact]
+        public void TheEndOfADragMovesOrCopiesThroughTheTransformModule()
+        {
+            using (Start())
+            {
+                AddSquare(0, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                // What FormSelect hands the main window when a move drag and then a copy drag end.
+                main.ProcessStringMessage(Constants.EXMOVE + " DIST 5,0,0");
+                AssertBounds(SelectionBounds(), 5, 0, 15, 10);
+                main.ProcessStringMessage(Constants.COPYMOVE + " 0,20,0");
+
+                Assert.Equal(new[] { 0.0, 20.0 }, db.EntitiesOnSheetNumber(Globals.WorkSheet).Select(e => Math.Round(e.Bounds.YMin, 6)).OrderBy(y => y));
+                Assert.All(db.EntitiesOnSheetNumber(Globals.WorkSheet), e => Assert.Equal(5, e.Bounds.XMin, 6));
+            }
+        }
+
+        [Fact]
         public void ArrayCopyMakesTwoByThreeWithGaps()
         {
             using (Start())
