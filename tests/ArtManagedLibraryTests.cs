@@ -41,6 +41,24 @@ namespace Tests
             return path;
         }
 
+        // The main window, open while a job runs. It is closed, not only disposed, after: closing the first
+        // open window ends the message loop of the progress windows, so none is left running.
+        private sealed class Shown : IDisposable
+        {
+            private readonly FormMain main;
+
+            public Shown(FormMain main)
+            {
+                this.main = main;
+                main.Show();
+            }
+
+            public void Dispose()
+            {
+                main.Close();
+            }
+        }
+
         // The worker reports its completion through the main window's message queue, so the queue is
         // pumped while waiting.
         private static RunWorkerCompletedEventArgs Wait(ManualResetEvent done, Func<RunWorkerCompletedEventArgs> result)
@@ -74,8 +92,8 @@ namespace Tests
         public void CncProgramIsReadIntoTheJobOneContourPerProgram()
         {
             using (FormMain main = new FormMain())
+            using (new Shown(main))
             {
-                main.Show();
                 RunWorkerCompletedEventArgs result = null;
                 ManualResetEvent done = new ManualResetEvent(false);
                 using (CNCParser parser = new CNCParser(main.DataBase))
@@ -171,8 +189,8 @@ namespace Tests
         public void DxfDrawingIsReadIntoTheJob()
         {
             using (FormMain main = new FormMain())
+            using (new Shown(main))
             {
-                main.Show();
                 ReadDrawing(main, WriteDrawing("plan.dxf"));
 
                 ClosedShape outline = main.DataBase.OfType<ClosedShape>().Single();
@@ -188,8 +206,8 @@ namespace Tests
         public void JobIsWrittenToDxfAndReadBack()
         {
             using (FormMain main = new FormMain())
+            using (new Shown(main))
             {
-                main.Show();
                 ReadDrawing(main, WriteDrawing("plan.dxf"));
                 // The writer writes a file per worksheet: the shapes go on the current one.
                 foreach (Entity shape in main.DataBase.ToList())
@@ -209,8 +227,8 @@ namespace Tests
         public void JobIsWrittenThroughAPostProcessorDefinition()
         {
             using (FormMain main = new FormMain())
+            using (new Shown(main))
             {
-                main.Show();
                 // The definition: a start-of-file character, a start block naming the sheet's material
                 // and the job's own variable, and an end block.
                 PostProcessorSettings definition = new PostProcessorSettings();
