@@ -89,12 +89,13 @@ namespace CaldaRen
                 {
                     lock ("ProgressReporter")
                     {
-                        // A loop that ended with the first open form is started again, with a new host.
+                        // The loop ends when the first open form closes; a later reporter
+                        // starts a new one.
                         if (UIThread == null || !UIThread.IsAlive)
                         {
+                            ProgressHost = null;
                             // Background thread, so it does not keep the process alive. The loop
                             // waits up to about one second for the host handle.
-                            ProgressHost = null;
                             UIThread = new System.Threading.Thread(RunMessageLoop);
                             UIThread.Name = "TitularProgressReporterThread";
                             UIThread.IsBackground = true;
@@ -109,7 +110,7 @@ namespace CaldaRen
                         }
                     }
 
-                    while (ProgressHost == null) System.Threading.Thread.Sleep(1);
+                    while (ProgressHost == null || !ProgressHost.IsHandleCreated) System.Threading.Thread.Sleep(1);
                     // Called from any other thread, the whole lookup is repeated on the host
                     // thread, so the reporter form is created there.
                     if (ProgressHost.InvokeRequired)
