@@ -60,19 +60,15 @@ namespace CaldaRen
                     ProgressHost.Hide();
                     ProgressHost.WindowState = FormWindowState.Minimized;
                 };
-            // Requires at least one open form. When the first open form closes, or is disposed
-            // without closing, this host is closed on its own thread, which ends Application.Run
-            // and the thread.
-            Form host = ProgressHost;
-            EventHandler closeHost = (a, e) =>
+            // Requires at least one open form. When the first open form closes, the host is closed
+            // on its own thread, which ends Application.Run and the thread.
+            Application.OpenForms[0].FormClosed += (a, e) =>
                 {
-                    if (host.IsHandleCreated && !host.IsDisposed && !host.Disposing)
+                    if (ProgressHost.IsHandleCreated && !ProgressHost.IsDisposed && !ProgressHost.Disposing)
                     {
-                        host.Invoke(new Action(host.Close));
+                        ProgressHost.Invoke(new Action(ProgressHost.Close));
                     }
                 };
-            Application.OpenForms[0].FormClosed += (a, e) => closeHost(a, e);
-            Application.OpenForms[0].Disposed += closeHost;
             Application.Run(ProgressHost);
         }
 
