@@ -5,6 +5,7 @@ using ArtDataSet;
 using ArtDisplay;
 using Qios.DevSuite.Components.Ribbon;
 using SettingsData;
+using SettingsData.Toolpathing;
 
 namespace ToolShop
 {
@@ -46,6 +47,9 @@ namespace ToolShop
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
             menu.Items.Add(file);
+            ToolStripMenuItem settings = new ToolStripMenuItem("&Settings");
+            settings.DropDownItems.Add("&Tool Types...", null, (s, e) => EditToolTypes());
+            menu.Items.Add(settings);
             MainMenuStrip = menu;
             Controls.Add(menu);
 
@@ -74,6 +78,15 @@ namespace ToolShop
         public void SaveJob(string fileName)
         {
             dataBase.Save(fileName);
+        }
+
+        /// <summary>Settings, Tool Types: the tool types editor (015), kept when it closes.</summary>
+        public void EditToolTypes()
+        {
+            ToolTypes toolTypes = ToolTypeBuilder.GetToolTypes();
+            using (ToolTypeEditor editor = new ToolTypeEditor(toolTypes))
+                editor.ShowDialog(this);
+            ToolTypeBuilder.SaveToolTypes(toolTypes);
         }
 
         private void OpenJobFromDialog()

@@ -228,6 +228,15 @@ namespace SettingsData.Toolpathing
             return Read<ToolTypes>(ToolTypesFileName) ?? new ToolTypes();
         }
 
+        /// <summary>Keeps the tool types in the data folder, where GetToolTypes reads them.</summary>
+        public static void SaveToolTypes(ToolTypes toolTypes)
+        {
+            string path = Globals.GetFullPath(ToolTypesFileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (FileStream stream = File.Create(path))
+                new BinaryFormatter().Serialize(stream, toolTypes);
+        }
+
         /// <summary>Reads a file of the data folder written with the binary formatter; null without it.</summary>
         internal static T Read<T>(string fileName) where T : class
         {
