@@ -99,6 +99,11 @@ namespace ToolShop
         {
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+            labelPrinter = (ArtLabelPrinter.FormArtLabelPrinter)OpenModule(new ArtLabelPrinter.FormArtLabelPrinter(), "LABELPRINTER");
+            // The label printer is a hidden host window: once loaded it is out of the way, and the
+            // display it took the maximized place of (the MDI rule for a new child) gets it back.
+            labelPrinter.Hide();
+            display.WindowState = FormWindowState.Maximized;
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>

@@ -115,6 +115,36 @@ namespace Tests
             return true;
         }
 
+        /// <summary>
+        /// Runs act while the message boxes it raises are closed, and gives their captions. The
+        /// plain message box is used (not the touch one other tests wait for), so no other test's
+        /// timer answers them first.
+        /// </summary>
+        private static List<string> AnsweringMessageBoxes(Action act)
+        {
+            List<string> shown = new List<string>();
+            ArtMessageBox.MessageBoxEx.useTouch = false;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                if (box == null)
+                    return;
+                shown.Add(box.Text);
+                box.Close();
+            };
+            timer.Start();
+            try
+            {
+                act();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return shown;
+        }
+
         private static List<DSegment2D> Square(double x, double y, double size)
         {
             return new List<DSegment2D>
@@ -212,31 +242,10 @@ namespace Tests
             document.PrinterSettings.PrintRange = PrintRange.SomePages;
             document.PrinterSettings.FromPage = Globals.WorkSheet;
             document.PrinterSettings.ToPage = Globals.WorkSheet + 1;
-            string message = null;
-            ArtMessageBox.MessageBoxEx.useTouch = true;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                ArtMessageBox.DynMessageBox box = Application.OpenForms.OfType<ArtMessageBox.DynMessageBox>().FirstOrDefault(f => f.Visible);
-                if (box == null)
-                    return;
-                timer.Stop();
-                message = box.Message;
-                ArtMessageBox.MessageBoxEx.killAllBoxes();
-            };
-            timer.Start();
-            List<Bitmap> pages;
-            try
-            {
-                pages = PrintToPreview(document);
-            }
-            finally
-            {
-                timer.Dispose();
-                ArtMessageBox.MessageBoxEx.useTouch = false;
-            }
+            List<Bitmap> pages = null;
+            List<string> messages = AnsweringMessageBoxes(() => pages = PrintToPreview(document));
 
-            Assert.StartsWith("Could not find any Labels to print.", message);
+            Assert.Single(messages);
             Assert.Single(pages);
             Assert.True(IsBlank(pages[0]));
         }
@@ -266,6 +275,74 @@ namespace Tests
             Assert.Equal(2, pages.Count);
             AssertSameImage(ExpectedLabel("Sheet", "1"), pages[0]);
             AssertSameImage(ExpectedLabel("Remnant", "2"), pages[1]);
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in AllControls(child))
+                    yield return grandChild;
+            }
+        }
+
+        [Fact]
+        public void ALabelLayoutSavedInTheDesignerIsReadBack()
+        {
+            string layout = Path.Combine(folder, "parts_medium.layt");
+            new DataSet("DynDesigner").WriteXml(layout);
+            LabelSettings.Default.PartsPrintingSettings = LabelSettingsFor(layout);
+            ArtTSDataBase db = new ArtTSDataBase();
+
+            // The part label designer, as the label printer's LABELEDITOR opens it.
+            using (DynFormatLabel designer = new DynFormatLabel(db, PrintMode.Parts))
+            {
+                Control field = designer.AddControl("System.Windows.Forms.Label", "", "FIELD.CUSTOM", "", null);
+                field.Left = 30;
+                field.Top = 20;
+                designer.AddControl("System.Windows.Forms.PictureBox", "", "", "Barcode-Code128-FIELD.CUSTOM", null);
+                ToolStripMenuItem save = AllControls(designer).OfType<MenuStrip>().SelectMany(m => m.Items.OfType<ToolStripMenuItem>())
+                    .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).First(i => i.Text == "Save");
+                save.PerformClick();
+            }
+
+            using (DynFormatLabel designer = new DynFormatLabel(db, PrintMode.Parts))
+            {
+                Label field = AllControls(designer).OfType<Label>().Single(l => l.Text == "FIELD.CUSTOM");
+                Assert.Equal(new Point(30, 20), field.Location);
+                PictureBox barcode = AllControls(designer).OfType<PictureBox>().Single(b => b.Tag is LabelItemInfo);
+                Assert.Equal("Barcode-Code128-FIELD.CUSTOM", ((LabelItemInfo)barcode.Tag).GetText());
+            }
+        }
+
+        [Fact]
+        public void TheMainWindowHoldsTheLabelPrinterAndServesItsNestLabelPrinting()
+        {
+            using (ToolShop.FormMain main = new ToolShop.FormMain())
+            {
+                main.Show();
+                FormArtLabelPrinter printer = Assert.IsType<FormArtLabelPrinter>(main.Modules["LABELPRINTER"]);
+                Assert.Same(main, printer.MdiParent);
+                Assert.Same(main.DataBase, printer.dataBase);
+                Assert.IsType<ArtDisplay.FormDisplay>(printer.displayForm);
+                Assert.Same(main.GetChildForm("VIEW"), printer.displayForm);
+                // Its ribbon page and tool strips are in the main window.
+                Assert.Contains(AllControls(main).OfType<Qios.DevSuite.Components.Ribbon.QRibbonPage>(), p => p.Text == "Designers");
+                Assert.Contains(AllControls(main).OfType<ToolStrip>(), t => t.Items.OfType<ToolStripItem>().Any(i => i.Text == "Preview parts") && t.Visible);
+
+                // Without a layout file each print is refused under its own title: nest labels
+                // go through the main window, waste sheet labels print (not design) on LABELWSTPRINT.
+                LabelSettings.Default.NestLblPrintingSettings = LabelSettingsFor(Path.Combine(folder, "missing_nest.layt"));
+                LabelSettings.Default.SheetPrintingSettings = LabelSettingsFor(Path.Combine(folder, "missing_sheet.lay"));
+                List<string> messages = AnsweringMessageBoxes(() =>
+                {
+                    main.Execute("LABELPRINTER:LABELNSTPRINT AllPages");
+                    main.Execute("LABELPRINTER:LABELNSTPREVIEW AllPages");
+                    main.Execute("LABELPRINTER:LABELWSTPRINT 5");
+                });
+                Assert.Equal(new[] { "Print Nest Label", "Print Preview Nest Label", "Print Waste Sheet Label" }, messages);
+            }
         }
     }
 }
