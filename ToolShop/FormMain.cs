@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
+using ArtCad;
 using ArtDataSet;
 using ArtDisplay;
 using Qios.DevSuite.Components.Ribbon;
@@ -22,6 +24,7 @@ namespace ToolShop
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
         private FormDisplay display;
+        private FormArtCad artCad;
 
         public FormMain()
         {
@@ -99,6 +102,17 @@ namespace ToolShop
         {
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+
+            // The CAD editor: a window of its own, shown modally by the commands it merges into the ribbon.
+            artCad = new FormArtCad();
+            artCad.SetDataBase(dataBase);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && artCad != null)
+                artCad.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
@@ -234,6 +248,33 @@ namespace ToolShop
             if (display != null)
                 display.Activate();
             return display;
+        }
+
+        /// <summary>Takes a module's ribbon pages into the main ribbon (FormArtCad).</summary>
+        public void MergeRibbon(QRibbon moduleRibbon)
+        {
+            EnableMenus(moduleRibbon);
+        }
+
+        /// <summary>A module by its command key, brought forward.</summary>
+        public void ActivateModule(string key)
+        {
+            Form module = GetModuleWindow(key);
+            if (module != null)
+                module.Activate();
+        }
+
+        /// <summary>A public method of a module, by its command key and the method's name.</summary>
+        public MethodInfo GetModuleFunction(string key, string name)
+        {
+            Form module = GetModuleWindow(key);
+            return module != null ? module.GetType().GetMethod(name) : null;
+        }
+
+        /// <summary>What a command does, on the command line.</summary>
+        public void ShowCommandInfo(string info)
+        {
+            Send_Text(info);
         }
 
         /// <summary>A module by its command key ("VIEW" is the display).</summary>

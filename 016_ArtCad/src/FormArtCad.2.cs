@@ -8,7 +8,6 @@ namespace ArtCad {
 
 		#region Functions
 
-    ArtDisplay.FormDisplay displayWindow = null;
     /// <summary>
     /// Host methods are looked up on the runtime type of the MDI parent. GetMethod returns null for
     /// a name the type does not expose as a public instance method, and the Invoke below needs

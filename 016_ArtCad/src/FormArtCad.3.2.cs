@@ -28,7 +28,7 @@ namespace ArtCad
             // Otherwise the user is told nothing is selected.
             if (m_pdataSet != null && m_pdataSet.SelectedCount > 0)
             {
-                if (!m_pdataSet.IsSelectionValidForOperation(EntityOperationType.Modify))
+                if (!m_pdataSet.IsSelectionValidForOperation(EntityOperationType.ModifyShapesWithHierarchy))
                 {
                     // Answering No leaves the selection and hierarchy as they were and never opens
                     // the editor.

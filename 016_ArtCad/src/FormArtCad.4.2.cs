@@ -24,30 +24,7 @@ namespace ArtCad
 		{
 			// Sets the factor applied to every coordinate, radius and text height below. Any unit
 			// type not listed falls back to 1.0, which leaves values as drawn.
-			switch (SettingsData.Globals.UIUnits )
-			{
-				case SettingsData.UnitType.Feet:
-					scale = 1.0;
-					break;
-				case SettingsData.UnitType.Inches:
-					scale = 10.0;
-					break;
-				case SettingsData.UnitType.Meters:
-					scale = 1000.0;
-					break;
-				case SettingsData.UnitType.Microns:
-					scale = 0.0000254;
-					break;
-				case SettingsData.UnitType.Millimeters:
-					scale = 25.4;
-					break;
-				case SettingsData.UnitType.Millimicrons:
-					scale = 304.8;
-					break;
-				default:
-					scale = 1.0;
-					break;
-			}
+			scale = SettingsData.Units.FindUnitScale(SettingsData.Globals.UIUnits);
 
 			// Explodes repeatedly until IsExplodingNeeded reports nothing left, because one pass
 			// can produce entities that themselves need exploding. The text list is cleared first,
@@ -126,7 +103,7 @@ namespace ArtCad
 						else
 						{
 							ArtDataSet.Layer layerToAdd = new ArtDataSet.Layer(
-								layerName1, ArtDataSet.LayerType.Local);
+								layerName1, ArtDataSet.LayerType.Cutting);
 							m_pdataSet.LayerSetDictionary.Add(layerName1, layerToAdd);
 						}
 
@@ -146,7 +123,7 @@ namespace ArtCad
 							else
 							{
 								ArtDataSet.Layer layerToAdd = new ArtDataSet.Layer(
-									layerName1, ArtDataSet.LayerType.Local);
+									layerName1, ArtDataSet.LayerType.Cutting);
 
 								this.m_pdataSet.LayersLibrary.DataSetAdd(layerToAdd);
 								layers = this.m_pdataSet.LayersLibrary.DataSetFindByLayer(layerName1);

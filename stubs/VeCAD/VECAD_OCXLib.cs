@@ -415,7 +415,18 @@ namespace VECAD_OCXLib
             foreach (Entity e in entities.Where(e => !e.Deleted))
                 root.Add(new XElement("Entity", new XAttribute("ID", e.ID), new XAttribute("Type", e.Type), new XAttribute("ArcType", e.ArcType), new XAttribute("Layer", e.LayerID), new XAttribute("Style", e.StyleID), new XAttribute("Align", e.Align), new XAttribute("Text", e.Text ?? ""), new XAttribute("Angle", Text(e.Angle)), new XAttribute("Height", Text(e.Height)), new XAttribute("Oblique", Text(e.Oblique)), new XAttribute("Width", Text(e.Width)), new XAttribute("LineSpace", Text(e.LineSpace)), new XAttribute("AH", Text(e.AH)), new XAttribute("P", string.Join(" ", e.P.Select(Text))),
                     e.Vers.Select(v => new XElement("V", string.Join(" ", v.Select(Text))))));
-            new XDocument(root).Save(szFileName);
+            try
+            {
+                new XDocument(root).Save(szFileName);
+            }
+            catch (IOException)
+            {
+                return 0;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return 0;
+            }
             fileName = szFileName;
             return 1;
         }
