@@ -66,8 +66,15 @@ namespace Tests
                 }
             };
             Application.Idle += idle;
-            RibbonItem(main, title).PerformActivate();
-            Application.Idle -= idle;
+            main.Activate();
+            try
+            {
+                RibbonItem(main, title).PerformActivate();
+            }
+            finally
+            {
+                Application.Idle -= idle;
+            }
             if (failure != null)
                 throw new Exception("In the editor: " + failure.Message, failure);
         }
