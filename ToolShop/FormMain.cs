@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
+using ArtCad;
 using ArtDataSet;
 using ArtDisplay;
 using Qios.DevSuite.Components.Ribbon;
 using SettingsData;
+using SettingsData.Toolpathing;
 
 namespace ToolShop
 {
@@ -22,6 +25,7 @@ namespace ToolShop
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
         private FormDisplay display;
+        private FormArtCad artCad;
 
         public FormMain()
         {
@@ -46,6 +50,9 @@ namespace ToolShop
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
             menu.Items.Add(file);
+            ToolStripMenuItem settings = new ToolStripMenuItem("&Settings");
+            settings.DropDownItems.Add("&Tool Types...", null, (s, e) => EditToolTypes());
+            menu.Items.Add(settings);
             MainMenuStrip = menu;
             Controls.Add(menu);
 
@@ -76,6 +83,15 @@ namespace ToolShop
             dataBase.Save(fileName);
         }
 
+        /// <summary>Settings, Tool Types: the tool types editor (015), kept when it closes.</summary>
+        public void EditToolTypes()
+        {
+            ToolTypes toolTypes = ToolTypeBuilder.GetToolTypes();
+            using (ToolTypeEditor editor = new ToolTypeEditor(toolTypes))
+                editor.ShowDialog(this);
+            ToolTypeBuilder.SaveToolTypes(toolTypes);
+        }
+
         private void OpenJobFromDialog()
         {
             using (OpenFileDialog dialog = new OpenFileDialog { Filter = JobFileFilter })
@@ -100,6 +116,22 @@ namespace ToolShop
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
             OpenSelectAndTransform();
+            labelPrinter = (ArtLabelPrinter.FormArtLabelPrinter)OpenModule(new ArtLabelPrinter.FormArtLabelPrinter(), "LABELPRINTER");
+            // The label printer is a hidden host window: once loaded it is out of the way, and the
+            // display it took the maximized place of (the MDI rule for a new child) gets it back.
+            labelPrinter.Hide();
+            display.WindowState = FormWindowState.Maximized;
+
+            // The CAD editor: a window of its own, shown modally by the commands it merges into the ribbon.
+            artCad = new FormArtCad();
+            artCad.SetDataBase(dataBase);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && artCad != null)
+                artCad.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
@@ -235,6 +267,33 @@ namespace ToolShop
             if (display != null)
                 display.Activate();
             return display;
+        }
+
+        /// <summary>Takes a module's ribbon pages into the main ribbon (FormArtCad).</summary>
+        public void MergeRibbon(QRibbon moduleRibbon)
+        {
+            EnableMenus(moduleRibbon);
+        }
+
+        /// <summary>A module by its command key, brought forward.</summary>
+        public void ActivateModule(string key)
+        {
+            Form module = GetModuleWindow(key);
+            if (module != null)
+                module.Activate();
+        }
+
+        /// <summary>A public method of a module, by its command key and the method's name.</summary>
+        public MethodInfo GetModuleFunction(string key, string name)
+        {
+            Form module = GetModuleWindow(key);
+            return module != null ? module.GetType().GetMethod(name) : null;
+        }
+
+        /// <summary>What a command does, on the command line.</summary>
+        public void ShowCommandInfo(string info)
+        {
+            Send_Text(info);
         }
 
         /// <summary>A module by its command key ("VIEW" is the display).</summary>
