@@ -34,6 +34,8 @@ namespace Tests
             Form display = main.Modules["VIEW"];
             display.WindowState = FormWindowState.Normal;
             display.Size = new System.Drawing.Size(800, 600);
+            // The camera moves at once, not over the smooth-camera timer's ticks.
+            main.Execute("VIEW:REMOVESMOOTHCAMERA\r");
             Application.DoEvents();
             db = main.DataBase;
             return new Closing(main);

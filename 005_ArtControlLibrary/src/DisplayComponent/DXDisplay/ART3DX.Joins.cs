@@ -78,11 +78,13 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             this.Resize += ART3DX_Resize;
             // The constructor subscribed to the global worksheet manager and started the snap
             // search; once the control and its device are disposed, a sheet change must not ask it
-            // to redraw and the search stops.
+            // to redraw, the search stops, and so does the view's smooth-camera timer.
             this.Disposed += (s, e) =>
             {
                 SettingsData.Globals.WorksheetManager.SheetPropertiesChanged -= _SheetManagerEvent;
                 snapFinder.Enabled = false;
+                if (m_CurrentView != null)
+                    m_CurrentView.Dispose();
             };
             it += OnCreateDevice;
             it += (s, e) => { CreateFonts(); lb(); ka(); };
