@@ -6,6 +6,13 @@ namespace CylaRen
     public class PendantItem : PendantMenuItem
     {
         /// <summary>
+        /// For reading menu.xml.
+        /// </summary>
+        public PendantItem()
+        {
+        }
+
+        /// <summary>
         /// Identity and LCD7 both start as the given identifier.
         /// </summary>
         public PendantItem(string Identifier)
