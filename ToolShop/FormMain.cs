@@ -45,6 +45,7 @@ namespace ToolShop
             file.DropDownItems.Add("&New", null, (s, e) => NewJob());
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
+            file.DropDownItems.Add("&Machine", null, (s, e) => OpenMachine());
             menu.Items.Add(file);
             MainMenuStrip = menu;
             Controls.Add(menu);
@@ -99,6 +100,18 @@ namespace ToolShop
         {
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+        }
+
+        /// <summary>
+        /// File, Machine: the machine front end (019), once, after the display, with the job. It
+        /// asks for a login and runs the controller's threads, so it opens when asked for.
+        /// </summary>
+        public Form OpenMachine()
+        {
+            Form machine;
+            if (!modules.TryGetValue("CylaRen", out machine))
+                machine = OpenModule(new CylaRen.FormCylaRen(), "CylaRen");
+            return machine;
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>

@@ -1,0 +1,330 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ArtControlLibrary;
+using ArtDataSet;
+using CydeDor;
+using SettingsData;
+using SettingsData.Toolpathing;
+using ArtMessageBox;
+using ArtTouch;
+using CylaRen;
+using CylaRen.Tools;
+using ToolShop;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// 019_CylaRen, the machine front end, driven from the main window. The machine controller and
+    /// the pendant are serial devices that are not here, so the controller runs in its demo mode
+    /// and its testing log (CylaRen.log) shows each command it sends. Each test runs in its own
+    /// folder, where the front end keeps its settings files, with a machine of three motors.
+    /// Modal dialogs are answered by a timer that works their own buttons.
+    /// </summary>
+    public class CylaRenTests : IDisposable
+    {
+        private readonly List<Exception> errors = new List<Exception>();
+        private readonly string dir;
+        private readonly string startDir;
+        private FormMain main;
+
+        public CylaRenTests()
+        {
+            startDir = Environment.CurrentDirectory;
+            DeleteToolLibrary();
+            dir = Path.Combine(Path.GetTempPath(), "cylaren" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.CurrentDirectory = dir;
+
+            // The machine: motor n drives axis X, Y or Z, 1000 counts per unit, 0 to 1000.
+            var config = new MotorConfiguration { Number = 1 };
+            foreach (var axis in new[] { AxisType.X, AxisType.Y, AxisType.Z })
+                config.Motors.Add(new Motor
+                {
+                    Number = (int)axis,
+                    AxisDefinition = axis,
+                    AxisPrimary = true,
+                    Scale = 1000,
+                    MinimumPosition = 0,
+                    MaximumPosition = 1000,
+                    MaximumFeed = 6000,
+                    MaximumAcceleration = 2000,
+                    JogFeed = 3000,
+                    Active = true,
+                });
+            Functions.SerializeObjXml(new List<MotorConfiguration> { config }, "MotorConfigurations.xml");
+            Functions.SerializeObjXml(new CylaRen.Settings { ControllerType = "Standard", BufferSize = 100, RotarySize = 4, MVarSize = 2 }, CylaRen.Settings.SaveFile);
+        }
+
+        public void Dispose()
+        {
+            if (main != null)
+            {
+                main.Close();
+                main.Dispose();
+            }
+            DeleteToolLibrary();
+            Environment.CurrentDirectory = startDir;
+            try { Directory.Delete(dir, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// The tool library lives beside the program, in its three copies.
+        /// </summary>
+        private static void DeleteToolLibrary()
+        {
+            foreach (string file in new[] { @"Settings/ToolLibrary.xml", @"Temp/ToolLibraryTemp.xml", @"Toolbits/ToolLibrary.xml" })
+                File.Delete(Path.Combine(CylaRen.Settings.ExeDir, file));
+        }
+
+        /// <summary>
+        /// Runs act on the first visible form of type T once it shows (a form already shown is not
+        /// waited for); gives up quietly when none shows. An assertion failing inside closes the form
+        /// and is rethrown by Check.
+        /// </summary>
+        private void WhenShown<T>(Action<T> act, int maxTicks = 100, Func<T, bool> which = null) where T : Form
+        {
+            var timer = new Timer { Interval = 50 };
+            int ticks = 0;
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal && (which == null || which(f)));
+                if (form == null && ++ticks < maxTicks) return;
+                timer.Stop();
+                timer.Dispose();
+                if (form == null) return;
+                try { act(form); }
+                catch (Exception ex) { errors.Add(ex); form.Close(); }
+            };
+            timer.Start();
+        }
+
+        private void Check()
+        {
+            if (errors.Count > 0) throw new AggregateException(errors);
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).First();
+        }
+
+        private static void ClickButton(Control parent, string text)
+        {
+            Button button = parent.Controls.OfType<Button>().Concat(parent.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<Button>()))
+                .First(b => b.Text == text);
+            button.PerformClick();
+        }
+
+        /// <summary>Types text on the touch keyboard and presses OK.</summary>
+        private static void Type(DynKeyboard keyboard, string text)
+        {
+            foreach (char c in text)
+                ClickButton(keyboard, char.ToLower(c).ToString());
+            ClickButton(keyboard, "OK");
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        private static void Press(Control control, MouseButtons button, bool down)
+        {
+            var args = new MouseEventArgs(button, 1, 1, 1, 0);
+            typeof(Control).GetMethod(down ? "OnMouseDown" : "OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
+        }
+
+        /// <summary>
+        /// The main window with the machine front end in it. With no user accounts yet the front
+        /// end asks for the first-run word ("admin") and makes its own accounts; after that the
+        /// operator logs in.
+        /// </summary>
+        private FormCylaRen StartLoggedIn(string user, string password)
+        {
+            WhenShown<DynKeyboard>(k => Type(k, "admin"), 40, k => k.Text.StartsWith("No account data"));
+            main = new FormMain();
+            main.Show();
+            // File, Machine.
+            main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().First(m => m.Text == "&File").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "&Machine").PerformClick();
+            Application.DoEvents();
+            FormCylaRen cylaRen = (FormCylaRen)main.Modules["CylaRen"];
+            Assert.Same(FormCylaRen.I, cylaRen);
+            Assert.True(CloseConnectionMessage());
+            // The touch layout of the strips, which also puts every button behind the permissions.
+            main.Execute("CYLAREN:SHOWKEYBOARD");
+            Assert.True(cylaRen.UAC.Login(user, password));
+            Check();
+            return cylaRen;
+        }
+
+        /// <summary>
+        /// With no controller port the controller's own thread says so once in a message box, then
+        /// runs in demo mode; the box is answered here so that thread's message loop ends.
+        /// </summary>
+        private static bool CloseConnectionMessage()
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (DateTime.Now < end)
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.InvokeRequired);
+                if (box != null)
+                {
+                    box.Invoke(new MethodInvoker(box.Close));
+                    return true;
+                }
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return false;
+        }
+
+        private List<string> Log()
+        {
+            // Each entry is "date time ms<TAB>text"; control characters are written as "CHR"n"CHR".
+            return File.ReadAllLines(Path.Combine(dir, "CylaRen.log")).Where(l => l.Contains("\t")).Select(l => l.Substring(l.IndexOf('\t') + 1)).ToList();
+        }
+
+        [Fact]
+        public void JogXByTenAndHomeAreSentToTheController()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+            Assert.True(cylaRen.Controller.Demo);
+
+            Field<ToolStripButtonEx>(cylaRen, "toolStripButtonMachine").PerformClick();
+            Assert.True(cylaRen.DynOrigin.Visible);
+
+            ctlJogPad pad = cylaRen.DynOrigin.ctlJogPad1;
+            pad.Step = "10";
+            Button xPlus = Find<Button>(pad, "btnJogX+");
+            Press(xPlus, MouseButtons.Left, true);
+            Press(xPlus, MouseButtons.Left, false);
+            // Approach (homing) is on the Options page.
+            Find<Button>(cylaRen.DynOrigin, "btnStart").PerformClick();
+            Find<Button>(cylaRen.DynOrigin, "btnDegreeApproach").PerformClick();
+
+            List<string> log = Log();
+            int jog = log.IndexOf("CMD = AJOG1,10000");
+            Assert.True(jog > 0, string.Join(Environment.NewLine, log));
+            Assert.Equal("CMD = ACC(1)=2000.000JOG(1)=100.000", log[jog - 1]);
+            int home = log.IndexOf("CMD = HTXY");
+            Assert.True(home > jog);
+            Assert.Equal("CMD = \"CHR\"1\"CHR\"", log[home - 1]);
+            Assert.Equal("CMD = EXECUTEHOMINGPROG", log[home + 1]);
+        }
+
+        [Fact]
+        public void ATypedCommandIsParsedAndSent()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+
+            object sent = ((ICylaRen)cylaRen).Parse("JOGTO Y 250\nSTOP Y");
+
+            Assert.Equal("ACC(2)=2000.000JOG(2)=100.000AJOG2,250000", sent);
+            List<string> log = Log();
+            int jog = log.IndexOf("CMD = AJOG2,250000");
+            Assert.True(jog > 0);
+            Assert.Equal("CMD = STOP2ATA", log[jog + 2]);
+        }
+
+        [Fact]
+        public void AToolAddedInTheSettingsIsReadBackFromTheLibrary()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
+
+            // Reference -> Global Settings -> Tool Library -> New: a V cutter named "vee".
+            WhenShown<DynMessageBox>(box => ClickButton(box, "Global Settings"));
+            WhenShown<DynGeneralSettings>(settings =>
+            {
+                ComboBox sections = Find<ComboBox>(settings, "SettingsTypeCombo");
+                sections.SelectedIndex = sections.FindStringExact("Tool Library");
+                WhenShown<DynListInput>(list =>
+                {
+                    list.ListBoxMember.SelectedItem = "Router V Cutter";
+                    ClickButton(list, "OK");
+                    WhenShown<DynKeyboard>(k => Type(k, "vee"));
+                });
+                Find<Button>(settings, "NewObjectButton").PerformClick();
+                Find<Button>(settings, "CloseButton").PerformClick();
+            }, 200);
+            Field<ToolStripButtonEx>(cylaRen, "toolStripButtonModesButton10").PerformClick();
+            Check();
+
+            var library = new ToolLibrary(false);
+            library.Load();
+            Tool tool = library.Items.Single(t => t.Name == "vee");
+            Assert.IsType<RouterVTool>(tool);
+            Assert.Equal(ToolbitType.RouterVTool, tool.Type);
+        }
+
+        private static List<DSegment2D> Square(double x, double y, double size)
+        {
+            return new List<DSegment2D>
+            {
+                new DLine2D(x, y, x + size, y),
+                new DLine2D(x + size, y, x + size, y + size),
+                new DLine2D(x + size, y + size, x, y + size),
+                new DLine2D(x, y + size, x, y),
+            };
+        }
+
+        [Fact]
+        public void AJobOfTwoShapesIsSentToTheControllerSegmentBySegment()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+
+            // Two 10 squares, each cut along a path 1 outside it by tool 0, the one in the head.
+            Type toolType = ToolTypeBuilder.GenerateToolType(new List<ToolParameter> { ToolParameter.ToolName, ToolParameter.ToolNumber, ToolParameter.CutWidth, ToolParameter.Depth, ToolParameter.XYFeedRate }, 1);
+            object tool = Activator.CreateInstance(toolType);
+            toolType.GetProperty(ToolParameter.CutWidth.Name).SetValue(tool, 2.0);
+            toolType.GetProperty(ToolParameter.Depth.Name).SetValue(tool, 6.0);
+            toolType.GetProperty(ToolParameter.XYFeedRate.Name).SetValue(tool, 5000.0);
+            ArtTSDataBase db = main.DataBase;
+            foreach (double x in new[] { 0.0, 30.0 })
+            {
+                ClosedShape shape = new ClosedShape(Square(x, 0, 10)) { Layer = "CUT", SheetNumber = Globals.WorkSheet };
+                db.Add(shape);
+                var path = new ClosedToolPath(Square(x - 1, -1, 12), shape, new LeadinParameters(), new LeadoutParameters(), 0, 0, false) { Strategy = new ToolpathingStrategy { MainTool = tool } };
+                db.AddToolPath(path, shape);
+            }
+
+            // The machine: its tool-in-job status (byte 50, bit 1) follows the last SETTOOL sent.
+            var machine = new Timer { Interval = 20 };
+            machine.Tick += (s, e) =>
+            {
+                if (!File.Exists(Path.Combine(dir, "CylaRen.log"))) return;
+                string last = Log().LastOrDefault(l => l.StartsWith("CMD = SETTOOL"));
+                if (last == "CMD = SETTOOL1") cylaRen.Controller.StatusBits[50] |= 2;
+                else cylaRen.Controller.StatusBits[50] &= unchecked((byte)~2);
+            };
+            machine.Start();
+            Field<ToolStripButtonEx>(cylaRen, "toolStripButtonAuto").PerformClick();
+            Assert.True(cylaRen.DynAuto.Visible);
+            Find<Button>(cylaRen.DynAuto, "btnRePlay").PerformClick();
+            machine.Stop();
+
+            // Per shape: rapid to the start, down to the safe height, plunge, the four sides, lift.
+            List<string> code = Log().Where(l => l.StartsWith("CODE = G0")).Select(l => l.Substring(7)).ToList();
+            Assert.Equal(16, code.Count);
+            double first = code[0].StartsWith("G00X-1.000") ? -1 : 29;
+            for (int i = 0; i < 2; i++)
+            {
+                List<string> shape = code.Skip(i * 8).Take(8).ToList();
+                double x = i == 0 ? first : 28 - first;
+                Assert.Equal(string.Format("G00X{0:F3}Y-1.000F5000", x), shape[0]);
+                Assert.StartsWith("G00Z", shape[1]);
+                Assert.Equal(string.Format("G01X{0:F3}Y-1.000Z-6.000F6000", x), shape[2]);
+                Assert.Equal(string.Format("G01X{0:F3}Y-1.000Z-6.000F6000", x + 12), shape[3]);
+                Assert.Equal(string.Format("G01X{0:F3}Y11.000Z-6.000F6000", x + 12), shape[4]);
+                Assert.Equal(string.Format("G01X{0:F3}Y11.000Z-6.000F6000", x), shape[5]);
+                Assert.Equal(string.Format("G01X{0:F3}Y-1.000Z-6.000F6000", x), shape[6]);
+                Assert.Equal("G00Z0.000F3000", shape[7]);
+            }
+            Assert.Equal(0, cylaRen.DynAuto.currentShape);
+        }
+    }
+}
