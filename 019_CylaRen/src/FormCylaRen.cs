@@ -3268,14 +3268,7 @@ namespace CylaRen
             this.toolStripButtonModesButton1.Click += new System.EventHandler((object a, EventArgs e) =>
             {
                 CydeDor.Bounds db = DataTools.Methods.GetBounds(this.dataSet.Selection);
-                this.MovePanel = new DynMove(this,
-                    db.XMin,
-                    db.YMin,
-                    0,
-
-                    db.XMax,
-                    db.YMax,
-                    0);
+                this.MovePanel = new DynMove(this, db, db, db);
                 this.MovePanel.TopLevel = false;
                 this.container.Controls.Add(this.MovePanel);
 
