@@ -49,6 +49,7 @@ namespace ToolShop
             file.DropDownItems.Add("&New", null, (s, e) => NewJob());
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
+            file.DropDownItems.Add("&Machine", null, (s, e) => OpenMachine());
             menu.Items.Add(file);
             ToolStripMenuItem settings = new ToolStripMenuItem("&Settings");
             settings.DropDownItems.Add("&Tool Types...", null, (s, e) => EditToolTypes());
@@ -132,6 +133,18 @@ namespace ToolShop
             if (disposing && artCad != null)
                 artCad.Dispose();
             base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// File, Machine: the machine front end (019), once, after the display, with the job. It
+        /// asks for a login and runs the controller's threads, so it opens when asked for.
+        /// </summary>
+        public Form OpenMachine()
+        {
+            Form machine;
+            if (!modules.TryGetValue("CylaRen", out machine))
+                machine = OpenModule(new CylaRen.FormCylaRen(), "CylaRen");
+            return machine;
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
