@@ -24,6 +24,7 @@ namespace ToolShop
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
         private FormDisplay display;
+        private ToolStripButton activeModuleButton;
 
         public FormMain()
         {
@@ -100,6 +101,11 @@ namespace ToolShop
         {
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+            // FormDraw has no content of its own (it stands off at 10000,10000): once loaded, its
+            // ribbon and tools joined, it is hidden. Showing a second child takes the display out
+            // of its maximized state, so it is maximized again.
+            OpenModule(new ArtDraw.FormDraw(), "DRAW").Hide();
+            display.WindowState = FormWindowState.Maximized;
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
@@ -254,6 +260,32 @@ namespace ToolShop
                     return module;
             }
             return null;
+        }
+
+        /// <summary>
+        /// A module's strip of state buttons (FormDraw's, holding its Active button): the main
+        /// window keeps it as the module made it, hidden and switched off.
+        /// </summary>
+        public void AddChildVariables(ToolStrip strip)
+        {
+            Controls.Add(strip);
+        }
+
+        /// <summary>A module's ribbon (FormDraw's): its pages go into the main ribbon.</summary>
+        public void AddChildToolbar(QRibbon moduleRibbon)
+        {
+            EnableMenus(moduleRibbon);
+        }
+
+        /// <summary>
+        /// The button that marks a module active (FormDraw's, its Tag the module): that module's
+        /// tools now take the mouse, and the module active before is switched off.
+        /// </summary>
+        public void AddChildContextMenu(ToolStripButton activeButton)
+        {
+            if (activeModuleButton != null && activeModuleButton != activeButton)
+                activeModuleButton.Checked = false;
+            activeModuleButton = activeButton;
         }
 
         private static void SetEnabled(object item, bool enabled)

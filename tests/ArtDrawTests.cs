@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ArtDataSet;
+using ArtDraw;
+using CydeDor;
+using Qios.DevSuite.Components;
+using ToolShop;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The drawing module (002) as FormMain hosts it: commands go through FormMain.Execute as
+    /// "DRAW:...", ribbon items are activated in FormMain's ribbon, and the results are read from
+    /// the job database FormMain hands the module.
+    /// </summary>
+    public class ArtDrawTests : IDisposable
+    {
+        /// <summary>
+        /// The tool windows FormDraw opened are top-level windows of their own, with timers: they
+        /// go with each test.
+        /// </summary>
+        public void Dispose()
+        {
+            if (FormDraw.Instance == null)
+                return;
+            foreach (string name in new[] { "drawingTools", "editingTools", "shapeTools", "booleanTools", "textTool" })
+            {
+                Form tool = Field<Form>(FormDraw.Instance, name);
+                if (tool != null)
+                    tool.Dispose();
+            }
+        }
+
+        private static void Run(FormMain main, params string[] commands)
+        {
+            foreach (string command in commands)
+                main.Execute("DRAW:" + command);
+        }
+
+        /// <summary>A closed square, 10 wide, its lower left corner at (x, y), drawn node by node.</summary>
+        private static Entity DrawSquare(FormMain main, double x, double y)
+        {
+            List<Entity> before = main.DataBase.ToList();
+            Run(main, "MAKESHAPE",
+                string.Format("NODEADD {0},{1},0,false", x, y),
+                string.Format("NODEADD {0},{1},0,false", x + 10, y),
+                string.Format("NODEADD {0},{1},0,false", x + 10, y + 10),
+                string.Format("NODEADD {0},{1},0,false", x, y + 10),
+                "NODEFINISH");
+            return main.DataBase.Except(before).Single();
+        }
+
+        /// <summary>Activates the ribbon item of that title, as a click on it in FormMain does.</summary>
+        private static void Activate(Control root, string title)
+        {
+            QCompositeItemBase item = FindItem(root, title);
+            Assert.NotNull(item);
+            item.PerformActivate();
+        }
+
+        private static QCompositeItemBase FindItem(Control root, string title)
+        {
+            foreach (Control control in root.Controls)
+            {
+                Qios.DevSuite.Components.Ribbon.QRibbonPage page = control as Qios.DevSuite.Components.Ribbon.QRibbonPage;
+                QCompositeItemBase item = (page != null) ? FindItem(page.Items, title) : FindItem(control, title);
+                if (item != null)
+                    return item;
+            }
+            return null;
+        }
+
+        private static QCompositeItemBase FindItem(IEnumerable<QCompositeItemBase> items, string title)
+        {
+            foreach (QCompositeItemBase item in items)
+            {
+                if (item.Title == title)
+                    return item;
+                QCompositeGroup group = item as QCompositeGroup;
+                QCompositeItemBase inner = (group != null) ? FindItem(group.Items, title) : null;
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
+        }
+
+        private static bool Near(double a, double b)
+        {
+            return Math.Abs(a - b) < 1e-3;
+        }
+
+        [Fact]
+        public void AClosedShapeOfThreeLinesAndAnArcIsDrawnIntoTheDatabase()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Run(main, "MAKESHAPE", "NODEADD 0,0,0,false", "NODEADD 10,0,0,false", "NODEADD 10,10,0,false", "NODEADD 0,10,0,false",
+                    "SHAPEPROJ A", "NODEADD -3,5,0,false", "SETNEXTTON 0,0,0,false", "NODEFINISH");
+
+                Entity shape = Assert.Single(main.DataBase);
+                Assert.IsType<ClosedShape>(shape);
+                Assert.Equal(4, shape.Segments.Count);
+                Assert.Equal(1, shape.Segments.Count(s => s is DArc2D));
+                Assert.True(Near(shape.Bounds.XMin, -3) && Near(shape.Bounds.XMax, 10) && Near(shape.Bounds.YMax, 10));
+            }
+        }
+
+        [Fact]
+        public void AMovedNodeIsSavedIntoTheShape()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Entity square = DrawSquare(main, 0, 0);
+                FormDraw draw = (FormDraw)main.Modules["DRAW"];
+
+                Run(main, "EDITSHAPE", "SELECTBYID " + square.EntityID);
+                DrawingNode corner = draw.DrawingNodes.Single(n => Near(n.CenterPoint.X, 10) && Near(n.CenterPoint.Y, 0));
+                draw.SelectedNodes.Add(corner);
+                draw.SelectedDrawingNode = corner;
+                draw.MoveSelectedNodes(new DPoint2D(5, 0), true);
+                draw.OnLoseActivation();
+
+                Entity saved = main.DataBase.Single();
+                Assert.True(Near(saved.Bounds.XMax, 15) && Near(saved.Bounds.XMin, 0) && Near(saved.Bounds.YMax, 10));
+            }
+        }
+
+        [Fact]
+        public void TheUnionOfTwoOverlappingShapesReplacesThem()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Entity first = DrawSquare(main, 0, 0);
+                Entity second = DrawSquare(main, 5, 5);
+                main.DataBase.SelectItems(new[] { first, second });
+
+                Activate(main, "Mix Pell Shapes");
+                DynBooleanTools tools = Application.OpenForms.OfType<DynBooleanTools>().Single();
+                Field<CheckBox>(tools, "checkKeepFirst").Checked = false;
+                Field<CheckBox>(tools, "checkKeepSecond").Checked = false;
+                Field<RadioButton>(tools, "radioUnion").Checked = true;
+                Field<Button>(tools, "buttonApply").PerformClick();
+
+                Entity union = Assert.Single(main.DataBase);
+                Assert.True(Near(union.Bounds.XMin, 0) && Near(union.Bounds.YMin, 0) && Near(union.Bounds.XMax, 15) && Near(union.Bounds.YMax, 15));
+                Assert.Equal(8, union.Segments.Count);
+            }
+        }
+
+        [Fact]
+        public void ALineOfTextBecomesLetterShapes()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Control view = main.GetFormDisplay("MakerDisplayForm").Art3D;
+
+                Activate(main, "Add Text");
+                Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, view.Width / 2, view.Height / 2, 0));
+                foreach (char c in "Hi\r")
+                    Raise(view, "OnKeyPress", new KeyPressEventArgs(c));
+
+                SimpleText text = main.DataBase.OfType<SimpleText>().Single();
+                Assert.Equal("Hi", text.Text);
+                // H is one shape, i two: its stem and its dot.
+                Assert.Equal(3, text.LetterShapes.Count);
+            }
+        }
+    }
+}
