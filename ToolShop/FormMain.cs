@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
+using ArtCad;
 using ArtDataSet;
 using ArtDisplay;
 using Qios.DevSuite.Components.Ribbon;
 using SettingsData;
+using SettingsData.Toolpathing;
 
 namespace ToolShop
 {
@@ -12,25 +15,24 @@ namespace ToolShop
     /// The main window: an MDI container that holds the modules, hands each the one job database,
     /// and routes "MODULE:command" text to the module's Execute.
     /// </summary>
-    public class FormMain : Form, IToolShop
+    public partial class FormMain : Form, IToolShop
     {
         private readonly UndoManager undoManager = new UndoManager();
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
         private readonly ArtTSDataBase dataBase;
         private const string JobFileFilter = "Job files (*.tslr)|*.tslr|All files (*.*)|*.*";
         private readonly QRibbon ribbon = new QRibbon { Dock = DockStyle.Top, Height = 120 };
-        private readonly ToolStripPanel toolStrips = new ToolStripPanel { Dock = DockStyle.Top };
-        private readonly StatusStrip statusStrip = new StatusStrip();
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
         private FormDisplay display;
-        private ToolStripButton activeModuleButton;
+        private FormArtCad artCad;
 
         public FormMain()
         {
             Text = "ToolShop";
             IsMdiContainer = true;
             WindowState = FormWindowState.Maximized;
+            InitializePanels();
 
             // What the modules read of the main window, and the job's first worksheet.
             Globals.MdiParent = this;
@@ -48,12 +50,15 @@ namespace ToolShop
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
             menu.Items.Add(file);
+            ToolStripMenuItem settings = new ToolStripMenuItem("&Settings");
+            settings.DropDownItems.Add("&Tool Types...", null, (s, e) => EditToolTypes());
+            menu.Items.Add(settings);
             MainMenuStrip = menu;
             Controls.Add(menu);
 
             // The modules' ribbon pages and tool strips, and the command line and mouse position.
-            statusStrip.Items.AddRange(new ToolStripItem[] { commandLine, coordinates });
-            Controls.AddRange(new Control[] { toolStrips, ribbon, statusStrip });
+            statusBar.Items.AddRange(new ToolStripItem[] { commandLine, coordinates });
+            Controls.Add(ribbon);
         }
 
         /// <summary>The one job database, handed to each module.</summary>
@@ -76,6 +81,15 @@ namespace ToolShop
         public void SaveJob(string fileName)
         {
             dataBase.Save(fileName);
+        }
+
+        /// <summary>Settings, Tool Types: the tool types editor (015), kept when it closes.</summary>
+        public void EditToolTypes()
+        {
+            ToolTypes toolTypes = ToolTypeBuilder.GetToolTypes();
+            using (ToolTypeEditor editor = new ToolTypeEditor(toolTypes))
+                editor.ShowDialog(this);
+            ToolTypeBuilder.SaveToolTypes(toolTypes);
         }
 
         private void OpenJobFromDialog()
@@ -102,10 +116,24 @@ namespace ToolShop
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
             // FormDraw has no content of its own (it stands off at 10000,10000): once loaded, its
-            // ribbon and tools joined, it is hidden. Showing a second child takes the display out
-            // of its maximized state, so it is maximized again.
+            // ribbon and tools joined, it is hidden.
             OpenModule(new ArtDraw.FormDraw(), "DRAW").Hide();
+            labelPrinter = (ArtLabelPrinter.FormArtLabelPrinter)OpenModule(new ArtLabelPrinter.FormArtLabelPrinter(), "LABELPRINTER");
+            // The label printer is a hidden host window: once loaded it is out of the way, and the
+            // display it took the maximized place of (the MDI rule for a new child) gets it back.
+            labelPrinter.Hide();
             display.WindowState = FormWindowState.Maximized;
+
+            // The CAD editor: a window of its own, shown modally by the commands it merges into the ribbon.
+            artCad = new FormArtCad();
+            artCad.SetDataBase(dataBase);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && artCad != null)
+                artCad.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
@@ -209,8 +237,8 @@ namespace ToolShop
             ToolStrip toolStrip = strip as ToolStrip;
             if (toolStrip == null)
                 return;
-            if (toolStrip.Parent != toolStrips)
-                toolStrips.Join(toolStrip);
+            if (toolStrip.Parent != toolStripPanels[0])
+                toolStripPanels[0].Join(toolStrip);
             toolStrip.Visible = true;
             toolStrip.Enabled = true;
         }
@@ -243,49 +271,38 @@ namespace ToolShop
             return display;
         }
 
+        /// <summary>Takes a module's ribbon pages into the main ribbon (FormArtCad).</summary>
+        public void MergeRibbon(QRibbon moduleRibbon)
+        {
+            EnableMenus(moduleRibbon);
+        }
+
+        /// <summary>A module by its command key, brought forward.</summary>
+        public void ActivateModule(string key)
+        {
+            Form module = GetModuleWindow(key);
+            if (module != null)
+                module.Activate();
+        }
+
+        /// <summary>A public method of a module, by its command key and the method's name.</summary>
+        public MethodInfo GetModuleFunction(string key, string name)
+        {
+            Form module = GetModuleWindow(key);
+            return module != null ? module.GetType().GetMethod(name) : null;
+        }
+
+        /// <summary>What a command does, on the command line.</summary>
+        public void ShowCommandInfo(string info)
+        {
+            Send_Text(info);
+        }
+
         /// <summary>A module by its command key ("VIEW" is the display).</summary>
         public Form GetModuleWindow(string key)
         {
             Form module;
             return key != null && modules.TryGetValue(key, out module) ? module : null;
-        }
-
-        /// <summary>A child window by its class name, with or without "Form" ("Display", "FormDisplay", "FormSelect").</summary>
-        public Form GetChildForm(string name)
-        {
-            foreach (Form module in modules.Values)
-            {
-                string type = module.GetType().Name;
-                if (string.Equals(type, name, StringComparison.OrdinalIgnoreCase) || string.Equals(type, "Form" + name, StringComparison.OrdinalIgnoreCase))
-                    return module;
-            }
-            return null;
-        }
-
-        /// <summary>
-        /// A module's strip of state buttons (FormDraw's, holding its Active button): the main
-        /// window keeps it as the module made it, hidden and switched off.
-        /// </summary>
-        public void AddChildVariables(ToolStrip strip)
-        {
-            Controls.Add(strip);
-        }
-
-        /// <summary>A module's ribbon (FormDraw's): its pages go into the main ribbon.</summary>
-        public void AddChildToolbar(QRibbon moduleRibbon)
-        {
-            EnableMenus(moduleRibbon);
-        }
-
-        /// <summary>
-        /// The button that marks a module active (FormDraw's, its Tag the module): that module's
-        /// tools now take the mouse, and the module active before is switched off.
-        /// </summary>
-        public void AddChildContextMenu(ToolStripButton activeButton)
-        {
-            if (activeModuleButton != null && activeModuleButton != activeButton)
-                activeModuleButton.Checked = false;
-            activeModuleButton = activeButton;
         }
 
         private static void SetEnabled(object item, bool enabled)
