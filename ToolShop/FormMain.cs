@@ -117,6 +117,9 @@ namespace ToolShop
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
             OpenSelectAndTransform();
+            // FormDraw has no content of its own (it stands off at 10000,10000): once loaded, its
+            // ribbon and tools joined, it is hidden.
+            OpenModule(new ArtDraw.FormDraw(), "DRAW").Hide();
             labelPrinter = (ArtLabelPrinter.FormArtLabelPrinter)OpenModule(new ArtLabelPrinter.FormArtLabelPrinter(), "LABELPRINTER");
             // The label printer is a hidden host window: once loaded it is out of the way, and the
             // display it took the maximized place of (the MDI rule for a new child) gets it back.
