@@ -46,6 +46,7 @@ namespace ArtDataSet
 		DecrementCleanupBridgeIndex,
 		RemoveCleanupLinks,
 		DeleteChildElement,
-		UpdateThreadMillPrefillIndicies
+		UpdateThreadMillPrefillIndicies,
+		ChangeSheetColour
 	}
 }

@@ -1448,7 +1448,7 @@ internal sealed class NestingRun
             double overlapp = 0;
             foreach (PolygonShape ps in sampleNestingGroup.Shapes)
             {
-                IList<DSegment2D> and = PathBoolean.DoBoolean(PathBoolean.ClipType.INTERSECT, ps.GetSegments(), GetSegments());
+                IList<DSegment2D> and = PathBoolean.DoBoolean(PathBoolean.ClipType.Intersection, ps.GetSegments(), GetSegments());
                 if (and != null)
                 {
                     overlapp += Math.Abs(CydeDor.Methods.Area(and));

@@ -5,6 +5,7 @@ using ArtDataSet;
 using System.Windows.Forms;
 using SettingsData;
 using ToolShop;
+using ArtNesting;
 
 
 

@@ -863,7 +863,7 @@ internal sealed class SheetNester : IDisposable
                     // contains the pick's first point, so an enclosing route wins.
                     if (lSettingRouteLinkOutline == null || Methods.IsWithin2D(routeLinkOutline, lSettingRouteLinkOutline[0].P1))
                     {
-                        lSettingRouteLinkOutline = routeLinkOutline;
+                        lSettingRouteLinkOutline = new Path(routeLinkOutline);
                     }
                 }
                 routeLinkOutlines.Add(lSettingRouteLinkOutline);

@@ -14,7 +14,7 @@ namespace CaldaRen.DelegateTypes
             yield break;
         }
 
-        public static IEnumerable<B> Map<A, B>(IEnumerable<A> inputList, OneToOne<A, B> mapFunction)
+        public static IEnumerable<B> Map<A, B>(this IEnumerable<A> inputList, OneToOne<A, B> mapFunction)
         {
             foreach (A element in inputList)
                 yield return mapFunction(element);

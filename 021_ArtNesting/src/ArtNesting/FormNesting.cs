@@ -80,60 +80,6 @@ namespace ArtNesting
         private int nestCount;
         #endregion
 
-        #region Designer Members
-        private System.ComponentModel.IContainer components;
-        private MenuStrip menuStrip;
-        private ToolStripMenuItem fileMenuItem;
-        private ToolStripMenuItem nestMenuItem;
-        private ToolStrip mainToolStrip;
-        private ToolStrip nestingToolStrip;
-        private ToolStripButton nestButton;
-        private ToolStripButton openButton;
-        private ToolStripSeparator toolbarSeparator;
-        private ToolStripButton manualNestButton;
-        private ToolStripTextBox fallbackInputBox;
-        private ErrorProvider errorProvider;
-        private ToolStripMenuItem manualNestMenuItem;
-        private ToolStripButton railCutToolButton;
-        private ToolStripButton leftButton;
-        private ToolStripButton rightButton;
-        private ToolStripButton copyButton;
-        private ToolStripButton downButton;
-        private QRibbon ribbon;
-        private QRibbonPage homePage;
-        private QRibbonPanel nestingPanel;
-        private QRibbonItem nestingItem;
-        private QRibbonItemGroup gapGroup;
-        private QRibbonItemGroup optionsGroup;
-        private QRibbonItemGroup sheetGroup;
-        private QRibbonItem manualNestItem;
-        private QCompositeText gapLabel;
-        private QRibbonInputBoxItem ribbonInputBox;
-        private QRibbonSeparator firstSeparator;
-        private QRibbonSeparator secondSeparator;
-        private QRibbonSeparator thirdSeparator;
-        private QRibbonItemBar optionsBar;
-        private QRibbonItemBar actionBar;
-        private QRibbonItem rotateItem;
-        private QRibbonItem copyItem;
-        private QRibbonItem padlockItem;
-        private QRibbonItem undoItem;
-        private QRibbonItem railCutItem;
-        private QRibbonPage viewPage;
-        private QRibbonPanel viewPanel;
-        private QRibbonItemGroup zoomGroup;
-        private QRibbonItemBar zoomBar;
-        private QRibbonItem upItem;
-        private QRibbonItem leftItem;
-        private QRibbonItem fitItem;
-        private QRibbonItemBar layoutBar;
-        private QRibbonItem rotateLeftItem;
-        private QRibbonItem firstCommandItem;
-        private QRibbonItemBar alignBar;
-        private QRibbonItem alignLeftItem;
-        private QRibbonItem alignTopItem;
-        private QRibbonItem alignCenterItem;
-        #endregion
 
         #region "Constructors"
         public FormNesting() : base() {
