@@ -99,15 +99,19 @@ namespace ToolShop
         {
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+            // FormNesting's Load looks this window's methods up under hidden names and finds none
+            // (README); under Mono a failed Load takes the main window down too, so it is not shown.
+            OpenModule(new ArtNesting.FormNesting(), "NESTING", false);
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
-        private Form OpenModule(Form module, string key)
+        private Form OpenModule(Form module, string key, bool show = true)
         {
             module.MdiParent = this;
             modules[key] = module;
             module.GetType().GetMethod("SetDataBase", new[] { typeof(ArtTSDataBase) })?.Invoke(module, new object[] { dataBase });
-            module.Show();
+            if (show)
+                module.Show();
             return module;
         }
 

@@ -238,6 +238,24 @@ namespace DataTools
 			}
 		}
 
+		/// <summary>
+		/// The rail-cut template entry that stands for the default (centreline) strategy; one of the
+		/// names FindToolpathingTemplateByName answers with the current centreline strategy.
+		/// </summary>
+		public static string RailCutUseDefault
+		{
+			get { return Language.get_Item(2195); }
+		}
+
+		/// <summary>
+		/// The list entry that heads the toolpathing templates (the name FindToolpathingTemplateByName
+		/// answers with the current toolpathing strategy).
+		/// </summary>
+		public static string AvailableToolpathCategories
+		{
+			get { return Language.get_Item(2194); }
+		}
+
 		public static ToolpathingStrategy FindToolpathingTemplateByName(string toolpathingTemplate)
 		{
 			if (toolpathingTemplate != null)

@@ -1159,7 +1159,7 @@ internal sealed class RailCutter
             errorBody = string.Format(Text.RailCutters.ErrorLayerThickness, cutLayersString, mat.Name, SettingsData.Units.GetNumberString(mat.Thickness) + SettingsData.Units.UnitPostfix);
 
             bool ignored = false;
-            name = DataTools.StrategyMethods.FindToolpathingTemplateNameByLayerName(worksheetNumber, toolpathTemplateOrLayerName, layersLibrary, ref ignored);
+            name = DataTools.StrategyMethods.FindToolpathingTemplateNameByLayerName(worksheetNumber, toolpathTemplateOrLayerName, layersLibrary, out ignored);
             // A found name is accepted only when the lookup also set ignored to true. An empty
             // name throws.
             if (name.Length > 0) {

@@ -9,6 +9,33 @@ namespace ArtToolPath
     /// </summary>
     public class ToolPathingTool
     {
+        private readonly ArtTSDataBase dataBase;
+
+        /// <summary>
+        /// A tool that toolpaths the selection of this database.
+        /// </summary>
+        public ToolPathingTool(ArtTSDataBase dataBase)
+        {
+            this.dataBase = dataBase;
+        }
+
+        /// <summary>
+        /// Gives every selected open contour a toolpath along it with the strategy (the rail cuts
+        /// of the nesting are open contours cut along their line).
+        /// </summary>
+        public void ToolPathSelection(SettingsData.Toolpathing.ToolpathingStrategy strategy)
+        {
+            foreach (Entity entity in new List<Entity>(dataBase.Selection))
+            {
+                OpenContour contour = entity as OpenContour;
+                if (contour == null)
+                    continue;
+                LinearToolPath toolPath = new LinearToolPath(contour.Segments);
+                toolPath.Strategy = strategy;
+                dataBase.AddToolPath(toolPath, contour);
+            }
+        }
+
         /// <summary>
         /// Marks the toolpaths of the entity for rebuilding from its new shape, rebuilds them and
         /// returns one message for each toolpath that no longer gives a usable path. An entity

@@ -518,7 +518,7 @@ namespace ArtNesting
                 Units.UnitPostfix});
 
               string tplName = DataTools.StrategyMethods.FindToolpathingTemplateNameByLayerName(
-                Globals.WorkSheet, this.RailCutLayerName, this.database.LayersLibrary, ref layerExisted);
+                Globals.WorkSheet, this.RailCutLayerName, this.database.LayersLibrary, out layerExisted);
 
               ToolpathingStrategy tpl = null;
               // An empty template name means no template is tied to the layer. A non-empty name

@@ -607,7 +607,7 @@ namespace ArtNesting
                     return;
                 }
 
-                DXDisplay.MousePoint stMousePoint;
+                ArtControlLibrary.DisplayComponent.DXDisplay.MousePoint stMousePoint;
                 stMousePoint.screenX = e.X;
                 stMousePoint.screenY = e.Y;
                 // The press position in screen pixels is kept in all four cached fields as the
@@ -632,7 +632,7 @@ namespace ArtNesting
             if (GetEntities() == null)
                 return null;
 
-            Bounds b = Bounds.NoBounds;
+            Bounds b = CydeDor.Bounds.NoBounds;
 
             foreach (Entity entity in GetEntities())
             {

@@ -580,7 +580,7 @@ namespace ArtNesting
             bool nestUnselectedOnly = false;
             // Nesting only unselected items happens only on a rerun that carries a result with a
             // non-empty ld and has LDsettings set.
-            if (!createNewSettings && settingsData != null && settingsData.ld != null && settingsData.ld.Count > 0)
+            if (!createNewSettings && settingsData != null && settingsData.NestedParts != null && settingsData.NestedParts.Count > 0)
                 nestUnselectedOnly = LDsettings;
 
             if (nestUnselectedOnly == true)

@@ -95,7 +95,7 @@ namespace ArtNesting
                 var worker = (BackgroundWorker)sender;
                 var w = (NestJob)e.Argument;
 
-                NestDirection dir = w.bl();
+                NestDirection dir = w.Direction;
                 e.Cancel = false;
 
                 // A new SheetNester is built for each run with the gap in force when the run
@@ -114,19 +114,19 @@ namespace ArtNesting
                     {
                         if (dir == NestDirection.Left)
                         {
-                            bumpCls.NudgeLeftAsync(worker, w.bm());
+                            bumpCls.NudgeLeftAsync(worker, w.ShowResult);
                         }
                         else if (dir == NestDirection.Right)
                         {
-                            bumpCls.NudgeRightAsync(worker, w.bm());
+                            bumpCls.NudgeRightAsync(worker, w.ShowResult);
                         }
                         else if (dir == NestDirection.Up)
                         {
-                            bumpCls.NudgeUpAsync(worker, w.bm());
+                            bumpCls.NudgeUpAsync(worker, w.ShowResult);
                         }                                
                         else                       
                         {
-                            bumpCls.NudgeDownAsync(worker, w.bm());
+                            bumpCls.NudgeDownAsync(worker, w.ShowResult);
                         }
 
                         // This is checked again after the nudge so that a cancel requested while
@@ -451,7 +451,7 @@ namespace ArtNesting
             this.Execute("A");
             StrategyEditorForm.AddSavedHandler(new EventHandler(this.OnTemplatesChanged));
             // Templates are saved when the main window closes, not when this form closes.
-            this.MdiParent.FormClosing += new FormClosingEventHandler((v, z) => { this.SaveTemplates(this.GetStrategyMap()); });
+            this.MdiParent.FormClosing += new FormClosingEventHandler((v, z) => { SaveTemplates(this.GetStrategyMap()); });
             Globals.WorksheetManager.CurrentSheetNumberChanged += new EventHandler(this.UpdateRailCutEnabled);
             Globals.WorksheetManager.CurrentWorksheetMaterialChanged += new EventHandler(this.UpdateRailCutEnabled);
             Globals.WorksheetManager.CurrentWorksheetDeleted += new EventHandler(this.UpdateRailCutEnabled);
