@@ -36,16 +36,6 @@ namespace ArtDataSet
 		/// 
 		/// For printing jobs: A fluids layer is used for depositing fluids in toolpaths. These job files can contain many different fluids layers.
 		/// </summary>
-		Other,
-
-		/// <summary>
-		/// The layer holds what the machine runs (the nesting keeps only these).
-		/// </summary>
-		Machine,
-
-		/// <summary>
-		/// The layer holds toolpaths only.
-		/// </summary>
-		ToolpathOnly
+		Other
 	}
 }

@@ -224,7 +224,7 @@ internal sealed class NestingRun
         {
             // Any layer whose type is not Machine is skipped. Layers missing from the map are
             // kept.
-            return ((layerDic[entity.Layer].LayerType != LayerType.Machine));
+            return ((layerDic[entity.Layer].LayerType != LayerType.Cutting));
         }
         return false;
     }

@@ -261,7 +261,7 @@ namespace ArtNesting
             {
                 if (this.dataBase.GetContainingGroup(entity) == null)
                 {
-                    if (((this.dataBase.LayerSet == null) || !this.dataBase.LayerSet.ContainsKey(entity.Layer)) || (this.dataBase.LayerSet[entity.Layer].LayerType == LayerType.ToolpathOnly))
+                    if (((this.dataBase.LayerSet == null) || !this.dataBase.LayerSet.ContainsKey(entity.Layer)) || (this.dataBase.LayerSet[entity.Layer].LayerType == LayerType.Cutting))
                     {
                         ClosedShape closedShape = entity as ClosedShape;
                         if (closedShape != null)
