@@ -135,6 +135,10 @@ namespace ToolShop
         {
             if (disposing && artCad != null)
                 artCad.Dispose();
+            // The nesting window is never shown, so the MDI children do not take it with them.
+            Form nesting;
+            if (disposing && modules.TryGetValue("NESTING", out nesting))
+                nesting.Dispose();
             base.Dispose(disposing);
         }
 
