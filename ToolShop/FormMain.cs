@@ -129,12 +129,20 @@ namespace ToolShop
             // The CAD editor: a window of its own, shown modally by the commands it merges into the ribbon.
             artCad = new FormArtCad();
             artCad.SetDataBase(dataBase);
+
+            // FormNesting's Load looks this window's methods up under hidden names and finds none
+            // (README); under Mono a failed Load takes the main window down too, so it is not shown.
+            OpenModule(new ArtNesting.FormNesting(), "NESTING", false);
         }
 
         protected override void Dispose(bool disposing)
         {
             if (disposing && artCad != null)
                 artCad.Dispose();
+            // The nesting window is never shown, so the MDI children do not take it with them.
+            Form nesting;
+            if (disposing && modules.TryGetValue("NESTING", out nesting))
+                nesting.Dispose();
             base.Dispose(disposing);
         }
 
@@ -151,12 +159,13 @@ namespace ToolShop
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
-        private Form OpenModule(Form module, string key)
+        private Form OpenModule(Form module, string key, bool show = true)
         {
             module.MdiParent = this;
             modules[key] = module;
             module.GetType().GetMethod("SetDataBase", new[] { typeof(ArtTSDataBase) })?.Invoke(module, new object[] { dataBase });
-            module.Show();
+            if (show)
+                module.Show();
             return module;
         }
 

@@ -224,7 +224,7 @@ internal sealed class NestingRun
         {
             // Any layer whose type is not Machine is skipped. Layers missing from the map are
             // kept.
-            return ((layerDic[entity.Layer].LayerType != LayerType.Machine));
+            return ((layerDic[entity.Layer].LayerType != LayerType.Cutting));
         }
         return false;
     }
@@ -1448,7 +1448,7 @@ internal sealed class NestingRun
             double overlapp = 0;
             foreach (PolygonShape ps in sampleNestingGroup.Shapes)
             {
-                IList<DSegment2D> and = PathBoolean.DoBoolean(PathBoolean.ClipType.INTERSECT, ps.GetSegments(), GetSegments());
+                IList<DSegment2D> and = PathBoolean.DoBoolean(PathBoolean.ClipType.Intersection, ps.GetSegments(), GetSegments());
                 if (and != null)
                 {
                     overlapp += Math.Abs(CydeDor.Methods.Area(and));

@@ -80,60 +80,6 @@ namespace ArtNesting
         private int nestCount;
         #endregion
 
-        #region Designer Members
-        private System.ComponentModel.IContainer components;
-        private MenuStrip menuStrip;
-        private ToolStripMenuItem fileMenuItem;
-        private ToolStripMenuItem nestMenuItem;
-        private ToolStrip mainToolStrip;
-        private ToolStrip nestingToolStrip;
-        private ToolStripButton nestButton;
-        private ToolStripButton openButton;
-        private ToolStripSeparator toolbarSeparator;
-        private ToolStripButton manualNestButton;
-        private ToolStripTextBox fallbackInputBox;
-        private ErrorProvider errorProvider;
-        private ToolStripMenuItem manualNestMenuItem;
-        private ToolStripButton railCutToolButton;
-        private ToolStripButton leftButton;
-        private ToolStripButton rightButton;
-        private ToolStripButton copyButton;
-        private ToolStripButton downButton;
-        private QRibbon ribbon;
-        private QRibbonPage homePage;
-        private QRibbonPanel nestingPanel;
-        private QRibbonItem nestingItem;
-        private QRibbonItemGroup gapGroup;
-        private QRibbonItemGroup optionsGroup;
-        private QRibbonItemGroup sheetGroup;
-        private QRibbonItem manualNestItem;
-        private QCompositeText gapLabel;
-        private QRibbonInputBoxItem ribbonInputBox;
-        private QRibbonSeparator firstSeparator;
-        private QRibbonSeparator secondSeparator;
-        private QRibbonSeparator thirdSeparator;
-        private QRibbonItemBar optionsBar;
-        private QRibbonItemBar actionBar;
-        private QRibbonItem rotateItem;
-        private QRibbonItem copyItem;
-        private QRibbonItem padlockItem;
-        private QRibbonItem undoItem;
-        private QRibbonItem railCutItem;
-        private QRibbonPage viewPage;
-        private QRibbonPanel viewPanel;
-        private QRibbonItemGroup zoomGroup;
-        private QRibbonItemBar zoomBar;
-        private QRibbonItem upItem;
-        private QRibbonItem leftItem;
-        private QRibbonItem fitItem;
-        private QRibbonItemBar layoutBar;
-        private QRibbonItem rotateLeftItem;
-        private QRibbonItem firstCommandItem;
-        private QRibbonItemBar alignBar;
-        private QRibbonItem alignLeftItem;
-        private QRibbonItem alignTopItem;
-        private QRibbonItem alignCenterItem;
-        #endregion
 
         #region "Constructors"
         public FormNesting() : base() {
@@ -149,7 +95,7 @@ namespace ArtNesting
                 var worker = (BackgroundWorker)sender;
                 var w = (NestJob)e.Argument;
 
-                NestDirection dir = w.bl();
+                NestDirection dir = w.Direction;
                 e.Cancel = false;
 
                 // A new SheetNester is built for each run with the gap in force when the run
@@ -168,19 +114,19 @@ namespace ArtNesting
                     {
                         if (dir == NestDirection.Left)
                         {
-                            bumpCls.NudgeLeftAsync(worker, w.bm());
+                            bumpCls.NudgeLeftAsync(worker, w.ShowResult);
                         }
                         else if (dir == NestDirection.Right)
                         {
-                            bumpCls.NudgeRightAsync(worker, w.bm());
+                            bumpCls.NudgeRightAsync(worker, w.ShowResult);
                         }
                         else if (dir == NestDirection.Up)
                         {
-                            bumpCls.NudgeUpAsync(worker, w.bm());
+                            bumpCls.NudgeUpAsync(worker, w.ShowResult);
                         }                                
                         else                       
                         {
-                            bumpCls.NudgeDownAsync(worker, w.bm());
+                            bumpCls.NudgeDownAsync(worker, w.ShowResult);
                         }
 
                         // This is checked again after the nudge so that a cancel requested while
@@ -505,7 +451,7 @@ namespace ArtNesting
             this.Execute("A");
             StrategyEditorForm.AddSavedHandler(new EventHandler(this.OnTemplatesChanged));
             // Templates are saved when the main window closes, not when this form closes.
-            this.MdiParent.FormClosing += new FormClosingEventHandler((v, z) => { this.SaveTemplates(this.GetStrategyMap()); });
+            this.MdiParent.FormClosing += new FormClosingEventHandler((v, z) => { SaveTemplates(this.GetStrategyMap()); });
             Globals.WorksheetManager.CurrentSheetNumberChanged += new EventHandler(this.UpdateRailCutEnabled);
             Globals.WorksheetManager.CurrentWorksheetMaterialChanged += new EventHandler(this.UpdateRailCutEnabled);
             Globals.WorksheetManager.CurrentWorksheetDeleted += new EventHandler(this.UpdateRailCutEnabled);
