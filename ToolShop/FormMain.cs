@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ArtDataSet;
 using ArtDisplay;
+using ArtTouch;
+using DalveRen;
 using Qios.DevSuite.Components.Ribbon;
 using SettingsData;
 
@@ -18,12 +20,17 @@ namespace ToolShop
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
         private readonly ArtTSDataBase dataBase;
         private const string JobFileFilter = "Job files (*.tslr)|*.tslr|All files (*.*)|*.*";
+        // The batch import's filter indexes are FltIndex: 2 drawings, 4 parts lists.
+        private const string ImportFilter = "CNC files (*.cnc)|*.cnc|DXF files (*.dxf)|*.dxf|Job files (*.tslr)|*.tslr|Parts lists (*.xml;*.xls;*.xlsx;*.csv)|*.xml;*.xls;*.xlsx;*.csv|Nests (*.tsnest)|*.tsnest";
         private readonly QRibbon ribbon = new QRibbon { Dock = DockStyle.Top, Height = 120 };
-        private readonly ToolStripPanel toolStrips = new ToolStripPanel { Dock = DockStyle.Top };
+        // The system renderer: Mono's professional one throws painting the panel while it has no height.
+        private readonly ToolStripPanel toolStrips = new ToolStripPanel { Dock = DockStyle.Top, Renderer = new ToolStripSystemRenderer() };
         private readonly StatusStrip statusStrip = new StatusStrip();
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
+        private readonly ToolStripProgressBar progress = new ToolStripProgressBar();
         private FormDisplay display;
+        private FormDalveRen atp;
 
         public FormMain()
         {
@@ -46,12 +53,13 @@ namespace ToolShop
             file.DropDownItems.Add("&New", null, (s, e) => NewJob());
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
+            file.DropDownItems.Add("&Import...", null, (s, e) => atp.ATPStart(new OpenFileDialogTouch { Filter = ImportFilter, FilterIndex = (int)FltIndex.DXT }, false));
             menu.Items.Add(file);
             MainMenuStrip = menu;
             Controls.Add(menu);
 
             // The modules' ribbon pages and tool strips, and the command line and mouse position.
-            statusStrip.Items.AddRange(new ToolStripItem[] { commandLine, coordinates });
+            statusStrip.Items.AddRange(new ToolStripItem[] { commandLine, progress, coordinates });
             Controls.AddRange(new Control[] { toolStrips, ribbon, statusStrip });
         }
 
@@ -100,15 +108,27 @@ namespace ToolShop
         {
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
+            // The batch module only hosts its work: it stays hidden, so the display stays the active, maximized child.
+            atp = (FormDalveRen)OpenModule(new FormDalveRen(), Globals.ATPModuleName, false);
+        }
+
+        /// <summary>
+        /// Imports drawings or a parts list (a recent file) through the batch module: the quantities dialog,
+        /// then the parts are read onto the sheets of their materials and processed as its settings say.
+        /// </summary>
+        public DialogResult ImportFile(string fileName, FltIndex filterIndex)
+        {
+            return atp.ATPStart2(new OpenFileDialogTouch { Filter = ImportFilter }, false, true, filterIndex, fileName);
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
-        private Form OpenModule(Form module, string key)
+        private Form OpenModule(Form module, string key, bool show = true)
         {
             module.MdiParent = this;
             modules[key] = module;
             module.GetType().GetMethod("SetDataBase", new[] { typeof(ArtTSDataBase) })?.Invoke(module, new object[] { dataBase });
-            module.Show();
+            if (show)
+                module.Show();
             return module;
         }
 
@@ -254,6 +274,62 @@ namespace ToolShop
                     return module;
             }
             return null;
+        }
+
+        /// <summary>A batch import starts on this material: the display comes forward to show it.</summary>
+        public void SetWorkSpace(bool import, Material material)
+        {
+            if (display != null)
+                display.Activate();
+            Send_Text(material == null ? string.Empty : material.Name + " " + Units.GetString(material.Thickness) + Units.UnitPostfix);
+        }
+
+        /// <summary>The wait cursor while a batch runs (false), the normal one after it (true).</summary>
+        public void SetCursor(bool ready)
+        {
+            UseWaitCursor = !ready;
+        }
+
+        /// <summary>The display shows the whole job.</summary>
+        public void ZoomExtents()
+        {
+            Execute("VIEW:ZOOM_EXT\r\n");
+        }
+
+        /// <summary>What a running batch is doing, on the command line.</summary>
+        public void SetDrawnDataBase(string text)
+        {
+            Send_Text(text);
+        }
+
+        /// <summary>The menus are off while a batch runs.</summary>
+        public void SetUIDisabledItem(bool busy)
+        {
+            MainMenuStrip.Enabled = !busy;
+        }
+
+        /// <summary>A running batch's progress, in percent.</summary>
+        public void UpdateMainNotifier(int percent)
+        {
+            progress.Value = Math.Max(progress.Minimum, Math.Min(progress.Maximum, percent));
+        }
+
+        /// <summary>The display draws the job again.</summary>
+        public void UpdateScreen()
+        {
+            Execute("VIEW:UPDATEDISPLAY\r\n");
+        }
+
+        /// <summary>The modules' tool strips are laid out again.</summary>
+        public void GetEntity()
+        {
+            toolStrips.PerformLayout();
+        }
+
+        /// <summary>The modules' tool strips follow Globals.IsUIDisabled.</summary>
+        public void GetSelection()
+        {
+            toolStrips.Enabled = !Globals.IsUIDisabled;
         }
 
         private static void SetEnabled(object item, bool enabled)

@@ -9,7 +9,7 @@ namespace ArtManagedLibrary
     /// One drawing entry in a job list. The file name and other named values live in a property
     /// list that is matched ignoring case. Quantity, material and thickness are plain fields.
     /// </summary>
-    public class ListFileDXF : ICloneable
+    public partial class ListFileDXF : ICloneable
     {
 
         /// <summary>

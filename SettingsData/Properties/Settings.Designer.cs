@@ -655,7 +655,7 @@ namespace SettingsData.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("mm")]
         public string DXFFileUnits {
             get {
                 return ((string)(this["DXFFileUnits"]));

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 
 using System.ComponentModel;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using ArtMessageBox;
+using DalveRen.Properties;
 
 using Object = System.Object;
 

@@ -765,7 +765,7 @@ namespace DalveRen {
                     // On OK the entry is added only when merging to the default layer. From the
                     // Layer Manager button it is always added.
                     if (!resetSelectedIndex || (resetSelectedIndex && Globals.MergeToDefaultLayer)) {
-                        ArtDataSet.Layer layer = new ArtDataSet.Layer("_" + Globals.DefaultLayer, ArtDataSet.LayerType.Visualizable);
+                        ArtDataSet.Layer layer = new ArtDataSet.Layer("_" + Globals.DefaultLayer, ArtDataSet.LayerType.Cutting);
                         //DataSetFind will send the found layer to localLayerLibrary
                         SettingsData.ToolShopDataSet.LayerLibraryRow localLayerLibrary = dataSet.LayersLibrary.DataSetFind(Globals.DefaultLayer, fd.Material, fd.Thickness);
                         if (localLayerLibrary == null) { //if not find matching layer, use 0.0 thickness layer library values.
@@ -1153,7 +1153,6 @@ namespace DalveRen {
             // okButton
             // 
             this.okButton.Anchor = System.Windows.Forms.AnchorStyles.Top;
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Location = new System.Drawing.Point(655, 499);
             this.okButton.Name = "okButton";
             this.okButton.Size = new System.Drawing.Size(75, 23);
@@ -1212,7 +1211,7 @@ namespace DalveRen {
                             }
                         }
                         else {
-                            tsrow = this.dataSet.LayersLibrary.DataSetAdd(new ArtDataSet.Layer(viz.Name, ArtDataSet.LayerType.Visualizable));
+                            tsrow = this.dataSet.LayersLibrary.DataSetAdd(new ArtDataSet.Layer(viz.Name, ArtDataSet.LayerType.Cutting));
                             tsrow.Material = viz.Material;
                             tsrow.Thickness = viz.Thickness;
                             tsrow.ToolpathingTemplate = viz.ToolpathingTemplate != null ? new string(viz.ToolpathingTemplate.ToCharArray()) : string.Empty;
@@ -1226,7 +1225,9 @@ namespace DalveRen {
                 }
 
                 Properties.Settings.Default.Save();
-                this.Close();
+                // The result is set here, after the settings above: Mono raises FormClosing as soon as a modal
+                // form's DialogResult is set, which a DialogResult on the button would do before this handler.
+                this.DialogResult = System.Windows.Forms.DialogResult.OK;
             });
             // 
             // cancelButton
@@ -1632,7 +1633,7 @@ namespace DalveRen {
 
                                 string def = nestingTemplateComboBox.Text;
 
-                                string railCutTemplate = DataTools.StrategyMethods.GetRailCutTemplate(def,
+                                SettingsData.Toolpathing.ToolpathingStrategy railCutTemplate = DataTools.StrategyMethods.GetRailCutTemplate(def,
                                     fd.Material, fd.Thickness, dataSet.LayersLibrary, dataSet);
                             }
                         }

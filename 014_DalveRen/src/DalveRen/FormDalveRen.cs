@@ -15,6 +15,7 @@ using ArtMessageBox;
 using SettingsData;
 using DalveRen.Properties;
 using DataTools;
+using Methods = DataTools.Methods;
 
 namespace DalveRen
 {

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using ArtDataSet;
+using DalveRen;
+using SettingsData;
+using ToolShop;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// 014_DalveRen: a parts list (a spreadsheet naming DXF drawings with quantities) imported from the main
+    /// window through the batch module: the quantities dialog, the drawings read onto the sheet of their
+    /// material, and the batch's commands to the modules (copies by quantity, nesting). The transform (022) and
+    /// nesting (021) modules that carry out those commands are not in the build yet, so the tests stop at the
+    /// commands the main window hands to them: a recording module stands in their place.
+    /// </summary>
+    public class DalveRenTests : IDisposable
+    {
+        private readonly string dir;
+        private readonly string oldToolShopDir;
+        private readonly string oldCurrentDirectory = Environment.CurrentDirectory;
+
+        public DalveRenTests()
+        {
+            dir = Path.Combine(Path.GetTempPath(), "dalveren" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            oldToolShopDir = SettingsData.Properties.Settings.Default.ToolShopDir;
+            // The material library the list's material is looked up in.
+            var library = new ToolShopDataSet.MaterialLibraryDataTable();
+            library.AddMaterialLibraryRow("MDF", 18, 2440, 1220, 5, false);
+            library.WriteXml(Path.Combine(dir, MaterialLibrary.FileName), XmlWriteMode.WriteSchema);
+            SettingsData.Properties.Settings.Default.ToolShopDir = dir;
+            MaterialLibrary.Reload();
+            // The nesting templates: the current one, without a rail cut.
+            AllTemplates.SaveNestingTemplates(new ArtNesting.NestingStrategyMap { CurrentStrategy = new ArtNesting.SearchStrategy() });
+            // The batch: placed and nested, without toolpath templates (their layers would need a template
+            // library) and without machine output.
+            Globals_ATP.EnableATP = true;
+            Globals_ATP.Toolpath = false;
+            Globals_ATP.Group = false;
+            Globals_ATP.Nest = true;
+            Globals_ATP.CutOrder = false;
+            Globals_ATP.OutputNC = false;
+            DalveRen.Properties.Settings.Default.UseDefaultListFileDXF = false;
+            Globals.IgnoreLayersOnImport = false;
+            Globals.RepositionOnImport = false;
+            Globals.DXFFileUnits = "mm";
+        }
+
+        public void Dispose()
+        {
+            SettingsData.Properties.Settings.Default.ToolShopDir = oldToolShopDir;
+            MaterialLibrary.Reload();
+            // Opening a list makes the data folder current.
+            Environment.CurrentDirectory = oldCurrentDirectory;
+            Directory.Delete(dir, true);
+        }
+
+        /// <summary>Stands in for a module that is not in the build: keeps the commands the main window hands it.</summary>
+        private class RecordingModule : Form
+        {
+            public readonly List<string> Commands = new List<string>();
+
+            public void Execute(string cmd)
+            {
+                lock (Commands)
+                    Commands.Add(cmd.TrimEnd('\r', '\n'));
+            }
+        }
+
+        private static string[] Line(double x1, double y1, double x2, double y2)
+        {
+            return new[] { "0", "LINE", "8", "PARTS", "10", x1.ToString(), "20", y1.ToString(), "30", "0", "11", x2.ToString(), "21", y2.ToString(), "31", "0" };
+        }
+
+        // A width x height outline of four lines on layer PARTS.
+        private string WriteDrawing(string name, double width, double height)
+        {
+            List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
+            lines.AddRange(Line(0, 0, width, 0));
+            lines.AddRange(Line(width, 0, width, height));
+            lines.AddRange(Line(width, height, 0, height));
+            lines.AddRange(Line(0, height, 0, 0));
+            lines.AddRange(new[] { "0", "ENDSEC", "0", "EOF" });
+            string path = Path.Combine(dir, name);
+            File.WriteAllLines(path, lines);
+            return path;
+        }
+
+        private static string Cell(string column, int row, object value)
+        {
+            string reference = column + row;
+            if (value is string)
+                return "<c r=\"" + reference + "\" t=\"inlineStr\"><is><t>" + value + "</t></is></c>";
+            return "<c r=\"" + reference + "\"><v>" + value + "</v></c>";
+        }
+
+        // An .xlsx workbook of one sheet: a header row, then one row per entry (file, quantity, material, thickness).
+        private string WriteList(string name, params object[][] rows)
+        {
+            string[] columns = { "A", "B", "C", "D" };
+            StringBuilder sheet = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?><worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
+            object[][] all = new[] { new object[] { "Filename", "Occurs", "Material", "Thickness" } }.Concat(rows).ToArray();
+            for (int r = 0; r < all.Length; r++)
+            {
+                sheet.Append("<row r=\"" + (r + 1) + "\">");
+                for (int c = 0; c < all[r].Length; c++)
+                    sheet.Append(Cell(columns[c], r + 1, all[r][c]));
+                sheet.Append("</row>");
+            }
+            sheet.Append("</sheetData></worksheet>");
+            var parts = new Dictionary<string, string>
+            {
+                { "[Content_Types].xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>" },
+                { "_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>" },
+                { "xl/workbook.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Parts\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>" },
+                { "xl/_rels/workbook.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>" },
+                { "xl/worksheets/sheet1.xml", sheet.ToString() },
+            };
+            string path = Path.Combine(dir, name);
+            using (FileStream stream = File.Create(path))
+            using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Create))
+            {
+                foreach (KeyValuePair<string, string> part in parts)
+                    using (StreamWriter writer = new StreamWriter(zip.CreateEntry(part.Key).Open()))
+                        writer.Write(part.Value);
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// Imports the list from the main window: the quantities dialog is confirmed as it comes up with the
+        /// files it lists noted, any other dialog (a message) is noted and closed; then waits for the batch.
+        /// </summary>
+        private static DialogResult Import(FormMain main, string list, List<string> listed, List<string> messages)
+        {
+            Timer clicker = new Timer { Interval = 100 };
+            clicker.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form is DynQuantityForm && form.Visible)
+                    {
+                        listed.AddRange(((DynQuantityForm)form).DxfImportSettings.Select(f => Path.GetFileName(f.FileName.Replace('\\', '/'))));
+                        form.AcceptButton.PerformClick();
+                    }
+                    else if (form.Modal && !(form is DynQuantityForm))
+                    {
+                        messages.Add(form.Text + ": " + MessageText(form));
+                        form.Close();
+                    }
+                }
+            };
+            clicker.Start();
+            try
+            {
+                DialogResult result = main.ImportFile(list, FltIndex.DXT);
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while (Globals.IsUIDisabled && DateTime.Now < end)
+                    Application.DoEvents();
+                Assert.False(Globals.IsUIDisabled);
+                return result;
+            }
+            finally
+            {
+                clicker.Stop();
+            }
+        }
+
+        // The text of a message: the touch message box's, or (Mono's message box draws its text) the field it keeps it in.
+        private static string MessageText(Form form)
+        {
+            if (form is ArtMessageBox.DynMessageBox)
+                return ((ArtMessageBox.DynMessageBox)form).Message;
+            System.Reflection.FieldInfo text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            return text == null ? string.Empty : (string)text.GetValue(form);
+        }
+
+        private static RecordingModule Record(FormMain main, string key)
+        {
+            RecordingModule module = new RecordingModule();
+            main.Modules[key] = module;
+            return module;
+        }
+
+        private static string Occurs(Entity shape)
+        {
+            return (string)shape.PropertyGetValIfExist("OCCURS");
+        }
+
+        [Fact]
+        public void PartsListIsImportedCopiedByQuantityAndNested()
+        {
+            WriteDrawing("PART1.DXF", 50, 30);
+            WriteDrawing("PART2.DXF", 20, 20);
+            string list = WriteList("parts.xlsx", new object[] { "part1.dxf", 2, "MDF", 18 }, new object[] { "part2.dxf", 3, "MDF", 18 });
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                RecordingModule transform = Record(main, "Transform");
+                RecordingModule nesting = Record(main, "Nesting");
+                List<string> listed = new List<string>(), messages = new List<string>();
+
+                Assert.Equal(DialogResult.OK, Import(main, list, listed, messages));
+
+                Assert.True(messages.Count == 0, string.Join(Environment.NewLine, messages));
+                Assert.Equal(new[] { "PART1.DXF", "PART2.DXF" }, listed);
+                // Each drawing is read onto a sheet of the list's material, and its shapes carry the list's values.
+                List<ClosedShape> shapes = main.DataBase.OfType<ClosedShape>().ToList();
+                Assert.Equal(2, shapes.Count);
+                Assert.Equal(new[] { "2", "3" }, shapes.OrderBy(s => s.Bounds.Width).Select(Occurs).Reverse());
+                Material sheet = Globals.GetWorkSheetMaterial(shapes[0].SheetNumber);
+                Assert.Equal("MDF", sheet.Name);
+                Assert.Equal(18, sheet.Thickness);
+                // Each part is arrayed into its quantity (one row per copy, 5 apart), then all are nested.
+                Assert.Equal(new[] { "arraycopy 5,5,0,2,1,0", "arraycopy 5,5,0,3,1,0" }, transform.Commands.Where(c => c.StartsWith("arraycopy")));
+                Assert.Equal(new[] { "NEST" }, nesting.Commands.Select(c => c.Trim()));
+            }
+        }
+
+        [Fact]
+        public void ListEntryWithoutItsDrawingIsLeftOutAndTheRestGoOn()
+        {
+            WriteDrawing("PART1.DXF", 50, 30);
+            string list = WriteList("parts.xlsx", new object[] { "missing.dxf", 4, "MDF", 18 }, new object[] { "part1.dxf", 2, "MDF", 18 });
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                RecordingModule transform = Record(main, "Transform");
+                List<string> listed = new List<string>(), messages = new List<string>();
+
+                Assert.Equal(DialogResult.OK, Import(main, list, listed, messages));
+
+                Assert.Equal(new[] { "PART1.DXF" }, listed);
+                ClosedShape shape = Assert.Single(main.DataBase.OfType<ClosedShape>());
+                Assert.Equal("2", Occurs(shape));
+                Assert.Equal(new[] { "arraycopy 5,5,0,2,1,0" }, transform.Commands.Where(c => c.StartsWith("arraycopy")));
+            }
+        }
+    }
+}
