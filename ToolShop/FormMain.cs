@@ -14,7 +14,7 @@ namespace ToolShop
     /// The main window: an MDI container that holds the modules, hands each the one job database,
     /// and routes "MODULE:command" text to the module's Execute.
     /// </summary>
-    public class FormMain : Form, IToolShop
+    public partial class FormMain : Form, IToolShop
     {
         private readonly UndoManager undoManager = new UndoManager();
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
@@ -23,9 +23,6 @@ namespace ToolShop
         // The batch import's filter indexes are FltIndex: 2 drawings, 4 parts lists.
         private const string ImportFilter = "CNC files (*.cnc)|*.cnc|DXF files (*.dxf)|*.dxf|Job files (*.tslr)|*.tslr|Parts lists (*.xml;*.xls;*.xlsx;*.csv)|*.xml;*.xls;*.xlsx;*.csv|Nests (*.tsnest)|*.tsnest";
         private readonly QRibbon ribbon = new QRibbon { Dock = DockStyle.Top, Height = 120 };
-        // The system renderer: Mono's professional one throws painting the panel while it has no height.
-        private readonly ToolStripPanel toolStrips = new ToolStripPanel { Dock = DockStyle.Top, Renderer = new ToolStripSystemRenderer() };
-        private readonly StatusStrip statusStrip = new StatusStrip();
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
         private readonly ToolStripProgressBar progress = new ToolStripProgressBar();
@@ -37,6 +34,7 @@ namespace ToolShop
             Text = "ToolShop";
             IsMdiContainer = true;
             WindowState = FormWindowState.Maximized;
+            InitializePanels();
 
             // What the modules read of the main window, and the job's first worksheet.
             Globals.MdiParent = this;
@@ -59,8 +57,8 @@ namespace ToolShop
             Controls.Add(menu);
 
             // The modules' ribbon pages and tool strips, and the command line and mouse position.
-            statusStrip.Items.AddRange(new ToolStripItem[] { commandLine, progress, coordinates });
-            Controls.AddRange(new Control[] { toolStrips, ribbon, statusStrip });
+            statusBar.Items.AddRange(new ToolStripItem[] { commandLine, progress, coordinates });
+            Controls.Add(ribbon);
         }
 
         /// <summary>The one job database, handed to each module.</summary>
@@ -223,8 +221,8 @@ namespace ToolShop
             ToolStrip toolStrip = strip as ToolStrip;
             if (toolStrip == null)
                 return;
-            if (toolStrip.Parent != toolStrips)
-                toolStrips.Join(toolStrip);
+            if (toolStrip.Parent != toolStripPanels[0])
+                toolStripPanels[0].Join(toolStrip);
             toolStrip.Visible = true;
             toolStrip.Enabled = true;
         }
@@ -262,18 +260,6 @@ namespace ToolShop
         {
             Form module;
             return key != null && modules.TryGetValue(key, out module) ? module : null;
-        }
-
-        /// <summary>A child window by its class name, with or without "Form" ("Display", "FormDisplay", "FormSelect").</summary>
-        public Form GetChildForm(string name)
-        {
-            foreach (Form module in modules.Values)
-            {
-                string type = module.GetType().Name;
-                if (string.Equals(type, name, StringComparison.OrdinalIgnoreCase) || string.Equals(type, "Form" + name, StringComparison.OrdinalIgnoreCase))
-                    return module;
-            }
-            return null;
         }
 
         /// <summary>A batch import starts on this material: the display comes forward to show it.</summary>
@@ -323,13 +309,15 @@ namespace ToolShop
         /// <summary>The modules' tool strips are laid out again.</summary>
         public void GetEntity()
         {
-            toolStrips.PerformLayout();
+            foreach (ToolStripPanel panel in toolStripPanels)
+                panel.PerformLayout();
         }
 
         /// <summary>The modules' tool strips follow Globals.IsUIDisabled.</summary>
         public void GetSelection()
         {
-            toolStrips.Enabled = !Globals.IsUIDisabled;
+            foreach (ToolStrip strip in toolStrips)
+                strip.Enabled = !Globals.IsUIDisabled;
         }
 
         private static void SetEnabled(object item, bool enabled)

@@ -222,6 +222,8 @@ namespace Tests
                 // Each part is arrayed into its quantity (one row per copy, 5 apart), then all are nested.
                 Assert.Equal(new[] { "arraycopy 5,5,0,2,1,0", "arraycopy 5,5,0,3,1,0" }, transform.Commands.Where(c => c.StartsWith("arraycopy")));
                 Assert.Equal(new[] { "NEST" }, nesting.Commands.Select(c => c.Trim()));
+                // Closed, not only disposed: closing the first open window ends the progress windows' loop.
+                main.Close();
             }
         }
 
@@ -242,6 +244,7 @@ namespace Tests
                 ClosedShape shape = Assert.Single(main.DataBase.OfType<ClosedShape>());
                 Assert.Equal("2", Occurs(shape));
                 Assert.Equal(new[] { "arraycopy 5,5,0,2,1,0" }, transform.Commands.Where(c => c.StartsWith("arraycopy")));
+                main.Close();
             }
         }
     }

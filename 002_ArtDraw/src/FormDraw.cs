@@ -18,7 +18,6 @@ using ArtControlLibrary.DisplayComponent.VertexHandlers;
 using ArtControlLibrary.DisplayComponent.DXDisplay;
 
 using SD = System.Drawing;
-using MS = Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Qio = Qios.DevSuite.Components;
 
@@ -26,6 +25,8 @@ using SettingsData;
 
 namespace ArtDraw
 {
+    using MS = Microsoft.DirectX;
+
     public class FormDraw : Form
     {
 
@@ -1155,6 +1156,8 @@ namespace ArtDraw
 
                     // "ARC" is shorthand for ArcEndPoint. Other names are matched against
                     // DrawingLineType ignoring case, and an unknown name throws.
+                    // The drawing tool window sends the first letter of its button: L, A or S.
+                    ParameterList[0] = ParameterList[0].ToUpper() == "L" ? "Line" : ParameterList[0].ToUpper() == "S" ? "Spline" : ParameterList[0].ToUpper() == "A" ? "ArcMidPoint" : ParameterList[0];
                     if (ParameterList[0].ToUpper() == "ARC")
                     {
                         ParameterList[0] = DrawingLineType.ArcEndPoint.ToString();
@@ -1720,9 +1723,9 @@ namespace ArtDraw
 
             foreach (DPoint2D p in this.SnapPreviewDots)
             {
-                vert = new LineSegment(VertexType.CoPlanar, new MS.Vector3((float)p.X - vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X + vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
+                vert = new LineSegment(VertexType.Absolute, new MS.Vector3((float)p.X - vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X + vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
                 ShapeLine.Add(editingEntity.Layer, vert, true);
-                vert = new LineSegment(VertexType.CoPlanar, new MS.Vector3((float)p.X + vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X - vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
+                vert = new LineSegment(VertexType.Absolute, new MS.Vector3((float)p.X + vlen, (float)p.Y - vlen, 0), new MS.Vector3((float)p.X - vlen, (float)p.Y + vlen, 0), MS.Vector3.Empty, SettingsData.Globals.ColorEditingNode);
                 ShapeLine.Add(editingEntity.Layer, vert, true);
             }
 
@@ -1759,7 +1762,7 @@ namespace ArtDraw
                     headPoint = newVertex;
                 }
 
-                LineSegment seg = new LineSegment(VertexType.CoPlanar,
+                LineSegment seg = new LineSegment(VertexType.Absolute,
                     MS.Vector3.Add(MS.Vector3.Empty, headPoint * radius), MS.Vector3.Add(MS.Vector3.Empty, newVertex * radius),
                     MS.Vector3.Empty, col);
 
@@ -1780,34 +1783,34 @@ namespace ArtDraw
 
             LineSegmentList list = new LineSegmentList();
 
-            LineSegment block1 = new LineSegment(VertexType.CoPlanar,
+            LineSegment block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(-halfsize, -halfsize, 0), new MS.Vector3(halfsize, -halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
-            block1 = new LineSegment(VertexType.CoPlanar,
+            block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(halfsize, -halfsize, 0), new MS.Vector3(halfsize, halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
-            block1 = new LineSegment(VertexType.CoPlanar,
+            block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(halfsize, halfsize, 0), new MS.Vector3(-halfsize, halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
-            block1 = new LineSegment(VertexType.CoPlanar,
+            block1 = new LineSegment(VertexType.Absolute,
                     new MS.Vector3(-halfsize, halfsize, 0), new MS.Vector3(-halfsize, -halfsize, 0),
                     MS.Vector3.Empty, col);
             list.Add(block1);
 
             if (shouldCross)
             {
-                block1 = new LineSegment(VertexType.CoPlanar,
+                block1 = new LineSegment(VertexType.Absolute,
                         new MS.Vector3(-halfsize, halfsize, 0), new MS.Vector3(halfsize, -halfsize, 0),
                         MS.Vector3.Empty, col);
                 list.Add(block1);
 
-                block1 = new LineSegment(VertexType.CoPlanar,
+                block1 = new LineSegment(VertexType.Absolute,
                         new MS.Vector3(halfsize, halfsize, 0), new MS.Vector3(-halfsize, -halfsize, 0),
                         MS.Vector3.Empty, col);
                 list.Add(block1);
@@ -2140,7 +2143,7 @@ namespace ArtDraw
                             Change.SheetNumber = SettingsData.Globals.WorkSheet;
                             Change.Entity = OldOwner;
                             Change.ChildEntity = Undo;
-                            Change.Type = ChangeType.DetachChildShape;
+                            Change.Type = ChangeType.DeleteChildElement;
                             dataBase.EnactChange(Change);
 
                         }
@@ -2165,7 +2168,7 @@ namespace ArtDraw
                         Change.SheetNumber = SettingsData.Globals.WorkSheet;
                         Change.Entity = OldOwner;
                         Change.ChildEntity = Undo;
-                        Change.Type = ChangeType.AddChildShape;
+                        Change.Type = ChangeType.AddChildElement;
                         dataBase.EnactChange(Change);
 
                     }
@@ -2199,7 +2202,7 @@ namespace ArtDraw
                         Change.SheetNumber = SettingsData.Globals.WorkSheet;
                         Change.Path = new List<DSegment2D>(Redo.RawSegments);
                         Change.Entity = Undo;
-                        Change.Type = ChangeType.ModifyEntity;
+                        Change.Type = ChangeType.ModifyShape;
                         dataBase.EnactChange(Change);
 
                     }
