@@ -37,7 +37,7 @@ namespace DalveRen.Properties
 
         // Commands for the selection (009, key "Select", as 016 sends them).
         internal static string _CLSSELECTALL { get { return "Select:All\r\n"; } }
-        internal static string _CLSSELECTNONE { get { return "Select:None\r\n"; } }
+        internal static string _CLSSELECTNONE { get { return "Select:RefreshSelection\r\n"; } }
 
         // Commands for the transforms (022, key "Transform"); its arraycopy takes x, y, z gaps, rows, columns, gap flag.
         internal static string _CLSCLEANUP { get { return "Transform:closedshapecorrect\r\n"; } }
