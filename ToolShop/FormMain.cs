@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using ArtCad;
 using ArtDataSet;
 using ArtDisplay;
+using ArtTouch;
+using DalveRen;
 using Qios.DevSuite.Components.Ribbon;
 using SettingsData;
 using SettingsData.Toolpathing;
@@ -21,10 +23,14 @@ namespace ToolShop
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
         private readonly ArtTSDataBase dataBase;
         private const string JobFileFilter = "Job files (*.tslr)|*.tslr|All files (*.*)|*.*";
+        // The batch import's filter indexes are FltIndex: 2 drawings, 4 parts lists.
+        private const string ImportFilter = "CNC files (*.cnc)|*.cnc|DXF files (*.dxf)|*.dxf|Job files (*.tslr)|*.tslr|Parts lists (*.xml;*.xls;*.xlsx;*.csv)|*.xml;*.xls;*.xlsx;*.csv|Nests (*.tsnest)|*.tsnest";
         private readonly QRibbon ribbon = new QRibbon { Dock = DockStyle.Top, Height = 120 };
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
+        private readonly ToolStripProgressBar progress = new ToolStripProgressBar();
         private FormDisplay display;
+        private FormDalveRen atp;
         private FormArtCad artCad;
 
         public FormMain()
@@ -50,6 +56,7 @@ namespace ToolShop
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
             file.DropDownItems.Add("&Machine", null, (s, e) => OpenMachine());
+            file.DropDownItems.Add("&Import...", null, (s, e) => atp.ATPStart(new OpenFileDialogTouch { Filter = ImportFilter, FilterIndex = (int)FltIndex.DXT }, false));
             menu.Items.Add(file);
             ToolStripMenuItem settings = new ToolStripMenuItem("&Settings");
             settings.DropDownItems.Add("&Tool Types...", null, (s, e) => EditToolTypes());
@@ -58,7 +65,7 @@ namespace ToolShop
             Controls.Add(menu);
 
             // The modules' ribbon pages and tool strips, and the command line and mouse position.
-            statusBar.Items.AddRange(new ToolStripItem[] { commandLine, coordinates });
+            statusBar.Items.AddRange(new ToolStripItem[] { commandLine, progress, coordinates });
             Controls.Add(ribbon);
         }
 
@@ -125,6 +132,8 @@ namespace ToolShop
             // display it took the maximized place of (the MDI rule for a new child) gets it back.
             labelPrinter.Hide();
             display.WindowState = FormWindowState.Maximized;
+            // The batch module only hosts its work: it stays hidden, so the display stays the active, maximized child.
+            atp = (FormDalveRen)OpenModule(new FormDalveRen(), Globals.ATPModuleName, false);
 
             // The CAD editor: a window of its own, shown modally by the commands it merges into the ribbon.
             artCad = new FormArtCad();
@@ -156,6 +165,15 @@ namespace ToolShop
             if (!modules.TryGetValue("CylaRen", out machine))
                 machine = OpenModule(new CylaRen.FormCylaRen(), "CylaRen");
             return machine;
+        }
+
+        /// <summary>
+        /// Imports drawings or a parts list (a recent file) through the batch module: the quantities dialog,
+        /// then the parts are read onto the sheets of their materials and processed as its settings say.
+        /// </summary>
+        public DialogResult ImportFile(string fileName, FltIndex filterIndex)
+        {
+            return atp.ATPStart2(new OpenFileDialogTouch { Filter = ImportFilter }, false, true, filterIndex, fileName);
         }
 
         /// <summary>Shows a module as an MDI child, under its command key, with the job database.</summary>
@@ -326,6 +344,64 @@ namespace ToolShop
         {
             Form module;
             return key != null && modules.TryGetValue(key, out module) ? module : null;
+        }
+
+        /// <summary>A batch import starts on this material: the display comes forward to show it.</summary>
+        public void SetWorkSpace(bool import, Material material)
+        {
+            if (display != null)
+                display.Activate();
+            Send_Text(material == null ? string.Empty : material.Name + " " + Units.GetString(material.Thickness) + Units.UnitPostfix);
+        }
+
+        /// <summary>The wait cursor while a batch runs (false), the normal one after it (true).</summary>
+        public void SetCursor(bool ready)
+        {
+            UseWaitCursor = !ready;
+        }
+
+        /// <summary>The display shows the whole job.</summary>
+        public void ZoomExtents()
+        {
+            Execute("VIEW:ZOOM_EXT\r\n");
+        }
+
+        /// <summary>What a running batch is doing, on the command line.</summary>
+        public void SetDrawnDataBase(string text)
+        {
+            Send_Text(text);
+        }
+
+        /// <summary>The menus are off while a batch runs.</summary>
+        public void SetUIDisabledItem(bool busy)
+        {
+            MainMenuStrip.Enabled = !busy;
+        }
+
+        /// <summary>A running batch's progress, in percent.</summary>
+        public void UpdateMainNotifier(int percent)
+        {
+            progress.Value = Math.Max(progress.Minimum, Math.Min(progress.Maximum, percent));
+        }
+
+        /// <summary>The display draws the job again.</summary>
+        public void UpdateScreen()
+        {
+            Execute("VIEW:UPDATEDISPLAY\r\n");
+        }
+
+        /// <summary>The modules' tool strips are laid out again.</summary>
+        public void GetEntity()
+        {
+            foreach (ToolStripPanel panel in toolStripPanels)
+                panel.PerformLayout();
+        }
+
+        /// <summary>The modules' tool strips follow Globals.IsUIDisabled.</summary>
+        public void GetSelection()
+        {
+            foreach (ToolStrip strip in toolStrips)
+                strip.Enabled = !Globals.IsUIDisabled;
         }
 
         private static void SetEnabled(object item, bool enabled)
