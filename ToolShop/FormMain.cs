@@ -134,6 +134,8 @@ namespace ToolShop
             display.WindowState = FormWindowState.Maximized;
             // The batch module only hosts its work: it stays hidden, so the display stays the active, maximized child.
             atp = (FormDalveRen)OpenModule(new FormDalveRen(), Globals.ATPModuleName, false);
+            // What the batch reads of the settings window: the nesting templates' names.
+            OpenModule(new SetupForm(), "SetupForm", false);
 
             // The CAD editor: a window of its own, shown modally by the commands it merges into the ribbon.
             artCad = new FormArtCad();

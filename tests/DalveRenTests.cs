@@ -17,12 +17,13 @@ namespace Tests
     /// <summary>
     /// 014_DalveRen: a parts list (a spreadsheet naming DXF drawings with quantities) imported from the main
     /// window through the batch module: the quantities dialog, the drawings read onto the sheet of their
-    /// material, and the batch's commands to the modules (copies by quantity, nesting). The transform (022) and
-    /// nesting (021) modules that carry out those commands are not in the build yet, so the tests stop at the
-    /// commands the main window hands to them: a recording module stands in their place.
+    /// material, and the batch's commands carried out by the program's modules (copies by quantity in the
+    /// transform module, nesting). A recording module stands only where the main window hands a command to no
+    /// module that serves it.
     /// </summary>
     public class DalveRenTests : IDisposable
     {
+        private const string NestingTemplate = "Parts";
         private readonly string dir;
         private readonly string oldToolShopDir;
         private readonly string oldCurrentDirectory = Environment.CurrentDirectory;
@@ -38,8 +39,11 @@ namespace Tests
             library.WriteXml(Path.Combine(dir, MaterialLibrary.FileName), XmlWriteMode.WriteSchema);
             SettingsData.Properties.Settings.Default.ToolShopDir = dir;
             MaterialLibrary.Reload();
-            // The nesting templates: the current one, without a rail cut.
-            AllTemplates.SaveNestingTemplates(new ArtNesting.NestingStrategyMap { CurrentStrategy = new ArtNesting.SearchStrategy() });
+            // The nesting templates: the current one and the one the batch nests with, without rail cuts.
+            ArtNesting.NestingStrategyMap templates = new ArtNesting.NestingStrategyMap { CurrentStrategy = new ArtNesting.SearchStrategy() };
+            templates.Strategies[NestingTemplate] = new ArtNesting.SearchStrategy();
+            AllTemplates.SaveNestingTemplates(templates);
+            Globals_ATP.NestingTemplate = NestingTemplate;
             // The batch: placed and nested, without toolpath templates (their layers would need a template
             // library) and without machine output.
             Globals_ATP.EnableATP = true;
@@ -63,7 +67,7 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        /// <summary>Stands in for a module that is not in the build: keeps the commands the main window hands it.</summary>
+        /// <summary>Stands in for a module the program does not serve: keeps the commands the main window hands it.</summary>
         private class RecordingModule : Form
         {
             public readonly List<string> Commands = new List<string>();
@@ -204,7 +208,6 @@ namespace Tests
             using (FormMain main = new FormMain())
             {
                 main.Show();
-                RecordingModule transform = Record(main, "Transform");
                 RecordingModule nesting = Record(main, "Nesting");
                 List<string> listed = new List<string>(), messages = new List<string>();
 
@@ -212,16 +215,15 @@ namespace Tests
 
                 Assert.True(messages.Count == 0, string.Join(Environment.NewLine, messages));
                 Assert.Equal(new[] { "PART1.DXF", "PART2.DXF" }, listed);
-                // Each drawing is read onto a sheet of the list's material, and its shapes carry the list's values.
-                List<ClosedShape> shapes = main.DataBase.OfType<ClosedShape>().ToList();
-                Assert.Equal(2, shapes.Count);
-                Assert.Equal(new[] { "2", "3" }, shapes.OrderBy(s => s.Bounds.Width).Select(Occurs).Reverse());
-                Material sheet = Globals.GetWorkSheetMaterial(shapes[0].SheetNumber);
+                // Each part is arrayed into its quantity on a sheet of the list's material, the copies
+                // carrying the list's values.
+                List<ClosedShape> parts = main.DataBase.OfType<ClosedShape>().ToList();
+                Assert.Equal(new[] { "2", "2", "3", "3", "3" }, parts.Select(Occurs).OrderBy(o => o));
+                Assert.Equal(new[] { 50.0, 50.0, 20.0, 20.0, 20.0 }, parts.Select(p => Math.Round(p.Bounds.Width, 6)).OrderByDescending(w => w));
+                Material sheet = Globals.GetWorkSheetMaterial(Assert.Single(parts.Select(p => p.SheetNumber).Distinct()));
                 Assert.Equal("MDF", sheet.Name);
                 Assert.Equal(18, sheet.Thickness);
-                // Each part is arrayed into its quantity (one row per copy, 5 apart), then all are nested.
-                Assert.Equal(new[] { "arraycopy 5,5,0,2,1,0", "arraycopy 5,5,0,3,1,0" }, transform.Commands.Where(c => c.StartsWith("arraycopy")));
-                Assert.Equal(new[] { "NEST" }, nesting.Commands.Select(c => c.Trim()));
+                Assert.Equal(new[] { "NEST " + NestingTemplate }, nesting.Commands);
                 // Closed, not only disposed: closing the first open window ends the progress windows' loop.
                 main.Close();
             }
@@ -232,18 +234,16 @@ namespace Tests
         {
             WriteDrawing("PART1.DXF", 50, 30);
             string list = WriteList("parts.xlsx", new object[] { "missing.dxf", 4, "MDF", 18 }, new object[] { "part1.dxf", 2, "MDF", 18 });
+            Globals_ATP.Nest = false;
             using (FormMain main = new FormMain())
             {
                 main.Show();
-                RecordingModule transform = Record(main, "Transform");
                 List<string> listed = new List<string>(), messages = new List<string>();
 
                 Assert.Equal(DialogResult.OK, Import(main, list, listed, messages));
 
                 Assert.Equal(new[] { "PART1.DXF" }, listed);
-                ClosedShape shape = Assert.Single(main.DataBase.OfType<ClosedShape>());
-                Assert.Equal("2", Occurs(shape));
-                Assert.Equal(new[] { "arraycopy 5,5,0,2,1,0" }, transform.Commands.Where(c => c.StartsWith("arraycopy")));
+                Assert.Equal(new[] { "2", "2" }, main.DataBase.OfType<ClosedShape>().Select(Occurs));
                 main.Close();
             }
         }

@@ -36,21 +36,21 @@ namespace DalveRen.Properties
         internal static string _CLSFLASHPATTERNTOOL { get { return "VIEW:ESCAPE\r\n"; } }
 
         // Commands for the selection (009, key "Select", as 016 sends them).
-        internal static string _CLSSELECTALL { get { return "Select:All\r\n"; } }
-        internal static string _CLSSELECTNONE { get { return "Select:RefreshSelection\r\n"; } }
+        internal static string _CLSSELECTALL { get { return "SELECT:SELECT_ALL\r\n"; } }
+        internal static string _CLSSELECTNONE { get { return "SELECT:REFRESH\r\n"; } }
 
         // Commands for the transforms (022, key "Transform"); its arraycopy takes x, y, z gaps, rows, columns, gap flag.
-        internal static string _CLSCLEANUP { get { return "Transform:closedshapecorrect\r\n"; } }
-        internal static string _CLSARRANGE { get { return "TRANSFORM:REMOVEHIERARCHY\r\n"; } }
-        internal static string _SHAPESIO { get { return "Transform:negateshapes\r\n"; } }
+        internal static string _CLSCLEANUP { get { return "Transform:simplecleanup\r\n"; } }
+        internal static string _CLSARRANGE { get { return "Transform:closedshapecorrect\r\n"; } }
+        internal static string _SHAPESIO { get { return "Select:INVERSE_DRAWING\r\n"; } }
         internal static string _CLSGROUP { get { return "Transform:groupitems\r\n"; } }
-        internal static string _ARRAY { get { return "Transform:moveselected {0},{1},{2}\r\n"; } }
-        internal static string _CENTER { get { return "Transform:refreshextents\r\n"; } }
+        internal static string _ARRAY { get { return "Transform:scale {0},{1},{2},"; } }
+        internal static string _CENTER { get { return "{0}\r\n"; } }
         internal static string _MOVECLOSEST { get { return "Transform:arraycopy {0},{1},{2},"; } }
         internal static string _MOVE { get { return "{0},{1},{2}\r\n"; } }
 
         // Commands for the nesting (021, key "Nesting") and for the job's toolpaths and machine output.
-        internal static string _NESTMACRO { get { return "Nesting:NEST {0}\r\n"; } }
+        internal static string _NESTMACRO { get { return "NESTING:NEST {0}\r\n"; } }
         internal static string _APT { get { return "Toolpath:APT {0},{1}\r\n"; } }
         internal static string _NCOPTIMIZEPATHS { get { return "Toolpath:OPTIMIZEPATHS {0}\r\n"; } }
         internal static string _NCOPTIMIZESEGMENTED { get { return "Toolpath:OPTIMIZESEGMENTED {0}\r\n"; } }

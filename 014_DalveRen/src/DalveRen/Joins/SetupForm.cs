@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+
+namespace SettingsData
+{
+    /// <summary>
+    /// The settings window the main window holds as module "SetupForm" (it is not in the tree): only what
+    /// Globals_ATP reads of it, the names of the saved nesting templates the batch can nest with.
+    /// </summary>
+    public class SetupForm : Form
+    {
+        /// <summary>The saved nesting templates' names; none while no template file has been saved.</summary>
+        public List<string> NestingTemplateNames()
+        {
+            try
+            {
+                return new List<string>(AllTemplates.LoadNestingTemplates().Strategies.Keys);
+            }
+            catch (FileNotFoundException)
+            {
+                return new List<string>();
+            }
+        }
+    }
+}
