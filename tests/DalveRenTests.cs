@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using ArtDataSet;
 using DalveRen;
 using SettingsData;
+using SettingsData.Toolpathing;
 using ToolShop;
 using Xunit;
 
@@ -55,6 +56,7 @@ namespace Tests
             DalveRen.Properties.Settings.Default.UseDefaultListFileDXF = false;
             Globals.IgnoreLayersOnImport = false;
             Globals.RepositionOnImport = false;
+            Globals.CleanUpOnImport = true;
             Globals.DXFFileUnits = "mm";
         }
 
@@ -200,14 +202,23 @@ namespace Tests
         }
 
         [Fact]
-        public void PartsListIsImportedCopiedByQuantityAndNested()
+        public void PartsListIsImportedToolpathedCopiedByQuantityAndNested()
         {
             WriteDrawing("PART1.DXF", 50, 30);
             WriteDrawing("PART2.DXF", 20, 20);
             string list = WriteList("parts.xlsx", new object[] { "part1.dxf", 2, "MDF", 18 }, new object[] { "part2.dxf", 3, "MDF", 18 });
+            // Cleaned up, arranged into its hierarchy and toolpathed by the layer's template, with the cut order by
+            // shortest path over each sheet.
+            Globals_ATP.Toolpath = true;
+            Globals_ATP.CutOrder = true;
+            Globals_ATP.CutOrderMode = "Global";
+            Type toolType = ToolTypeBuilder.GenerateToolType(new List<ToolParameter> { ToolParameter.ToolName, ToolParameter.CutWidth, ToolParameter.Depth }, 1);
+            AllTemplates.LoadToolpathingTemplates().Templates["Cut"] = new ToolpathingStrategy { MainTool = Activator.CreateInstance(toolType) };
             using (FormMain main = new FormMain())
             {
+                main.DataBase.LayersLibrary.DataSetAdd(new Layer("PARTS", LayerType.Cutting, true, false, true, true, false, "Cut", "MDF", 18));
                 main.Show();
+                RecordingModule toolpath = Record(main, "Toolpath");
                 RecordingModule nesting = Record(main, "Nesting");
                 List<string> listed = new List<string>(), messages = new List<string>();
 
@@ -223,6 +234,11 @@ namespace Tests
                 Material sheet = Globals.GetWorkSheetMaterial(Assert.Single(parts.Select(p => p.SheetNumber).Distinct()));
                 Assert.Equal("MDF", sheet.Name);
                 Assert.Equal(18, sheet.Thickness);
+                // No module of the program toolpaths or orders cuts: the commands are all there is. Each drawing's
+                // layer is toolpathed by its template (the first drawing's overriding), each sheet then cut-ordered.
+                Assert.Equal(new[] { "APT Cut,True", "APT Cut,False" }, toolpath.Commands.Take(2));
+                Assert.NotEmpty(toolpath.Commands.Skip(2));
+                Assert.Equal(new[] { "OPTIMIZEPATHS 50" }, toolpath.Commands.Skip(2).Distinct());
                 Assert.Equal(new[] { "NEST " + NestingTemplate }, nesting.Commands);
                 // Closed, not only disposed: closing the first open window ends the progress windows' loop.
                 main.Close();

@@ -35,21 +35,24 @@ namespace DalveRen.Properties
         internal static string _LDISPLAYONLY { get { return "VIEW:HIDECUTORDER\r\n"; } }
         internal static string _CLSFLASHPATTERNTOOL { get { return "VIEW:ESCAPE\r\n"; } }
 
-        // Commands for the selection (009, key "Select", as 016 sends them).
+        // Commands for the selection (009, key "Select"): select all, the selection box follows the selection, negate.
         internal static string _CLSSELECTALL { get { return "SELECT:SELECT_ALL\r\n"; } }
         internal static string _CLSSELECTNONE { get { return "SELECT:REFRESH\r\n"; } }
+        internal static string _SHAPESIO { get { return "Select:INVERSE_DRAWING\r\n"; } }
 
-        // Commands for the transforms (022, key "Transform"); its arraycopy takes x, y, z gaps, rows, columns, gap flag.
+        // Commands for the transforms (022, key "Transform"): cleanup joins open contours, closed shape correct arranges
+        // the hierarchy; none of these opens an undo step of its own, as the batch keeps one open. Its scale places the
+        // selection's reference corner (7, bottom left) at x, y, z; arraycopy takes x, y, z gaps, rows, columns, gap flag.
         internal static string _CLSCLEANUP { get { return "Transform:simplecleanup\r\n"; } }
         internal static string _CLSARRANGE { get { return "Transform:closedshapecorrect\r\n"; } }
-        internal static string _SHAPESIO { get { return "Select:INVERSE_DRAWING\r\n"; } }
         internal static string _CLSGROUP { get { return "Transform:groupitems\r\n"; } }
         internal static string _ARRAY { get { return "Transform:scale {0},{1},{2},"; } }
         internal static string _CENTER { get { return "{0}\r\n"; } }
         internal static string _MOVECLOSEST { get { return "Transform:arraycopy {0},{1},{2},"; } }
         internal static string _MOVE { get { return "{0},{1},{2}\r\n"; } }
 
-        // Commands for the nesting (021, key "Nesting") and for the job's toolpaths and machine output.
+        // Commands for the nesting (021, key "NESTING") and for the job's toolpaths, cut order and machine output, which no
+        // module in the tree serves (the main window hands "Toolpath:" to nobody).
         internal static string _NESTMACRO { get { return "NESTING:NEST {0}\r\n"; } }
         internal static string _APT { get { return "Toolpath:APT {0},{1}\r\n"; } }
         internal static string _NCOPTIMIZEPATHS { get { return "Toolpath:OPTIMIZEPATHS {0}\r\n"; } }
