@@ -45,8 +45,9 @@ namespace SettingsData
         DownRight,
         [Description("Down and left")]
         DownLeft,
-        /// <summary>The vertical cut: the same as Right.</summary>
-        VerticalCut = Right
+        /// <summary>The rail cut dialog's default mark; a value of its own, which the rail cutter does not cut (the
+        /// dialog's enum converter lists each value once, so it is not a second name of Right).</summary>
+        VerticalCut
     }
 
     /// <summary>How the toolpathing of a nest is chosen.</summary>
@@ -54,8 +55,10 @@ namespace SettingsData
     {
         ByLayer,
         ByTemplate,
-        ByCutLayers,
-        BySettings,
+        /// <summary>The rail cutter's name for ByLayer: the cut layer's template.</summary>
+        ByCutLayers = ByLayer,
+        /// <summary>The rail cutter's name for ByTemplate: the named template.</summary>
+        BySettings = ByTemplate,
         /// <summary>The layers' own templates: the same as ByLayer.</summary>
         BY_LAYERS = ByLayer
     }

@@ -22,9 +22,14 @@ namespace ArtToolPath
             value = ToolParameter.GetPropertyValue(strategy.MainTool, ToolParameter.SharpCorners.Name, typeof(bool));
             if (value != null)
                 sharpCorners = (bool)value;
+            // A tool with a maximum corner length extends sharp corners by that many times the offset.
+            double? maxCornerLength = null;
+            value = ToolParameter.GetPropertyValue(strategy.MainTool, ToolParameter.MaxCornerLength.Name, typeof(double));
+            if (value != null)
+                maxCornerLength = (double)value;
 
             int numVCutForwardCuts;
-            SegmentPath path = SegmentPath.CreatePathWorker2(cutWidth, null, sharpCorners, strategy.ToolpathOpenContours, PathOffset.Left,
+            SegmentPath path = SegmentPath.CreatePathWorker2(cutWidth, maxCornerLength, sharpCorners, strategy.ToolpathOpenContours, PathOffset.Left,
                 tolerance, shape.Segments, shape.IsOutsideShape, false, false, out numVCutForwardCuts);
 
             // No bridges are placed on these paths: one empty list per route.

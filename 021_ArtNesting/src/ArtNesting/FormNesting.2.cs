@@ -345,7 +345,7 @@ namespace ArtNesting
             executeString = executeString.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
             executeString = executeString.Trim();
 
-            string ncmd = cmd1.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
+            string ncmd = (cmd1 ?? string.Empty).ToUpper(System.Globalization.CultureInfo.InvariantCulture);
 
             // A top-level command other than an empty one, NESTING or NEST is handed to the MDI
             // parent, and its result is returned unchanged.
