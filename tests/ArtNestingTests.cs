@@ -150,6 +150,8 @@ namespace Tests
                 // Piled on each other at the origin.
                 List<ClosedShape> parts = new List<ClosedShape> { Rectangle(0, 0, 400, 300), Rectangle(50, 50, 600, 200), Rectangle(10, 10, 300, 300), Rectangle(0, 0, 200, 500), Disc(100, 100, 150) };
                 AddSelected(db, parts);
+                Assert.True(Overlap(parts[0], parts[4]));
+
                 NestingResult result = Nest(db, "Default");
 
                 Assert.Equal(parts.Select(p => p.EntityID).OrderBy(id => id), result.GetPlacedParts().Select(p => p.EntityId).OrderBy(id => id));
