@@ -18,9 +18,10 @@ namespace Tests
     /// <summary>
     /// 014_DalveRen: a parts list (a spreadsheet naming DXF drawings with quantities) imported from the main
     /// window through the batch module: the quantities dialog, the drawings read onto the sheet of their
-    /// material, and the batch's commands carried out by the program's modules (copies by quantity in the
-    /// transform module, nesting). A recording module stands only where the main window hands a command to no
-    /// module that serves it.
+    /// material, and the batch's commands carried out by the program's modules (cleanup, hierarchy and copies by
+    /// quantity in the transform module). A recording module stands where no module serves the command from the
+    /// main window: toolpaths and cut order (no module in the tree), and nesting (FormNesting's NEST calls the
+    /// main window's methods it looks up under hidden names, README).
     /// </summary>
     public class DalveRenTests : IDisposable
     {
@@ -219,7 +220,8 @@ namespace Tests
                 main.DataBase.LayersLibrary.DataSetAdd(new Layer("PARTS", LayerType.Cutting, true, false, true, true, false, "Cut", "MDF", 18));
                 main.Show();
                 RecordingModule toolpath = Record(main, "Toolpath");
-                RecordingModule nesting = Record(main, "Nesting");
+                Form nestingModule = main.Modules["NESTING"];
+                RecordingModule nesting = Record(main, "NESTING");
                 List<string> listed = new List<string>(), messages = new List<string>();
 
                 Assert.Equal(DialogResult.OK, Import(main, list, listed, messages));
@@ -239,9 +241,12 @@ namespace Tests
                 Assert.Equal(new[] { "APT Cut,True", "APT Cut,False" }, toolpath.Commands.Take(2));
                 Assert.NotEmpty(toolpath.Commands.Skip(2));
                 Assert.Equal(new[] { "OPTIMIZEPATHS 50" }, toolpath.Commands.Skip(2).Distinct());
+                // Then all are nested by the template the batch dialog offers from the saved ones.
                 Assert.Equal(new[] { "NEST " + NestingTemplate }, nesting.Commands);
                 // Closed, not only disposed: closing the first open window ends the progress windows' loop.
                 main.Close();
+                // The nesting window, never shown, goes with the main window only while it holds it.
+                nestingModule.Dispose();
             }
         }
 
