@@ -98,6 +98,36 @@ namespace Tests
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
 
+        /// <summary>
+        /// Runs the action that opens a modal dialog of that type and, once it shows, answers it.
+        /// Mono raises Idle for the message loops of every thread (the progress window of a saved
+        /// shape runs one of its own), so only this thread's loop may answer.
+        /// </summary>
+        private static void OnDialog<T>(Action<T> answer, Action open) where T : Form
+        {
+            System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
+            EventHandler idle = null;
+            idle = (sender, e) =>
+            {
+                if (System.Threading.Thread.CurrentThread != thread)
+                    return;
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+                if (dialog == null)
+                    return;
+                Application.Idle -= idle;
+                answer(dialog);
+            };
+            Application.Idle += idle;
+            try
+            {
+                open();
+            }
+            finally
+            {
+                Application.Idle -= idle;
+            }
+        }
+
         private static bool Near(double a, double b)
         {
             return Math.Abs(a - b) < 1e-3;
@@ -142,6 +172,34 @@ namespace Tests
         }
 
         [Fact]
+        public void TheEditingToolsFilletRoundsTheSelectedCorner()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Entity square = DrawSquare(main, 0, 0);
+                FormDraw draw = (FormDraw)main.Modules["DRAW"];
+
+                Run(main, "EDITSHAPE", "SELECTBYID " + square.EntityID);
+                DrawingNode corner = draw.DrawingNodes.Single(n => Near(n.CenterPoint.X, 10) && Near(n.CenterPoint.Y, 0));
+                draw.SelectedNodes.Add(corner);
+                draw.SelectedDrawingNode = corner;
+                OnDialog<DynNumberInput>(dialog =>
+                {
+                    dialog.Value = 2;
+                    Field<Button>(dialog, "buttonOK").PerformClick();
+                }, () => Field<DynEditingTools>(draw, "editingTools").btnFillet.PerformClick());
+                draw.OnLoseActivation();
+
+                Entity saved = main.DataBase.Single();
+                Assert.Equal(5, saved.Segments.Count);
+                DArc2D fillet = Assert.Single(saved.Segments.OfType<DArc2D>());
+                Assert.True(Near(fillet.Radius, 2) && Near(fillet.Bounds.XMax, 10) && Near(fillet.Bounds.YMin, 0));
+                Assert.True(Near(saved.Bounds.XMax, 10) && Near(saved.Bounds.YMax, 10));
+            }
+        }
+
+        [Fact]
         public void TheUnionOfTwoOverlappingShapesReplacesThem()
         {
             using (FormMain main = new FormMain())
@@ -161,6 +219,30 @@ namespace Tests
                 Entity union = Assert.Single(main.DataBase);
                 Assert.True(Near(union.Bounds.XMin, 0) && Near(union.Bounds.YMin, 0) && Near(union.Bounds.XMax, 15) && Near(union.Bounds.YMax, 15));
                 Assert.Equal(8, union.Segments.Count);
+            }
+        }
+
+        [Fact]
+        public void AnOutsideOffsetAddsAShapeGrownByTheDistance()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Entity square = DrawSquare(main, 0, 0);
+                main.DataBase.SelectItems(new[] { square });
+
+                OnDialog<DynOffsetPathSettings>(dialog =>
+                {
+                    Field<NumericUpDown>(dialog, "offsetInput").Value = 2;
+                    Field<RadioButton>(dialog, "externalRadioButton").Checked = true;
+                    Field<RadioButton>(dialog, "roundRadioButton").Checked = true;
+                    Field<Button>(dialog, "okButton").PerformClick();
+                }, () => Activate(main, "Offset Selected Path"));
+
+                // The square stays; beside it the path 2 outside, its corners rounded.
+                Entity offset = main.DataBase.Single(e => e.EntityID != square.EntityID);
+                Assert.True(Near(offset.Bounds.XMin, -2) && Near(offset.Bounds.YMin, -2) && Near(offset.Bounds.XMax, 12) && Near(offset.Bounds.YMax, 12));
+                Assert.Equal(4, offset.Segments.OfType<DArc2D>().Count());
             }
         }
 

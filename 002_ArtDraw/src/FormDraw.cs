@@ -3868,7 +3868,8 @@ namespace ArtDraw
                 foreach (Entity entity in selectedShapes)
                 {
 
-                    double T1 = w.Offset;
+                    // The path worker takes a cut width and offsets by half of it.
+                    double T1 = 2 * w.Offset;
                     double? AdjustMinLenth = minAdjust;
                     bool AdjustByClosedShapeFlag = AdjustByNew;
 
@@ -3900,7 +3901,7 @@ namespace ArtDraw
                         if (childShape != null)
                         {
 
-                            foreach (IList<DSegment2D> ParallelizedSegment in SegmentPath.CreatePathWorker3(w.Offset, minAdjust, AdjustByNew, true, offsetToInternalFlag ? PathOffset.Outside : PathOffset.Inside, 0.001, childShape.Segments, childShape.IsOutsideShape ^ !offsetToInternalFlag, childShape is OpenContour).Routes)
+                            foreach (IList<DSegment2D> ParallelizedSegment in SegmentPath.CreatePathWorker3(T1, minAdjust, AdjustByNew, true, offsetToInternalFlag ? PathOffset.Outside : PathOffset.Inside, 0.001, childShape.Segments, childShape.IsOutsideShape ^ !offsetToInternalFlag, childShape is OpenContour).Routes)
                             {
 
                                 IList<Entity> OffsetProfile = dataBase.Add(ParallelizedSegment, DataTools.Methods.PrecisionTolerance);
