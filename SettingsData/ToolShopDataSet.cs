@@ -12,7 +12,9 @@ namespace SettingsData
     /// ORIGINAL_NAME, LAYER_TYPE, LOCKED, VISIBLE, IMPORT, HIERARCHY, INVERT_SHAPES,
     /// TEMPLATEFILEPATH, MATERIAL, THICKNESS, CURRENTJOB and OLD, with ID as key. The filters also
     /// name the layer LAYER: that is one schema with NAME, LAYER being a read-only expression
-    /// column equal to NAME. Comparisons ignore case (DataTable's default).
+    /// column equal to NAME. The layer manager's ATP tabs sort the library's binding source by
+    /// MaterialValue and ThicknessValue as well: read-only expression columns equal to MATERIAL
+    /// and THICKNESS. Comparisons ignore case (DataTable's default).
     /// </summary>
     public class ToolShopDataSet : DataSet
     {
@@ -92,6 +94,8 @@ namespace SettingsData
                 this.columnOLD = AddColumn("OLD", typeof(bool), false);
                 this.columnLAYER = new DataColumn("LAYER", typeof(string), "NAME");
                 this.Columns.Add(this.columnLAYER);
+                this.Columns.Add(new DataColumn("MaterialValue", typeof(string), "MATERIAL"));
+                this.Columns.Add(new DataColumn("ThicknessValue", typeof(double), "THICKNESS"));
                 this.PrimaryKey = new DataColumn[] { this.columnID };
             }
 

@@ -238,6 +238,55 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The layer manager's Exit: its changes go to the job and the select module is told. Under
+        /// Mono the dialog cannot load (its grid's binding source sorts by names in another case
+        /// than the library's own sort), so its rows are edited in the layer library, which its
+        /// Layer and Job tabs are bound to, and Exit is pressed on it unshown.
+        /// </summary>
+        private void ExitLayerManager()
+        {
+            using (DynLayerManager manager = new DynLayerManager((FormSelect)main.Modules["SELECT"], db, false))
+            {
+                typeof(DynLayerManager).GetMethod("cmExit_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(manager, new object[] { null, EventArgs.Empty });
+            }
+        }
+
+        [Fact]
+        public void ALayerIsMadeRenamedAndMadeCurrent()
+        {
+            using (Start())
+            {
+                // The data folder, where Exit saves the layer library.
+                System.IO.Directory.CreateDirectory(Globals.ToolShopDir);
+                ClosedShape shape = AddSquare(0, 0, 10);
+                ToolStripComboBox layers = Field<ToolStripComboBox>(main.Modules["SELECT"], "comboBoxSelectedLayers");
+
+                // A new row of the library, on the current job.
+                ToolShopDataSet.LayerLibraryRow row = db.LayersLibrary.DataSetAdd(new Layer("HOLES", LayerType.Cutting));
+                row.CurrentJob = true;
+                ExitLayerManager();
+                Assert.True(db.LayerSet.ContainsKey("HOLES"));
+                Assert.Contains("HOLES", layers.Items.Cast<string>());
+
+                // Renamed: the entities on the layer move to the new name.
+                db.SetLayer(shape, "HOLES");
+                row.Name = "SLOTS";
+                ExitLayerManager();
+                Assert.Equal("SLOTS", shape.Layer);
+                Assert.False(db.LayerSet.ContainsKey("HOLES"));
+                Assert.Contains("SLOTS", layers.Items.Cast<string>());
+
+                // Made current: picked in the select module's layer box with nothing selected; a
+                // new shape is drawn on it.
+                main.Execute("SELECT:" + Constants.CLEAR_SELECTIONS);
+                layers.SelectedItem = "SLOTS";
+                Assert.Equal("SLOTS", db.CurrentDefaultLayer);
+                Assert.Equal("SLOTS", AddSquare(20, 0, 10).Layer);
+            }
+        }
+
         private Qios.DevSuite.Components.Ribbon.QRibbonItem RibbonItem(string name)
         {
             return Field<Qios.DevSuite.Components.Ribbon.QRibbonItem>(main.Modules["TRANSFORM"], name);

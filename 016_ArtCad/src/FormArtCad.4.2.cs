@@ -510,7 +510,7 @@ namespace ArtCad
 				this.changeRecords = null;
 			}
 
-			_Execute.Invoke(SettingsData.Globals.MdiParent, new object[] { "Select:RefreshSelection\r\n" });
+			_Execute.Invoke(SettingsData.Globals.MdiParent, new object[] { "Select:REFRESH\r\n" });
 			_Execute.Invoke(SettingsData.Globals.MdiParent, new object[] { "Transform:SimpleCleanup\n" });
 			
 			this.m_pdataSet.DisableMutipleUndo();

@@ -35,9 +35,9 @@ namespace DalveRen.Properties
         internal static string _LDISPLAYONLY { get { return "VIEW:HIDECUTORDER\r\n"; } }
         internal static string _CLSFLASHPATTERNTOOL { get { return "VIEW:ESCAPE\r\n"; } }
 
-        // Commands for the selection (009, key "Select", as 016 sends them).
-        internal static string _CLSSELECTALL { get { return "Select:All\r\n"; } }
-        internal static string _CLSSELECTNONE { get { return "Select:RefreshSelection\r\n"; } }
+        // Commands for the selection (009, key "Select", in the words its Execute reads).
+        internal static string _CLSSELECTALL { get { return "Select:SELECT_ALL\r\n"; } }
+        internal static string _CLSSELECTNONE { get { return "Select:REFRESH\r\n"; } }
 
         // Commands for the transforms (022, key "Transform"); its arraycopy takes x, y, z gaps, rows, columns, gap flag.
         internal static string _CLSCLEANUP { get { return "Transform:closedshapecorrect\r\n"; } }
