@@ -35,9 +35,10 @@ namespace DalveRen.Properties
         internal static string _LDISPLAYONLY { get { return "VIEW:HIDECUTORDER\r\n"; } }
         internal static string _CLSFLASHPATTERNTOOL { get { return "VIEW:ESCAPE\r\n"; } }
 
-        // Commands for the selection (009, key "Select"): select all, the selection box follows the selection, negate.
-        internal static string _CLSSELECTALL { get { return "SELECT:SELECT_ALL\r\n"; } }
-        internal static string _CLSSELECTNONE { get { return "SELECT:REFRESH\r\n"; } }
+        // Commands for the selection (009, key "Select", in the words its Execute reads): select all, the selection box
+        // follows the selection, negate.
+        internal static string _CLSSELECTALL { get { return "Select:SELECT_ALL\r\n"; } }
+        internal static string _CLSSELECTNONE { get { return "Select:REFRESH\r\n"; } }
         internal static string _SHAPESIO { get { return "Select:INVERSE_DRAWING\r\n"; } }
 
         // Commands for the transforms (022, key "Transform"): cleanup joins open contours, closed shape correct arranges
