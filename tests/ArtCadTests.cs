@@ -41,13 +41,17 @@ namespace Tests
         /// Runs the ribbon command; once the editor is up, does what the user does there, on the
         /// editor and its CAD control. A failure there empties the drawing and closes the editor,
         /// so that the modal editor does not stay open, and is thrown when the command returns.
+        /// Mono raises Idle on the progress window's thread too: only this thread's loop acts.
         /// </summary>
         private static void RunInEditor(FormMain main, string title, Action<FormArtCad, AxVecad> inEditor)
         {
             Exception failure = null;
+            System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
             EventHandler idle = null;
             idle = (sender, e) =>
             {
+                if (System.Threading.Thread.CurrentThread != thread)
+                    return;
                 FormArtCad editor = Application.OpenForms.OfType<FormArtCad>().FirstOrDefault(form => form.Visible);
                 if (editor == null)
                     return;
