@@ -150,19 +150,25 @@ namespace Tests
             }
         }
 
+        /// <summary>A 10 x 10 square drawn at the origin, opened for editing with its (10,0) node selected.</summary>
+        private static FormDraw EditSquareAtItsCorner(FormMain main)
+        {
+            Entity square = DrawSquare(main, 0, 0);
+            FormDraw draw = (FormDraw)main.Modules["DRAW"];
+            Run(main, "EDITSHAPE", "SELECTBYID " + square.EntityID);
+            DrawingNode corner = draw.DrawingNodes.Single(n => Near(n.CenterPoint.X, 10) && Near(n.CenterPoint.Y, 0));
+            draw.SelectedNodes.Add(corner);
+            draw.SelectedDrawingNode = corner;
+            return draw;
+        }
+
         [Fact]
         public void AMovedNodeIsSavedIntoTheShape()
         {
             using (FormMain main = new FormMain())
             {
                 main.Show();
-                Entity square = DrawSquare(main, 0, 0);
-                FormDraw draw = (FormDraw)main.Modules["DRAW"];
-
-                Run(main, "EDITSHAPE", "SELECTBYID " + square.EntityID);
-                DrawingNode corner = draw.DrawingNodes.Single(n => Near(n.CenterPoint.X, 10) && Near(n.CenterPoint.Y, 0));
-                draw.SelectedNodes.Add(corner);
-                draw.SelectedDrawingNode = corner;
+                FormDraw draw = EditSquareAtItsCorner(main);
                 draw.MoveSelectedNodes(new DPoint2D(5, 0), true);
                 draw.OnLoseActivation();
 
@@ -177,13 +183,7 @@ namespace Tests
             using (FormMain main = new FormMain())
             {
                 main.Show();
-                Entity square = DrawSquare(main, 0, 0);
-                FormDraw draw = (FormDraw)main.Modules["DRAW"];
-
-                Run(main, "EDITSHAPE", "SELECTBYID " + square.EntityID);
-                DrawingNode corner = draw.DrawingNodes.Single(n => Near(n.CenterPoint.X, 10) && Near(n.CenterPoint.Y, 0));
-                draw.SelectedNodes.Add(corner);
-                draw.SelectedDrawingNode = corner;
+                FormDraw draw = EditSquareAtItsCorner(main);
                 OnDialog<DynNumberInput>(dialog =>
                 {
                     dialog.Value = 2;

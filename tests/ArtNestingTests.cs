@@ -119,33 +119,40 @@ namespace Tests
             return common != null && Math.Abs(CydeDor.Methods.Area(common)) > 1e-6;
         }
 
-        [Fact]
-        public void FormMainOpensNestingWithTheSharedDatabase()
+        /// <summary>Runs the test in a shown main window, then closes it: closed, not only disposed, since closing
+        /// the first open window ends the progress windows' loop.</summary>
+        private static void InMainWindow(Action<FormMain> test)
         {
             FormMain main = new FormMain();
             try
             {
                 main.Show();
-                FormNesting nesting = Assert.IsType<FormNesting>(main.Modules["NESTING"]);
-                Assert.Same(main, nesting.MdiParent);
-                Assert.Same(main.DataBase, typeof(FormNesting).GetField("dataBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(nesting));
-                Assert.Equal(new[] { "Default" }, nesting.GetNestingTemplates());
+                test(main);
             }
             finally
             {
-                // Closed, not only disposed: closing the first open window ends the progress windows' loop.
                 main.Close();
                 main.Dispose();
             }
         }
 
         [Fact]
+        public void FormMainOpensNestingWithTheSharedDatabase()
+        {
+            InMainWindow(main =>
+            {
+                FormNesting nesting = Assert.IsType<FormNesting>(main.Modules["NESTING"]);
+                Assert.Same(main, nesting.MdiParent);
+                Assert.Same(main.DataBase, typeof(FormNesting).GetField("dataBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(nesting));
+                Assert.Equal(new[] { "Default" }, nesting.GetNestingTemplates());
+            });
+        }
+
+        [Fact]
         public void FourRectanglesAndADiscAreNestedOnOneSheetApartAndInside()
         {
-            FormMain main = new FormMain();
-            try
+            InMainWindow(main =>
             {
-                main.Show();
                 ArtTSDataBase db = main.DataBase;
                 // Piled on each other at the origin.
                 List<ClosedShape> parts = new List<ClosedShape> { Rectangle(0, 0, 400, 300), Rectangle(50, 50, 600, 200), Rectangle(10, 10, 300, 300), Rectangle(0, 0, 200, 500), Disc(100, 100, 150) };
@@ -165,22 +172,14 @@ namespace Tests
                 // The parts keep their size: a rectangle is not turned into a different one.
                 Assert.Equal(600, parts[1].Bounds.Width, 6);
                 Assert.Equal(200, parts[1].Bounds.Height, 6);
-            }
-            finally
-            {
-                // Closed, not only disposed: closing the first open window ends the progress windows' loop.
-                main.Close();
-                main.Dispose();
-            }
+            });
         }
 
         [Fact]
         public void PartTooBigForTheSheetIsLeftUnnested()
         {
-            FormMain main = new FormMain();
-            try
+            InMainWindow(main =>
             {
-                main.Show();
                 ArtTSDataBase db = main.DataBase;
                 ClosedShape tooBig = Rectangle(0, 0, Globals.WorkSheetWidth + 100, 100);
                 ClosedShape small = Rectangle(0, 0, 100, 100);
@@ -194,13 +193,7 @@ namespace Tests
                 Assert.Equal(before.XMin, tooBig.Bounds.XMin);
                 Assert.Equal(before.YMin, tooBig.Bounds.YMin);
                 Assert.Equal(1, result.GetCompletedShapeCount());
-            }
-            finally
-            {
-                // Closed, not only disposed: closing the first open window ends the progress windows' loop.
-                main.Close();
-                main.Dispose();
-            }
+            });
         }
 
         [Fact]
@@ -212,10 +205,8 @@ namespace Tests
             toolType.GetProperty(SettingsData.Toolpathing.ToolParameter.CutWidth.Name).SetValue(tool, 10.0);
             toolType.GetProperty(SettingsData.Toolpathing.ToolParameter.Depth.Name).SetValue(tool, 18.0);
             AllTemplates.LoadToolpathingTemplates().Templates["RAIL"] = new SettingsData.Toolpathing.ToolpathingStrategy { MainTool = tool };
-            FormMain main = new FormMain();
-            try
+            InMainWindow(main =>
             {
-                main.Show();
                 ArtTSDataBase db = main.DataBase;
                 FormNesting nesting = (FormNesting)main.Modules["NESTING"];
                 ClosedShape part = Rectangle(0, 0, 1000, 600);
@@ -250,12 +241,7 @@ namespace Tests
                 Assert.True(nesting.HasRailCutButton);
                 main.Execute("NESTING:RESETRAILTSS");
                 Assert.False(nesting.HasRailCutButton);
-            }
-            finally
-            {
-                main.Close();
-                main.Dispose();
-            }
+            });
         }
     }
 }
