@@ -163,6 +163,31 @@ namespace Tests
         }
 
         [Fact]
+        public void AnIsometricViewAndZoomSheetMoveTheCamera()
+        {
+            using (var main = new FormMain())
+            {
+                FormDisplay display = Open(main);
+                Load(main, Rectangle(0, 0, 100, 50));
+                var view = display.Art3D.m_CurrentView;
+                List<QCompositeItemBase> items = RibbonItems(main).ToList();
+                // Isometric NW looks from the branch's ISOMETRIC_SE corner, (1,-1,1)/sqrt 3.
+                ((QRibbonItem)items.First(i => i is QRibbonItem && ((QRibbonItem)i).Title == "Isometric NW")).PerformActivate();
+                Settle(display);
+                Near(1 / Math.Sqrt(3), view.CameraDirection.X, 1e-4);
+                Near(-1 / Math.Sqrt(3), view.CameraDirection.Y, 1e-4);
+                // Zoom Sheet looks down on the worksheet's box centre from 2.613 of its radii.
+                ((QRibbonItem)items.First(i => i is QRibbonItem && ((QRibbonItem)i).Title == "Zoom Sheet")).PerformActivate();
+                Settle(display);
+                Vector3 centre = display.Art3D.WorkSheetBoxCentreCoordinate;
+                Near(1, view.CameraDirection.Z, 1e-4);
+                Near(centre.X, view.CameraPosition.X, 0.05);
+                Near(centre.Y, view.CameraPosition.Y, 0.05);
+                Near(centre.Z + 2.613 * display.Art3D.WorkSheetBoxCentreRadius, view.CameraPosition.Z, 0.05);
+            }
+        }
+
+        [Fact]
         public void ShapesOfTheJobBecomeLinesOfTheirSheet()
         {
             using (var main = new FormMain())

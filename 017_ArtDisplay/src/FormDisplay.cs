@@ -667,7 +667,8 @@ namespace ArtDisplay
                 if (c == '\n' || c == '\r')
                 {
                     // Parsing stops at the first CR or LF. A ',' opens a new field; '+', '-', '.',
-                    // '/' and digits go into the current field; ':' discards the name read so far;
+                    // '/' and digits go into the current field until a name has begun, then into
+                    // the name (ZOOM_27, N/W_ISO_VIEW); ':' discards the name read so far;
                     // any other printable character goes into the name. Example: "30,ORBITLEFT\r"
                     // gives fields "30", "" and name ORBITLEFT, and "p:25\r" gives field "25" with
                     // an empty name. Values must be plain decimals written with '.'; an exponent
@@ -682,7 +683,7 @@ namespace ArtDisplay
                             m_forDisplayData.Add(string.Empty);
                             CommandsCount++;
                         }
-                        else if (c > '*' && c < ':')
+                        else if (c > '*' && c < ':' && sCommand.Length == 0)
                         {
                             // assumed a number
                             m_forDisplayData[CommandsCount] += s;
