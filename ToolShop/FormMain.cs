@@ -198,12 +198,17 @@ namespace ToolShop
         }
 
         /// <summary>
-        /// Brings the select module forward, when there is one.
+        /// Brings the select module forward, when there is one; the other modules lose their
+        /// activation first (each cancels what it was doing, FormDraw writes an edit back).
         /// </summary>
         public void ActivateSelect()
         {
             Form select;
-            if (modules.TryGetValue("SELECT", out select))
+            modules.TryGetValue("SELECT", out select);
+            foreach (Form module in modules.Values)
+                if (module != select)
+                    module.GetType().GetMethod("OnLoseActivation", Type.EmptyTypes)?.Invoke(module, null);
+            if (select != null)
                 select.Activate();
         }
 

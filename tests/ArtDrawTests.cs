@@ -150,12 +150,41 @@ namespace Tests
             }
         }
 
-        /// <summary>A 10 x 10 square drawn at the origin, opened for editing with its (10,0) node selected.</summary>
+        [Fact]
+        public void NodesTypedIntoTheDrawingToolsAndSetMakeAShape()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Activate(main, "Draw New Shape");
+                DynDrawingTools tools = Field<DynDrawingTools>(main.Modules["DRAW"], "drawingTools");
+                Field<RadioButton>(tools, "_cartesianRadio").Checked = true;
+                foreach (string[] node in new[] { new[] { "0", "0" }, new[] { "10", "0" }, new[] { "10", "10" } })
+                {
+                    Field<TextBox>(tools, "_xInput").Text = node[0];
+                    Field<TextBox>(tools, "_yInput").Text = node[1];
+                    Field<TextBox>(tools, "_zInput").Text = "0";
+                    Field<Button>(tools, "_setCommandButton").PerformClick();
+                }
+                Field<Button>(tools, "_finishShapeAndJoinCommandButton").PerformClick();
+
+                Entity shape = Assert.Single(main.DataBase);
+                Assert.IsType<ClosedShape>(shape);
+                Assert.Equal(3, shape.Segments.Count);
+                Assert.True(Near(shape.Bounds.XMin, 0) && Near(shape.Bounds.YMin, 0) && Near(shape.Bounds.XMax, 10) && Near(shape.Bounds.YMax, 10));
+            }
+        }
+
+        /// <summary>
+        /// A 10 x 10 square drawn at the origin, opened for editing from the ribbon with its (10,0)
+        /// node selected.
+        /// </summary>
         private static FormDraw EditSquareAtItsCorner(FormMain main)
         {
             Entity square = DrawSquare(main, 0, 0);
             FormDraw draw = (FormDraw)main.Modules["DRAW"];
-            Run(main, "EDITSHAPE", "SELECTBYID " + square.EntityID);
+            Activate(main, "Edit Selected Shape");
+            Run(main, "SELECTBYID " + square.EntityID);
             DrawingNode corner = draw.DrawingNodes.Single(n => Near(n.CenterPoint.X, 10) && Near(n.CenterPoint.Y, 0));
             draw.SelectedNodes.Add(corner);
             draw.SelectedDrawingNode = corner;
@@ -163,14 +192,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AMovedNodeIsSavedIntoTheShape()
+        public void ANodeMovedToATypedPositionIsSavedWhenTheEditingToolsClose()
         {
             using (FormMain main = new FormMain())
             {
                 main.Show();
                 FormDraw draw = EditSquareAtItsCorner(main);
-                draw.MoveSelectedNodes(new DPoint2D(5, 0), true);
-                draw.OnLoseActivation();
+                DynEditingTools tools = Field<DynEditingTools>(draw, "editingTools");
+                Field<TextBox>(tools, "txtX").Text = "15";
+                Field<TextBox>(tools, "txtY").Text = "0";
+                Field<Button>(tools, "btnMove2").PerformClick();
+                tools.Close();
 
                 Entity saved = main.DataBase.Single();
                 Assert.True(Near(saved.Bounds.XMax, 15) && Near(saved.Bounds.XMin, 0) && Near(saved.Bounds.YMax, 10));
@@ -223,6 +255,28 @@ namespace Tests
         }
 
         [Fact]
+        public void TheIntersectionOfTwoOverlappingShapesIsTheirOverlap()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Entity first = DrawSquare(main, 0, 0);
+                Entity second = DrawSquare(main, 5, 5);
+                main.DataBase.SelectItems(new[] { first, second });
+
+                Activate(main, "Mix Pell Shapes");
+                DynBooleanTools tools = Application.OpenForms.OfType<DynBooleanTools>().Single();
+                Field<RadioButton>(tools, "radioIntersection").Checked = true;
+                Field<Button>(tools, "buttonApply").PerformClick();
+
+                // The Keep boxes start unchecked: the squares go, their overlap stays.
+                Entity overlap = Assert.Single(main.DataBase);
+                Assert.True(Near(overlap.Bounds.XMin, 5) && Near(overlap.Bounds.YMin, 5) && Near(overlap.Bounds.XMax, 10) && Near(overlap.Bounds.YMax, 10));
+                Assert.Equal(4, overlap.Segments.Count);
+            }
+        }
+
+        [Fact]
         public void AnOutsideOffsetAddsAShapeGrownByTheDistance()
         {
             using (FormMain main = new FormMain())
@@ -263,6 +317,28 @@ namespace Tests
                 Assert.Equal("Hi", text.Text);
                 // H is one shape, i two: its stem and its dot.
                 Assert.Equal(3, text.LetterShapes.Count);
+            }
+        }
+
+        [Fact]
+        public void ATextOfHeight20IsThatHighStandingOnItsPoint()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Application.DoEvents();
+                var view = main.GetFormDisplay("MakerDisplayForm").Art3D;
+                view.UpdateDisplayShallow();
+
+                Activate(main, "Add Text");
+                Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, view.Width / 2, view.Height / 2, 0));
+                Field<NumericUpDown>(Field<Form>(main.Modules["DRAW"], "textTool"), "heightUpDown").Value = 20;
+                foreach (char c in "HT\r")
+                    Raise(view, "OnKeyPress", new KeyPressEventArgs(c));
+
+                SimpleText text = main.DataBase.OfType<SimpleText>().Single();
+                // The letters stand on the clicked point (the text's offset) and are 20 high.
+                Assert.True(Near(text.Bounds.YMin, text.DY) && Near(text.Bounds.YMax, text.DY + 20));
             }
         }
     }

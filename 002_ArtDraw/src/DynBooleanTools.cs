@@ -387,11 +387,11 @@ namespace ArtDraw
 			PathBoolean.ClipType result = PathBoolean.ClipType.Union;
 			if (radioIntersection.Checked)
 			{
-				result = PathBoolean.ClipType.Xor;
+				result = PathBoolean.ClipType.Intersection;
 			}
 			else if (radioExclude.Checked)
 			{
-				result = PathBoolean.ClipType.Intersection;
+				result = PathBoolean.ClipType.Xor;
 			}
 			else if (radioDifference.Checked)
 			{
@@ -701,7 +701,7 @@ namespace ArtDraw
             this.checkKeepFirst.Name = "checkKeepFirst";
             this.checkKeepFirst.Size = new System.Drawing.Size(61, 17);
             this.checkKeepFirst.TabIndex = 7;
-            this.checkKeepFirst.Text = "Delete W";
+            this.checkKeepFirst.Text = "Keep W";
             this.checkKeepFirst.UseVisualStyleBackColor = true;
             // 
             // checkKeepSecond
@@ -711,7 +711,7 @@ namespace ArtDraw
             this.checkKeepSecond.Name = "checkKeepSecond";
             this.checkKeepSecond.Size = new System.Drawing.Size(61, 17);
             this.checkKeepSecond.TabIndex = 7;
-            this.checkKeepSecond.Text = "Delete P";
+            this.checkKeepSecond.Text = "Keep P";
             this.checkKeepSecond.UseVisualStyleBackColor = true;
             // 
             // labelFirstMarker

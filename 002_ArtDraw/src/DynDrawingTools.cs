@@ -41,6 +41,11 @@ namespace ArtDraw
         private System.Windows.Forms.Timer _updateTimer;
         private System.Windows.Forms.Button _cancelCommandButton;
 
+        public DynDrawingTools()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Both mode radios raise this on every switch, one unchecking and one checking, but both
         /// calls read _cartesianRadio and so set the same texts.
@@ -177,12 +182,12 @@ namespace ArtDraw
                 if (_cartesianRadio.Checked)
                 {
                     d1 = SettingsData.Units.toMM(d1);
-                    FormDraw.Instance.Execute(string.Format("SETRECTPOS {0},{1},{2},{3}",
+                    FormDraw.Instance.Execute(string.Format("NODEADD {0},{1},{2},{3}",
                         d1, d2, d3, pin));
                 }
                 else
                 {
-                    FormDraw.Instance.Execute(string.Format("SETRADIIPOS {0},{1},{2},{3}",
+                    FormDraw.Instance.Execute(string.Format("NODEADDRADII {0},{1},{2},{3}",
                         d1, SettingsData.Units.fromMM(d2), d3, pin));
                 }
                 // put a canonical string in the text boxes
@@ -412,7 +417,7 @@ namespace ArtDraw
             this._setCommandButton.Text = "Set";
             this._setCommandButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this._setCommandButton.UseVisualStyleBackColor = true;
-            this._setCommandButton.Click += new System.EventHandler(this._deleteLastNodeButton_Click);
+            this._setCommandButton.Click += new System.EventHandler(this._setLinearCommandButton_Click);
             // 
             // _splineButton
             // 
@@ -452,7 +457,7 @@ namespace ArtDraw
             this._finishShapeCommand.Text = "Finish Shape";
             this._finishShapeCommand.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this._finishShapeCommand.UseVisualStyleBackColor = true;
-            this._finishShapeCommand.Click += new System.EventHandler(this._cancelShapeCommand_Click);
+            this._finishShapeCommand.Click += new System.EventHandler(this._finishShapeNoCommand_Click);
             // 
             // _finishShapeAndJoinCommandButton
             // 
@@ -466,7 +471,7 @@ namespace ArtDraw
             this._finishShapeAndJoinCommandButton.Text = "Finish Shape And Join Image";
             this._finishShapeAndJoinCommandButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this._finishShapeAndJoinCommandButton.UseVisualStyleBackColor = true;
-            this._finishShapeAndJoinCommandButton.Click += new System.EventHandler(this._finishShapeNoCommand_Click);
+            this._finishShapeAndJoinCommandButton.Click += new System.EventHandler(this._finishShapeCommand_Click);
             // 
             // _cancelShapeCommand
             // 
@@ -480,7 +485,7 @@ namespace ArtDraw
             this._cancelShapeCommand.Text = "Cancel";
             this._cancelShapeCommand.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this._cancelShapeCommand.UseVisualStyleBackColor = true;
-            this._cancelShapeCommand.Click += new System.EventHandler(this._setLinearCommandButton_Click);
+            this._cancelShapeCommand.Click += new System.EventHandler(this._cancelShapeCommand_Click);
             // 
             // _deleteLastNodeButton
             // 
@@ -494,7 +499,7 @@ namespace ArtDraw
             this._deleteLastNodeButton.Text = "Delete Last Point";
             this._deleteLastNodeButton.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this._deleteLastNodeButton.UseVisualStyleBackColor = true;
-            this._deleteLastNodeButton.Click += new System.EventHandler(this._finishShapeCommand_Click);
+            this._deleteLastNodeButton.Click += new System.EventHandler(this._deleteLastNodeButton_Click);
             // 
             // _lineTypeButton
             // 

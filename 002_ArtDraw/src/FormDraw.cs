@@ -922,7 +922,7 @@ namespace ArtDraw
             DPoint3D NewDraggingPoint = new DPoint3D(NewPosition);
             if (!Relative)
             {
-                NewDraggingPoint = SelectedDrawingNode.DraggingPoint - NewPosition;
+                NewDraggingPoint = new DPoint3D(NewPosition - SelectedDrawingNode.DraggingPoint.ToDPoint2D());
             }
             DPoint3D NewDraggingPointRaw = NewDraggingPoint.Rotate(-SelectedDrawingNode.ParentEntity.DTheta);
             foreach (DrawingNode node in SelectedNodes)
@@ -4174,7 +4174,7 @@ namespace ArtDraw
             this.toolAddShape.IconResourceName = "artmoon";
             this.toolAddShape.Title = "Draw New Shape";
             this.toolAddShape.ToolTipText = "Draw New Shape";
-            this.toolAddShape.ItemActivated += new Qio.QCompositeEventHandler(this.EditShape_ItemActivated);
+            this.toolAddShape.ItemActivated += new Qio.QCompositeEventHandler(this.DrawShape_ItemActivated);
             // 
             // tool_Edit_Shape
             // 
@@ -4187,7 +4187,7 @@ namespace ArtDraw
             this.toolEditShape.IconResourceName = "_addchildresource";
             this.toolEditShape.Title = "Edit Selected Shape";
             this.toolEditShape.ToolTipText = "Edit Selected Shape";
-            this.toolEditShape.ItemActivated += new Qio.QCompositeEventHandler(this.DrawShape_ItemActivated);
+            this.toolEditShape.ItemActivated += new Qio.QCompositeEventHandler(this.EditShape_ItemActivated);
             // 
             // tool_preset_shape
             // 

@@ -103,7 +103,7 @@ namespace CaldaRen
                 FontStyle style = StyleOf(font, family);
                 string text = char.ConvertFromUtf32((int)uChar);
                 path.AddString(text, family, (int)style, EmSize, PointF.Empty, StringFormat.GenericTypographic);
-                float ascent = family.GetCellAscent(style) * EmSize / family.GetEmHeight(style);
+                float ascent = Baseline(family, style);
                 PointF[] points = path.PointCount > 0 ? path.PathPoints : new PointF[0];
                 byte[] types = path.PointCount > 0 ? path.PathTypes : new byte[0];
                 for (int i = 0; i < points.Length; i++)
@@ -117,6 +117,19 @@ namespace CaldaRen
                 if (pvBuffer != IntPtr.Zero && cjBuffer > 0)
                     Marshal.Copy(outline, 0, pvBuffer, (int)Math.Min(cjBuffer, (uint)outline.Length));
                 return (uint)outline.Length;
+            }
+        }
+
+        /// <summary>
+        /// Where the layout puts the baseline: the foot of a laid-out "H". The font's cell ascent
+        /// is not always where libgdiplus puts the glyphs (Nimbus Sans: 10750 against 7290).
+        /// </summary>
+        private static float Baseline(FontFamily family, FontStyle style)
+        {
+            using (GraphicsPath path = new GraphicsPath())
+            {
+                path.AddString("H", family, (int)style, EmSize, PointF.Empty, StringFormat.GenericTypographic);
+                return path.GetBounds().Bottom;
             }
         }
 
