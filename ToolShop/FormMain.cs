@@ -134,6 +134,8 @@ namespace ToolShop
             display.WindowState = FormWindowState.Maximized;
             // The batch module only hosts its work: it stays hidden, so the display stays the active, maximized child.
             atp = (FormDalveRen)OpenModule(new FormDalveRen(), Globals.ATPModuleName, false);
+            // The toolpath module the batch sends its toolpaths, cut order and machine output to: a host, not shown.
+            OpenModule(new FormToolpath(), "Toolpath", false);
             // What the batch reads of the settings window: the nesting templates' names.
             OpenModule(new SetupForm(), "SetupForm", false);
 

@@ -7,6 +7,8 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using ArtDataSet;
+using ArtManagedLibrary;
+using CydeDor;
 using DalveRen;
 using SettingsData;
 using SettingsData.Toolpathing;
@@ -19,9 +21,10 @@ namespace Tests
     /// 014_DalveRen: a parts list (a spreadsheet naming DXF drawings with quantities) imported from the main
     /// window through the batch module: the quantities dialog, the drawings read onto the sheet of their
     /// material, and the batch's commands carried out by the program's modules (cleanup, hierarchy and copies by
-    /// quantity in the transform module). A recording module stands where no module serves the command from the
-    /// main window: toolpaths and cut order (no module in the tree), and nesting (FormNesting's NEST calls the
-    /// main window's methods it looks up under hidden names, README).
+    /// quantity in the transform module, toolpaths by the layer's template in the toolpath module). A recording
+    /// module stands where no module serves the command from the main window: nesting (FormNesting's NEST calls
+    /// the main window's methods it looks up under hidden names, README). The toolpath module's cut order and
+    /// machine output are sent from the main window as the batch sends them.
     /// </summary>
     public class DalveRenTests : IDisposable
     {
@@ -202,6 +205,26 @@ namespace Tests
             return (string)shape.PropertyGetValIfExist("OCCURS");
         }
 
+        // The toolpathing template "Cut": a tool with a name, a cut width and a depth.
+        private static void AddCutTemplate()
+        {
+            Type toolType = ToolTypeBuilder.GenerateToolType(new List<ToolParameter> { ToolParameter.ToolName, ToolParameter.CutWidth, ToolParameter.Depth }, 1);
+            AllTemplates.LoadToolpathingTemplates().Templates["Cut"] = new ToolpathingStrategy { MainTool = Activator.CreateInstance(toolType) };
+        }
+
+        // A size x size square on the current sheet, its outline starting at its corner (x, y).
+        private static ClosedShape AddSquare(FormMain main, double x, double y, double size)
+        {
+            ClosedShape square = new ClosedShape(new List<DSegment2D>
+            {
+                new DLine2D(x, y, x + size, y), new DLine2D(x + size, y, x + size, y + size),
+                new DLine2D(x + size, y + size, x, y + size), new DLine2D(x, y + size, x, y),
+            }) { Layer = "PARTS" };
+            main.DataBase.Add(square);
+            main.DataBase.SetSheetNumber(square, Globals.WorkSheet);
+            return square;
+        }
+
         [Fact]
         public void PartsListIsImportedToolpathedCopiedByQuantityAndNested()
         {
@@ -213,13 +236,11 @@ namespace Tests
             Globals_ATP.Toolpath = true;
             Globals_ATP.CutOrder = true;
             Globals_ATP.CutOrderMode = "Global";
-            Type toolType = ToolTypeBuilder.GenerateToolType(new List<ToolParameter> { ToolParameter.ToolName, ToolParameter.CutWidth, ToolParameter.Depth }, 1);
-            AllTemplates.LoadToolpathingTemplates().Templates["Cut"] = new ToolpathingStrategy { MainTool = Activator.CreateInstance(toolType) };
+            AddCutTemplate();
             using (FormMain main = new FormMain())
             {
                 main.DataBase.LayersLibrary.DataSetAdd(new Layer("PARTS", LayerType.Cutting, true, false, true, true, false, "Cut", "MDF", 18));
                 main.Show();
-                RecordingModule toolpath = Record(main, "Toolpath");
                 Form nestingModule = main.Modules["NESTING"];
                 RecordingModule nesting = Record(main, "NESTING");
                 List<string> listed = new List<string>(), messages = new List<string>();
@@ -236,17 +257,70 @@ namespace Tests
                 Material sheet = Globals.GetWorkSheetMaterial(Assert.Single(parts.Select(p => p.SheetNumber).Distinct()));
                 Assert.Equal("MDF", sheet.Name);
                 Assert.Equal(18, sheet.Thickness);
-                // No module of the program toolpaths or orders cuts: the commands are all there is. Each drawing's
-                // layer is toolpathed by its template (the first drawing's overriding), each sheet then cut-ordered.
-                Assert.Equal(new[] { "APT Cut,True", "APT Cut,False" }, toolpath.Commands.Take(2));
-                Assert.NotEmpty(toolpath.Commands.Skip(2));
-                Assert.Equal(new[] { "OPTIMIZEPATHS 50" }, toolpath.Commands.Skip(2).Distinct());
+                // Each drawing's layer is toolpathed by its template before the copies are made: every part is cut
+                // round its outline with the template's tool.
+                Type tool = AllTemplates.LoadToolpathingTemplates().Templates["Cut"].MainTool.GetType();
+                Assert.All(parts, p => Assert.IsType(tool, Assert.Single(p.GetClosedToolPaths()).Strategy.MainTool));
                 // Then all are nested by the template the batch dialog offers from the saved ones.
                 Assert.Equal(new[] { "NEST " + NestingTemplate }, nesting.Commands);
                 // Closed, not only disposed: closing the first open window ends the progress windows' loop.
                 main.Close();
                 // The nesting window, never shown, goes with the main window only while it holds it.
                 nestingModule.Dispose();
+            }
+        }
+
+        [Fact]
+        public void CutOrderOfASheetTakesNextTheNearestStart()
+        {
+            AddCutTemplate();
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                // Added far, farther, near: from the sheet's origin the near one is nearest, from it the far one.
+                ClosedShape far = AddSquare(main, 200, 0, 20), farther = AddSquare(main, 0, 150, 20), near = AddSquare(main, 100, 0, 20);
+                main.DataBase.SelectAllOnSheet(Globals.WorkSheet, false);
+                main.Execute("Toolpath:APT Cut,True\r\n");
+                Assert.Equal(new Entity[] { far, farther, near }, main.DataBase.CutOrderOfSheet(Globals.WorkSheet).Select(c => c.Key));
+
+                main.Execute("Toolpath:OPTIMIZEPATHS 50\r\n");
+
+                Assert.Equal(new Entity[] { near, far, farther }, main.DataBase.CutOrderOfSheet(Globals.WorkSheet).Select(c => c.Key));
+                main.Close();
+            }
+        }
+
+        [Fact]
+        public void NcWriteWritesTheJobThroughThePostProcessorTheSettingsName()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings { FileStartReadChar = "%", ProgramStartBlock = "O1", ProgramEndBlock = "M30" };
+            string post = Path.Combine(dir, "mill.tspost");
+            definition.SaveToFile(ref post);
+            SettingsData.Properties.Settings settings = SettingsData.Properties.Settings.Default;
+            string oldPost = settings.PostProcessorFile, oldOutput = settings.NCOutputFile;
+            settings.PostProcessorFile = post;
+            settings.NCOutputFile = Path.Combine(dir, "job.nc");
+            try
+            {
+                using (FormMain main = new FormMain())
+                {
+                    main.Show();
+                    string saved = File.ReadAllText(post);
+                    main.Execute("Toolpath:NCWRITE\r\n");
+
+                    // Written in the background, a file per sheet named with the sheet's number; the export ends by
+                    // saving the definition's file counter.
+                    DateTime end = DateTime.Now.AddSeconds(60);
+                    while (File.ReadAllText(post) == saved && DateTime.Now < end)
+                        Application.DoEvents();
+                    Assert.Equal(new[] { "%", "O1", "M30" }, File.ReadAllLines(Path.Combine(dir, "job" + Globals.WorkSheet + ".nc")));
+                    main.Close();
+                }
+            }
+            finally
+            {
+                settings.PostProcessorFile = oldPost;
+                settings.NCOutputFile = oldOutput;
             }
         }
 

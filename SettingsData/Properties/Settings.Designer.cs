@@ -523,6 +523,30 @@ namespace SettingsData.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string PostProcessorFile {
+            get {
+                return ((string)(this["PostProcessorFile"]));
+            }
+            set {
+                this["PostProcessorFile"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string NCOutputFile {
+            get {
+                return ((string)(this["NCOutputFile"]));
+            }
+            set {
+                this["NCOutputFile"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("5")]
         public double DefaultPlungeStartHeight {
             get {

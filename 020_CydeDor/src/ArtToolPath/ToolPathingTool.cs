@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using ArtDataSet;
+using CydeDor;
+using SettingsData.Toolpathing;
 
 namespace ArtToolPath
 {
     /// <summary>
-    /// Toolpathing of entities in the job database. Only what the drawing module calls is here:
-    /// bringing an entity's toolpaths up to date after its shape was edited (FormDraw.SaveShape).
+    /// Toolpathing of entities in the job database. Only what its callers need is here: the
+    /// selection's toolpaths (the nesting's rail cuts, the toolpath module's APT), and bringing an
+    /// entity's toolpaths up to date after its shape was edited (FormDraw.SaveShape).
     /// </summary>
     public class ToolPathingTool
     {
@@ -20,13 +23,19 @@ namespace ArtToolPath
         }
 
         /// <summary>
-        /// Gives every selected open contour a toolpath along it with the strategy (the rail cuts
-        /// of the nesting are open contours cut along their line).
+        /// Gives every selected closed shape, its holes first, a toolpath around its outline with
+        /// the strategy and its lead-in and lead-out, and every selected open contour a toolpath
+        /// along it (the rail cuts of the nesting are open contours cut along their line).
         /// </summary>
         public void ToolPathSelection(SettingsData.Toolpathing.ToolpathingStrategy strategy)
         {
             foreach (Entity entity in new List<Entity>(dataBase.Selection))
             {
+                ClosedShape shape = entity as ClosedShape;
+                if (shape != null)
+                    foreach (ClosedShape s in new List<ClosedShape>(shape.Holes) { shape })
+                        dataBase.AddToolPath(new ClosedToolPath(DSegment2D.Duplicate(s.RawSegments), s, new LeadinParameters(strategy.Leadin ?? new LeadinParameters()),
+                            strategy.Leadout == null ? null : new LeadoutParameters(strategy.Leadout), 0, 0, s != shape) { Strategy = strategy }, s);
                 OpenContour contour = entity as OpenContour;
                 if (contour == null)
                     continue;
