@@ -85,5 +85,13 @@ namespace SettingsData
     {
         /// <summary>Raised when a machine has been installed.</summary>
         public static event EventHandler MachineInstalled;
+
+        /// <summary>Raises MachineInstalled: the machine's settings are ready.</summary>
+        public static void OnMachineInstalled()
+        {
+            EventHandler handler = MachineInstalled;
+            if (handler != null)
+                handler(null, EventArgs.Empty);
+        }
     }
 }

@@ -13,8 +13,9 @@ namespace SettingsData
     /// TEMPLATEFILEPATH, MATERIAL, THICKNESS, CURRENTJOB and OLD, with ID as key. The filters also
     /// name the layer LAYER: that is one schema with NAME, LAYER being a read-only expression
     /// column equal to NAME. The layer manager's ATP tabs sort the library's binding source by
-    /// MaterialValue and ThicknessValue as well: read-only expression columns equal to MATERIAL
-    /// and THICKNESS. Comparisons ignore case (DataTable's default).
+    /// CurrentJob, Name, MaterialValue and ThicknessValue: read-only expression columns equal to
+    /// CURRENTJOB, NAME, MATERIAL and THICKNESS, as Mono's BindingSource matches sort names by
+    /// case. Comparisons ignore case (DataTable's default).
     /// </summary>
     public class ToolShopDataSet : DataSet
     {
@@ -96,6 +97,8 @@ namespace SettingsData
                 this.Columns.Add(this.columnLAYER);
                 this.Columns.Add(new DataColumn("MaterialValue", typeof(string), "MATERIAL"));
                 this.Columns.Add(new DataColumn("ThicknessValue", typeof(double), "THICKNESS"));
+                this.Columns.Add(new DataColumn("CurrentJob", typeof(bool), "CURRENTJOB"));
+                this.Columns.Add(new DataColumn("Name", typeof(string), "NAME"));
                 this.PrimaryKey = new DataColumn[] { this.columnID };
             }
 

@@ -124,6 +124,8 @@ namespace ToolShop
             base.OnLoad(e);
             display = (FormDisplay)OpenModule(new FormDisplay(), "VIEW");
             OpenSelectAndTransform();
+            // The machine settings are ready: the select module's layer box follows the job's layers.
+            MachineConfiguration.OnMachineInstalled();
             // FormDraw has no content of its own (it stands off at 10000,10000): once loaded, its
             // ribbon and tools joined, it is hidden.
             OpenModule(new ArtDraw.FormDraw(), "DRAW").Hide();

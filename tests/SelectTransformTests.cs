@@ -149,6 +149,22 @@ namespace Tests
         }
 
         [Fact]
+        public void SavedPropertiesKeepTheAttributesInTheirOwnCase()
+        {
+            using (Start())
+            {
+                ClosedShape shape = AddSquare(0, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                // Edit Properties, saved as it opens.
+                WhenDialogOpens<DynEditProperties>(dialog => Field<Button>(dialog, "btnOK").PerformClick(),
+                    () => Field<ToolStripMenuItem>(main.Modules["SELECT"], "toolStripMenuItemProperties").PerformClick());
+
+                Assert.Equal(new[] { "DefaultProperty1", "DefaultProperty2", "DefaultProperty3" }, shape.Properties.Keys.OrderBy(k => k));
+            }
+        }
+
+        [Fact]
         public void SelectionMovesRotatesAboutItsCentreAndScales()
         {
             using (Start())
@@ -174,6 +190,30 @@ namespace Tests
                     Field<Button>(dialog, "OKbtn").PerformClick();
                 }, () => RibbonItem("scaleRibbonItem").PerformActivate());
                 AssertBounds(SelectionBounds(), 15, -5, 35, 55);
+            }
+        }
+
+        [Fact]
+        public void ARotateByFortyFiveInOffsetModeKeepsTheShapesCentre()
+        {
+            using (Start())
+            {
+                AddSquare(20, 20, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                // The rotate dialog: offset 0,0 from the selection's centre, 45 degrees.
+                WhenDialogOpens<DynRotate>(dialog =>
+                {
+                    Field<RadioButton>(dialog, "offsetRadioButton").Checked = true;
+                    Field<MaskedTextBox>(dialog, "xTextBox").Text = "0";
+                    Field<MaskedTextBox>(dialog, "yTextBox").Text = "0";
+                    Field<TextBox>(dialog, "angleTextBox").Text = "45";
+                    Field<Button>(dialog, "okButton").PerformClick();
+                }, () => RibbonItem("rotateRibbonItem").PerformActivate());
+
+                // The square turned on its corner about its centre (25, 25).
+                double half = 5 * Math.Sqrt(2);
+                AssertBounds(SelectionBounds(), 25 - half, 25 - half, 25 + half, 25 + half);
             }
         }
 
@@ -238,42 +278,85 @@ namespace Tests
             }
         }
 
-        /// <summary>
-        /// The layer manager's Exit: its changes go to the job and the select module is told. Under
-        /// Mono the dialog cannot load (its grid's binding source sorts by names in another case
-        /// than the library's own sort), so its rows are edited in the layer library, which its
-        /// Layer and Job tabs are bound to, and Exit is pressed on it unshown.
-        /// </summary>
-        private void ExitLayerManager()
+        [Fact]
+        public void TheLayerBoxListsTheJobsLayersAfterTheStart()
         {
-            using (DynLayerManager manager = new DynLayerManager((FormSelect)main.Modules["SELECT"], db, false))
+            using (Start())
             {
-                typeof(DynLayerManager).GetMethod("cmExit_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(manager, new object[] { null, EventArgs.Empty });
+                ToolStripComboBox layers = Field<ToolStripComboBox>(main.Modules["SELECT"], "comboBoxSelectedLayers");
+                // A job of shapes on two layers, saved and opened again after the start.
+                db.SetLayer(AddSquare(0, 0, 10), "HOLES");
+                db.SetLayer(AddSquare(20, 0, 10), "SLOTS");
+                string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".tslr");
+                main.SaveJob(file);
+                main.OpenJob(file);
+                System.IO.File.Delete(file);
+
+                // The layer library tells the select module of the new layers from other threads.
+                DateTime end = DateTime.Now.AddSeconds(10);
+                while (layers.Items.Count < db.LayerSet.Count && DateTime.Now < end)
+                    Application.DoEvents();
+                Assert.Contains("HOLES", db.LayerSet.Keys);
+                Assert.Equal(db.LayerSet.Keys.Select(name => name.ToUpper()).OrderBy(name => name), layers.Items.Cast<string>().OrderBy(name => name));
+            }
+        }
+
+        /// <summary>
+        /// Opens the layer manager from the select module's ribbon, shows its Layer tab (the whole
+        /// library), runs edit on its grid and clicks Exit, which saves the changes to the job.
+        /// </summary>
+        private void InLayerManager(Action<DynLayerManager, DataGridView> edit)
+        {
+            // The data folder, where Exit saves the layer settings.
+            System.IO.Directory.CreateDirectory(Globals.ToolShopDir);
+            WhenDialogOpens<DynLayerManager>(dialog =>
+            {
+                Field<TabControl>(dialog, "ctMgrNon").SelectedTab = Field<TabPage>(dialog, "tpMgrLayer");
+                edit(dialog, Field<DataGridView>(dialog, "DataGridView_Dock_Style_Layer"));
+                // A click on Exit takes the focus from the grid first.
+                Button exit = Field<Button>(dialog, "cmExit");
+                exit.Focus();
+                exit.PerformClick();
+            }, () => Field<Qios.DevSuite.Components.QCompositeMenuItem>(main.Modules["SELECT"], "itemLayerManager").PerformActivate());
+        }
+
+        [Fact]
+        public void TheLayerManagerOpensFromTheRibbonAndMakesALayer()
+        {
+            using (Start())
+            {
+                // New adds a row to the empty library; its name cell is clicked and the name typed.
+                InLayerManager((dialog, grid) =>
+                {
+                    Field<Button>(dialog, "exButRflush").PerformClick();
+                    grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells["dgvColLayerName"];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = "HOLES";
+                });
+
+                Assert.Contains("HOLES", db.LayersLibrary.DataSetGetRows(null).Select(row => row.Name));
             }
         }
 
         [Fact]
-        public void ALayerIsMadeRenamedAndMadeCurrent()
+        public void ALayerIsRenamedInTheLayerManagerAndMadeCurrent()
         {
             using (Start())
             {
-                // The data folder, where Exit saves the layer library.
-                System.IO.Directory.CreateDirectory(Globals.ToolShopDir);
                 ClosedShape shape = AddSquare(0, 0, 10);
                 ToolStripComboBox layers = Field<ToolStripComboBox>(main.Modules["SELECT"], "comboBoxSelectedLayers");
-
-                // A new row of the library, on the current job.
-                ToolShopDataSet.LayerLibraryRow row = db.LayersLibrary.DataSetAdd(new Layer("HOLES", LayerType.Cutting));
-                row.CurrentJob = true;
-                ExitLayerManager();
-                Assert.True(db.LayerSet.ContainsKey("HOLES"));
-                Assert.Contains("HOLES", layers.Items.Cast<string>());
-
-                // Renamed: the entities on the layer move to the new name.
+                // A layer of the job, with a shape on it, in the library.
+                db.LayersLibrary.DataSetAdd(new Layer("HOLES", LayerType.Cutting));
                 db.SetLayer(shape, "HOLES");
-                row.Name = "SLOTS";
-                ExitLayerManager();
+
+                // Renamed: its row picked, the rename button clicked and the new name typed; the
+                // shapes on the layer move to the new name.
+                InLayerManager((dialog, grid) =>
+                {
+                    grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(row => (string)row.Cells["dgvColLayerName"].Value == "HOLES").Cells["dgvColLayerName"];
+                    Field<Button>(dialog, "exButMakeCurrent").PerformClick();
+                    grid.EditingControl.Text = "SLOTS";
+                });
                 Assert.Equal("SLOTS", shape.Layer);
                 Assert.False(db.LayerSet.ContainsKey("HOLES"));
                 Assert.Contains("SLOTS", layers.Items.Cast<string>());

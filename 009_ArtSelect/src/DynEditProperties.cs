@@ -180,7 +180,7 @@ namespace ArtSelect
                 entity.Properties = new Dictionary<string, CProp>((IDictionary<string, CProp>)properties);
                 foreach (CProp prop in properties.Values)
                 {
-                    if (!stringList.Contains(prop.Name))
+                    if (!stringList.Contains(prop.Name.ToUpper()))
                         entity.Properties.Remove(prop.Name);
                 }
             }

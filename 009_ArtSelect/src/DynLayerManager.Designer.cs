@@ -199,7 +199,6 @@ namespace ArtSelect
             this.dgvColHierarchy,
             this.dgvColInvertShape});
             this.DataGridView_Dock_Style_Layer.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
-            this.DataGridView_Dock_Style_Layer.DataSource = this.gmlmboxLayerManager;
             this.DataGridView_Dock_Style_Layer.GroupedView = false;
             this.DataGridView_Dock_Style_Layer.Location = new System.Drawing.Point(5, 46);
             this.DataGridView_Dock_Style_Layer.Margin = new System.Windows.Forms.Padding(1);

@@ -791,6 +791,9 @@ namespace ArtSelect
                 gmlmboxLayerManager.MoveFirst();
             }
 
+            // The grid is bound only once the binding source holds its list: Mono's grid matches
+            // its columns to the list's properties when its data source is set.
+            DataGridView_Dock_Style_Layer.DataSource = gmlmboxLayerManager;
             ((BindingSource)DataGridView_Dock_Style_Layer.DataSource).AllowNew = false;
 
             // An empty grid leaves Import enabled only on the ATP Layer tab outside import-only
@@ -1051,6 +1054,9 @@ namespace ArtSelect
             // SaveChanges do not trigger row validation. They stay unhooked because the form
             // closes.
             RemoveGridViewEventHandlers();
+            // The row being edited is committed first: .NET's grid commits it when Exit takes the
+            // focus, Mono's does not.
+            gmlmboxLayerManager.EndEdit();
             SaveChanges();
 
             if (_isATPLoaded)
@@ -2767,9 +2773,20 @@ System.Environment.NewLine +
 
             BindingSource bsDataSource = (BindingSource)(this.DataGridView_Dock_Style_Layer.DataSource);
 
-            bsDataSource.AllowNew = true;
-            bsDataSource.AddNew();
-            bsDataSource.AllowNew = false;
+            // A library row is made by addModifyItem_AddingNew alone, with new rows left off:
+            // Mono's AddNew adds the row the handler made to the list a second time, which the
+            // library's DataView refuses, and Mono's grid adds a row of its own to an empty list
+            // while new rows are allowed.
+            if (bsDataSource.List is BindingSource)
+            {
+                addModifyItem_AddingNew(bsDataSource, new AddingNewEventArgs());
+            }
+            else
+            {
+                bsDataSource.AllowNew = true;
+                bsDataSource.AddNew();
+                bsDataSource.AllowNew = false;
+            }
 
             // The new item is assumed to be last; with no rows the position is 0.
             bsDataSource.Position = bsDataSource.Count > 0 ? bsDataSource.Count - 1 : 0;

@@ -158,9 +158,8 @@ namespace ArtTransform
                 }
                 //quit editing window
                 accepted = true;
-                // accepted is set before Close, because FormClosed reads it to decide whether to
-                // save.
-                Close();
+                // The button's DialogResult closes the dialog, and FormClosed reads accepted to
+                // decide whether to save.
             }
         }
 
