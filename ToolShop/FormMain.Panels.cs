@@ -8,14 +8,16 @@ namespace ToolShop
 {
     /// <summary>
     /// What the modules place in the main window and look up on it by name: the tool-strip panels
-    /// (the second is the machine front end's touch column), the tool strips they add, the status
-    /// bar and the other module windows.
+    /// (the second holds the vertical strips and is the machine front end's touch column), the
+    /// tool strips they add, the status bar and the other module windows.
     /// </summary>
     public partial class FormMain
     {
+        // Under Mono an auto-sized panel is only as tall as its first row: the top one takes the
+        // height of all its rows.
         private readonly ToolStripPanel[] toolStripPanels =
         {
-            new ToolStripPanel { Dock = DockStyle.Top, Name = "topToolStripPanel" },
+            new ToolStripPanel { Dock = DockStyle.Top, Name = "topToolStripPanel", AutoSize = false },
             new ToolStripPanel { Dock = DockStyle.Left, Name = "sideToolStripPanel" },
         };
         private readonly List<ToolStrip> toolStrips = new List<ToolStrip>();

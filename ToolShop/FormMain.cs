@@ -158,14 +158,18 @@ namespace ToolShop
         }
 
         /// <summary>
-        /// File, Machine: the machine front end (019), once, after the display, with the job. It
-        /// asks for a login and runs the controller's threads, so it opens when asked for.
+        /// File, Machine: the machine front end (019), once, after the display, with the job, in
+        /// its touch layout, whose buttons ask for a login. It runs the controller's threads, so it
+        /// opens when asked for.
         /// </summary>
         public Form OpenMachine()
         {
             Form machine;
             if (!modules.TryGetValue("CylaRen", out machine))
+            {
                 machine = OpenModule(new CylaRen.FormCylaRen(), "CylaRen");
+                Execute("CylaRen:SHOWKEYBOARD");
+            }
             return machine;
         }
 
@@ -274,14 +278,15 @@ namespace ToolShop
             SetEnabled(strip, false);
         }
 
-        /// <summary>A module's tool strip shown on the main window.</summary>
+        /// <summary>A module's tool strip shown on the main window; a vertical one in the side panel.</summary>
         public void EnableToolbar(object strip)
         {
             ToolStrip toolStrip = strip as ToolStrip;
             if (toolStrip == null)
                 return;
-            if (toolStrip.Parent != toolStripPanels[0])
-                toolStripPanels[0].Join(toolStrip);
+            ToolStripPanel panel = toolStripPanels[toolStrip.Orientation == Orientation.Vertical ? 1 : 0];
+            if (toolStrip.Parent != panel)
+                panel.Join(toolStrip);
             toolStrip.Visible = true;
             toolStrip.Enabled = true;
         }
