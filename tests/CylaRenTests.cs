@@ -22,8 +22,8 @@ namespace Tests
     /// 019_CylaRen, the machine front end, driven from the main window. The machine controller and
     /// the pendant are serial devices that are not here, so the controller runs in its demo mode
     /// and its testing log (CylaRen.log) shows each command it sends. Each test runs in its own
-    /// folder, where the front end keeps its settings files, with a machine of three motors.
-    /// Modal dialogs are answered by a timer that works their own buttons.
+    /// folder, where the front end keeps its settings files, with a machine of three motors and
+    /// fresh settings. Modal dialogs are answered by a timer that works their own buttons.
     /// </summary>
     public class CylaRenTests : IDisposable
     {
@@ -57,7 +57,6 @@ namespace Tests
                     Active = true,
                 });
             Functions.SerializeObjXml(new List<MotorConfiguration> { config }, "MotorConfigurations.xml");
-            Functions.SerializeObjXml(new CylaRen.Settings { ControllerType = "Standard", BufferSize = 100, RotarySize = 4, MVarSize = 2 }, CylaRen.Settings.SaveFile);
         }
 
         public void Dispose()
@@ -68,17 +67,21 @@ namespace Tests
                 main.Dispose();
             }
             DeleteToolLibrary();
+            MessageBoxEx.useTouch = DynFileDialog.useTouch = false;
             Environment.CurrentDirectory = startDir;
             try { Directory.Delete(dir, true); } catch (IOException) { }
         }
 
         /// <summary>
-        /// The tool library lives beside the program, in its three copies.
+        /// The tool library lives beside the program, in its three copies; the user accounts and
+        /// permissions have a copy each under the system's root.
         /// </summary>
         private static void DeleteToolLibrary()
         {
             foreach (string file in new[] { @"Settings/ToolLibrary.xml", @"Temp/ToolLibraryTemp.xml", @"Toolbits/ToolLibrary.xml" })
                 File.Delete(Path.Combine(CylaRen.Settings.ExeDir, file));
+            foreach (string file in new[] { "UserAccounts.xml", "Permissions.xml" })
+                File.Delete(Path.Combine(Path.GetPathRoot(Path.GetTempPath()), "ProgramData", "AutoReject", file));
         }
 
         /// <summary>
@@ -140,38 +143,42 @@ namespace Tests
         }
 
         /// <summary>
-        /// The main window with the machine front end in it. With no user accounts yet the front
-        /// end asks for the first-run word ("admin") and makes its own accounts; after that the
-        /// operator logs in.
+        /// The main window and File, Machine: the machine front end in its touch layout. With no
+        /// user accounts yet it asks for the first-run word ("admin") and makes its own accounts.
         /// </summary>
-        private FormCylaRen StartLoggedIn(string user, string password)
+        private FormCylaRen StartFrontEnd()
         {
             WhenShown<DynKeyboard>(k => Type(k, "admin"), 40, k => k.Text.StartsWith("No account data"));
             main = new FormMain();
             main.Show();
-            // File, Machine.
             main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().First(m => m.Text == "&File").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "&Machine").PerformClick();
             Application.DoEvents();
             FormCylaRen cylaRen = (FormCylaRen)main.Modules["CylaRen"];
             Assert.Same(FormCylaRen.I, cylaRen);
             Assert.True(CloseConnectionMessage());
-            // The touch layout of the strips, which also puts every button behind the permissions.
-            main.Execute("CYLAREN:SHOWKEYBOARD");
-            Assert.True(cylaRen.UAC.Login(user, password));
             Check();
             return cylaRen;
         }
 
+        /// <summary>The front end, with the user logged in through its accounts.</summary>
+        private FormCylaRen StartLoggedIn(string user, string password)
+        {
+            FormCylaRen cylaRen = StartFrontEnd();
+            Assert.True(cylaRen.UAC.Login(user, password));
+            return cylaRen;
+        }
+
         /// <summary>
-        /// With no controller port the controller's own thread says so once in a message box, then
-        /// runs in demo mode; the box is answered here so that thread's message loop ends.
+        /// With no controller port the controller's own thread says so once in a message box (a
+        /// touch one once the touch layout is up), then runs in demo mode; the box is answered here
+        /// so that thread's message loop ends.
         /// </summary>
         private static bool CloseConnectionMessage()
         {
             DateTime end = DateTime.Now.AddSeconds(10);
             while (DateTime.Now < end)
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.InvokeRequired);
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.InvokeRequired);
                 if (box != null)
                 {
                     box.Invoke(new MethodInvoker(box.Close));
@@ -187,6 +194,26 @@ namespace Tests
         {
             // Each entry is "date time ms<TAB>text"; control characters are written as "CHR"n"CHR".
             return File.ReadAllLines(Path.Combine(dir, "CylaRen.log")).Where(l => l.Contains("\t")).Select(l => l.Substring(l.IndexOf('\t') + 1)).ToList();
+        }
+
+        [Fact]
+        public void FileMachineAsksForALoginThatOpensTheFrontEnd()
+        {
+            FormCylaRen cylaRen = StartFrontEnd();
+            Assert.True(MessageBoxEx.useTouch && DynFileDialog.useTouch);
+
+            // The first button pressed asks who is there: a first-run account.
+            WhenShown<DynLogin>(login =>
+            {
+                Find<TextBox>(login, "txtUser").Text = "Operator";
+                Find<TextBox>(login, "txtPassword").Text = "123";
+                Find<Button>(login, "btnLogin").PerformClick();
+            });
+            Field<ToolStripButtonEx>(cylaRen, "toolStripButtonMachine").PerformClick();
+            Check();
+
+            Assert.Equal("OPERATOR", cylaRen.UAC.CurrentUser.Username);
+            Assert.True(cylaRen.DynOrigin.Visible);
         }
 
         [Fact]
@@ -231,34 +258,71 @@ namespace Tests
             Assert.Equal("CMD = STOP2ATA", log[jog + 2]);
         }
 
-        [Fact]
-        public void AToolAddedInTheSettingsIsReadBackFromTheLibrary()
+        /// <summary>
+        /// Reference -> Global Settings -> the section -> New, then Close, which saves the
+        /// settings; answer is set up just before New, for the dialogs New opens.
+        /// </summary>
+        private void NewInSettings(FormCylaRen cylaRen, string section, Action answer = null)
         {
-            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
-
-            // Reference -> Global Settings -> Tool Library -> New: a V cutter named "vee".
             WhenShown<DynMessageBox>(box => ClickButton(box, "Global Settings"));
             WhenShown<DynGeneralSettings>(settings =>
             {
                 ComboBox sections = Find<ComboBox>(settings, "SettingsTypeCombo");
-                sections.SelectedIndex = sections.FindStringExact("Tool Library");
-                WhenShown<DynListInput>(list =>
-                {
-                    list.ListBoxMember.SelectedItem = "Router V Cutter";
-                    ClickButton(list, "OK");
-                    WhenShown<DynKeyboard>(k => Type(k, "vee"));
-                });
+                sections.SelectedIndex = sections.FindStringExact(section);
+                answer?.Invoke();
                 Find<Button>(settings, "NewObjectButton").PerformClick();
                 Find<Button>(settings, "CloseButton").PerformClick();
             }, 200);
             Field<ToolStripButtonEx>(cylaRen, "toolStripButtonModesButton10").PerformClick();
             Check();
+        }
+
+        [Fact]
+        public void AToolAddedInTheSettingsIsReadBackFromTheLibrary()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
+
+            // A V cutter named "vee".
+            NewInSettings(cylaRen, "Tool Library", () => WhenShown<DynListInput>(list =>
+            {
+                list.ListBoxMember.SelectedItem = "Router V Cutter";
+                ClickButton(list, "OK");
+                WhenShown<DynKeyboard>(k => Type(k, "vee"));
+            }));
 
             var library = new ToolLibrary(false);
             library.Load();
             Tool tool = library.Items.Single(t => t.Name == "vee");
             Assert.IsType<RouterVTool>(tool);
             Assert.Equal(ToolbitType.RouterVTool, tool.Type);
+        }
+
+        [Fact]
+        public void AToolAddedToTheChangerIsReadBackAfterARestart()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
+
+            NewInSettings(cylaRen, "Toolchanger Positions");
+
+            // The changer a restart makes reads its positions back: tool 0 and the new tool 1.
+            Assert.Equal(new[] { 0, 1 }, new ToolChanger().PositionInstructions.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void AUserMadeInTheSettingsIsSavedWithThePermissions()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
+
+            NewInSettings(cylaRen, "Users");
+            Assert.Equal(5, cylaRen.UAC.Users.Count);
+
+            // Closing the program saves the accounts and the permissions the buttons asked for.
+            main.Close();
+            main.Dispose();
+            main = null;
+            var accounts = new UserAccountControl(true);
+            Assert.Equal(5, accounts.Users.Count);
+            Assert.Contains(accounts.Permissions, p => p.FunctionName == "Reference");
         }
 
         private static List<DSegment2D> Square(double x, double y, double size)
@@ -302,6 +366,7 @@ namespace Tests
                 else cylaRen.Controller.StatusBits[50] &= unchecked((byte)~2);
             };
             machine.Start();
+            // Auto, TEST, on the fresh settings (no Controller Type was ever set).
             Field<ToolStripButtonEx>(cylaRen, "toolStripButtonAuto").PerformClick();
             Assert.True(cylaRen.DynAuto.Visible);
             Find<Button>(cylaRen.DynAuto, "btnRePlay").PerformClick();

@@ -968,6 +968,7 @@ namespace CylaRen
                     else if (string.Compare(parim, "SHOWKEYBOARD") == 0)
                     {
                         this.InitStandardTS();
+                        MessageBoxEx.useTouch = DynFileDialog.useTouch = true;
                         this.PlayNavigation.Clear();
                         return;
                     }

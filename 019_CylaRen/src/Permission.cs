@@ -17,6 +17,10 @@ namespace CylaRen
         private string _FunctionName;
         private int _AccessLevel;
 
+        public Permission()
+        {
+        }
+
         public Permission(string functionname, int accessLevel)
         {
             // Seconds 0 to 59 give a TimeCreated of 22 to 140.

@@ -28,6 +28,7 @@ namespace CylaRen
         public Settings()
         {
             I = this;
+            ControllerType = string.Empty;
         }
         /// <summary>
         /// One shared instance avoids the repeated sequences that separate Random objects created

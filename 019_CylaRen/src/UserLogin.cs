@@ -3,10 +3,12 @@ namespace CylaRen
     public partial class UserLogin
     {
         /// <summary>
-        /// For reading the accounts file.
+        /// For reading the accounts file, and a new account (Users, New), which starts with an
+        /// empty password hash.
         /// </summary>
         public UserLogin()
         {
+            PasswordHash = string.Empty;
         }
 
         /// <summary>

@@ -18,6 +18,9 @@ namespace CylaRen
 	public class pstring : IEquatable<string>, ISerializable
 	{
 		public string Value;
+		public pstring()
+		{
+		}
 		public pstring( string val)
 		{
 			Value = val;
