@@ -309,10 +309,13 @@ namespace Tests
                     main.Execute("Toolpath:NCWRITE\r\n");
 
                     // Written in the background, a file per sheet named with the sheet's number; the export ends by
-                    // saving the definition's file counter.
+                    // saving the definition's file counter (the file is missing while it is written anew).
                     DateTime end = DateTime.Now.AddSeconds(60);
-                    while (File.ReadAllText(post) == saved && DateTime.Now < end)
+                    while (DateTime.Now < end)
+                    {
+                        try { if (File.ReadAllText(post) != saved) break; } catch (IOException) { }
                         Application.DoEvents();
+                    }
                     Assert.Equal(new[] { "%", "O1", "M30" }, File.ReadAllLines(Path.Combine(dir, "job" + Globals.WorkSheet + ".nc")));
                     main.Close();
                 }
