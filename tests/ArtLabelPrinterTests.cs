@@ -20,9 +20,10 @@ using LabelSettings = ArtLabelPrinter.Properties.Settings;
 namespace Tests
 {
     /// <summary>
-    /// The label printer (013): part and sheet label documents printed to a preview, and a label
-    /// layout saved in the designer and read back. Preview and print through the label printer
-    /// pass the licence gate, which refuses here, so these begin at the print documents.
+    /// The label printer (013): part and sheet label documents printed to a preview from layouts
+    /// in the designer's table, and a label layout saved in the designer and read back. Preview
+    /// and print through the label printer pass the licence gate, which refuses here, so these
+    /// begin at the print documents; the part preview from the ribbon runs up to the gate.
     /// </summary>
     public class ArtLabelPrinterTests : IDisposable
     {
@@ -52,8 +53,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Prints a document page by page onto white bitmaps, as the preview does. Mono's own
-        /// Print() refuses without an installed printer, so the page events are raised here.
+        /// Prints a document page by page onto white bitmaps, as the preview does. Print() would
+        /// send the pages to the printer, so the page events are raised here.
         /// </summary>
         private static List<Bitmap> PrintToPreview(PrintDocument document)
         {
@@ -156,11 +157,11 @@ namespace Tests
             };
         }
 
-        /// <summary>A layout table with one text and one barcode item, in the columns the document reads.</summary>
-        private string WriteLayout(string table, string[] columns, object[] text, object[] barcode, string fileName)
+        /// <summary>A layout with one text and one barcode item, in the designer's table and columns.</summary>
+        private string WriteLayout(string[] columns, object[] text, object[] barcode, string fileName)
         {
-            DataSet layout = new DataSet("Layout");
-            DataTable items = layout.Tables.Add(table);
+            DataSet layout = new DataSet("DynDesigner");
+            DataTable items = layout.Tables.Add("ControlData");
             foreach (string column in columns)
                 items.Columns.Add(column);
             items.Rows.Add(text);
@@ -179,45 +180,93 @@ namespace Tests
             return settings;
         }
 
-        [Fact]
-        public void PartLabelsOfAJobOfThreePartsPreviewOnePageEachWithThePartsFieldAndBarcode()
+        /// <summary>
+        /// Opens the part label designer from the main window (LABELEDITOR) and, once it is up,
+        /// puts the part's field at (10, 10) in Arial 12 and its Code 128 barcode in (10, 60, 200,
+        /// 50), saves the layout and closes the designer.
+        /// </summary>
+        private static void MakeALayoutInTheDesigner(ToolShop.FormMain main)
         {
-            ArtTSDataBase db = new ArtTSDataBase();
-            string[] names = { "P-100", "P-200", "P-300" };
-            for (int i = 0; i < names.Length; i++)
+            Exception failure = null;
+            System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
+            EventHandler idle = null;
+            idle = (sender, e) =>
             {
-                ClosedShape part = new ClosedShape(Square(i * 20, 0, 10));
-                part.Layer = "LABELS";
-                db.Add(part);
-                db.SetSheetNumber(part, Globals.WorkSheet);
-                part.Properties["CustomData"] = new CProp("CustomData", names[i]);
+                DynFormatLabel designer = Application.OpenForms.OfType<DynFormatLabel>().FirstOrDefault(f => f.Visible);
+                if (System.Threading.Thread.CurrentThread != thread || designer == null)
+                    return;
+                Application.Idle -= idle;
+                try
+                {
+                    Control field = designer.AddControl("System.Windows.Forms.Label", "", "FIELD.CUSTOM", "", null);
+                    field.Font = new Font("Arial", 12f, FontStyle.Regular, GraphicsUnit.Point);
+                    field.ForeColor = Color.Black;
+                    field.Location = new Point(10, 10);
+                    designer.AddControl("System.Windows.Forms.PictureBox", "", "", "Barcode-Code128-FIELD.CUSTOM", null).Bounds = new Rectangle(10, 60, 200, 50);
+                    AllControls(designer).OfType<MenuStrip>().SelectMany(m => m.Items.OfType<ToolStripMenuItem>())
+                        .SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).First(i => i.Text == "Save").PerformClick();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                designer.Close();
+            };
+            Application.Idle += idle;
+            try
+            {
+                main.Execute("LABELPRINTER:LABELEDITOR");
             }
-            // A shape on another layer gets no label.
-            ClosedShape other = new ClosedShape(Square(100, 0, 10));
-            other.Layer = "CUT";
-            db.Add(other);
-            db.SetSheetNumber(other, Globals.WorkSheet);
+            finally
+            {
+                Application.Idle -= idle;
+            }
+            if (failure != null)
+                throw failure;
+        }
 
-            string black = Color.Black.ToArgb().ToString();
-            string[] columns = { "Type", "Value", "Left", "Top", "Width", "Height", "FontName", "FontSize", "Bold", "Italic", "Underline", "Color" };
-            string layout = WriteLayout("Items", columns,
-                new object[] { "TextString", "FIELD.CUSTOM", "10", "10", "200", "30", "Arial", "12", "False", "False", "False", black },
-                new object[] { "BoundsBox", "BarcodeImage-Code128-FIELD.CUSTOM", "10", "60", "200", "50", "Arial", "12", "False", "False", "False", black },
-                "parts.layt");
-            LabelSettings.Default.PartsPrintingSettings = LabelSettingsFor(layout);
+        [Fact]
+        public void ALayoutMadeInTheDesignerIsTheOneThePartLabelsOfThreePartsDraw()
+        {
+            string layout = Path.Combine(folder, "parts.layt");
+            new DataSet("DynDesigner").WriteXml(layout);
+            PrintingSettings settings = LabelSettingsFor(layout);
+            // The designer reads the paper sizes of its printer: CUPS's PDF printer (.ci/run).
+            settings.PrinterName = "PDF";
+            LabelSettings.Default.PartsPrintingSettings = settings;
             LabelSettings.Default.LabelLayers = new StringCollection { "LABELS" };
+            string[] names = { "P-100", "P-200", "P-300" };
+            using (ToolShop.FormMain main = new ToolShop.FormMain())
+            {
+                main.Show();
+                for (int i = 0; i < names.Length; i++)
+                {
+                    ClosedShape part = new ClosedShape(Square(i * 20, 0, 10));
+                    part.Layer = "LABELS";
+                    main.DataBase.Add(part);
+                    main.DataBase.SetSheetNumber(part, Globals.WorkSheet);
+                    part.Properties["CustomData"] = new CProp("CustomData", names[i]);
+                }
+                // A shape on another layer gets no label.
+                ClosedShape other = new ClosedShape(Square(100, 0, 10));
+                other.Layer = "CUT";
+                main.DataBase.Add(other);
+                main.DataBase.SetSheetNumber(other, Globals.WorkSheet);
 
-            PartLabelPrintDocument document = new PartLabelPrintDocument();
-            document.DataSet = db;
-            // The current sheet, as a range of pages (the last page of a range is not printed).
-            document.PrinterSettings.PrintRange = PrintRange.SomePages;
-            document.PrinterSettings.FromPage = Globals.WorkSheet;
-            document.PrinterSettings.ToPage = Globals.WorkSheet + 1;
-            List<Bitmap> pages = PrintToPreview(document);
+                Assert.Empty(AnsweringMessageBoxes(() => MakeALayoutInTheDesigner(main)));
 
-            Assert.Equal(3, pages.Count);
-            for (int i = 0; i < names.Length; i++)
-                AssertSameImage(ExpectedLabel(names[i], names[i]), pages[i]);
+                PartLabelPrintDocument document = new PartLabelPrintDocument();
+                document.DataSet = main.DataBase;
+                // The current sheet, as a range of pages (the last page of a range is not printed).
+                document.PrinterSettings.PrintRange = PrintRange.SomePages;
+                document.PrinterSettings.FromPage = Globals.WorkSheet;
+                document.PrinterSettings.ToPage = Globals.WorkSheet + 1;
+                List<Bitmap> pages = PrintToPreview(document);
+
+                Assert.Equal(3, pages.Count);
+                for (int i = 0; i < names.Length; i++)
+                    AssertSameImage(ExpectedLabel(names[i], names[i]), pages[i]);
+            }
         }
 
         [Fact]
@@ -228,10 +277,10 @@ namespace Tests
             part.Layer = "LABELS";
             db.Add(part);
             db.SetSheetNumber(part, Globals.WorkSheet);
-            string[] columns = { "Type", "Value", "Left", "Top", "Width", "Height" };
-            string layout = WriteLayout("Items", columns,
-                new object[] { "BoundsBox", "BarcodeImage-Code128-FIELD.CUSTOM", "10", "60", "200", "50" },
-                new object[] { "BoundsBox", "layoutpreview", "10", "10", "100", "40" },
+            string[] columns = { "ctlType", "itemTag", "left", "top", "width", "height" };
+            string layout = WriteLayout(columns,
+                new object[] { "System.Windows.Forms.PictureBox", "Barcode-Code128-FIELD.CUSTOM", "10", "60", "200", "50" },
+                new object[] { "System.Windows.Forms.PictureBox", "CutShape", "10", "10", "100", "40" },
                 "parts.layt");
             LabelSettings.Default.PartsPrintingSettings = LabelSettingsFor(layout);
             LabelSettings.Default.LabelLayers = new StringCollection();
@@ -260,10 +309,10 @@ namespace Tests
             MaterialLibrary.Reload();
 
             string black = Color.Black.ToArgb().ToString();
-            string[] columns = { "Path", "Text", "X", "Y", "W", "H", "FontName", "FontSize", "Bold", "Italic", "Underline", "Color" };
-            string layout = WriteLayout("LabelItems", columns,
-                new object[] { "Text", "REMNANT", "10", "10", "200", "30", "Arial", "12", "False", "False", "False", black },
-                new object[] { "Image", "barcode-Code128-ID", "10", "60", "200", "50", "Arial", "12", "False", "False", "False", black },
+            string[] columns = { "ctlType", "text", "itemTag", "left", "top", "width", "height", "fontName", "fontSize", "fontBold", "fontItalic", "fontUnderline", "foreColor" };
+            string layout = WriteLayout(columns,
+                new object[] { "System.Windows.Forms.Label", "REMNANT", "REMNANT", "10", "10", "200", "30", "Arial", "12", "False", "False", "False", black },
+                new object[] { "System.Windows.Forms.PictureBox", "", "Barcode-Code128-ID", "10", "60", "200", "50", "Arial", "12", "False", "False", "False", black },
                 "sheets.lay");
 
             // Ids without a library row are left out.
@@ -314,6 +363,78 @@ namespace Tests
                 PictureBox barcode = AllControls(designer).OfType<PictureBox>().Single(b => b.Tag is LabelItemInfo);
                 Assert.Equal("Barcode-Code128-FIELD.CUSTOM", ((LabelItemInfo)barcode.Tag).GetText());
             }
+        }
+
+        /// <summary>
+        /// The part preview from the ribbon of ToolShop.exe. The preview reads its window's icon
+        /// from the entry assembly, which under the test runner is none, so the program runs in a
+        /// domain of its own from its own Main. Once its main window is up, the ribbon's
+        /// Designers, Part Labels runs the preview; the range dialog is answered OK, and the
+        /// preview goes on to the licence gate, which refuses (README).
+        /// </summary>
+        [Fact]
+        public void ThePartPreviewRunsFromTheRibbonOfToolShopExe()
+        {
+            string layout = Path.Combine(folder, "parts.layt");
+            new DataSet("DynDesigner").WriteXml(layout);
+            AppDomain program = AppDomain.CreateDomain("ToolShop.exe", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                program.SetData("layout", layout);
+                program.DoCallBack(PreviewPartLabelsOnceTheMainWindowIsUp);
+                program.ExecuteAssembly(typeof(ToolShop.FormMain).Assembly.Location);
+                Assert.Null(program.GetData("failure"));
+                Assert.Equal(new[] { "Print Preview Part Label" }, (string[])program.GetData("dialogs"));
+            }
+            finally
+            {
+                AppDomain.Unload(program);
+            }
+        }
+
+        /// <summary>Runs in the program's domain: the ribbon command once the main window is up, then ends it.</summary>
+        private static void PreviewPartLabelsOnceTheMainWindowIsUp()
+        {
+            System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
+            EventHandler idle = null;
+            idle = (sender, e) =>
+            {
+                ToolShop.FormMain main = Application.OpenForms.OfType<ToolShop.FormMain>().FirstOrDefault(f => f.Visible);
+                if (System.Threading.Thread.CurrentThread != thread || main == null)
+                    return;
+                Application.Idle -= idle;
+                List<string> dialogs = new List<string>();
+                ArtMessageBox.MessageBoxEx.useTouch = false;
+                Timer timer = new Timer { Interval = 50 };
+                timer.Tick += (s, a) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && (f is DynSelectPrintingRange || f.GetType().Name == "MessageBoxForm"));
+                    if (dialog == null)
+                        return;
+                    dialogs.Add(dialog.Text);
+                    if (dialog is DynSelectPrintingRange)
+                        dialog.DialogResult = DialogResult.OK;
+                    else
+                        dialog.Close();
+                };
+                timer.Start();
+                try
+                {
+                    LabelSettings.Default.PartsPrintingSettings = LabelSettingsFor((string)AppDomain.CurrentDomain.GetData("layout"));
+                    FieldInfo partLabels = typeof(FormArtLabelPrinter).GetField("ribbonItemPartsDesigner", BindingFlags.Instance | BindingFlags.NonPublic);
+                    ((Qios.DevSuite.Components.Ribbon.QRibbonItem)partLabels.GetValue(main.Modules["LABELPRINTER"])).PerformActivate();
+                }
+                catch (Exception ex)
+                {
+                    AppDomain.CurrentDomain.SetData("failure", ex.ToString());
+                }
+                timer.Dispose();
+                AppDomain.CurrentDomain.SetData("dialogs", dialogs.ToArray());
+                // Disposed, as the other tests leave the main window: a control of the never-shown
+                // nesting window fails validation, which cancels a Close.
+                main.Dispose();
+            };
+            Application.Idle += idle;
         }
 
         [Fact]

@@ -343,48 +343,48 @@ namespace ArtLabelPrinter
             SolidBrush brush;
             ArtDataSet.Group group = dataBase.GetContainingGroup(labelEntities[0]);
 
-            if (layoutData.Tables["Items"] != null)
+            if (layoutData.Tables["ControlData"] != null)
             {
                 DataRow dataRow = null;
 
-                foreach (DataRow obj in layoutData.Tables["Items"].Rows)
+                foreach (DataRow obj in layoutData.Tables["ControlData"].Rows)
                 {
                     dataRow = obj;
-                    if (obj["Type"].ToString() == (@"TextString"))
+                    if (obj["ctlType"].ToString() == (@"System.Windows.Forms.Label"))
                     {
-                        string s = ConvertDataField(dataRow["Value"].ToString(), group);
+                        string s = ConvertDataField(dataRow["text"].ToString(), group);
                         string name = null;
 
                         name = s;
 
                         FontStyle regular = FontStyle.Regular;
-                        if (Convert.ToBoolean(dataRow["Bold"]))
+                        if (Convert.ToBoolean(dataRow["fontBold"]))
                         {
                             regular |= FontStyle.Bold;
                         }
-                        if (Convert.ToBoolean(dataRow["Italic"]))
+                        if (Convert.ToBoolean(dataRow["fontItalic"]))
                         {
                             regular |= FontStyle.Italic;
                         }
-                        if (Convert.ToBoolean(dataRow["Underline"]))
+                        if (Convert.ToBoolean(dataRow["fontUnderline"]))
                         {
                             regular |= FontStyle.Underline;
                         }
                         font = new Font(dataRow["FontName"].ToString(), Convert.ToSingle(dataRow["FontSize"]), regular, GraphicsUnit.Point);
-                        brush = new SolidBrush(Color.FromArgb(Convert.ToInt32(dataRow["Color"])));
+                        brush = new SolidBrush(Color.FromArgb(Convert.ToInt32(dataRow["foreColor"])));
 
                         int x = int.Parse(dataRow["Left"].ToString());
                         StringFormat format = new StringFormat();
                         // Center and Right move x to the middle or right edge of the item's width.
                         // The text is anchored to a point, so it is not wrapped.
-                        if (dataRow.Table.Columns.Contains("Attachment"))
+                        if (dataRow.Table.Columns.Contains("align"))
                         {
-                            if (dataRow["Attachment"].ToString().Contains(@"Center"))
+                            if (dataRow["align"].ToString().Contains(@"Center"))
                             {
                                 format.Alignment = StringAlignment.Center;
                                 x += int.Parse(dataRow["Width"].ToString()) / 2;
                             }
-                            else if (dataRow["Attachment"].ToString().Contains(@"Right"))
+                            else if (dataRow["align"].ToString().Contains(@"Right"))
                             {
                                 format.Alignment = StringAlignment.Far;
                                 x += int.Parse(dataRow["Width"].ToString());
@@ -394,44 +394,44 @@ namespace ArtLabelPrinter
                         graphics.DrawString(name, font, brush, x, int.Parse(dataRow["Top"].ToString()), format);
 
                     }
-                    else if (obj["Type"].ToString() == (@"Rectangle"))
+                    else if (obj["ctlType"].ToString() == (@"System.Windows.Forms.TextBox"))
                     {
                         FontStyle style2 = FontStyle.Regular;
-                        if (Convert.ToBoolean(dataRow["Bold"]))
+                        if (Convert.ToBoolean(dataRow["fontBold"]))
                         {
                             style2 |= FontStyle.Bold;
                         }
-                        if (Convert.ToBoolean(dataRow["Italic"]))
+                        if (Convert.ToBoolean(dataRow["fontItalic"]))
                         {
                             style2 |= FontStyle.Italic;
                         }
-                        if (Convert.ToBoolean(dataRow["Underline"]))
+                        if (Convert.ToBoolean(dataRow["fontUnderline"]))
                         {
                             style2 |= FontStyle.Underline;
                         }
                         Font font2 = new Font(dataRow["FontName"].ToString(), Convert.ToSingle(dataRow["FontSize"]), style2, GraphicsUnit.Point);
-                        Brush brush2 = new SolidBrush(Color.FromArgb(Convert.ToInt32(dataRow["Color"])));
+                        Brush brush2 = new SolidBrush(Color.FromArgb(Convert.ToInt32(dataRow["foreColor"])));
 
                         StringFormat format2 = new StringFormat();
-                        if (dataRow.Table.Columns.Contains("Attachment"))
+                        if (dataRow.Table.Columns.Contains("align"))
                         {
-                            if (dataRow["Attachment"].ToString().Contains(@"Center"))
+                            if (dataRow["align"].ToString().Contains(@"Center"))
                             {
                                 format2.Alignment = StringAlignment.Center;
                             }
-                            else if (dataRow["Attachment"].ToString().Contains(@"Right"))
+                            else if (dataRow["align"].ToString().Contains(@"Right"))
                             {
                                 format2.Alignment = StringAlignment.Far;
                             }
                         }
 
-                        // Rectangle items print their literal Text column inside the box without
+                        // TextBox items print their literal text column inside the box without
                         // field conversion.
                         graphics.DrawString(dataRow["Text"].ToString(), font2, brush2, new RectangleF(Convert.ToSingle(dataRow["Left"]), Convert.ToSingle(dataRow["Top"]), Convert.ToSingle(dataRow["Width"]), Convert.ToSingle(dataRow["Height"])), format2);
                     }
-                    else if (obj["Type"].ToString() == (@"BoundsBox"))
+                    else if (obj["ctlType"].ToString() == (@"System.Windows.Forms.PictureBox"))
                     {
-                        if (dataRow["Value"].ToString().ToLower() == (@"layoutpreview"))
+                        if (dataRow["itemTag"].ToString().ToLower() == (@"cutshape"))
                         {
                             int width = Convert.ToInt32(dataRow["Width"].ToString());
                             int height = Convert.ToInt32(dataRow["Height"].ToString());
@@ -476,7 +476,7 @@ namespace ArtLabelPrinter
                                     // Other members of the same group are dropped so a group
                                     // prints one label only. Index 0 is kept because OnPrintPage
                                     // removes the current label itself after DrawLabel returns.
-                                    // This only happens when the layout has a layoutpreview box.
+                                    // This only happens when the layout has a CutShape box.
                                     if (labelEntities.IndexOf(member) > 0) { labelEntities.Remove(member); }
                                 }
                             }
@@ -500,7 +500,7 @@ namespace ArtLabelPrinter
                                 DrawEntity(graphics, entity, num13, vector7, vector8, pen3, false);
                             }
                         }
-                        else if (dataRow["Value"].ToString().ToLower() == (@"layoutboundingbox"))
+                        else if (dataRow["itemTag"].ToString().ToLower() == (@"nest"))
                         {
                             Pen outline = new Pen(Properties.Settings.Default.nestHighlightColor, (float)Properties.Settings.Default.nestHighlightWidth)
                             {
@@ -568,7 +568,7 @@ namespace ArtLabelPrinter
                                 graphics.DrawImage(image2, sheetImageBounds);
                             }
                         }
-                        else if (dataRow["Value"].ToString().ToLower() == (@"compass"))
+                        else if (dataRow["itemTag"].ToString().ToLower() == (@"compass"))
                         {
                             Bitmap image3 = new Bitmap(780, 780, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                             Graphics graphics4 = Graphics.FromImage(image3);
@@ -679,10 +679,10 @@ namespace ArtLabelPrinter
                             image3.Dispose();
                             graphics4.Dispose();
                         }
-                        else if (dataRow["Value"].ToString().ToLower().StartsWith("BarcodeImage".ToLower()))
+                        else if (dataRow["itemTag"].ToString().ToLower().StartsWith("Barcode".ToLower()))
                         {
-                            string txt = dataRow["Value"].ToString();
-                            // The expected form is BarcodeImage-Symbology-Field. The limit of 3
+                            string txt = dataRow["itemTag"].ToString();
+                            // The expected form is Barcode-Symbology-Field. The limit of 3
                             // keeps any '-' inside the field text in the last part.
                             string[] array = txt.Split(new char[] { '-' }, 3);
                             if (array.Length >= 3)
@@ -716,10 +716,10 @@ namespace ArtLabelPrinter
                         {
                             try
                             {
-                                // The Image column is read as base64 first. If that fails, Value
-                                // is tried as a file path. If both fail, nothing is drawn for the
-                                // item.
-                                using (System.IO.MemoryStream imageStream = new System.IO.MemoryStream(Convert.FromBase64String(dataRow["Image"].ToString())))
+                                // The picData column is read as base64 first. If that fails,
+                                // itemTag is tried as a file path. If both fail, nothing is drawn
+                                // for the item.
+                                using (System.IO.MemoryStream imageStream = new System.IO.MemoryStream(Convert.FromBase64String(dataRow["picData"].ToString())))
                                 using (System.IO.BufferedStream bs = new BufferedStream(imageStream))
                                 {
                                     graphics.DrawImage(Image.FromStream(bs), Convert.ToInt32(dataRow["Left"]), Convert.ToInt32(dataRow["Top"]),
@@ -729,7 +729,7 @@ namespace ArtLabelPrinter
                             catch
                             {
                                 try {
-                                    graphics.DrawImage(Image.FromFile(dataRow["Value"].ToString()), Convert.ToInt32(dataRow["Left"]), Convert.ToInt32(dataRow["Top"]),
+                                    graphics.DrawImage(Image.FromFile(dataRow["itemTag"].ToString()), Convert.ToInt32(dataRow["Left"]), Convert.ToInt32(dataRow["Top"]),
                                         Convert.ToInt32(dataRow["Width"]), Convert.ToInt32(dataRow["Height"]));
                                 } catch
                                 {

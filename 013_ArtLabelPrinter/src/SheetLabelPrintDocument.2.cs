@@ -15,8 +15,8 @@ using System.Windows.Forms;
 namespace ArtLabelPrinter
 {
     /// <summary>
-    /// Kinds of label item. Nothing shown uses it; PrintLabels dispatches on the "Path" column text
-    /// ("Text", "Field", "Image") instead.
+    /// Kinds of label item. Nothing shown uses it; PrintLabels dispatches on the "ctlType" column (the
+    /// designer's Label, TextBox and PictureBox) instead.
     /// </summary>
     enum LabelItemType
     {
@@ -349,29 +349,29 @@ namespace ArtLabelPrinter
 
         private void PrintLabels(Graphics g)
         {
-            // A layout without a LabelItems table prints a blank label.
-            if (m_labelLayout.Tables["LabelItems"] != null)
+            // A layout without a ControlData table prints a blank label.
+            if (m_labelLayout.Tables["ControlData"] != null)
             {
-                foreach (DataRow var in m_labelLayout.Tables["LabelItems"].Rows)
+                foreach (DataRow var in m_labelLayout.Tables["ControlData"].Rows)
                 {
                     //if it is a text item.
-                    if (var["Path"].ToString() == "Text")
+                    if (var["ctlType"].ToString() == "System.Windows.Forms.Label")
                     {
-                        // Text items run their text through ParsePrintString, so only a
-                        // whole-string keyword prints; Field items below print their text as
+                        // Label items run their text through ParsePrintString, so only a
+                        // whole-string keyword prints; TextBox items below print their text as
                         // stored.
                         string strdata = ParsePrintString(var["Text"].ToString());
 
                         FontStyle fs = FontStyle.Regular;
-                        if (System.Convert.ToBoolean(var["Bold"]))
+                        if (System.Convert.ToBoolean(var["fontBold"]))
                         {
                             fs |= FontStyle.Bold;
                         }
-                        if (System.Convert.ToBoolean(var["Italic"]))
+                        if (System.Convert.ToBoolean(var["fontItalic"]))
                         {
                             fs |= FontStyle.Italic;
                         }
-                        if (System.Convert.ToBoolean(var["Underline"]))
+                        if (System.Convert.ToBoolean(var["fontUnderline"]))
                         {
                             fs |= FontStyle.Underline;
                         }
@@ -379,57 +379,57 @@ namespace ArtLabelPrinter
                         // item and never disposed.
                         Font font = new Font(var["FontName"].ToString(), System.Convert.ToSingle(var["FontSize"]), fs, GraphicsUnit.Point);
                         SolidBrush textbrush =
-                            new SolidBrush(Color.FromArgb(System.Convert.ToInt32(var["Color"])));
+                            new SolidBrush(Color.FromArgb(System.Convert.ToInt32(var["foreColor"])));
 
                         StringFormat strfmt = new StringFormat();
                         // With Center or Far alignment, DrawString anchors at the point, so X
                         // moves to the middle or right edge of the W-wide box.
-                        int x = Int32.Parse(var["X"].ToString());
+                        int x = Int32.Parse(var["left"].ToString());
 
                         if (var.Table.Columns.Contains("Align"))
                         {
-                            if (var["Align"].ToString().Contains("Middle"))
+                            if (var["Align"].ToString().Contains("Center"))
                             {
                                 strfmt.Alignment = StringAlignment.Center;
-                                x += Int32.Parse(var["W"].ToString()) / 2;
+                                x += Int32.Parse(var["width"].ToString()) / 2;
                             }
                             else if (var["Align"].ToString().Contains("Right"))
                             {
                                 strfmt.Alignment = StringAlignment.Far;
-                                x += Int32.Parse(var["W"].ToString());
+                                x += Int32.Parse(var["width"].ToString());
                             }
                         }
 
                         
                         // Drawn at a point, so the text does not wrap or clip to the W/H box.
                         g.DrawString(strdata, font, textbrush, x,
-                            Int32.Parse(var["Y"].ToString()),
+                            Int32.Parse(var["top"].ToString()),
                             strfmt);
                         
                     }
                     //if it is a field to print
-                    else if (var["Path"].ToString() == "Field")
+                    else if (var["ctlType"].ToString() == "System.Windows.Forms.TextBox")
                     {
                         FontStyle fs = FontStyle.Regular;
-                        if (System.Convert.ToBoolean(var["Bold"]))
+                        if (System.Convert.ToBoolean(var["fontBold"]))
                         {
                             fs |= FontStyle.Bold;
                         }
-                        if (System.Convert.ToBoolean(var["Italic"]))
+                        if (System.Convert.ToBoolean(var["fontItalic"]))
                         {
                             fs |= FontStyle.Italic;
                         }
-                        if (System.Convert.ToBoolean(var["Underline"]))
+                        if (System.Convert.ToBoolean(var["fontUnderline"]))
                         {
                             fs |= FontStyle.Underline;
                         }
                         Font font = new Font(var["FontName"].ToString(), System.Convert.ToSingle(var["FontSize"]), fs, GraphicsUnit.Point);
                         SolidBrush textbrush =
-                            new SolidBrush(Color.FromArgb(System.Convert.ToInt32(var["Color"])));
+                            new SolidBrush(Color.FromArgb(System.Convert.ToInt32(var["foreColor"])));
                         StringFormat strfmt = new StringFormat();
                         if (var.Table.Columns.Contains("Align"))
                         {
-                            if (var["Align"].ToString().Contains("Middle"))
+                            if (var["Align"].ToString().Contains("Center"))
                             {
                                 strfmt.Alignment = StringAlignment.Center;
                             }
@@ -445,26 +445,26 @@ namespace ArtLabelPrinter
                         g.DrawString(var["Text"].ToString(),
                             font,
                             textbrush,
-                            new RectangleF(Convert.ToSingle(var["X"]), 
-                            Convert.ToSingle(var["Y"]),
-                            Convert.ToSingle(var["W"]),
-                            Convert.ToSingle(var["H"])),
+                            new RectangleF(Convert.ToSingle(var["left"]), 
+                            Convert.ToSingle(var["top"]),
+                            Convert.ToSingle(var["width"]),
+                            Convert.ToSingle(var["height"])),
                             strfmt);
                     }
 
                         //Print a picture.
-                    else if (var["Path"].ToString() == "Image")
+                    else if (var["ctlType"].ToString() == "System.Windows.Forms.PictureBox")
                     {
                         #region Printing an image
 
                             //Draw the material shaspe preview
-                                if (var["Text"].ToString().ToLower() == "sheetshape")
+                                if (var["itemTag"].ToString().ToLower() == "sheetstock")
                                 {
                                     // Scales the sheet to fill width W, then shrinks it to height
                                     // H if needed. For a 96 x 48 sheet in a 200 x 80 box: 200 x
                                     // 100 becomes 160 x 80.
-                                    int w = Convert.ToInt32(var["W"]);
-                                    int h = Convert.ToInt32(var["H"]);
+                                    int w = Convert.ToInt32(var["width"]);
+                                    int h = Convert.ToInt32(var["height"]);
                                     float ow = (float)m_mtl.Width;
                                     float or = (float)m_mtl.Height;
                                     or *= w / ow;
@@ -525,19 +525,19 @@ namespace ArtLabelPrinter
                                     // Nearest-neighbour keeps the thin outline sharp when the
                                     // bitmap is scaled.
                                     g.InterpolationMode = InterpolationMode.NearestNeighbor;
-                                    g.DrawImage(ig, System.Convert.ToInt32(var["X"]) + (int)_origin.X,
-                                        System.Convert.ToInt32(var["Y"]) + (int)_origin.Y,
+                                    g.DrawImage(ig, System.Convert.ToInt32(var["left"]) + (int)_origin.X,
+                                        System.Convert.ToInt32(var["top"]) + (int)_origin.Y,
                                         ow, or);
 
                                     shapeG.Dispose();
                                     ig.Dispose();
                                 }
-                                else if(var["Text"].ToString().ToLower().StartsWith("barcode")) {
+                                else if(var["itemTag"].ToString().ToLower().StartsWith("barcode")) {
                                     // Format is "barcode-<symbology>-<keyword>", split into at
                                     // most 3 parts. The third part goes through ParsePrintString,
                                     // and the second must name a BarcodeSymbology value
                                     // (case-insensitive) or Enum.Parse throws outside the try.
-                                    string barcodeValue = var["Text"].ToString();
+                                    string barcodeValue = var["itemTag"].ToString();
 
                                     string[] tokenSplit = barcodeValue.Split(new char[] { '-' }, 3);
                                     if(tokenSplit.Length >= 3) {
@@ -550,15 +550,15 @@ namespace ArtLabelPrinter
                                             // and W sizes given by the layout.
                                             System.Drawing.Image ig = BarcodeDrawFactory.GetSymbology(symbology).Draw(
                                                 printValue,
-                                                (int)(Convert.ToInt32(var["H"]) * 0.8), Convert.ToInt32(var["H"]),
-                                                (int)(Convert.ToInt32(var["W"]) * 0.8), Convert.ToInt32(var["W"])
+                                                (int)(Convert.ToInt32(var["height"]) * 0.8), Convert.ToInt32(var["height"]),
+                                                (int)(Convert.ToInt32(var["width"]) * 0.8), Convert.ToInt32(var["width"])
                                                 );
 
                                             g.DrawImage(ig,
-                                                Convert.ToInt32(var["X"]),
-                                                Convert.ToInt32(var["Y"]),
-                                                Convert.ToInt32(var["W"]),
-                                                Convert.ToInt32(var["H"]));
+                                                Convert.ToInt32(var["left"]),
+                                                Convert.ToInt32(var["top"]),
+                                                Convert.ToInt32(var["width"]),
+                                                Convert.ToInt32(var["height"]));
                                         }
                                         catch { }
                                     }
@@ -567,23 +567,23 @@ namespace ArtLabelPrinter
                                 //Default code for printing images
                                 else
                                 {
-                                    // First tries the base64 image in the OLE column; if it is
-                                    // missing or bad, the Text column is used as an image file
+                                    // First tries the base64 image in the picData column; if it is
+                                    // missing or bad, the itemTag column is used as an image file
                                     // path.
                                     try
                                     {
                                         //uses the image that is embedded in the database
                                         using (System.IO.MemoryStream ms = new System.IO.MemoryStream(
-                                            Convert.FromBase64String(var["OLE"].ToString())))
+                                            Convert.FromBase64String(var["picData"].ToString())))
                                         using (System.IO.BufferedStream stream = new System.IO.BufferedStream(ms))
                                         {
                                             // The image from the stream and from FromFile is never
                                             // disposed.
                                             g.DrawImage(Image.FromStream(stream),
-                                                Convert.ToInt32(var["X"]),
-                                                Convert.ToInt32(var["Y"]),
-                                                Convert.ToInt32(var["W"]),
-                                                Convert.ToInt32(var["H"]));
+                                                Convert.ToInt32(var["left"]),
+                                                Convert.ToInt32(var["top"]),
+                                                Convert.ToInt32(var["width"]),
+                                                Convert.ToInt32(var["height"]));
                                         }
 
                                     }
@@ -592,11 +592,11 @@ namespace ArtLabelPrinter
                                         //uses the data as a link to a picture file
                                         try
                                         {
-                                            g.DrawImage(Image.FromFile(var["Text"].ToString()),
-                                                    Convert.ToInt32(var["X"]),
-                                                    Convert.ToInt32(var["Y"]),
-                                                    Convert.ToInt32(var["W"]),
-                                                    Convert.ToInt32(var["H"]));
+                                            g.DrawImage(Image.FromFile(var["itemTag"].ToString()),
+                                                    Convert.ToInt32(var["left"]),
+                                                    Convert.ToInt32(var["top"]),
+                                                    Convert.ToInt32(var["width"]),
+                                                    Convert.ToInt32(var["height"]));
 
                                         }
                                         catch
