@@ -80,13 +80,15 @@ namespace SettingsData
         }
 
         /// <summary>
-        /// The nesting templates, read afresh from their XML file on each call. Throws
-        /// FileNotFoundException while none have been saved.
+        /// The nesting templates, read afresh from their XML file on each call. While none have
+        /// been saved, none and a new current strategy.
         /// </summary>
         public static ArtNesting.NestingStrategyMap LoadNestingTemplates()
         {
             lock (templatesLockObject)
             {
+                if (!File.Exists(Globals.GetFullPath(NestingFile)))
+                    return new ArtNesting.NestingStrategyMap { CurrentStrategy = new ArtNesting.SearchStrategy() };
                 using (FileStream stream = File.OpenRead(Globals.GetFullPath(NestingFile)))
                 {
                     return (ArtNesting.NestingStrategyMap)new XmlSerializer(typeof(ArtNesting.NestingStrategyMap)).Deserialize(stream);

@@ -7,7 +7,7 @@ namespace SettingsData
 {
     /// <summary>
     /// The machine's material library: the sheets in stock (material, thickness, size, quantity,
-    /// remnants), read from MaterialLibrary.xml in the data folder.
+    /// remnants), read from MaterialLibrary.xml in the data folder (without one, the one beside the program).
     /// </summary>
     public static class MaterialLibrary
     {
@@ -25,6 +25,8 @@ namespace SettingsData
                 {
                     ToolShopDataSet loaded = new ToolShopDataSet();
                     string path = Globals.GetFullPath(FileName);
+                    if (!File.Exists(path))
+                        path = Path.Combine(Path.GetDirectoryName(typeof(MaterialLibrary).Assembly.Location), FileName);
                     if (File.Exists(path))
                         loaded.MaterialLibrary.ReadXml(path);
                     dataSet = loaded;

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ArtCad;
 using ArtDataSet;
 using ArtDisplay;
+using ArtMessageBox;
 using ArtTouch;
 using DalveRen;
 using Qios.DevSuite.Components.Ribbon;
@@ -23,8 +24,8 @@ namespace ToolShop
         private readonly Dictionary<string, Form> modules = new Dictionary<string, Form>(StringComparer.OrdinalIgnoreCase);
         private readonly ArtTSDataBase dataBase;
         private const string JobFileFilter = "Job files (*.tslr)|*.tslr|All files (*.*)|*.*";
-        // The batch import's filter indexes are FltIndex: 2 drawings, 4 parts lists.
-        private const string ImportFilter = "CNC files (*.cnc)|*.cnc|DXF files (*.dxf)|*.dxf|Job files (*.tslr)|*.tslr|Parts lists (*.xml;*.xls;*.xlsx;*.csv)|*.xml;*.xls;*.xlsx;*.csv|Nests (*.tsnest)|*.tsnest";
+        // The import's filter indexes are FltIndex: 1 CNC programs (ImportFile), 2 drawings and 4 parts lists (the batch).
+        private const string ImportFilter = "CNC files (*.cnc)|*.cnc|DXF files (*.dxf)|*.dxf|Job files (*.tslr)|*.tslr|Parts lists (*.xml;*.xls;*.xlsx;*.csv)|*.xml;*.xls;*.xlsx;*.csv";
         private readonly QRibbon ribbon = new QRibbon { Dock = DockStyle.Top, Height = 120 };
         private readonly ToolStripStatusLabel commandLine = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
         private readonly ToolStripStatusLabel coordinates = new ToolStripStatusLabel();
@@ -56,7 +57,7 @@ namespace ToolShop
             file.DropDownItems.Add("&Open...", null, (s, e) => OpenJobFromDialog());
             file.DropDownItems.Add("&Save...", null, (s, e) => SaveJobFromDialog());
             file.DropDownItems.Add("&Machine", null, (s, e) => OpenMachine());
-            file.DropDownItems.Add("&Import...", null, (s, e) => atp.ATPStart(new OpenFileDialogTouch { Filter = ImportFilter, FilterIndex = (int)FltIndex.DXT }, false));
+            file.DropDownItems.Add("&Import...", null, (s, e) => ImportFromDialog());
             menu.Items.Add(file);
             ToolStripMenuItem settings = new ToolStripMenuItem("&Settings");
             settings.DropDownItems.Add("&Tool Types...", null, (s, e) => EditToolTypes());
@@ -78,11 +79,27 @@ namespace ToolShop
             dataBase.Clear();
         }
 
-        /// <summary>File, Open: the job in the file replaces the current one.</summary>
+        /// <summary>
+        /// File, Open: the job in the file replaces the current one, and the display takes it. A file the job
+        /// database cannot read leaves the job as it was, with the database's message.
+        /// </summary>
         public void OpenJob(string fileName)
         {
+            try
+            {
+                // Read once on its own first: Load throws on a file it cannot read before the job is touched.
+                using (ArtTSDataBase read = new ArtTSDataBase())
+                    read.Load(fileName);
+            }
+            catch (Exception e)
+            {
+                MessageBoxEx.Show(this, e.Message, "Open", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             dataBase.Clear();
             dataBase.Load(fileName);
+            Execute("VIEW:RESETNEWDRAWINGFLAG\r\n");
+            Execute("VIEW:UPDATEDISPLAYTRADITIONAL\r\n");
         }
 
         /// <summary>File, Save: the format follows the extension (ArtTSDataBase.Save).</summary>
@@ -107,6 +124,14 @@ namespace ToolShop
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                     OpenJob(dialog.FileName);
             }
+        }
+
+        /// <summary>File, Import: the batch module's file dialog; a CNC program picked there goes to ImportFile.</summary>
+        private void ImportFromDialog()
+        {
+            OpenFileDialogTouch dialog = new OpenFileDialogTouch { Filter = ImportFilter, FilterIndex = (int)FltIndex.DXT };
+            if (atp.ATPStart(dialog, false) == DialogResult.OK && dialog.FilterIndex == (int)FltIndex.CNC)
+                ImportFile(dialog.FileName, FltIndex.CNC);
         }
 
         private void SaveJobFromDialog()
@@ -172,9 +197,12 @@ namespace ToolShop
         /// <summary>
         /// Imports drawings or a parts list (a recent file) through the batch module: the quantities dialog,
         /// then the parts are read onto the sheets of their materials and processed as its settings say.
+        /// A CNC program is read into the job by 003's CNCParser, each of its programs an OpenContour.
         /// </summary>
         public DialogResult ImportFile(string fileName, FltIndex filterIndex)
         {
+            if (filterIndex == FltIndex.CNC)
+                return new ArtManagedLibrary.CNCParser(dataBase).ParseCNCInput(fileName) ? DialogResult.OK : DialogResult.Cancel;
             return atp.ATPStart2(new OpenFileDialogTouch { Filter = ImportFilter }, false, true, filterIndex, fileName);
         }
 

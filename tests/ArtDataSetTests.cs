@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using ArtDataSet;
 using CaldaRen;
 using CydeDor;
@@ -165,6 +166,31 @@ namespace Tests
                 Assert.Equal(3, moved.DY);
                 Assert.Single(moved.GetClosedToolPaths());
                 Assert.Single(other.DataBase.Groups);
+            }
+        }
+
+        [Fact]
+        public void DamagedJobFileOnOpenLeavesTheJobAsItWas()
+        {
+            using (FormMain main = new FormMain())
+            {
+                BuildJob(main.DataBase);
+                int count = main.DataBase.Count();
+                string file = Path.Combine(folder, "job.tslr");
+                main.SaveJob(file);
+                byte[] saved = File.ReadAllBytes(file);
+                File.WriteAllBytes(file, saved.Take(saved.Length / 2).ToArray());
+                // The message the open shows is closed, its caption noted.
+                List<string> messages = new List<string>();
+                Timer closer = new Timer { Interval = 100 };
+                closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => { messages.Add(f.Text); f.Close(); });
+                closer.Start();
+
+                main.OpenJob(file);
+
+                closer.Stop();
+                Assert.Equal(new[] { "Open" }, messages);
+                Assert.Equal(count, main.DataBase.Count());
             }
         }
 

@@ -14,10 +14,10 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 003_ArtManagedLibrary: CNC programs read into the job, a DXF drawing read into the job and written
-    /// back out, and a job written through a post-processor definition. Nothing in the program starts these yet; each is a
-    /// library call on the main window's job, run on the library's own background worker (its progress
-    /// window needs the main window open), and the tests wait for its completion event.
+    /// 003_ArtManagedLibrary: CNC programs imported into the job from the main window, a DXF drawing read into the
+    /// job and written back out, and a job written through a post-processor definition. Nothing in the program starts
+    /// the last two yet; each is a library call on the main window's job, run on the library's own background worker
+    /// (its progress window needs the main window open), and the tests wait for its completion event.
     /// </summary>
     public class ArtManagedLibraryTests : IDisposable
     {
@@ -89,19 +89,15 @@ namespace Tests
         };
 
         [Fact]
-        public void CncProgramIsReadIntoTheJobOneContourPerProgram()
+        public void CncProgramImportedFromTheMainWindowLandsInTheJobOneContourPerProgram()
         {
             using (FormMain main = new FormMain())
             using (new Shown(main))
             {
-                RunWorkerCompletedEventArgs result = null;
-                ManualResetEvent done = new ManualResetEvent(false);
-                using (CNCParser parser = new CNCParser(main.DataBase))
-                {
-                    parser.runWorkerCompleted = (s, e) => { result = e; done.Set(); };
-                    Assert.True(parser.ParseCNCInput(WriteFile("job.nc", Program)));
-                    Assert.True((bool)Wait(done, () => result).Result);
-                }
+                Assert.Equal(System.Windows.Forms.DialogResult.OK, main.ImportFile(WriteFile("job.cnc", Program), DalveRen.FltIndex.CNC));
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while (main.DataBase.OfType<OpenContour>().Count() < 2 && DateTime.Now < end)
+                    System.Windows.Forms.Application.DoEvents();
 
                 List<OpenContour> contours = main.DataBase.OfType<OpenContour>().ToList();
                 Assert.Equal(2, contours.Count);

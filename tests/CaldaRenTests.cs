@@ -63,7 +63,7 @@ namespace Tests
                 Assert.Equal(90.0, (double)arc["EndAngle"]);
                 Assert.Equal(3.0, (double)reader.DxfEntities[2]["Radius"]);
                 DxfEntity lw = reader.DxfEntities[3];
-                Assert.Equal(1, lw["EntityFlags"]);
+                Assert.Equal(1, lw["PolylineFlag"]);
                 // Vertex pairs of a light polyline have no names: they stay as unknowns, in order.
                 Assert.Equal(new[] { "0.0", "0.0", "4.0", "0.0" },
                     lw.Unknowns.Where(u => u.Key == 10 || u.Key == 20).Select(u => u.Value).ToArray());

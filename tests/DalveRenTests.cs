@@ -146,7 +146,7 @@ namespace Tests
         /// Imports the list from the main window: the quantities dialog is confirmed as it comes up with the
         /// files it lists noted, any other dialog (a message) is noted and closed; then waits for the batch.
         /// </summary>
-        private static DialogResult Import(FormMain main, string list, List<string> listed, List<string> messages)
+        private static DialogResult Import(FormMain main, string list, List<string> listed, List<string> messages, FltIndex filter = FltIndex.DXT)
         {
             Timer clicker = new Timer { Interval = 100 };
             clicker.Tick += (s, e) =>
@@ -168,7 +168,7 @@ namespace Tests
             clicker.Start();
             try
             {
-                DialogResult result = main.ImportFile(list, FltIndex.DXT);
+                DialogResult result = main.ImportFile(list, filter);
                 DateTime end = DateTime.Now.AddSeconds(60);
                 while (Globals.IsUIDisabled && DateTime.Now < end)
                     Application.DoEvents();
@@ -247,6 +247,32 @@ namespace Tests
                 main.Close();
                 // The nesting window, never shown, goes with the main window only while it holds it.
                 nestingModule.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ClosedPolylineImportsAsOneClosedShapeOnAFirstStart()
+        {
+            // No data folder yet, and the batch dialog's own defaults but toolpaths (no template to ask about).
+            SettingsData.Properties.Settings.Default.ToolShopDir = Path.Combine(dir, "ToolShop");
+            MaterialLibrary.Reload();
+            DalveRen.Properties.Settings.Default.Reset();
+            Globals_ATP.Toolpath = false;
+            string drawing = Path.Combine(dir, "square.dxf");
+            File.WriteAllLines(drawing, new[] { "0", "SECTION", "2", "ENTITIES", "0", "LWPOLYLINE", "8", "PARTS", "90", "4", "70", "1",
+                "10", "0", "20", "0", "10", "40", "20", "0", "10", "40", "20", "30", "10", "0", "20", "30", "0", "ENDSEC", "0", "EOF" });
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Record(main, "NESTING");
+                List<string> listed = new List<string>(), messages = new List<string>();
+
+                Assert.Equal(DialogResult.OK, Import(main, drawing, listed, messages, FltIndex.DXF));
+
+                Assert.True(messages.Count == 0, string.Join(Environment.NewLine, messages));
+                Assert.Equal(40, Assert.Single(main.DataBase.OfType<ClosedShape>()).Bounds.Width, 6);
+                Assert.Empty(main.DataBase.OfType<OpenContour>());
+                main.Close();
             }
         }
 

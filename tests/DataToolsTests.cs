@@ -228,8 +228,8 @@ namespace Tests
             try
             {
                 SettingsData.Properties.Settings.Default.ToolShopDir = dir;
-                // None saved yet: the nesting window falls back to a new map on this exception.
-                Assert.Throws<FileNotFoundException>(() => AllTemplates.LoadNestingTemplates());
+                // None saved yet: none, and a new current strategy.
+                Assert.Empty(AllTemplates.LoadNestingTemplates().Strategies);
 
                 var map = new NestingStrategyMap();
                 var sheets = new SearchStrategy { Gap = 8, MultiSheetNesting = true };

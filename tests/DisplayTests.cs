@@ -195,6 +195,34 @@ namespace Tests
         }
 
         [Fact]
+        public void ZoomExtentsAfterOpeningAJobFitsItsShapes()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".tslr");
+            using (var saved = new FormMain())
+            {
+                ClosedShape shape = Rectangle(200, 100, 300, 150);
+                shape.SheetNumber = Globals.WorkSheet;
+                saved.DataBase.Add(shape);
+                saved.SaveJob(file);
+            }
+            using (var main = new FormMain())
+            {
+                FormDisplay display = Open(main);
+                main.OpenJob(file);
+                System.IO.File.Delete(file);
+                main.Execute("VIEW:ZOOM_EXT\r");
+                Settle(display);
+                ART3DX art = display.Art3D;
+                // The box's centre in the middle of the control, its half diagonal half the control's height.
+                Vector3 centre = art.ConvertToMouseCoordinates(250, 125, 0);
+                Near(art.Width / 2.0, centre.X, 1);
+                Near(art.Height / 2.0, centre.Y, 1);
+                Vector3 right = art.ConvertToMouseCoordinates((float)(250 + Math.Sqrt(50 * 50 + 25 * 25)), 125, 0);
+                Near(art.Height / 2.0, right.X - centre.X, 1);
+            }
+        }
+
+        [Fact]
         public void AViewAndAnOrbitMoveTheCameraAsTheMathsSays()
         {
             using (var main = new FormMain())

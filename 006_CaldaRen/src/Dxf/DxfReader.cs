@@ -173,7 +173,7 @@ namespace CaldaRen.Dxf
                 new[]
                     {
                         "X", "Y", "Z", "MVertexCount", "NVertexCount", "MDensity", "NDensity", "StartWidth", "EndWidth",
-                        "SurfaceType", "EntityFlags", "VerticesFollow"
+                        "SurfaceType", "PolylineFlag", "VerticesFollow"
                     },
                 new[] {"ShapeName", "X", "Y", "Z", "Size", "WidthFactor", "Rotation", "ObliqueAngle"},
                 new[] {"X1", "X2", "X3", "X4", "Y1", "Y2", "Y3", "Y4", "Z1", "Z2", "Z3", "Z4"},
@@ -184,9 +184,9 @@ namespace CaldaRen.Dxf
                         "VerticalJustification"
                     },
                 new[] {"X1", "X2", "X3", "X4", "Y1", "Y2", "Y3", "Y4", "Z1", "Z2", "Z3", "Z4"},
-                new[] {"X", "Y", "Z", "Bulge", "TangentDirection", "VertexStartWidth", "VertexEndWidth", "EntityFlags"},
+                new[] {"X", "Y", "Z", "Bulge", "TangentDirection", "VertexStartWidth", "VertexEndWidth", "PolylineFlag"},
                 new string[0],
-                new[] {"EntityFlags"},
+                new[] {"PolylineFlag"},
                 new[]
                     {
                         "CenterX", "CenterY", "CenterZ", "MajorAxisX", "MajorAxisY", "MajorAxisZ", "AxisRatio",

@@ -197,6 +197,7 @@ namespace DalveRen {
             bool fromDXT = false;
             System.Collections.Generic.List<ListFileDXF> fileList = new System.Collections.Generic.List<ListFileDXF>();
             // Relative file names tested from here on resolve against Globals.ToolShopDir.
+            Directory.CreateDirectory(Globals.ToolShopDir);
             Directory.SetCurrentDirectory(Globals.ToolShopDir);
 
             if (dialog.FilterIndex == 4) {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Windows.Forms;
 
 namespace SettingsData
@@ -13,14 +12,7 @@ namespace SettingsData
         /// <summary>The saved nesting templates' names; none while no template file has been saved.</summary>
         public List<string> NestingTemplateNames()
         {
-            try
-            {
-                return new List<string>(AllTemplates.LoadNestingTemplates().Strategies.Keys);
-            }
-            catch (FileNotFoundException)
-            {
-                return new List<string>();
-            }
+            return new List<string>(AllTemplates.LoadNestingTemplates().Strategies.Keys);
         }
     }
 }
