@@ -207,16 +207,19 @@ namespace Tests
                 Load(main, Rectangle(0, 0, 100, 50), Rectangle(200, 0, 260, 40));
                 main.Execute("VIEW:ZOOM_EXT\r");
                 Settle(display);
-                ART3DX art = display.Art3D;
-                // Plan view of the box 0..260 x 0..50: its centre in the middle of the control,
-                // its half diagonal (132.4) half the control's height.
-                Vector3 centre = art.ConvertToMouseCoordinates(130, 25, 0);
-                Near(art.Width / 2.0, centre.X, 1);
-                Near(art.Height / 2.0, centre.Y, 1);
-                double halfDiagonal = Math.Sqrt(130 * 130 + 25 * 25);
-                Vector3 right = art.ConvertToMouseCoordinates((float)(130 + halfDiagonal), 25, 0);
-                Near(art.Height / 2.0, right.X - centre.X, 1);
+                // Plan view of the box 0..260 x 0..50.
+                Fits(display.Art3D, 130, 25, Math.Sqrt(130 * 130 + 25 * 25));
             }
+        }
+
+        /// <summary>The box's centre in the middle of the control, its half diagonal half the control's height.</summary>
+        private static void Fits(ART3DX art, float x, float y, double halfDiagonal)
+        {
+            Vector3 centre = art.ConvertToMouseCoordinates(x, y, 0);
+            Near(art.Width / 2.0, centre.X, 1);
+            Near(art.Height / 2.0, centre.Y, 1);
+            Vector3 right = art.ConvertToMouseCoordinates((float)(x + halfDiagonal), y, 0);
+            Near(art.Height / 2.0, right.X - centre.X, 1);
         }
 
         [Fact]
@@ -237,13 +240,7 @@ namespace Tests
                 System.IO.File.Delete(file);
                 main.Execute("VIEW:ZOOM_EXT\r");
                 Settle(display);
-                ART3DX art = display.Art3D;
-                // The box's centre in the middle of the control, its half diagonal half the control's height.
-                Vector3 centre = art.ConvertToMouseCoordinates(250, 125, 0);
-                Near(art.Width / 2.0, centre.X, 1);
-                Near(art.Height / 2.0, centre.Y, 1);
-                Vector3 right = art.ConvertToMouseCoordinates((float)(250 + Math.Sqrt(50 * 50 + 25 * 25)), 125, 0);
-                Near(art.Height / 2.0, right.X - centre.X, 1);
+                Fits(display.Art3D, 250, 125, Math.Sqrt(50 * 50 + 25 * 25));
             }
         }
 
