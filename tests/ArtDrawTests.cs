@@ -338,7 +338,7 @@ namespace Tests
 
                 SimpleText text = main.DataBase.OfType<SimpleText>().Single();
                 // The letters stand on the clicked point (the text's offset) and are 20 high.
-                Assert.True(Near(text.Bounds.YMin, text.DY) && Near(text.Bounds.YMax, text.DY + 20));
+                Assert.True(Near(text.Bounds.YMin, text.DY) && Near(text.Bounds.YMax, text.DY + 20), text.DY + " " + text.Bounds.YMin + " " + text.Bounds.YMax);
             }
         }
     }
