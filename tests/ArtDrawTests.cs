@@ -326,9 +326,14 @@ namespace Tests
             using (FormMain main = new FormMain())
             {
                 main.Show();
-                Application.DoEvents();
                 var view = main.GetFormDisplay("MakerDisplayForm").Art3D;
-                view.UpdateDisplayShallow();
+                // A click converts to world coordinates once the view has drawn a frame.
+                DateTime until = DateTime.Now.AddSeconds(10);
+                while (float.IsNaN(view.ConvertToMouseCoordinates(0, 0, 0).X) && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                    view.UpdateDisplayShallow();
+                }
 
                 Activate(main, "Add Text");
                 Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, view.Width / 2, view.Height / 2, 0));
