@@ -231,18 +231,21 @@ namespace Tests
             }
         }
 
+        /// <summary>Two overlapping squares, 10 wide, at 0,0 and 5,5, selected, and the mixing tool opened from the ribbon.</summary>
+        private static DynBooleanTools MixTwoSquares(FormMain main)
+        {
+            main.Show();
+            main.DataBase.SelectItems(new[] { DrawSquare(main, 0, 0), DrawSquare(main, 5, 5) });
+            Activate(main, "Mix Pell Shapes");
+            return Application.OpenForms.OfType<DynBooleanTools>().Single();
+        }
+
         [Fact]
         public void TheUnionOfTwoOverlappingShapesReplacesThem()
         {
             using (FormMain main = new FormMain())
             {
-                main.Show();
-                Entity first = DrawSquare(main, 0, 0);
-                Entity second = DrawSquare(main, 5, 5);
-                main.DataBase.SelectItems(new[] { first, second });
-
-                Activate(main, "Mix Pell Shapes");
-                DynBooleanTools tools = Application.OpenForms.OfType<DynBooleanTools>().Single();
+                DynBooleanTools tools = MixTwoSquares(main);
                 Field<CheckBox>(tools, "checkKeepFirst").Checked = false;
                 Field<CheckBox>(tools, "checkKeepSecond").Checked = false;
                 Field<RadioButton>(tools, "radioUnion").Checked = true;
@@ -259,13 +262,7 @@ namespace Tests
         {
             using (FormMain main = new FormMain())
             {
-                main.Show();
-                Entity first = DrawSquare(main, 0, 0);
-                Entity second = DrawSquare(main, 5, 5);
-                main.DataBase.SelectItems(new[] { first, second });
-
-                Activate(main, "Mix Pell Shapes");
-                DynBooleanTools tools = Application.OpenForms.OfType<DynBooleanTools>().Single();
+                DynBooleanTools tools = MixTwoSquares(main);
                 Field<RadioButton>(tools, "radioIntersection").Checked = true;
                 Field<Button>(tools, "buttonApply").PerformClick();
 
