@@ -57,8 +57,9 @@ namespace ToolShop
         }
 
         /// <summary>
-        /// The selection gets toolpaths with the strategy. With override the toolpaths it has are
-        /// replaced; without, a shape that has toolpaths keeps them.
+        /// The selection gets toolpaths with the strategy, none without one (a template name not
+        /// found). With override the toolpaths it has are replaced; without, a shape that has
+        /// toolpaths keeps them.
         /// </summary>
         private void ToolpathSelection(ToolpathingStrategy strategy, bool overRide)
         {
@@ -70,7 +71,8 @@ namespace ToolShop
                 else if (entity.GetRawToolPaths().Count > 0)
                     dataBase.UnSelectItem(entity);
             }
-            new ToolPathingTool(dataBase).ToolPathSelection(strategy);
+            if (strategy != null)
+                new ToolPathingTool(dataBase).ToolPathSelection(strategy);
             dataBase.SelectItems(selection);
         }
 

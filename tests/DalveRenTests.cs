@@ -317,6 +317,45 @@ namespace Tests
         }
 
         [Fact]
+        public void LayerTemplateTheLibraryDoesNotHoldGivesNoToolpathsAndTheJobSaves()
+        {
+            // A first start: the drawing's layer takes the default template, which is not a saved one.
+            SettingsData.Properties.Settings.Default.ToolShopDir = Path.Combine(dir, "ToolShop");
+            MaterialLibrary.Reload();
+            DalveRen.Properties.Settings.Default.Reset();
+            Globals_ATP.Toolpath = true;
+            string drawing = Path.Combine(dir, "parts.dxf");
+            File.WriteAllLines(drawing, new[] { "0", "SECTION", "2", "ENTITIES", "0", "LWPOLYLINE", "8", "PARTS", "90", "4", "70", "1",
+                "10", "0", "20", "0", "10", "40", "20", "0", "10", "40", "20", "30", "10", "0", "20", "30" }
+                .Concat(Line(60, 0, 90, 0)).Concat(new[] { "0", "ENDSEC", "0", "EOF" }));
+            string file = Path.Combine(dir, "job.tslr");
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Record(main, "NESTING");
+                List<string> listed = new List<string>(), messages = new List<string>();
+
+                // The question about the layers missing templates comes while the import's clicker confirms the
+                // quantity window: a timer of its own answers it Yes.
+                Timer answer = new Timer { Interval = 100 };
+                answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && MessageText(f).Contains("missing templates"))
+                    .SelectMany(f => f.Controls.OfType<Button>().Where(b => b.Text.Replace("&", "") == "Yes")).ToList().ForEach(b => b.PerformClick());
+                answer.Start();
+                Assert.Equal(DialogResult.OK, Import(main, drawing, listed, messages, FltIndex.DXF));
+                answer.Stop();
+
+                Assert.True(messages.Count == 0, string.Join(Environment.NewLine, messages));
+                main.SaveJob(file);
+                main.NewJob();
+                main.OpenJob(file);
+                Assert.Equal(40, Assert.Single(main.DataBase.OfType<ClosedShape>()).Bounds.Width, 6);
+                Assert.Equal(30, Assert.Single(main.DataBase.OfType<OpenContour>()).Bounds.Width, 6);
+                Assert.All(main.DataBase, e => Assert.Empty(e.GetRawToolPaths()));
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void NcWriteWritesTheJobThroughThePostProcessorTheSettingsName()
         {
             PostProcessorSettings definition = new PostProcessorSettings { FileStartReadChar = "%", ProgramStartBlock = "O1", ProgramEndBlock = "M30" };

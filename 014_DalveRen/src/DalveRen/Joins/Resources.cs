@@ -52,8 +52,8 @@ namespace DalveRen.Properties
         internal static string _MOVECLOSEST { get { return "Transform:arraycopy {0},{1},{2},"; } }
         internal static string _MOVE { get { return "{0},{1},{2}\r\n"; } }
 
-        // Commands for the nesting (021, key "NESTING") and for the job's toolpaths, cut order and machine output, which no
-        // module in the tree serves (the main window hands "Toolpath:" to nobody).
+        // Commands for the nesting (021, key "NESTING") and for the job's toolpaths, cut order and machine output, which the
+        // main window hands to its toolpath module (ToolShop's FormToolpath, key "Toolpath").
         internal static string _NESTMACRO { get { return "NESTING:NEST {0}\r\n"; } }
         internal static string _APT { get { return "Toolpath:APT {0},{1}\r\n"; } }
         internal static string _NCOPTIMIZEPATHS { get { return "Toolpath:OPTIMIZEPATHS {0}\r\n"; } }
