@@ -186,6 +186,9 @@ namespace ToolShop
             base.Dispose(disposing);
         }
 
+        /// <summary>What closing validates under Mono: the shown controls, not the unshown nesting window's gap box, which holds no number.</summary>
+        public override bool ValidateChildren() => ValidateChildren(ValidationConstraints.Selectable | ValidationConstraints.Visible);
+
         /// <summary>
         /// File, Machine: the machine front end (019), once, after the display, with the job, in
         /// its touch layout, whose buttons ask for a login. It runs the controller's threads, so it

@@ -316,8 +316,9 @@ namespace Tests
             NewInSettings(cylaRen, "Users");
             Assert.Equal(5, cylaRen.UAC.Users.Count);
 
-            // Closing the program saves the accounts and the permissions the buttons asked for.
+            // Closing the program closes its window and saves the accounts and the permissions the buttons asked for.
             main.Close();
+            Assert.True(main.IsDisposed);
             main.Dispose();
             main = null;
             var accounts = new UserAccountControl(true);
