@@ -150,6 +150,19 @@ namespace Tests
             }
         }
 
+        /// <summary>Focuses the box and types the value, then lets the window's timer run before the next box.</summary>
+        private static void Type(TextBox box, string value)
+        {
+            box.Focus();
+            box.Text = value;
+            DateTime until = DateTime.Now.AddMilliseconds(300);
+            while (DateTime.Now < until)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
         [Fact]
         public void NodesTypedIntoTheDrawingToolsAndSetMakeAShape()
         {
@@ -158,12 +171,15 @@ namespace Tests
                 main.Show();
                 Activate(main, "Draw New Shape");
                 DynDrawingTools tools = Field<DynDrawingTools>(main.Modules["DRAW"], "drawingTools");
-                Field<RadioButton>(tools, "_cartesianRadio").Checked = true;
-                foreach (string[] node in new[] { new[] { "0", "0" }, new[] { "10", "0" }, new[] { "10", "10" } })
+                // The pointer rests on the window, as while typing into it.
+                Cursor.Position = new System.Drawing.Point(tools.Left + tools.Width / 2, tools.Top + tools.Height / 2);
+                // (200,0) as X and Y, then (260,0) and (260,40) as angle and distance from the last node.
+                foreach (string[] node in new[] { new[] { "_cartesianRadio", "200", "0" }, new[] { "_polarRadio", "0", "60" }, new[] { "_polarRadio", "90", "40" } })
                 {
-                    Field<TextBox>(tools, "_xInput").Text = node[0];
-                    Field<TextBox>(tools, "_yInput").Text = node[1];
-                    Field<TextBox>(tools, "_zInput").Text = "0";
+                    Field<RadioButton>(tools, node[0]).Checked = true;
+                    Type(Field<TextBox>(tools, "_xInput"), node[1]);
+                    Type(Field<TextBox>(tools, "_yInput"), node[2]);
+                    Type(Field<TextBox>(tools, "_zInput"), "0");
                     Field<Button>(tools, "_setCommandButton").PerformClick();
                 }
                 Field<Button>(tools, "_finishShapeAndJoinCommandButton").PerformClick();
@@ -171,7 +187,8 @@ namespace Tests
                 Entity shape = Assert.Single(main.DataBase);
                 Assert.IsType<ClosedShape>(shape);
                 Assert.Equal(3, shape.Segments.Count);
-                Assert.True(Near(shape.Bounds.XMin, 0) && Near(shape.Bounds.YMin, 0) && Near(shape.Bounds.XMax, 10) && Near(shape.Bounds.YMax, 10));
+                Assert.True(Near(shape.Bounds.XMin, 200) && Near(shape.Bounds.YMin, 0) && Near(shape.Bounds.XMax, 260) && Near(shape.Bounds.YMax, 40),
+                    shape.Bounds.XMin + " " + shape.Bounds.YMin + " " + shape.Bounds.XMax + " " + shape.Bounds.YMax);
             }
         }
 
@@ -192,20 +209,27 @@ namespace Tests
         }
 
         [Fact]
-        public void ANodeMovedToATypedPositionIsSavedWhenTheEditingToolsClose()
+        public void ANodeMovedExactlyOrRelativelyIsSavedWhenTheEditingToolsClose()
         {
             using (FormMain main = new FormMain())
             {
                 main.Show();
                 FormDraw draw = EditSquareAtItsCorner(main);
                 DynEditingTools tools = Field<DynEditingTools>(draw, "editingTools");
-                Field<TextBox>(tools, "txtX").Text = "15";
-                Field<TextBox>(tools, "txtY").Text = "0";
-                Field<Button>(tools, "btnMove2").PerformClick();
+                // The corner (10,0) goes to (0,0), to (15,0), then by (5,-5) to (20,-5).
+                foreach (var move in new[] { ("Exact", "0", "0", 0.0, 0.0), ("Exact", "15", "0", 15.0, 0.0), ("Relative", "5", "-5", 20.0, -5.0) })
+                {
+                    Field<GroupBox>(tools, "moveGroup").Controls.OfType<RadioButton>().Single(r => r.Text == move.Item1).Checked = true;
+                    Field<TextBox>(tools, "txtX").Text = move.Item2;
+                    Field<TextBox>(tools, "txtY").Text = move.Item3;
+                    Field<Button>(tools, "btnMove2").PerformClick();
+                    DPoint3D at = draw.SelectedDrawingNode.CenterPoint;
+                    Assert.True(Near(at.X, move.Item4) && Near(at.Y, move.Item5), move + ": " + at.X + " " + at.Y);
+                }
                 tools.Close();
 
                 Entity saved = main.DataBase.Single();
-                Assert.True(Near(saved.Bounds.XMax, 15) && Near(saved.Bounds.XMin, 0) && Near(saved.Bounds.YMax, 10));
+                Assert.True(Near(saved.Bounds.XMax, 20) && Near(saved.Bounds.XMin, 0) && Near(saved.Bounds.YMin, -5) && Near(saved.Bounds.YMax, 10));
             }
         }
 

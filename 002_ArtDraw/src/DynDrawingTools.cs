@@ -249,7 +249,7 @@ namespace ArtDraw
             _arcEndPointButton.BackColor = FormDraw.Instance.currentLineType == DrawingLineType.ArcEndPoint
                 ? Color.FromArgb(200, 255, 255, 255) : Color.Transparent;
 
-            if (_cartesianRadio.Checked)
+            if (_polarRadio.Checked)
             {
                 DPoint3D p = FormDraw.Instance.GetAngleOrientation(_pinAxesCheck.Checked);
                 if (null != p)
@@ -267,7 +267,7 @@ namespace ArtDraw
                     RestoreDynamicParameterEvents();
                 }
             }
-            else if (_polarRadio.Checked)
+            else if (_cartesianRadio.Checked)
             {
                 DPoint3D p = (DPoint3D)FormDraw.Instance.Execute("GETMOUSE3DPOS");
                 if (null != p)

@@ -151,7 +151,7 @@ namespace ArtDraw
         {
             DPoint3D loc;
             if (FormDraw.Instance == null || FormDraw.Instance.SelectedDrawingNode == null) return;
-            // With "Exact" checked the boxes keep user input, so the refresh stops and the cache
+            // With "Relative" checked the boxes keep user input, so the refresh stops and the cache
             // is cleared. The next refresh will then rewrite the boxes.
             if (!moveGroup.Visible || radioNodeLocation.Checked)
             {
@@ -208,8 +208,8 @@ namespace ArtDraw
             {
                 // "Exact" moves the nodes to the typed point; "Relative" passes the values as an
                 // offset.
-                bool absolute = radioNodeLocation.Checked;
-                FormDraw.Instance.MoveSelectedNodes(new DPoint2D(x, y), absolute);
+                bool relative = radioNodeLocation.Checked;
+                FormDraw.Instance.MoveSelectedNodes(new DPoint2D(x, y), relative);
                 // Restarts the refresh so the boxes show the node's position after the move.
                 timerYieldFocus.Enabled = true;
             }
@@ -569,7 +569,7 @@ namespace ArtDraw
             this.radioNodeLocation.Name = "radioNodeLocation";
             this.radioNodeLocation.Size = new System.Drawing.Size(78, 24);
             this.radioNodeLocation.TabIndex = 6;
-            this.radioNodeLocation.Text = "Exact";
+            this.radioNodeLocation.Text = "Relative";
             this.radioNodeLocation.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.radioNodeLocation.UseVisualStyleBackColor = true;
             this.radioNodeLocation.CheckedChanged += delegate(object sender, EventArgs e) 
@@ -590,7 +590,7 @@ namespace ArtDraw
             this.radioDrawingLocation.Size = new System.Drawing.Size(78, 25);
             this.radioDrawingLocation.TabIndex = 5;
             this.radioDrawingLocation.TabStop = true;
-            this.radioDrawingLocation.Text = "Relative";
+            this.radioDrawingLocation.Text = "Exact";
             this.radioDrawingLocation.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.radioDrawingLocation.UseVisualStyleBackColor = true;
             this.radioDrawingLocation.CheckedChanged += delegate(object sender, EventArgs e)

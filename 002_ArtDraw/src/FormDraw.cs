@@ -912,18 +912,17 @@ namespace ArtDraw
 
         /// <summary>
         /// Shifts every selected node by the same offset. SelectedDrawingNode must be set, because
-        /// its entity's DTheta turns the offset into raw coordinates. A zero offset returns at
-        /// once.
+        /// its entity's DTheta turns the offset into raw coordinates. A zero offset (a position is
+        /// first turned into one) moves nothing.
         /// </summary>
         public void MoveSelectedNodes(DPoint2D NewPosition, bool Relative)
         {
-            if ((NewPosition.X == 0) && (NewPosition.Y == 0)) { return; }
-
             DPoint3D NewDraggingPoint = new DPoint3D(NewPosition);
             if (!Relative)
             {
                 NewDraggingPoint = new DPoint3D(NewPosition - SelectedDrawingNode.DraggingPoint.ToDPoint2D());
             }
+            if ((NewDraggingPoint.X == 0) && (NewDraggingPoint.Y == 0)) { return; }
             DPoint3D NewDraggingPointRaw = NewDraggingPoint.Rotate(-SelectedDrawingNode.ParentEntity.DTheta);
             foreach (DrawingNode node in SelectedNodes)
             {
