@@ -119,6 +119,27 @@ namespace Tests
             Check();
         }
 
+        [Fact]
+        public void DynMessageBoxGrowsARowForButtonsThatDoNotFitInOne()
+        {
+            // The Reference button's four pages: the fourth takes a second row, inside the window.
+            var pages = new DynMessageBox("A list of the next settings pages available",
+                new[] { "Global Settings", "Tool Changer Manager", "Accessory Manager", "Government Official Importer" });
+            WhenShown<DynMessageBox>(box =>
+            {
+                Button[] buttons = box.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().ToArray();
+                Assert.Equal(4, buttons.Length);
+                foreach (Button b in buttons)
+                    Assert.True(box.ClientRectangle.Contains(box.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))), b.Text);
+                Assert.True(buttons[3].Top > buttons[0].Top);
+                Click(box, "Government Official Importer");
+            });
+            DialogResult result = pages.ShowDialog();
+            Check();
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("Government Official Importer", pages.Value);
+        }
+
         private OpenFileDialogTouch NewDialog(string initial)
         {
             DynFileDialog.useTouch = true;

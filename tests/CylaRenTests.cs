@@ -258,6 +258,25 @@ namespace Tests
             Assert.Equal("CMD = STOP2ATA", log[jog + 2]);
         }
 
+        [Fact]
+        public void TheStatusPanelsButtonOpensThePendantSettings()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+
+            // "Design for Light Pen" opens the settings of the pendant's menu, its tree read in.
+            TreeView tree = null;
+            WhenShown<DynPendantSettings>(settings =>
+            {
+                tree = Find<TreeView>(settings, "tv");
+                settings.Close();
+            });
+            Find<Button>(cylaRen.DynStatus, "Pendant").PerformClick();
+            Check();
+
+            Assert.NotNull(tree);
+            Assert.NotEmpty(tree.Nodes);
+        }
+
         /// <summary>
         /// Reference -> Global Settings -> the section -> New, then Close, which saves the
         /// settings; answer is set up just before New, for the dialogs New opens.

@@ -168,6 +168,7 @@ namespace CylaRen
             this.Pendant.TabIndex = 5;
             this.Pendant.Text = "Design for Light Pen";
             this.Pendant.UseVisualStyleBackColor = true;
+            this.Pendant.Click += new System.EventHandler(this.Pendant_Click);
             // 
             // pagesBoards
             // 

@@ -56,6 +56,10 @@ namespace ArtMessageBox
                 button.Click += new EventHandler(button_Click);
                 this.pnlButtons.Controls.Add(button);
             }
+            // Each row of buttons past the first (a button with its margins takes 162 by 72) adds to the panel and the window.
+            int extra = (Math.Max(this.buttonText.Length, 1) - 1) / ((this.ClientSize.Width - this.pnlButtons.Padding.Horizontal) / 162) * 72;
+            this.pnlButtons.Height += extra;
+            this.ClientSize += new Size(0, extra);
         }
 
         public string Message
