@@ -290,17 +290,28 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void ClosedPolylineImportsAsOneClosedShapeOnAFirstStart()
+        /// <summary>
+        /// A first start (no data folder yet, the batch dialog's defaults, toolpaths as given) and a DXF of a closed
+        /// 40 x 30 polyline on layer PARTS with the given entities after it.
+        /// </summary>
+        private string FirstStartDrawing(bool toolpath, params string[] entities)
         {
-            // No data folder yet, and the batch dialog's own defaults but toolpaths (no template to ask about).
             SettingsData.Properties.Settings.Default.ToolShopDir = Path.Combine(dir, "ToolShop");
             MaterialLibrary.Reload();
             DalveRen.Properties.Settings.Default.Reset();
-            Globals_ATP.Toolpath = false;
-            string drawing = Path.Combine(dir, "square.dxf");
+            Globals_ATP.Toolpath = toolpath;
+            string drawing = Path.Combine(dir, "parts.dxf");
             File.WriteAllLines(drawing, new[] { "0", "SECTION", "2", "ENTITIES", "0", "LWPOLYLINE", "8", "PARTS", "90", "4", "70", "1",
-                "10", "0", "20", "0", "10", "40", "20", "0", "10", "40", "20", "30", "10", "0", "20", "30", "0", "ENDSEC", "0", "EOF" });
+                "10", "0", "20", "0", "10", "40", "20", "0", "10", "40", "20", "30", "10", "0", "20", "30" }
+                .Concat(entities).Concat(new[] { "0", "ENDSEC", "0", "EOF" }));
+            return drawing;
+        }
+
+        [Fact]
+        public void ClosedPolylineImportsAsOneClosedShapeOnAFirstStart()
+        {
+            // The batch dialog's own defaults but toolpaths (no template to ask about).
+            string drawing = FirstStartDrawing(false);
             using (FormMain main = new FormMain())
             {
                 main.Show();
@@ -319,15 +330,8 @@ namespace Tests
         [Fact]
         public void LayerTemplateTheLibraryDoesNotHoldGivesNoToolpathsAndTheJobSaves()
         {
-            // A first start: the drawing's layer takes the default template, which is not a saved one.
-            SettingsData.Properties.Settings.Default.ToolShopDir = Path.Combine(dir, "ToolShop");
-            MaterialLibrary.Reload();
-            DalveRen.Properties.Settings.Default.Reset();
-            Globals_ATP.Toolpath = true;
-            string drawing = Path.Combine(dir, "parts.dxf");
-            File.WriteAllLines(drawing, new[] { "0", "SECTION", "2", "ENTITIES", "0", "LWPOLYLINE", "8", "PARTS", "90", "4", "70", "1",
-                "10", "0", "20", "0", "10", "40", "20", "0", "10", "40", "20", "30", "10", "0", "20", "30" }
-                .Concat(Line(60, 0, 90, 0)).Concat(new[] { "0", "ENDSEC", "0", "EOF" }));
+            // The drawing's layer takes the default template, which is not a saved one.
+            string drawing = FirstStartDrawing(true, Line(60, 0, 90, 0));
             string file = Path.Combine(dir, "job.tslr");
             using (FormMain main = new FormMain())
             {
