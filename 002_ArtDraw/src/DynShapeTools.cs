@@ -863,10 +863,10 @@ namespace ArtDraw
                         var attributes = pd.Attributes.OfType<ConvertToUnits>().ToArray();
                         if (attributes.Length > 0)
                         {
-                            // Properties marked ConvertToUnits pass through Units.toMM before
+                            // Properties marked ConvertToUnits pass through Units.fromMM before
                             // being shown. NumericUpDown.Value throws if the result lies outside
                             // its Minimum and Maximum.
-                            val = Units.toMM(val);
+                            val = Units.fromMM(Convert.ToDouble(val));
                         }
 
                         nBox.Value = System.Convert.ToDecimal(val);
