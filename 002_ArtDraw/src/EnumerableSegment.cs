@@ -324,7 +324,7 @@ namespace ArtDraw
             var outVal = new EnumerableSegment();
             // Assigning through the property hooks the new list's OnChange to the copy, not to
             // this instance.
-            outVal.MidPoints = new HookedList<DPoint3D>(this.MidPoints);
+            outVal.MidPoints = new HookedList<DPoint3D>(this.MidPoints.Select(p => new DPoint3D(p)));
             return outVal;
         }
         #endregion
