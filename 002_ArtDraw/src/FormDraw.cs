@@ -3240,9 +3240,9 @@ namespace ArtDraw
                     rawDataNode.P2ArcNode = nodeMidPt;
                 prevNode = rawDataNode;
 
-                if ((isClosedShape) && (this.DrawingNodes.Count > 1) && (this.DrawingNodes[1].GetType() == typeof(DrawingNodeArcPoint)))
+                if ((isClosedShape) && (this.DrawingNodes.Count > 1) && (this.DrawingNodes[0].GetType() == typeof(DrawingNodeArcPoint)))
                 {
-                    rawDataNode.P1ArcNode = (DrawingNodeArcPoint)this.DrawingNodes[1];
+                    rawDataNode.P1ArcNode = (DrawingNodeArcPoint)this.DrawingNodes[0];
                 }
 
             }
