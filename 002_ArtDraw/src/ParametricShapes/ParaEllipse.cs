@@ -92,16 +92,16 @@ namespace ArtDraw.ParametricShapes
             {
                 DPoint2D center = new DPoint2D();
                 double r = Width / 2.0;
-                segs.Add(new DArc3D(center, r, 0, Math.PI * 2 / 3, true, Z));
-                segs.Add(new DArc3D(center, r, Math.PI * 2 / 3, -Math.PI * 2 / 3, true, Z));
-                segs.Add(new DArc3D(center, r, -Math.PI * 2 / 3, 0, true, Z));
+                segs.Add(new DArc3D(center, r, 0, Math.PI * 2 / 3, true, 0));
+                segs.Add(new DArc3D(center, r, Math.PI * 2 / 3, -Math.PI * 2 / 3, true, 0));
+                segs.Add(new DArc3D(center, r, -Math.PI * 2 / 3, 0, true, 0));
                 segs = OffsetSegments(ConvertRef(segs,ReferenceLocation.CC,targetRef));
             }
             else
             {
                 // Other ellipses become a closed run of straight lines, two per unit of width: a
-                // width of 10 gives 20 lines.
-                int numberOfSegments = (int)(Width*2);
+                // width of 10 gives 20 lines, and never fewer than three.
+                int numberOfSegments = Math.Max((int)(Width*2), 3);
                 double radiusX = Width / 2;
                 double radiusY = Height / 2;
                 if (MaintainRatio)
@@ -124,7 +124,7 @@ namespace ArtDraw.ParametricShapes
                         p1 = p2;
                         continue;
                     }
-                    segs.Add(new DLine3D(p1.X, p1.Y, Z, p2.X, p2.Y, Z));
+                    segs.Add(new DLine3D(p1.X, p1.Y, 0, p2.X, p2.Y, 0));
                     p1 = p2;
                 }
                 // Points are built around the centre, so they are moved from CC to the target
