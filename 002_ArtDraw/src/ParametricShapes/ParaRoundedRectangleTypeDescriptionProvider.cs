@@ -41,13 +41,13 @@ namespace ArtDraw.ParametricShapes
 
                 foreach (PropertyDescriptor pd in pdc)
                 {
-                    // When MatchingCorners is set, only TopRightRadius is kept of the four corner
+                    // When MatchingCorners is set, only TopLeftRadius is kept of the four corner
                     // radii and it stands for all of them; otherwise every property passes
                     // through.
-                    if (!_ots.MatchingCorners || (pd.Name != "TopLeftRadius" && pd.Name != "BottomRightRadius" && pd.Name != "BottomLeftRadius"))
+                    if (!_ots.MatchingCorners || (pd.Name != "TopRightRadius" && pd.Name != "BottomRightRadius" && pd.Name != "BottomLeftRadius"))
                     {
                         ParametricPropertyDescriptor pdNew = new ParametricPropertyDescriptor(pd);
-                        if (pd.Name == "TopRightRadius")
+                        if (pd.Name == "TopLeftRadius")
                             pdNew.DisplayName = _ots.MatchingCorners ? "Corner Radius" : null;
 
                         pdcNew.Add(pdNew);
