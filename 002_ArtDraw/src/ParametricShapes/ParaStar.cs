@@ -131,7 +131,7 @@ namespace ArtDraw.ParametricShapes
 					lastpoint = p;
 				else
 				{
-					edgeList.Add(new DLine3D(lastpoint.X, lastpoint.Y, this.Z, p.X, p.Y, this.Z));
+					edgeList.Add(new DLine3D(lastpoint.X, lastpoint.Y, 0.0, p.X, p.Y, 0.0));
 					lastpoint = p;
 				}
 			}
