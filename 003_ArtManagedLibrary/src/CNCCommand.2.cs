@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using CydeDor;
@@ -196,13 +197,11 @@ namespace ArtManagedLibrary
       case CNCCommandTypeEnum.MaterialSetting:
         return "Z11 W\"" + material + "\"";
       case CNCCommandTypeEnum.ThicknessSetting:
-        // The settings text ends with a quote that ParseCNCCommand's V and W patterns do not
-        // expect, so thickness and sheet size do not parse back from their own output.
+        // The settings text ends with a quote, which ParseCNCCommand's V and W patterns allow for.
         return "Z10 V" + thickness + "\"";
       case CNCCommandTypeEnum.SheetSizeSetting:
-        // The width goes after H and the height after W, while the parser reads H as height and W
-        // as width, so the two swap on a round trip.
-        return "Z3 H" + width + " W" + height + "\"";
+        // The height goes after H and the width after W, as the parser reads them.
+        return "Z3 H" + height + " W" + width + "\"";
       case CNCCommandTypeEnum.InvalidCommand:
         return text;
       default: throw new InvalidOperationException();
@@ -233,6 +232,10 @@ namespace ArtManagedLibrary
           {
             parameters.RemoveAt(i);
           }
+        }
+        if (parameters.Count == 0)
+        {
+          return;
         }
         //begin for real
         if (parameters[0] is string)
@@ -403,9 +406,8 @@ namespace ArtManagedLibrary
     {
       if (ctype == CNCCommandTypeEnum.InvalidCommand)
       {
-        // An invalid command always prints the same prefix, so all invalid commands are equal
-        // under Equals and share one hash code.
-        return "INVALID: ";
+        // An invalid command prints a prefix followed by its stored text.
+        return "INVALID: " + text;
       }
       return GetCommandText();
     }
@@ -446,7 +448,7 @@ namespace ArtManagedLibrary
       }
 
       //Look for (4) format pattern: Z10 V<THICKNESS>
-      Regex thicknessSettingRegex = new Regex(@"[zZ]10 [vV](?<THICKNESS>.+)");
+      Regex thicknessSettingRegex = new Regex(@"[zZ]10 [vV](?<THICKNESS>[^""]+)");
       if (thicknessSettingRegex.IsMatch(command))
       {
         string thicknessString = thicknessSettingRegex.Match(command).Groups["THICKNESS"].Value;
@@ -459,7 +461,7 @@ namespace ArtManagedLibrary
       }
 
       //Look for (5) format pattern: Z3 H<HEIGHT> W<WIDTH>
-      Regex sheetSizeSettingRegex = new Regex(@"[zZ]03? Hd*(?<HEIGHT>[0-9.-]+) Wd*(?<WIDTH>[0-9.-]+)");
+      Regex sheetSizeSettingRegex = new Regex(@"[zZ]0?3 Hd*(?<HEIGHT>[0-9.-]+) Wd*(?<WIDTH>[0-9.-]+)");
       if (sheetSizeSettingRegex.IsMatch(command))
       {
         Match m = sheetSizeSettingRegex.Match(command);
@@ -576,20 +578,19 @@ namespace ArtManagedLibrary
       //Look for (8) format pattern: G codes with X, Y, Z, I, J and F parameters
       string DIGORDEC = @"[0-9]+(\.[0-9]+)?|\.[0-9]+";
       string DIGORNEG = @"(\+|-){0,1}" + DIGORDEC;
-      // The repeated group requires all of G0/G1, X, Y, Z, I, J and F in that exact order, and it
-      // can match zero times. So a G line with only some axes still matches, but only the code
-      // number is taken and the axis fields stay null.
+      // Each of G0/G1, X, Y, Z, I, J and F is optional but must appear in that order, so a G line
+      // with only some axes fills in the fields it has and leaves the others null.
       Regex gRegex = new Regex(
         @"[gG](?<XCODE>" + DIGORNEG + @") (?<PARAMETERS>(" +
-          @"(" +
-        @"?<LINETYPE>[gG][01]) " +
-        @"[xX](?<XNUM>" + DIGORNEG + @") " +
-        @"[yY](?<YNUM>" + DIGORNEG + @") " +
-        @"[zZ](?<ZNUM>" + DIGORNEG + @") " +
-        @"[iI](?<INUM>" + DIGORNEG + @") " +
-        @"[jJ](?<JNUM>" + DIGORNEG + @") " +
-        @"[fF](?<FNUM>" + DIGORNEG + @")" +
-          ")*" +
+          @"((" +
+        @"?<LINETYPE>[gG][01]) )?" +
+        @"([xX](?<XNUM>" + DIGORNEG + @") ?)?" +
+        @"([yY](?<YNUM>" + DIGORNEG + @") ?)?" +
+        @"([zZ](?<ZNUM>" + DIGORNEG + @") ?)?" +
+        @"([iI](?<INUM>" + DIGORNEG + @") ?)?" +
+        @"([jJ](?<JNUM>" + DIGORNEG + @") ?)?" +
+        @"([fF](?<FNUM>" + DIGORNEG + @"))?" +
+          ")" +
         @")"
         );
       if (gRegex.IsMatch(command))
@@ -610,24 +611,24 @@ namespace ArtManagedLibrary
               cmd.primaryCodeNumber = group.Value;
               break;
             case "XNUM":
-              // double.Parse uses the current culture. Where the decimal separator is a comma,
-              // "1.5" does not parse as 1.5.
-              cmd.x = double.Parse(group.Value);
+              // The numbers are parsed with the invariant culture, so a dot is always the decimal
+              // separator.
+              cmd.x = double.Parse(group.Value, CultureInfo.InvariantCulture);
               break;
             case "YNUM":
-              cmd.y = double.Parse(group.Value);
+              cmd.y = double.Parse(group.Value, CultureInfo.InvariantCulture);
               break;
             case "ZNUM":
-              cmd.z = double.Parse(group.Value);
+              cmd.z = double.Parse(group.Value, CultureInfo.InvariantCulture);
               break;
             case "INUM":
-              cmd.i = double.Parse(group.Value);
+              cmd.i = double.Parse(group.Value, CultureInfo.InvariantCulture);
               break;
             case "JNUM":
-              cmd.j = double.Parse(group.Value);
+              cmd.j = double.Parse(group.Value, CultureInfo.InvariantCulture);
               break;
             case "FNUM":
-              cmd.feedRate = double.Parse(group.Value);
+              cmd.feedRate = double.Parse(group.Value, CultureInfo.InvariantCulture);
               break;
             }
           }
