@@ -388,8 +388,8 @@ namespace ArtManagedLibrary
 						LatestFCode = toolpathCommand;
 					}
 					if (toolpathCommand.CommandType == CNCCommandTypeEnum.GCode
-						&& (toolpathCommand.PrimaryCodeNumber == "00"
-						|| (toolpathCommand.PrimaryCodeNumber == "01"
+						&& (toolpathCommand.PrimaryCodeNumber == "G00"
+						|| (toolpathCommand.PrimaryCodeNumber == "G01"
 						&& toolpathCommand.X == null
 						&& toolpathCommand.Y == null
 						&& toolpathCommand.Z != null))
