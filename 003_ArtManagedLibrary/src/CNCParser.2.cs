@@ -56,7 +56,20 @@ namespace ArtManagedLibrary
 				}
 			}
 			if (this.backgroundWorker == null)
+			{
 				this.backgroundWorker = new BackgroundWorker();
+				// DoWork is added once, when the worker is created.
+				this.backgroundWorker.DoWork += delegate(object sender, DoWorkEventArgs e)
+				{
+					// The culture is set on the worker thread so numbers parse the same way there
+					// as in the rest of the program.
+					SettingsData.Globals.SetCulture();
+					String filename = Convert.ToString(e.Argument);
+					e.Result = SpawnBackgroundParser(filename);
+				};
+			}
+			else if (this.backgroundWorker.IsBusy)
+				return false;
 
 			if (this.backgroundWorker != null)
 			{
@@ -66,20 +79,18 @@ namespace ArtManagedLibrary
 				progressReporter.SetTitle(Art.UI.Language.Current.ConvertingToCnc);
 				progressReporter.SetDescription(cncFileName);
 
-				// DoWork and the completion and progress handlers are added on every call, so a
-				// second call on the same parser adds them again.
-				this.backgroundWorker.DoWork += delegate(object sender, DoWorkEventArgs e)
-				{
-					// The culture is set on the worker thread so numbers parse the same way there
-					// as in the rest of the program.
-					SettingsData.Globals.SetCulture();
-					String filename = Convert.ToString(e.Argument);
-					e.Result = SpawnBackgroundParser(filename);
-				};
+				// The completion and progress handlers are removed before being added, so a
+				// second call on the same parser does not add them again.
 				if (this.runWorkerCompleted != null)
+				{
+					this.backgroundWorker.RunWorkerCompleted -= runWorkerCompleted;
 					this.backgroundWorker.RunWorkerCompleted += runWorkerCompleted;
+				}
 				if (this.progressChanged != null)
+				{
+					this.backgroundWorker.ProgressChanged -= progressChanged;
 					this.backgroundWorker.ProgressChanged += progressChanged;
+				}
 				this.backgroundWorker.RunWorkerAsync(cncFileName);
 			}
 
