@@ -99,6 +99,10 @@ namespace ArtManagedLibrary
             {
                 this.m_backgroundWorker = new BackgroundWorker();
             }
+			if(this.m_backgroundWorker.IsBusy)
+			{
+				return false;
+			}
 
 			CaldaRen.IProgressReporter progressForm;
 			if(m_backgroundWorker != null)
@@ -108,15 +112,18 @@ namespace ArtManagedLibrary
 				progressForm = ProgressReporter.LinkToBW("CNCParserOLD", m_backgroundWorker);
 				progressForm.SetTitle("Loading CNC Input ...");
 				progressForm.SetDescription(cncFileName);
+				this.m_backgroundWorker.DoWork -= new System.ComponentModel.DoWorkEventHandler(m_backgroundWorker_DoWork);
 				this.m_backgroundWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(m_backgroundWorker_DoWork);
 				// runWorkerCompleted and progressChanged must be assigned before this call to be
 				// attached.
 				if(this.runWorkerCompleted != null)
 				{
+					this.m_backgroundWorker.RunWorkerCompleted -= this.runWorkerCompleted;
 					this.m_backgroundWorker.RunWorkerCompleted += this.runWorkerCompleted;
 				}
 				if(this.progressChanged != null)
 				{
+					this.m_backgroundWorker.ProgressChanged -= this.progressChanged;
 					this.m_backgroundWorker.ProgressChanged += this.progressChanged;
 				}
 				this.m_backgroundWorker.RunWorkerAsync(cncFileName);
