@@ -179,8 +179,7 @@ namespace ArtManagedLibrary
 	}
 	throw;
       }
-      if (null == this.m_backgroundWorker)
-	this.m_backgroundWorker = new BackgroundWorker();
+      this.m_backgroundWorker = new BackgroundWorker();
       if (null != this.m_backgroundWorker)
       {
 	this.m_backgroundWorker.WorkerReportsProgress = true;
@@ -1128,7 +1127,7 @@ namespace ArtManagedLibrary
 			textHeightChunk = totalTextChunk.Substring(j, heightEndIndex1 - j);
 			Height *= double.Parse(textHeightChunk);
 		      }
-		      else if (heightEndIndex1 == -1 && heightEndIndex2 != -1)
+		      else if (heightEndIndex2 != -1)
 		      {
 			textHeightChunk = totalTextChunk.Substring(j, heightEndIndex2 - j);
 			Height = double.Parse(textHeightChunk);
@@ -1365,7 +1364,7 @@ namespace ArtManagedLibrary
 		}
 	      }
 	      break;
-	    case "POINT":
+	    case "ELLIPSE":
 	      {
 		IList<DSegment2D> dArcs = new List<DSegment2D>();
 		double startParameter = (double)entity["41"];
@@ -1969,6 +1968,8 @@ namespace ArtManagedLibrary
     }
     private DxfEntity ComputeCircleInsert(double X, double Y, double Z, double xscale, double yscale, double zscale, double rotation, CydeDor.Vector3D insertionPoint, DxfEntity source)
     {
+      if (source.ContainsKey("40"))
+	source["40"] = (double)source["40"] * Math.Abs(xscale);
       if (source.ContainsKey("10"))
       {
 	double xLoc = (double)source["10"];
@@ -2009,6 +2010,15 @@ namespace ArtManagedLibrary
     }
     private DxfEntity ComputeArcInsert(double X, double Y, double Z, double xscale, double yscale, double zscale, double rotation, CydeDor.Vector3D insertionPoint, DxfEntity source)
     {
+      if (source.ContainsKey("40"))
+	source["40"] = (double)source["40"] * Math.Abs(xscale);
+      if (rotation != 0)
+      {
+	if (source.ContainsKey("50"))
+	  source["50"] = (double)source["50"] + rotation;
+	if (source.ContainsKey("51"))
+	  source["51"] = (double)source["51"] + rotation;
+      }
       if (source.ContainsKey("10"))
       {
 	double xLoc = (double)source["10"];
@@ -2343,10 +2353,10 @@ namespace ArtManagedLibrary
 	    double includedAngleInRadians = a.IncludedAngleInRadians;
 	    var v = a.Centre.ToVector2D();
 	    double radius = a.Radius;
-	    for (double angle = 0.0; angle < includedAngleInRadians; angle += step)
+	    for (double angle = 0.0; angle < Math.Abs(includedAngleInRadians); angle += step)
 	    {
-	      list.Add(v.X + (Math.Cos(startAngle + angle) * radius));
-	      list2.Add(v.Y + (Math.Sin(startAngle + angle) * radius));
+	      list.Add(v.X + (Math.Cos(startAngle + Math.Sign(includedAngleInRadians) * angle) * radius));
+	      list2.Add(v.Y + (Math.Sin(startAngle + Math.Sign(includedAngleInRadians) * angle) * radius));
 	    }
 
 	    var endAngle = a.EndAngleInRadians;
@@ -2448,11 +2458,11 @@ namespace ArtManagedLibrary
       // of the world Z axis in both x and y, world Y is crossed with it; otherwise world Z is. BV
       // completes the frame as extrusion × AV.
       if (Math.Abs(xC) < 0.015625 && Math.Abs(yC) < 0.015625)
-	AV = new Vector3D(0, 1, 0).Cross(newExtrusion);
+	AV = new Vector3D(0, 1, 0).Cross(newExtrusion).Normalized();
       else
-	AV = new Vector3D(0, 0, 1).Cross(newExtrusion);
+	AV = new Vector3D(0, 0, 1).Cross(newExtrusion).Normalized();
 
-      BV = newExtrusion.Cross(AV);
+      BV = newExtrusion.Cross(AV).Normalized();
     }
     private static void OutputShapeToDXF(StreamWriter output, ArtDataSet.Entity shape, double scale)
     {
