@@ -436,6 +436,7 @@ namespace ArtManagedLibrary
             // The worker is created once and reused. RunWorkerAsync throws
             // InvalidOperationException while the worker is still busy, so a new parse must wait
             // for ParsingCompleted.
+            bool newWorker = m_BackgroundWorker == null;
             if (m_BackgroundWorker == null)
                 m_BackgroundWorker = new BackgroundWorker();
             if (m_BackgroundWorker != null)
@@ -446,6 +447,7 @@ namespace ArtManagedLibrary
                 reporter.SetTitle("Import DXF");
                 reporter.SetDescription(dxfFileName);
 
+                if (newWorker)
                 m_BackgroundWorker.DoWork +=
                     delegate(object sender, DoWorkEventArgs e)
                     {
@@ -484,6 +486,7 @@ namespace ArtManagedLibrary
                             e.Result = parseSuccessful; // must return data for RunWorkerCompletedEventArgs
                         }
                     };
+                if (newWorker)
                 m_BackgroundWorker.RunWorkerCompleted +=
                     delegate(object sender, RunWorkerCompletedEventArgs e)
                     {
@@ -1851,7 +1854,7 @@ namespace ArtManagedLibrary
                         value = text.Substring(i, relative - i);
                         height *= double.Parse(value);
                     }
-                    else if (relative == -1 && end != -1)
+                    else if (end != -1)
                     {
                         value = text.Substring(i, end - i);
                         height = double.Parse(value);
@@ -2345,7 +2348,13 @@ namespace ArtManagedLibrary
                         break;
                     case 10:
                         ReadCoordinates(unknowns, i, 20, 30, out x, out y, out z);
-                        points.Add(new DPoint3D(x, y, z));
+                        x *= unitFactor;
+                        y *= unitFactor;
+                        z *= unitFactor;
+                        if (transpose)
+                            points.Add(new DPoint3D(transposeMatrixX.Times(x).Plus(transposeMatrixY.Times(y)).Plus(transposeMatrixZ.Times(z))));
+                        else
+                            points.Add(new DPoint3D(x, y, z));
                         break;
                     // These vectors are read only so that their codes are consumed.
                     case 210:
@@ -2442,10 +2451,11 @@ namespace ArtManagedLibrary
                                 {
                                     case 10:
                                         ReadCoordinates(unknowns, j, 20, 30, out x, out y, out z);
-                                        contentBasePoint = new DPoint3D(x, y, z);
+                                        contentBasePoint = new DPoint3D(x * unitFactor, y * unitFactor, z * unitFactor);
                                         break;
                                     case 41:
                                         double.TryParse(contextToken.Value, out textHeight);
+                                        textHeight *= unitFactor;
                                         unknowns.RemoveAt(j);
                                         break;
                                     case 42:
@@ -2454,6 +2464,7 @@ namespace ArtManagedLibrary
                                         break;
                                     case 44:
                                         double.TryParse(contextToken.Value, out boundaryHeight);
+                                        boundaryHeight *= unitFactor;
                                         unknowns.RemoveAt(j);
                                         break;
                                     case 290:
@@ -2474,7 +2485,7 @@ namespace ArtManagedLibrary
                                         break;
                                     case 12:
                                         ReadCoordinates(unknowns, j, 22, 32, out x, out y, out z);
-                                        textLocation = new DPoint3D(x, y, z);
+                                        textLocation = new DPoint3D(x * unitFactor, y * unitFactor, z * unitFactor);
                                         break;
                                     case 13:
                                         ReadCoordinates(unknowns, j, 23, 33, out x, out y, out z);
@@ -2529,7 +2540,7 @@ namespace ArtManagedLibrary
                                                 {
                                                     case 10:
                                                         ReadCoordinates(unknowns, l, 20, 30, out x, out y, out z);
-                                                        leaderEnd = new DPoint3D(x, y, z);
+                                                        leaderEnd = new DPoint3D(x * unitFactor, y * unitFactor, z * unitFactor);
                                                         break;
                                                     case 11:
                                                         ReadCoordinates(unknowns, l, 21, 31, out x, out y, out z);
@@ -2537,6 +2548,7 @@ namespace ArtManagedLibrary
                                                         break;
                                                     case 40:
                                                         double.TryParse(leaderToken.Value, out doglegLength);
+                                                        doglegLength *= unitFactor;
                                                         unknowns.RemoveAt(l);
                                                         break;
                                                     case 291:
@@ -2561,7 +2573,7 @@ namespace ArtManagedLibrary
                                                                 {
                                                                     case 10:
                                                                         ReadCoordinates(unknowns, m, 20, 30, out x, out y, out z);
-                                                                        lineStart = new DPoint3D(x, y, z);
+                                                                        lineStart = new DPoint3D(x * unitFactor, y * unitFactor, z * unitFactor);
                                                                         break;
                                                                     case 91:
                                                                         unknowns.RemoveAt(m);
@@ -3096,7 +3108,7 @@ namespace ArtManagedLibrary
                                         scaleZ,
                                         unitFactor,
                                         rotation,
-                                        transpose,
+                                        false,
                                         transposeMatrixX,
                                         transposeMatrixY,
                                         transposeMatrixZ,
@@ -3380,6 +3392,9 @@ namespace ArtManagedLibrary
             DPoint2D centre = new DPoint2D();
             double z = 0;
 
+            if (block.ContainsKey("Radius"))
+                block["Radius"] = (double)block["Radius"] * Math.Abs(scaleX);
+
             if (block.ContainsKey(CentreXKey))
             {
                 centre.X = (double)block[CentreXKey];
@@ -3434,6 +3449,16 @@ namespace ArtManagedLibrary
         {
             DPoint2D centre = new DPoint2D();
             double z = 0;
+
+            if (block.ContainsKey("Radius"))
+                block["Radius"] = (double)block["Radius"] * Math.Abs(scaleX);
+            if (rotation != 0)
+            {
+                if (block.ContainsKey("StartAngle"))
+                    block["StartAngle"] = (double)block["StartAngle"] + rotation;
+                if (block.ContainsKey("EndAngle"))
+                    block["EndAngle"] = (double)block["EndAngle"] + rotation;
+            }
 
             if (block.ContainsKey(CentreXKey))
             {
@@ -4109,10 +4134,10 @@ namespace ArtManagedLibrary
         {
             transposeMatrixZ = new Vector3D(extrusionX, extrusionY, extrusionZ);
             if (Math.Abs(extrusionX) < 1.0 / 64 && Math.Abs(extrusionY) < 1.0 / 64)
-                transposeMatrixX = new Vector3D(0, 1, 0).Cross(transposeMatrixZ);
+                transposeMatrixX = new Vector3D(0, 1, 0).Cross(transposeMatrixZ).Normalized();
             else
-                transposeMatrixX = new Vector3D(0, 0, 1).Cross(transposeMatrixZ);
-            transposeMatrixY = transposeMatrixZ.Cross(transposeMatrixX);
+                transposeMatrixX = new Vector3D(0, 0, 1).Cross(transposeMatrixZ).Normalized();
+            transposeMatrixY = transposeMatrixZ.Cross(transposeMatrixX).Normalized();
         }
 
         #endregion
