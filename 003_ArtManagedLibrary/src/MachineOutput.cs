@@ -87,8 +87,9 @@ namespace ArtManagedLibrary
 		/// </summary>
 		public void WriteMachineOutput(string cncFileName, string postProcessorFile, ExportModeEnum exportMode, bool commitToOutput)
 		{
-			if (bgwExportMachineOut == null)
-				bgwExportMachineOut = new BackgroundWorker();
+			if (bgwExportMachineOut != null)
+				bgwExportMachineOut.Dispose();
+			bgwExportMachineOut = new BackgroundWorker();
 			if (bgwExportMachineOut != null)
 			{
 				// hook up event handlers
@@ -254,7 +255,8 @@ namespace ArtManagedLibrary
 					}
 				case "JPOSITION_ARC_PREV":
 					{
-						currentPP.SetNextXYZ(null, null, currentPP.OutputTomm(val));
+						currentPP.SetNextIJKRB(
+							null, null, null, null, val);
 						return true;
 					}
 			}
@@ -311,6 +313,8 @@ namespace ArtManagedLibrary
 			ExportEntry ep = (ExportEntry)args.Argument;
 
 			LoadPostProcessor(ep.Alias());
+			haveUsedAutoInc = false;
+			autoIncFileIncrementBy = -1;
 
 			// get AutoInc ready if used
 			if (currentPP.IncFileEnabled)
@@ -1277,9 +1281,9 @@ namespace ArtManagedLibrary
 								sortedList[tempIndex][subListIndex].ToolpathIndex == current.ToolpathIndex)
 							{
 								sortedList[index].RemoveAt(subListInd);
-								sortedList.Insert(index, new List<AnnotatedGeometricData>());
-								sortedList[index].Add(current);
-								// The new group was inserted at this index, so the index is moved
+								sortedList.Insert(tempIndex, new List<AnnotatedGeometricData>());
+								sortedList[tempIndex].Add(current);
+								// The new group was inserted before this index, so the index is moved
 								// up to keep the outer loop on the original group.
 								index++;
 								handled = true;
@@ -1400,7 +1404,7 @@ namespace ArtManagedLibrary
 				double plungeZ = Math.Max(zStart, zSafe);
 				if (feedrateZE.HasValue)
 				{
-					currentPP.SetFeedrateXY(feedrateZE.Value);
+					currentPP.SetFeedrateZ(feedrateZE.Value);
 					currentPP.SetPrevXYZ();
 					currentPP.SetNextXYZ(null, null, plungeZ);
 					foreach (string pp_line in _ToolpathMachineCode(PPExportEvents.SubsequentRapid))
@@ -1418,7 +1422,7 @@ namespace ArtManagedLibrary
 				double plungeZ = Math.Max(zStart, zSafe);
 				if (feedrateZE.HasValue)
 				{
-					currentPP.SetFeedrateXY(feedrateZE.Value);
+					currentPP.SetFeedrateZ(feedrateZE.Value);
 					currentPP.SetPrevXYZ();
 					currentPP.SetNextXYZ(null, null, plungeZ);
 					foreach (string pp_line in _ToolpathMachineCode(PPExportEvents.SubsequentRapid))
