@@ -227,6 +227,7 @@ namespace ArtManagedLibrary
         decimalPlaces = postProcessorSettings.SpindleRPMMaxDecimals;
         trailingZeroes = postProcessorSettings.SpindleRPMShowTrailingZ;
         Modal = postProcessorSettings.ModalSpindleSpeed;
+        MetricValue = false;
 
         // Text before "$1" becomes Prefix and text after it becomes Postfix. A block without "$1"
         // splits into one part, which is used as both.
@@ -362,7 +363,7 @@ namespace ArtManagedLibrary
           output = LastOutput - val;
 
         // change the last output
-        if ((UpdateLastOnOutput) && output != 0.0)    // note this.Next is not changed, so incremental moves do not accumulate
+        if ((UpdateLastOnOutput) && (output != 0.0 || Relativity == CoordRelativity.Absolute))    // note this.Next is not changed, so incremental moves do not accumulate
           SetLastOutput(val, false);
       }
 
