@@ -32,7 +32,7 @@ namespace ArtManagedLibrary.OldDXF
     public static string Z2CODE = "31";
     public static string Z3CODE = "32";
     public static string Z4CODE = "33";
-    public static string FlagCODE = "20";
+    public static string FlagCODE = "70";
 
     public static string HEADERCODE = "3DFACE";
 
@@ -147,9 +147,9 @@ namespace ArtManagedLibrary.OldDXF
       if (x1Flag == false)
         return String.Empty;
       // Each group is the code on one line and the value on the next, each ended by
-      // Environment.NewLine. double.ToString() formats with the current culture's number format.
+      // Environment.NewLine. Doubles are formatted with the invariant culture's number format.
       return X1CODE + System.Environment.NewLine +
-        x1.ToString() + System.Environment.NewLine;
+        x1.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ X2
@@ -175,7 +175,7 @@ namespace ArtManagedLibrary.OldDXF
       if (x2Flag == false)
         return String.Empty;
       return X2CODE + System.Environment.NewLine +
-        x2.ToString() + System.Environment.NewLine;
+        x2.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ X3
@@ -201,7 +201,7 @@ namespace ArtManagedLibrary.OldDXF
       if (x3Flag == false)
         return String.Empty;
       return X3CODE + System.Environment.NewLine +
-        x3.ToString() + System.Environment.NewLine;
+        x3.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ X4
@@ -227,7 +227,7 @@ namespace ArtManagedLibrary.OldDXF
       if (x4Flag == false)
         return String.Empty;
       return X4CODE + System.Environment.NewLine +
-        x4.ToString() + System.Environment.NewLine;
+        x4.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Y1
@@ -253,7 +253,7 @@ namespace ArtManagedLibrary.OldDXF
       if (y1Flag == false)
         return String.Empty;
       return Y1CODE + System.Environment.NewLine +
-        y1.ToString() + System.Environment.NewLine;
+        y1.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Y2
@@ -279,7 +279,7 @@ namespace ArtManagedLibrary.OldDXF
       if (y2Flag == false)
         return String.Empty;
       return Y2CODE + System.Environment.NewLine +
-        y2.ToString() + System.Environment.NewLine;
+        y2.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Y3
@@ -305,7 +305,7 @@ namespace ArtManagedLibrary.OldDXF
       if (y3Flag == false)
         return String.Empty;
       return Y3CODE + System.Environment.NewLine +
-        y3.ToString() + System.Environment.NewLine;
+        y3.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Y4
@@ -331,7 +331,7 @@ namespace ArtManagedLibrary.OldDXF
       if (y4Flag == false)
         return String.Empty;
       return Y4CODE + System.Environment.NewLine +
-        y4.ToString() + System.Environment.NewLine;
+        y4.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Z1
@@ -357,7 +357,7 @@ namespace ArtManagedLibrary.OldDXF
       if (z1Flag == false)
         return String.Empty;
       return Z1CODE + System.Environment.NewLine +
-        z1.ToString() + System.Environment.NewLine;
+        z1.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Z2
@@ -383,7 +383,7 @@ namespace ArtManagedLibrary.OldDXF
       if (z2Flag == false)
         return String.Empty;
       return Z2CODE + System.Environment.NewLine +
-        z2.ToString() + System.Environment.NewLine;
+        z2.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Z3
@@ -409,7 +409,7 @@ namespace ArtManagedLibrary.OldDXF
       if (z3Flag == false)
         return String.Empty;
       return Z3CODE + System.Environment.NewLine +
-        z3.ToString() + System.Environment.NewLine;
+        z3.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Z4
@@ -435,7 +435,7 @@ namespace ArtManagedLibrary.OldDXF
       if (z4Flag == false)
         return String.Empty;
       return Z4CODE + System.Environment.NewLine +
-        z4.ToString() + System.Environment.NewLine;
+        z4.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
     }
     //--------------------
     // ------ Flag
