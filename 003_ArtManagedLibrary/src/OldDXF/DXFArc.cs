@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CydeDor;
 
 namespace ArtManagedLibrary.OldDXF
@@ -71,9 +72,9 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isRadius)
 				return string.Empty;
 
-			// double.ToString() follows the current culture, so the decimal separator written
-			// depends on the machine settings.
-			return RadiusCODE + Environment.NewLine + fRadius.ToString() + Environment.NewLine;
+			// Values are formatted with the invariant culture, so the decimal separator written
+			// does not depend on the machine settings.
+			return RadiusCODE + Environment.NewLine + fRadius.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public bool hasCentreX()
@@ -99,7 +100,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isCentreX)
 				return string.Empty;
 
-			return CentreXCODE + Environment.NewLine + fCentreX.ToString() + Environment.NewLine;
+			return CentreXCODE + Environment.NewLine + fCentreX.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public bool hasCentreY()
@@ -125,7 +126,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isCentreY)
 				return string.Empty;
 
-			return CentreYCODE + Environment.NewLine + fCentreY.ToString() + Environment.NewLine;
+			return CentreYCODE + Environment.NewLine + fCentreY.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasCentreZ()
 		{
@@ -150,7 +151,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isCentreZ)
 				return string.Empty;
 
-			return CentreZCODE + Environment.NewLine + fCentreZ.ToString() + Environment.NewLine;
+			return CentreZCODE + Environment.NewLine + fCentreZ.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public bool hasStartAngle()
@@ -176,7 +177,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isStartAngle)
 				return string.Empty;
 
-			return StartAngleCODE + Environment.NewLine + fStartAngle.ToString() + Environment.NewLine;
+			return StartAngleCODE + Environment.NewLine + fStartAngle.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public bool hasEndAngle()
@@ -202,7 +203,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isEndAngle)
 				return string.Empty;
 
-			return EndAngleCODE + Environment.NewLine + fEndAngle.ToString() + Environment.NewLine;
+			return EndAngleCODE + Environment.NewLine + fEndAngle.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public override Bounds Bounds
