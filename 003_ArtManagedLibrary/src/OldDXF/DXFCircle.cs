@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CydeDor;
 
 namespace ArtManagedLibrary.OldDXF
@@ -60,7 +61,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isRadius)
 				return string.Empty;
 
-			return RadiusCODE + Environment.NewLine + fRadius.ToString() + Environment.NewLine;
+			return RadiusCODE + Environment.NewLine + fRadius.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public bool hasCentreX()
@@ -86,7 +87,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isCentreX)
 				return string.Empty;
 
-			return CentreXCODE + Environment.NewLine + fCentreX.ToString() + Environment.NewLine;
+			return CentreXCODE + Environment.NewLine + fCentreX.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public bool hasCentreY()
@@ -112,7 +113,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isCentreY)
 				return string.Empty;
 
-			return CentreYCODE + Environment.NewLine + fCentreY.ToString() + Environment.NewLine;
+			return CentreYCODE + Environment.NewLine + fCentreY.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasCentreZ()
 		{
@@ -137,7 +138,7 @@ namespace ArtManagedLibrary.OldDXF
 			if (!isCentreZ)
 				return string.Empty;
 
-			return CentreZCODE + Environment.NewLine + fCentreZ.ToString() + Environment.NewLine;
+			return CentreZCODE + Environment.NewLine + fCentreZ.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 
 		public override Bounds Bounds
