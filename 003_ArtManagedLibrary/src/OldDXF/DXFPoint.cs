@@ -54,15 +54,15 @@ namespace ArtManagedLibrary.OldDXF
 
 		/// <summary>
 		/// Writes a code line and then a value line. For example, x = 2.5 gives "10" and then
-		/// "2.5", each ending in Environment.NewLine. ToString follows the current culture, so the
-		/// decimal separator depends on it.
+		/// "2.5", each ending in Environment.NewLine. ToString uses the invariant culture, so the
+		/// decimal separator is always a point.
 		/// </summary>
 		public  string    getXDXF()
 		{
 			if( !hasXFlag )
 				return string.Empty;
 			return
-				DXFPoint.XCODE + System.Environment.NewLine + xVal.ToString() + System.Environment.NewLine;
+				DXFPoint.XCODE + System.Environment.NewLine + xVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasY()
@@ -87,7 +87,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasYFlag )
 				return string.Empty;
 			return
-				DXFPoint.YCODE + System.Environment.NewLine + yVal.ToString() + System.Environment.NewLine;
+				DXFPoint.YCODE + System.Environment.NewLine + yVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasZ()
@@ -112,7 +112,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasZFlag )
 				return string.Empty;
 			return
-				DXFPoint.ZCODE + System.Environment.NewLine + zVal.ToString() + System.Environment.NewLine;
+				DXFPoint.ZCODE + System.Environment.NewLine + zVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasPdModeOrientation()
@@ -137,7 +137,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasPdModeOrientationFlag )
 				return string.Empty;
 			return
-				DXFPoint.PdModeOrientationCODE + System.Environment.NewLine + pdModeOrientationVal.ToString() + System.Environment.NewLine;
+				DXFPoint.PdModeOrientationCODE + System.Environment.NewLine + pdModeOrientationVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		/// <summary>
