@@ -52,18 +52,14 @@ namespace ArtManagedLibrary.OldDXF
             // The sign is flipped because running a segment the other way turns its arc to the
             // opposite side.
             double previous = -v.getBulge();
-            v.setBulge( verticies[verticies.Count - 1].getBulge() );
             List<DXFVertex> newvertlist = new List<DXFVertex>();
-            // The first vertex is added here and again by the loop below, so the new list holds
-            // one more vertex than the old one.
-            newvertlist.Add( v );
 
-            foreach ( DXFVertex vert in verticies )
+            for ( int i = verticies.Count - 1; i >= 0; i-- )
             {
-                v = vert;
+                v = verticies[i];
                 double temp = -v.getBulge();
-                // Each vertex takes the negated bulge of the vertex before it, shifting every
-                // bulge one place along with the segment it shapes.
+                // Walking backwards, each vertex takes the negated bulge of the vertex visited
+                // before it, shifting every bulge one place along with the segment it shapes.
                 v.setBulge( previous );
                 previous = temp;
                 newvertlist.Add( v );
