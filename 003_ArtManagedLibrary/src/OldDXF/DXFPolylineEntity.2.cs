@@ -80,8 +80,8 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
             // Each field is written as its code line and then its value line; the value takes the
-            // current culture's number format.
-            return XCODE + Environment.NewLine + x + Environment.NewLine;
+            // invariant culture's number format.
+            return XCODE + Environment.NewLine + x.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasY()
@@ -108,7 +108,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return YCODE + Environment.NewLine + y + Environment.NewLine;
+            return YCODE + Environment.NewLine + y.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasZ()
@@ -135,7 +135,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return ZCODE + Environment.NewLine + z + Environment.NewLine;
+            return ZCODE + Environment.NewLine + z.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasMeshMCount()
@@ -162,7 +162,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return MeshMCountCODE + Environment.NewLine + meshMCount + Environment.NewLine;
+            return MeshMCountCODE + Environment.NewLine + meshMCount.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasMeshNCount()
@@ -189,7 +189,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return MeshNCountCODE + Environment.NewLine + meshNCount + Environment.NewLine;
+            return MeshNCountCODE + Environment.NewLine + meshNCount.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasMDensity()
@@ -215,7 +215,7 @@ namespace ArtManagedLibrary.OldDXF
             {
                 return string.Empty;
             }
-            return MDensityCODE + Environment.NewLine + mDensity + Environment.NewLine;
+            return MDensityCODE + Environment.NewLine + mDensity.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasNDensity()
@@ -242,7 +242,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return NDensityCODE + Environment.NewLine + nDensity + Environment.NewLine;
+            return NDensityCODE + Environment.NewLine + nDensity.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasDefaultStartWidth()
@@ -268,7 +268,7 @@ namespace ArtManagedLibrary.OldDXF
             {
                 return string.Empty;
             }
-            return DefaultStartWidthCODE + Environment.NewLine + defaultStartWidth + Environment.NewLine;
+            return DefaultStartWidthCODE + Environment.NewLine + defaultStartWidth.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasDefaultEndWidth()
@@ -294,7 +294,7 @@ namespace ArtManagedLibrary.OldDXF
             {
                 return string.Empty;
             }
-            return DefaultEndWidthCODE + Environment.NewLine + defaultEndWidth + Environment.NewLine;
+            return DefaultEndWidthCODE + Environment.NewLine + defaultEndWidth.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasSmoothing()
@@ -320,7 +320,7 @@ namespace ArtManagedLibrary.OldDXF
             {
                 return string.Empty;
             }
-            return SmoothingCODE + Environment.NewLine + smoothing + Environment.NewLine;
+            return SmoothingCODE + Environment.NewLine + smoothing.ToString( System.Globalization.CultureInfo.InvariantCulture ) + Environment.NewLine;
         }
 
         public bool hasFlag()
