@@ -42,16 +42,14 @@ namespace ArtManagedLibrary.OldDXF
 		public static string DefaultStartWidthCODE = "40";
 		public static string DefaultEndWidthCODE = "41";
 		/// <summary>
-		/// Shares code 72 with MeshNCountCODE. When both are set, two pairs with code 72 are
-		/// written and only their order tells them apart.
+		/// Smoothing type, written under its own code 75.
 		/// </summary>
-		public static string SmoothingCODE = "72";
+		public static string SmoothingCODE = "75";
 		public static string FlagCODE = "70";
 		/// <summary>
-		/// Shares code 71 with MeshMCountCODE in the same way. When both are set, two pairs with
-		/// code 71 appear.
+		/// Vertices-follow flag, written under its own code 66.
 		/// </summary>
-		public static string VerticiesFlagCODE = "71";
+		public static string VerticiesFlagCODE = "66";
 
 		public static string HEADERCODE = "POLYLINE";
 
@@ -91,14 +89,14 @@ namespace ArtManagedLibrary.OldDXF
 
 		/// <summary>
 		/// Writes a code line and then a value line, each ending in Environment.NewLine. Number
-		/// text follows the current culture.
+		/// text uses the invariant culture.
 		/// </summary>
 		public  string    getXDXF()
 		{
 			if( !hasXFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.XCODE + System.Environment.NewLine + xVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.XCODE + System.Environment.NewLine + xVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasY()
@@ -123,7 +121,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasYFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.YCODE + System.Environment.NewLine + yVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.YCODE + System.Environment.NewLine + yVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasZ()
@@ -148,7 +146,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasZFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.ZCODE + System.Environment.NewLine + zVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.ZCODE + System.Environment.NewLine + zVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasMeshMCount()
@@ -177,7 +175,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasMeshMCountFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.MeshMCountCODE + System.Environment.NewLine + meshMCountVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.MeshMCountCODE + System.Environment.NewLine + meshMCountVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasMeshNCount()
@@ -202,7 +200,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasMeshNCountFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.MeshNCountCODE + System.Environment.NewLine + meshNCountVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.MeshNCountCODE + System.Environment.NewLine + meshNCountVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasMDensity()
@@ -227,7 +225,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasMDensityFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.MDensityCODE + System.Environment.NewLine + mDensityVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.MDensityCODE + System.Environment.NewLine + mDensityVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasNDensity()
@@ -252,7 +250,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasNDensityFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.NDensityCODE + System.Environment.NewLine + nDensityVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.NDensityCODE + System.Environment.NewLine + nDensityVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasDefaultStartWidth()
@@ -277,7 +275,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasDefaultStartWidthFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.DefaultStartWidthCODE + System.Environment.NewLine + defaultStartWidthVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.DefaultStartWidthCODE + System.Environment.NewLine + defaultStartWidthVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasDefaultEndWidth()
@@ -302,7 +300,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasDefaultEndWidthFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.DefaultEndWidthCODE + System.Environment.NewLine + defaultEndWidthVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.DefaultEndWidthCODE + System.Environment.NewLine + defaultEndWidthVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasSmoothing()
@@ -327,7 +325,7 @@ namespace ArtManagedLibrary.OldDXF
 			if( !hasSmoothingFlag )
 				return string.Empty;
 			return
-				DXFPolylineEntity.SmoothingCODE + System.Environment.NewLine + smoothingVal.ToString() + System.Environment.NewLine;
+				DXFPolylineEntity.SmoothingCODE + System.Environment.NewLine + smoothingVal.ToString( System.Globalization.CultureInfo.InvariantCulture ) + System.Environment.NewLine;
 		}
 
 		public bool hasFlag()
@@ -392,8 +390,8 @@ namespace ArtManagedLibrary.OldDXF
 		protected override string getExtendedDXF()
 		{
 			// The write order differs from the field order: smoothing comes before the two widths.
-			// With every value set, the codes come out as 10, 20, 30, 71, 72, 73, 74, 72, 40, 41,
-			// 70, 71.
+			// With every value set, the codes come out as 10, 20, 30, 71, 72, 73, 74, 75, 40, 41,
+			// 70, 66.
 			return
 				getXDXF() +
 				getYDXF() +
