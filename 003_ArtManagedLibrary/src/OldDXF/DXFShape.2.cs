@@ -35,39 +35,39 @@ xValue,yValue,zValue); } return new CydeDor.Bounds(xValue,yValue,0,xValue,yValue
 public bool hasX() { return xSet; } public double getX() { return xValue; } private bool xSet; private double xValue;
 public void setX(double val) { xSet=true; xValue=val; dxfFresh=false; }
 /// <summary>
-/// Formats with the current culture's ToString, so the decimal separator follows the thread
-/// culture.
+/// Formats with the invariant culture, so the decimal separator is always a period whatever the
+/// thread culture.
 /// </summary>
-public string getXDXF() { if (!xSet) { return ""; } return XCODE+System.Environment.NewLine+xValue.ToString()+
+public string getXDXF() { if (!xSet) { return ""; } return XCODE+System.Environment.NewLine+xValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+
                 System.Environment.NewLine; }
 public bool hasY() { return ySet; } public double getY() { return yValue; } private bool ySet; private double yValue;
 public void setY(double val) { ySet=true; yValue=val; dxfFresh=false; }
-public string getYDXF() { if (!ySet) { return ""; } return YCODE+System.Environment.NewLine+yValue.ToString()+
+public string getYDXF() { if (!ySet) { return ""; } return YCODE+System.Environment.NewLine+yValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+
                 System.Environment.NewLine; }
 public bool hasZ() { return zSet; } public double getZ() { return zValue; } private bool zSet; private double zValue;
 public void setZ(double val) { zSet=true; zValue=val; dxfFresh=false; }
-public string getZDXF() { if (!zSet) { return ""; } return ZCODE+System.Environment.NewLine+zValue.ToString()+
+public string getZDXF() { if (!zSet) { return ""; } return ZCODE+System.Environment.NewLine+zValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+
                 System.Environment.NewLine; }
 public bool hasSize() { return sizeSet; } public double getSize() { return sizeValue; }
 private bool sizeSet; private double sizeValue;
 public void setSize(double val) { sizeSet=true; sizeValue=val; dxfFresh=false; }
-public string getSizeDXF() { if (!sizeSet) { return ""; } return SizeCODE+System.Environment.NewLine+sizeValue.ToString()+
+public string getSizeDXF() { if (!sizeSet) { return ""; } return SizeCODE+System.Environment.NewLine+sizeValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+
                 System.Environment.NewLine; }
 public bool hasRelativeXScale() { return relativeXScaleSet; } public double getRelativeXScale() { return relativeXScaleValue; } 
 private bool relativeXScaleSet; private double relativeXScaleValue;
 public void setRelativeXScale(double val) { relativeXScaleSet=true; relativeXScaleValue=val; dxfFresh=false; }
 public string getRelativeXScaleDXF() { if (!relativeXScaleSet) { return ""; } return RelativeXScaleCODE+
-                System.Environment.NewLine+relativeXScaleValue.ToString()+System.Environment.NewLine; }
+                System.Environment.NewLine+relativeXScaleValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+System.Environment.NewLine; }
 public bool hasRotationalAngle() { return rotationalAngleSet; } public double getRotationalAngle() { return rotationalAngleValue; } 
 private bool rotationalAngleSet; private double rotationalAngleValue;
 public void setRotationalAngle(double val) { rotationalAngleSet=true; rotationalAngleValue=val; dxfFresh=false; }
 public string getRotationalAngleDXF() { if (!rotationalAngleSet) { return ""; } return RotationalAngleCODE+
-                System.Environment.NewLine+rotationalAngleValue.ToString()+System.Environment.NewLine; }
+                System.Environment.NewLine+rotationalAngleValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+System.Environment.NewLine; }
 public bool hasObliqueAngle() { return obliqueAngleSet; } public double getObliqueAngle() { return obliqueAngleValue; } 
 private bool obliqueAngleSet; private double obliqueAngleValue;
 public void setObliqueAngle(double val) { obliqueAngleSet=true; obliqueAngleValue=val; dxfFresh=false; }
 public string getObliqueAngleDXF() { if (!obliqueAngleSet) { return ""; } return ObliqueAngleCODE+
-                System.Environment.NewLine+obliqueAngleValue.ToString()+System.Environment.NewLine; }
+                System.Environment.NewLine+obliqueAngleValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+System.Environment.NewLine; }
 /// <summary>
 /// Writes each set property as a code line followed by a value line, always in this order: name, X,
 /// Y, Z, size, X scale, rotation, oblique angle. Unset properties add nothing, so a fresh shape
