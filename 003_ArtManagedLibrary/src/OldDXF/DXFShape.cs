@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CydeDor;
 
 namespace ArtManagedLibrary.OldDXF
@@ -119,8 +120,8 @@ namespace ArtManagedLibrary.OldDXF
 		public string getXDXF()
 		{
 			if (xVal == false) return "";
-			// double.ToString() follows the current culture, so 2.5 can come out as "2,5".
-			return XCODE + System.Environment.NewLine + x.ToString() + System.Environment.NewLine;
+			// Values are written with the invariant culture, so 2.5 always comes out as "2.5".
+			return XCODE + System.Environment.NewLine + x.ToString(CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasY()
@@ -143,7 +144,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getYDXF()
 		{
 			if (yVal == false) return "";
-			return YCODE + System.Environment.NewLine + y.ToString() + System.Environment.NewLine;
+			return YCODE + System.Environment.NewLine + y.ToString(CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasZ()
@@ -166,7 +167,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getZDXF()
 		{
 			if (zVal == false) return "";
-			return ZCODE + System.Environment.NewLine + z.ToString() + System.Environment.NewLine;
+			return ZCODE + System.Environment.NewLine + z.ToString(CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasSize()
@@ -189,7 +190,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getSizeDXF()
 		{
 			if (sizeVal == false) return "";
-			return SizeCODE + System.Environment.NewLine + size.ToString() + System.Environment.NewLine;
+			return SizeCODE + System.Environment.NewLine + size.ToString(CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasRelativeXScale()
@@ -212,7 +213,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getRelativeXScaleDXF()
 		{
 			if (relXscaleVal == false) return "";
-			return RelativeXScaleCODE + System.Environment.NewLine + relativeXscale.ToString() + System.Environment.NewLine;
+			return RelativeXScaleCODE + System.Environment.NewLine + relativeXscale.ToString(CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasRotationalAngle()
@@ -235,7 +236,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getRotationalAngleDXF()
 		{
 			if(rotAngleVal == false) return "";
-			return RotationalAngleCODE + System.Environment.NewLine + rotationalAngle.ToString() + System.Environment.NewLine;
+			return RotationalAngleCODE + System.Environment.NewLine + rotationalAngle.ToString(CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasObliqueAngle()
@@ -258,7 +259,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getObliqueAngleDXF()
 		{
 			if(oblObliqueVal == false) return "";
-			return ObliqueAngleCODE + System.Environment.NewLine + obliqueAngle.ToString() + System.Environment.NewLine;
+			return ObliqueAngleCODE + System.Environment.NewLine + obliqueAngle.ToString(CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		/// <summary>
