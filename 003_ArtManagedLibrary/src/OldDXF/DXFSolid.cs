@@ -100,8 +100,8 @@ namespace ArtManagedLibrary.OldDXF
 		public string getX1DXF()
 		{
 			if(x1Val == false) return "";
-			// Formatted with the current culture, like every value in this class.
-			return X1CODE + System.Environment.NewLine + x1.ToString() + System.Environment.NewLine;
+			// Formatted with the invariant culture, like every value in this class.
+			return X1CODE + System.Environment.NewLine + x1.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasX2()
@@ -124,7 +124,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getX2DXF()
 		{
 			if(x2Val == false) return "";
-			return X2CODE + System.Environment.NewLine + x2.ToString() + System.Environment.NewLine;
+			return X2CODE + System.Environment.NewLine + x2.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasX3()
@@ -147,7 +147,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getX3DXF()
 		{
 			if(x3Val == false) return "";
-			return X3CODE + System.Environment.NewLine + x3.ToString() + System.Environment.NewLine;
+			return X3CODE + System.Environment.NewLine + x3.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasX4()
@@ -170,7 +170,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getX4DXF()
 		{
 			if(x4Val == false) return "";
-			return X4CODE + System.Environment.NewLine + x4.ToString() + System.Environment.NewLine;
+			return X4CODE + System.Environment.NewLine + x4.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasY1()
@@ -193,7 +193,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getY1DXF()
 		{
 			if(y1Val == false) return "";
-			return Y1CODE + System.Environment.NewLine + y1.ToString() + System.Environment.NewLine;
+			return Y1CODE + System.Environment.NewLine + y1.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasY2()
@@ -216,7 +216,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getY2DXF()
 		{
 			if(y2Val == false) return "";
-			return Y2CODE + System.Environment.NewLine + y2.ToString() + System.Environment.NewLine;
+			return Y2CODE + System.Environment.NewLine + y2.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasY3()
@@ -239,7 +239,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getY3DXF()
 		{
 			if(y3Val == false) return "";
-			return Y3CODE + System.Environment.NewLine + y3.ToString() + System.Environment.NewLine;
+			return Y3CODE + System.Environment.NewLine + y3.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasY4()
@@ -262,7 +262,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getY4DXF()
 		{
 			if(y4Val == false) return "";
-			return Y4CODE + System.Environment.NewLine + y4.ToString() + System.Environment.NewLine;
+			return Y4CODE + System.Environment.NewLine + y4.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasZ1()
@@ -285,7 +285,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getZ1DXF()
 		{
 			if(z1Val == false) return "";
-			return Z1CODE + System.Environment.NewLine + z1.ToString() + System.Environment.NewLine;
+			return Z1CODE + System.Environment.NewLine + z1.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 		public bool hasZ2()
 		{
@@ -307,7 +307,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getZ2DXF()
 		{
 			if(z2Val == false) return "";
-			return Z2CODE + System.Environment.NewLine + z2.ToString() + System.Environment.NewLine;
+			return Z2CODE + System.Environment.NewLine + z2.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasZ3()
@@ -330,7 +330,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getZ3DXF()
 		{
 			if(z3Val == false) return "";
-			return Z3CODE + System.Environment.NewLine + z3.ToString() + System.Environment.NewLine;
+			return Z3CODE + System.Environment.NewLine + z3.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 		public bool hasZ4()
@@ -353,7 +353,7 @@ namespace ArtManagedLibrary.OldDXF
 		public string getZ4DXF()
 		{
 			if(z4Val == false) return "";
-			return Z4CODE + System.Environment.NewLine + z4.ToString() + System.Environment.NewLine;
+			return Z4CODE + System.Environment.NewLine + z4.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
 		}
 
 
