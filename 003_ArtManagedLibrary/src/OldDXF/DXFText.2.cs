@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using CydeDor;
 
 namespace ArtManagedLibrary.OldDXF {
@@ -11,29 +12,29 @@ namespace ArtManagedLibrary.OldDXF {
 	[CLSCompliant(false)]
 	public class DXFText : DXFEntity {
 		/// <summary>
-		/// Group codes are stored with their own trailing CRLF. The DXF getters add
-		/// Environment.NewLine after them, so each code line is followed by a blank line before its
+		/// Group codes are stored without a line ending. The DXF getters add
+		/// Environment.NewLine after them, so each code line is followed directly by its
 		/// value.
 		/// </summary>
-		public static string XCODE = "  10\r\n";
-		public static string YCODE = "  20\r\n";
-		public static string ZCODE = "  30\r\n";
-		public static string AlignmentPointXCODE = "  11\r\n";
-		public static string AlignmentPointYCODE = "  21\r\n";
-		public static string AlignmentPointZCODE = "  31\r\n";
-		public static string HeightCODE = "  40\r\n";
-		public static string TextCODE = "   1\r\n";
-		public static string TextStyleNameCODE = "   7\r\n";
-		public static string RelativeXScaleCODE = "  41\r\n";
-		public static string RotationalAngleCODE = "  50\r\n";
-		public static string ObliqueAngleCODE = "  51\r\n";
-		public static string TextGenerationFlagsCODE = "  71\r\n";
-		public static string HorizontalJustificationCODE = "  72\r\n";
+		public static string XCODE = "  10";
+		public static string YCODE = "  20";
+		public static string ZCODE = "  30";
+		public static string AlignmentPointXCODE = "  11";
+		public static string AlignmentPointYCODE = "  21";
+		public static string AlignmentPointZCODE = "  31";
+		public static string HeightCODE = "  40";
+		public static string TextCODE = "   1";
+		public static string TextStyleNameCODE = "   7";
+		public static string RelativeXScaleCODE = "  41";
+		public static string RotationalAngleCODE = "  50";
+		public static string ObliqueAngleCODE = "  51";
+		public static string TextGenerationFlagsCODE = "  71";
+		public static string HorizontalJustificationCODE = "  72";
 		/// <summary>
 		/// This code has one leading space, not the two the other two-digit codes use. Readers that
 		/// trim lines still match it.
 		/// </summary>
-		public static string VerticalJustificationCODE = " 73\r\n";
+		public static string VerticalJustificationCODE = " 73";
 
 		/// <summary>
 		/// Passed to the base constructor as the entity's header line.
@@ -102,9 +103,9 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getXDXF() {
 			if (!xIsSet)
 				return "";
-			// The value is turned into text with the current culture. Under a culture that uses a
-			// comma decimal separator, 1.5 is written as "1,5".
-			return XCODE + Environment.NewLine + x + Environment.NewLine;
+			// The value is turned into text with the invariant culture, so 1.5 is always written
+			// as "1.5".
+			return XCODE + Environment.NewLine + x.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasY() { return yIsSet; }
 		public double getY() { return y; }
@@ -112,7 +113,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getYDXF() {
 			if (!yIsSet)
 				return "";
-			return YCODE + Environment.NewLine + y + Environment.NewLine;
+			return YCODE + Environment.NewLine + y.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasZ() { return zIsSet; }
 		public double getZ() { return z; }
@@ -120,7 +121,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getZDXF() {
 			if (!zIsSet)
 				return "";
-			return ZCODE + Environment.NewLine + z + Environment.NewLine;
+			return ZCODE + Environment.NewLine + z.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasAlignmentPointX() { return alignmentPointXIsSet; }
 		public double getAlignmentPointX() { return alignmentPointX; }
@@ -128,7 +129,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getAlignmentPointXDXF() {
 			if (!alignmentPointXIsSet)
 				return "";
-			return AlignmentPointXCODE + Environment.NewLine + alignmentPointX + Environment.NewLine;
+			return AlignmentPointXCODE + Environment.NewLine + alignmentPointX.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasAlignmentPointY() { return alignmentPointYIsSet; }
 		public double getAlignmentPointY() { return alignmentPointY; }
@@ -136,7 +137,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getAlignmentPointYDXF() {
 			if (!alignmentPointYIsSet)
 				return "";
-			return AlignmentPointYCODE + Environment.NewLine + alignmentPointY + Environment.NewLine;
+			return AlignmentPointYCODE + Environment.NewLine + alignmentPointY.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasAlignmentPointZ() { return alignmentPointZIsSet; }
 		public double getAlignmentPointZ() { return alignmentPointZ; }
@@ -144,7 +145,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getAlignmentPointZDXF() {
 			if (!alignmentPointZIsSet)
 				return "";
-			return AlignmentPointZCODE + Environment.NewLine + alignmentPointZ + Environment.NewLine;
+			return AlignmentPointZCODE + Environment.NewLine + alignmentPointZ.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasHeight() { return heightIsSet; }
 		public double getHeight() { return height; }
@@ -152,7 +153,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getHeightDXF() {
 			if (!heightIsSet)
 				return "";
-			return HeightCODE + Environment.NewLine + height + Environment.NewLine;
+			return HeightCODE + Environment.NewLine + height.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasText() { return textIsSet; }
 		public string getText() { return text; }
@@ -180,7 +181,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getRelativeXScaleDXF() {
 			if (!relativeXScaleIsSet)
 				return "";
-			return RelativeXScaleCODE + Environment.NewLine + relativeXScale + Environment.NewLine;
+			return RelativeXScaleCODE + Environment.NewLine + relativeXScale.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasRotationalAngle() { return rotationalAngleIsSet; }
 		public double getRotationalAngle() { return rotationalAngle; }
@@ -188,7 +189,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getRotationalAngleDXF() {
 			if (!rotationalAngleIsSet)
 				return "";
-			return RotationalAngleCODE + Environment.NewLine + rotationalAngle + Environment.NewLine;
+			return RotationalAngleCODE + Environment.NewLine + rotationalAngle.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasObliqueAngle() { return obliqueAngleIsSet; }
 		public double getObliqueAngle() { return obliqueAngle; }
@@ -196,7 +197,7 @@ namespace ArtManagedLibrary.OldDXF {
 		public string getObliqueAngleDXF() {
 			if (!obliqueAngleIsSet)
 				return "";
-			return ObliqueAngleCODE + Environment.NewLine + obliqueAngle + Environment.NewLine;
+			return ObliqueAngleCODE + Environment.NewLine + obliqueAngle.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
 		}
 		public bool hasTextGenerationFlags() { return textGenerationFlagsIsSet; }
 		public int getTextGenerationFlags() { return textGenerationFlags; }
