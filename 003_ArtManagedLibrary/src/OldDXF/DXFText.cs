@@ -2,6 +2,7 @@ namespace ArtManagedLibrary.OldDXF
 {
 
     using System;
+    using System.Globalization;
     using CydeDor;
 
     /**
@@ -107,9 +108,9 @@ namespace ArtManagedLibrary.OldDXF
             if (!hasX_)
                 return String.Empty;
 
-            // With x 2.5 this gives "10", newline, "2.5", newline. ToString uses the current
-            // thread culture, so the value text follows that culture's decimal separator.
-            return XCODE + Environment.NewLine + x_.ToString() + Environment.NewLine;
+            // With x 2.5 this gives "10", newline, "2.5", newline. ToString uses the invariant
+            // culture, so the value text always uses a period as the decimal separator.
+            return XCODE + Environment.NewLine + x_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -147,7 +148,7 @@ namespace ArtManagedLibrary.OldDXF
                 return String.Empty;
 
             // Same format as getXDXF under code 20.
-            return YCODE + Environment.NewLine + y_.ToString() + Environment.NewLine;
+            return YCODE + Environment.NewLine + y_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -185,7 +186,7 @@ namespace ArtManagedLibrary.OldDXF
                 return String.Empty;
 
             // Same format under code 30. It is written only when a z was set, even if it is zero.
-            return ZCODE + Environment.NewLine + z_.ToString() + Environment.NewLine;
+            return ZCODE + Environment.NewLine + z_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -224,7 +225,7 @@ namespace ArtManagedLibrary.OldDXF
 
             // The alignment point is written independently of the position. Each coordinate
             // appears only if it was set on its own.
-            return AlignmentPointXCODE + Environment.NewLine + alignmentPointX_.ToString() + Environment.NewLine;
+            return AlignmentPointXCODE + Environment.NewLine + alignmentPointX_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -261,7 +262,7 @@ namespace ArtManagedLibrary.OldDXF
             if (!hasAlignmentPointY_)
                 return String.Empty;
 
-            return AlignmentPointYCODE + Environment.NewLine + alignmentPointY_.ToString() + Environment.NewLine;
+            return AlignmentPointYCODE + Environment.NewLine + alignmentPointY_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -298,7 +299,7 @@ namespace ArtManagedLibrary.OldDXF
             if (!hasAlignmentPointZ_)
                 return String.Empty;
 
-            return AlignmentPointZCODE + Environment.NewLine + alignmentPointZ_.ToString() + Environment.NewLine;
+            return AlignmentPointZCODE + Environment.NewLine + alignmentPointZ_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -336,7 +337,7 @@ namespace ArtManagedLibrary.OldDXF
                 return String.Empty;
 
             // The height is written as given. Nothing here checks that it is positive.
-            return HeightCODE + Environment.NewLine + height_.ToString() + Environment.NewLine;
+            return HeightCODE + Environment.NewLine + height_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -453,7 +454,7 @@ namespace ArtManagedLibrary.OldDXF
                 return String.Empty;
 
             // Written as given. Nothing here checks or clamps the value.
-            return RelativeXScaleCODE + Environment.NewLine + relativeXScale_.ToString() + Environment.NewLine;
+            return RelativeXScaleCODE + Environment.NewLine + relativeXScale_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -491,7 +492,7 @@ namespace ArtManagedLibrary.OldDXF
                 return String.Empty;
 
             // Written exactly as stored. The angle is not converted or normalised here.
-            return RotationalAngleCODE + Environment.NewLine + rotationalAngle_.ToString() + Environment.NewLine;
+            return RotationalAngleCODE + Environment.NewLine + rotationalAngle_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
@@ -528,7 +529,7 @@ namespace ArtManagedLibrary.OldDXF
             if (!hasObliqueAngle_)
                 return String.Empty;
 
-            return ObliqueAngleCODE + Environment.NewLine + obliqueAngle_.ToString() + Environment.NewLine;
+            return ObliqueAngleCODE + Environment.NewLine + obliqueAngle_.ToString(CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         /**
