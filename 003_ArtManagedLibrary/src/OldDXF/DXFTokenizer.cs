@@ -83,8 +83,8 @@ namespace ArtManagedLibrary.OldDXF
             if (nextTokenLast == null)
                 return 0;
             nextToken();
-            // Parsed with the current culture's number format.
-            return Convert.ToDouble(lastTokenRead);
+            // Parsed with the invariant culture's number format.
+            return Convert.ToDouble(lastTokenRead, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /**
