@@ -796,7 +796,7 @@ namespace ArtManagedLibrary
             // Replacement values can contain keys of their own. For example %F0% expands to the
             // modal feed text and %BL1% to LinearBlock, which holds %T% %X% and so on. A further
             // pass expands those.
-            if (Regex.IsMatch(newOut, @"%[a-zA-Z0-9\\\.-]+\%"))
+            if (Regex.IsMatch(newOut.Replace("%MODALSTART%", string.Empty).Replace("%BREAK%", string.Empty), @"%[a-zA-Z0-9\\\.-]+\%"))
             {
                 newOut = this.ConvertBlockKeysToValues(newOut, commitModals);   // denest keys
             }
