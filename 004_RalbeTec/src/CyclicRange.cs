@@ -134,6 +134,17 @@ namespace RalbeTec
                     // Both ranges hold the wrap point, so the overlap wraps too: [3, -3] with [2,
                     // -2] gives [3, -3].
                     result.Add(new CyclicRange(Math.Max(minimum, other.minimum), Math.Min(maximum, other.maximum)));
+
+                    // The upper arm of one range can also overlap the lower arm of the other,
+                    // which gives one extra plain piece: [1, 0] with [5, 4] also gives [1, 4].
+                    if (minimum < other.maximum)
+                    {
+                        result.Add(new CyclicRange(minimum, other.maximum));
+                    }
+                    else if (other.minimum < maximum)
+                    {
+                        result.Add(new CyclicRange(other.minimum, maximum));
+                    }
                 }
                 else
                 {
