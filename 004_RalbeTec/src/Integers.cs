@@ -27,7 +27,7 @@ namespace RalbeTec
 
             if (a == 0 || b == 0)
             {
-                return 0;
+                return Math.Max(a, b);
             }
 
             max = Math.Max(a, b);
