@@ -86,7 +86,7 @@ namespace RalbeTec
             // CompareTo returning 0. For a value type T, default(Interval<T>), and so
             // EmptyInterval, has two equal default bounds with both ends open, and counts as
             // empty.
-            if (!this.upperBound2.Equals((object)this.lowerBound2))
+            if (!object.Equals((object)this.upperBound2, (object)this.lowerBound2))
                 return false;
             if (!this.upperInclusive2)
                 return true;
