@@ -55,7 +55,7 @@ namespace RalbeTec
             do
             {
                 alpha_last = alpha;
-                alpha = alpha_start + alpha / 2.0 / b;
+                alpha = alpha_start + Math.Sqrt(a) * alpha / 2.0 / b;
                 alpha *= alpha;
             }
             while (alpha != alpha_last);
