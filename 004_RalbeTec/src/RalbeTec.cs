@@ -39,7 +39,7 @@ namespace RalbeTec
         /// </summary>
         public bool IsEmpty()
         {
-            if (upperBound.Equals(lowerBound))
+            if (object.Equals(upperBound, lowerBound))
                 if (!upperInclusive2)
                     return true;
                 else
@@ -234,10 +234,8 @@ namespace RalbeTec
 
             // Whole turns leave 1 - cos unchanged, so value is shifted by them until it lies
             // within [-2π, 2π].
-            if (value > Math.PI * 2.0)
-                do { value -= 2.0 * Math.PI; } while (value > Math.PI * 2.0);
-            else if (value < -Math.PI * 2.0)
-                do { value += 2.0 * Math.PI; } while (value < -Math.PI * 2.0);
+            if (value > Math.PI * 2.0 || value < -Math.PI * 2.0)
+                value %= 2.0 * Math.PI;
 
             List<double> terms = new List<double>();
             double high = 1.0;
@@ -492,7 +490,7 @@ namespace RalbeTec
             // Negating all three coefficients keeps the roots and makes a non-negative for the
             // square root.
             if (a < 0.0) return SmallCoefficientEqn(-a, -b, -c);
-            // lastX is 2c√a/b and stays fixed. curX iterates y ← (lastX + y/(2b))² until a step
+            // lastX is 2c√a/b and stays fixed. curX iterates y ← (lastX + y√a/(2b))² until a step
             // leaves it exactly unchanged. With a = 1 the fixed point is y = 4x², so the return is
             // x = -(c + x²)/b. Example: a = 1, b = 10, c = 1 settles near 0.0409 and gives
             // -0.10102.
@@ -500,7 +498,7 @@ namespace RalbeTec
             double ddX1;
             do {
                 ddX1 = curX;
-                curX = lastX + curX / 2.0 / b;
+                curX = lastX + curX * Math.Sqrt(a) / 2.0 / b;
                 curX *= curX;
             } while (curX != ddX1);
             return -(c + curX / 4.0) / b;
