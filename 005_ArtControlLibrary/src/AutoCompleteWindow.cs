@@ -99,9 +99,11 @@ namespace ArtControlLibrary {
 					list.Items.Add(new AutoCompleteItem(o, o.ToString(), null));
 				}
 			}
-			// An empty sequence makes Count zero, and the modulo then throws
-			// DivideByZeroException. An index past the end wraps, e.g. 7 with 5 items selects 2.
-			list.SelectedIndex = selectedIndex % list.Items.Count;
+			// An empty sequence leaves nothing selected.
+			// An index past the end wraps, e.g. 7 with 5 items selects 2.
+			if (list.Items.Count > 0) {
+				list.SelectedIndex = selectedIndex % list.Items.Count;
+			}
 			list.Dock = DockStyle.Fill;
 			list.IntegralHeight = false;
 			
