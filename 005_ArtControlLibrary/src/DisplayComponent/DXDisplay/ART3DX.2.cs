@@ -327,6 +327,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             {
                 // After an error, ii is cleared and the existing buffers stay as they were.
                 ii = false;
+                if (m_updateDisplayCritical)
+                {
+                    m_updateDisplayCritical = false;
+                    EnableUI();
+                }
                 return;
             }
             if (!e.Cancelled)
