@@ -324,6 +324,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
            if (e.Error != null)
            {
               ie = false;
+              if (m_updateDisplayCritical)
+              {
+                 m_updateDisplayCritical = false;
+                 EnableUI();
+              }
               return;
            }
            if (!e.Cancelled)
