@@ -257,7 +257,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        if (i == 100)
+                        while (lineinx >= kv.Value.Value2[llistinx].Count)
                         {
                             llistinx += 1;
                             lineinx = 0;
@@ -296,7 +296,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        if (i == 100)
+                        while (lineinx >= kv.Value.Value2[llistinx].Count)
                         {
                             llistinx += 1;
                             lineinx = 0;
@@ -392,7 +392,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        if (i == 100)
+                        while (segIndex >= kv.Value.Value2[listIndex].Count)
                         {
                             listIndex += 1;
                             segIndex = 0;
@@ -430,7 +430,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        if (i == 100)
+                        while (segIndex >= kv.Value.Value2[listIndex].Count)
                         {
                             listIndex += 1;
                             segIndex = 0;
@@ -575,7 +575,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         // A full chunk spans gy + 1 vertices, ending at vertex i.
                         if (k == gy)
                         {
-                            sptr = (int)((long)((ulong)i) - gy);
+                            sptr = (int)((long)((ulong)i) - gy) * vertexSize;
                             k = -1;
                             j2[0] = gy + 1;
                             j++;
