@@ -327,10 +327,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        // This assumes each inner list holds at most 100 segments and moves to the
-                        // next list at j == 100. Only the first boundary is handled, so any access
-                        // past that point throws and is skipped by the empty catch.
-                        if (j == 100)
+                        // Moves to the next inner list once the current one has been consumed.
+                        while (num5 >= pair2.Value2[num4].Count)
                         {
                             num4++;
                             num5 = 0;
@@ -364,7 +362,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        if (k == 100)
+                        while (num9 >= pair3.Value2[num8].Count)
                         {
                             num8++;
                             num9 = 0;
@@ -465,9 +463,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        // The move to the next inner list happens only at index 100. Later
-                        // overflow is silently ignored by the catch.
-                        if (j == 100)
+                        // Moves to the next inner list once the current one has been consumed.
+                        while (num5 >= pair2.Value2[num4].Count)
                         {
                             num4++;
                             num5 = 0;
@@ -498,7 +495,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 {
                     try
                     {
-                        if (k == 100)
+                        while (num9 >= pair3.Value2[num8].Count)
                         {
                             num8++;
                             num9 = 0;
@@ -628,10 +625,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         int[] numArray = new int[1];
                         if (num3 == this.gv)
                         {
-                            // Byte offset for a full chunk. It subtracts gv from the vertex index,
-                            // so this value is in vertex units, not bytes, while num5 is divided
-                            // by num4 below as if it were bytes.
-                            num5 = (int)(((long)i) - this.gv);
+                            // Byte offset for a full chunk: the index of its first vertex times
+                            // the vertex size, so num5 is divided by num4 below to get the index.
+                            num5 = (int)((((long)i) - this.gv) * num4);
                             // Set to -1 so that the num3++ at the end of the loop brings the
                             // counter back to 0 for the next chunk.
                             num3 = -1;
