@@ -39,6 +39,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 				if (m_pDevice != null && m_pTexture != null)
 				{
 					m_pDevice.SetTexture(0, m_pTexture);
+					return true;
 				}
 				return false;
 			}
@@ -146,6 +147,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 							if (m_pMeshTextures[i] != null)
 							{
 								m_pDevice.SetTexture(0, m_pMeshTextures[i]);
+							}
+							else
+							{
+								m_pDevice.SetTexture(0, null);
 							}
 							m_pDevice.Material = m_pMeshMaterials[i];
 							m_pMesh.DrawSubset(i);
