@@ -47,6 +47,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 if ((m_pDevice != null) && (m_pTexture != null))
                 {
                     m_pDevice.SetTexture(0, m_pTexture);
+                    return true;
                 }
                 return false;
             }
@@ -143,13 +144,17 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     try
                     {
                         // Subset i is drawn with material i and texture i. The arrays are parallel
-                        // and sized from the extended materials. A subset with no texture keeps
-                        // whatever texture was set last.
+                        // and sized from the extended materials. A subset with no texture is
+                        // drawn with no texture set.
                         for (int i = 0; i < m_pMeshMaterials.Length; i++)
                         {
                             if (m_pMeshTextures[i] != null)
                             {
                                 m_pDevice.SetTexture(0, m_pMeshTextures[i]);
+                            }
+                            else
+                            {
+                                m_pDevice.SetTexture(0, null);
                             }
                             m_pDevice.Material = m_pMeshMaterials[i];
                             m_pMesh.DrawSubset(i);
