@@ -304,9 +304,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         /// <returns></returns>
         private float SetZoomY(float a)
         {
-            // Unlike SetZoom, this ignores m_newDrawingLoaded, so with a frozen camera hn is kept
-            // even for a new drawing.
-            if ((m_CurrentView != null) && m_CurrentView.FreezeCamera == true)
+            // With a frozen camera the previous factor hn is kept. The exception is right after a
+            // new drawing loads, when the passed factor is taken.
+            if ((m_CurrentView != null) && m_CurrentView.FreezeCamera == true && m_newDrawingLoaded == false)
             {
                 //Don't recompute a new scaling factor, so the part position will be fixed on the screen, the way it is when
                 //the drawing is loaded.
@@ -693,6 +693,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             // The worksheet buffer is released and recreated on every call, sized to the current
             // vertex count. The Created handler is then invoked directly.
             ReleaseVertexBuffer(m_pVertexBufferWorkSheet);
+            if (gx.Length == 0)
+            {
+                m_pVertexBufferWorkSheet = null;
+                return;
+            }
             m_pVertexBufferWorkSheet = new VertexBuffer(typeof(CustomVertex.PositionColored), gx.Length, m_pDevice, 
                                                                                                                                Usage.WriteOnly, 
                                                                                                                                VertexFormats.Position | VertexFormats.Diffuse, 
