@@ -315,13 +315,13 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         public void AddSegmentToVB(VertexHandlers.LineSegmentList glines,
             CydeDor.DSegment2D segment, Color currentColor, int entityID, string layer, float scaleFactor) 
         {
-            // A composite segment is split into its parts. Every part is drawn in red, whatever
-            // colour was passed in.
+            // A composite segment is split into its parts. Every part is drawn in the colour that
+            // was passed in.
             if (segment is System.Collections.Generic.IEnumerable<CydeDor.DSegment2D>)
             {
                 foreach (CydeDor.DSegment2D seg in segment as System.Collections.Generic.IEnumerable<CydeDor.DSegment2D>)
                 {
-                    AddSegmentToVB(glines, seg, System.Drawing.Color.Red, entityID, layer, scaleFactor);
+                    AddSegmentToVB(glines, seg, currentColor, entityID, layer, scaleFactor);
                 }
                 return;
             }
