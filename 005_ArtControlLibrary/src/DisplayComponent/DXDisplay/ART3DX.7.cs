@@ -335,9 +335,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
           IList<double[]> table = null;
           if (mat != null)
             table = mat.GetSheetShape();
-          // This branch cannot be reached inside the count > 0 check. The table is also used
-          // without a null check when there is no material.
-          if (SettingsData.Globals.DisplayWorkSheetCount == 0)
+          // With no material there is no sheet shape, so no outline vertices are built.
+          if (table == null || SettingsData.Globals.DisplayWorkSheetCount == 0)
             m_workSheetVertexData = new CustomVertex.PositionColored[0];
           else {
             // Each sheet outline is drawn as a closed line list, two vertices for every table
@@ -368,9 +367,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
             }
           }
           ReleaseVertexBuffer(m_pVertexBufferWorkSheet);
-          // The buffer length here is fixed at 8 vertices per sheet, while the data array holds
-          // table.Count * 2 per sheet. The two only match when the sheet table has four points.
-          m_pVertexBufferWorkSheet = new VertexBuffer(typeof (CustomVertex.PositionColored), 8 * SettingsData.Globals.DisplayWorkSheetCount, this.m_pDevice, Usage.WriteOnly, VertexFormats.Diffuse | VertexFormats.Position, Pool.Managed);
+          // The buffer holds at least 8 vertices per sheet, and more when the data array
+          // (table.Count * 2 per sheet) needs it.
+          m_pVertexBufferWorkSheet = new VertexBuffer(typeof (CustomVertex.PositionColored), Math.Max(m_workSheetVertexData.Length, 8 * SettingsData.Globals.DisplayWorkSheetCount), this.m_pDevice, Usage.WriteOnly, VertexFormats.Diffuse | VertexFormats.Position, Pool.Managed);
           m_pVertexBufferWorkSheet.Created += OnCreateVertexBufferWorkSheet;
           m_pVertexDataWorkSheet = m_workSheetVertexData;
           // The Created handler is also called once directly, so the data is written now. The
