@@ -10,7 +10,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         #region Constructor
 
         /// <summary>
-        /// The lambdas below subscribe to global events and capture this. The global producer and
+        /// The handlers below subscribe to global events and reference this. The global producer and
         /// Globals therefore keep a reference to this control while the handlers stay subscribed.
         /// </summary>
         public ART3DX()
@@ -18,46 +18,18 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             // Runs when the producer reports all queued tasks finished. It clears UpdateDisplay
             // first and then paints one END frame. m_CurrentView must be set by then, because its
             // SelRectNodeScaleFactor is read inside the handler.
-            Globals.Producer.AllTasksFinished += (a, e) => { UpdateDisplay = false; PaintDisplay(new RenderingEventArgs(true, RenderEnum.END, this.m_CurrentView.SelRectNodeScaleFactor)); };
+            Globals.Producer.AllTasksFinished += Producer_AllTasksFinished;
 
             #region Disabling Enabled
 
             // Enabling always runs in full, but disabling acts only while the control is still
             // enabled, so a repeated disable notification does not disable it twice.
-            Globals.OnUIDisabledChanged += (a, e) =>
-                {
-                    if (Globals.IsUIDisabled == true)
-                    {
-                        if (this.Enabled)
-                        {
-                            System.Windows.Forms.Application.UseWaitCursor = true;
-                            Globals.RefreshCursor();
+            Globals.OnUIDisabledChanged += Globals_OnUIDisabledChanged;
 
-                            // With AllowDisable false the wait cursor still shows, but the control
-                            // stays enabled and keeps taking input.
-                            if (AllowDisable)
-                            {
-                                this.Enabled = false;
-                            }
-                        }
-                    }
-                    else
-                    {
-                        // Resetting this here means a later disable notification disables the
-                        // control again, even if AllowDisable was cleared meanwhile.
-                        AllowDisable = true;
-                        // DrawRectangle is removed before it is added again, so it stays attached
-                        // exactly once however many times the UI is re-enabled. Removing a handler
-                        // that is not attached does nothing.
-                        this.Paint -= new System.Windows.Forms.PaintEventHandler(DrawRectangle);
-                        this.Enabled = true;
-                        // A disabled control gives up focus, so focus is taken back here to return
-                        // keyboard input to the display.
-                        this.Focus();
-                        System.Windows.Forms.Application.UseWaitCursor = false;
-                        Globals.RefreshCursor();
-                        this.Paint += new System.Windows.Forms.PaintEventHandler(DrawRectangle);
-                    }
+            this.Disposed += (s, ev) =>
+                {
+                    Globals.Producer.AllTasksFinished -= Producer_AllTasksFinished;
+                    Globals.OnUIDisabledChanged -= Globals_OnUIDisabledChanged;
                 };
 
             #endregion
@@ -86,6 +58,47 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             {
                 SettingsData.WorksheetManager sm = SettingsData.Globals.WorksheetManager;
                 sm.SheetPropertiesChanged += _SheetManagerEvent;
+            }
+        }
+
+        private void Producer_AllTasksFinished(object a, EventArgs e)
+        {
+            UpdateDisplay = false; PaintDisplay(new RenderingEventArgs(true, RenderEnum.END, this.m_CurrentView.SelRectNodeScaleFactor));
+        }
+
+        private void Globals_OnUIDisabledChanged(object a, EventArgs e)
+        {
+            if (Globals.IsUIDisabled == true)
+            {
+                if (this.Enabled)
+                {
+                    System.Windows.Forms.Application.UseWaitCursor = true;
+                    Globals.RefreshCursor();
+
+                    // With AllowDisable false the wait cursor still shows, but the control
+                    // stays enabled and keeps taking input.
+                    if (AllowDisable)
+                    {
+                        this.Enabled = false;
+                    }
+                }
+            }
+            else
+            {
+                // Resetting this here means a later disable notification disables the
+                // control again, even if AllowDisable was cleared meanwhile.
+                AllowDisable = true;
+                // DrawRectangle is removed before it is added again, so it stays attached
+                // exactly once however many times the UI is re-enabled. Removing a handler
+                // that is not attached does nothing.
+                this.Paint -= new System.Windows.Forms.PaintEventHandler(DrawRectangle);
+                this.Enabled = true;
+                // A disabled control gives up focus, so focus is taken back here to return
+                // keyboard input to the display.
+                this.Focus();
+                System.Windows.Forms.Application.UseWaitCursor = false;
+                Globals.RefreshCursor();
+                this.Paint += new System.Windows.Forms.PaintEventHandler(DrawRectangle);
             }
         }
 
