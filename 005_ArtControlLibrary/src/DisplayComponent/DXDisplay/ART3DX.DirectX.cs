@@ -398,8 +398,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 					}
 				}
 			}
-			// With no worksheets displayed, an empty array is used, and the vertex buffer is still
-			// recreated with zero length.
+			// With no worksheets displayed, an empty array is used, and no vertex buffer is
+			// created for it.
 			if (Globals.DisplayWorkSheetCount == 0) {
 				gu = new CustomVertex.PositionColored[0]; // Sets all the vertices to 0.
 			} else {
@@ -419,6 +419,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			}
 			// The worksheets are then put in the VertexBuffer.
 			ReleaseVertexBuffer(m_pVertexBufferWorkSheet);
+			if (gu.Length == 0) {
+				m_pVertexBufferWorkSheet = null;
+				return;
+			}
 
 			// The managed pool and the Created handler let the data be reloaded when the device is
 			// recreated; the handler is also called here to do the first fill.
