@@ -121,7 +121,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     if (workSheetMaterial != null)
                         bounds = workSheetMaterial.GetSheetShape();
 
-                    if (Globals.DisplayWorkSheetCount == 0)
+                    if (Globals.DisplayWorkSheetCount == 0 || bounds == null)
                         vertexDataWorkSheet = new CustomVertex.PositionColored[0];
                     else
                     {
@@ -159,7 +159,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
                     // create vertex buffer to encapsulate display of the material model
                     ReleaseVertexBuffer(m_pVertexBufferWorkSheet);
-                    m_pVertexBufferWorkSheet = new VertexBuffer(typeof(CustomVertex.PositionColored), 4 * 2 * Globals.DisplayWorkSheetCount, m_pDevice,
+                    m_pVertexBufferWorkSheet = new VertexBuffer(typeof(CustomVertex.PositionColored), vertexDataWorkSheet.Length > 0 ? vertexDataWorkSheet.Length : 4 * 2 * Globals.DisplayWorkSheetCount, m_pDevice,
 						Usage.WriteOnly, VertexFormats.Position | VertexFormats.Diffuse, Pool.Managed);
                     m_pVertexBufferWorkSheet.Created += new EventHandler(OnCreateVertexBufferWorkSheet);
 
