@@ -146,7 +146,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         {
             // The next pass starts only while the main window is still alive, since a pass may
             // Invoke onto it.
-            if (!Globals.MdiParent.IsDisposed && Globals.MdiParent.IsHandleCreated)
+            if (!Globals.MdiParent.IsDisposed && Globals.MdiParent.IsHandleCreated && !this.bw.IsBusy)
             {
                 this.bw.RunWorkerAsync();
             }
@@ -207,10 +207,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     list2.AddRange(this.AdditionalEntitiesToSearch);
                     foreach (Entity entity2 in list2)
                     {
-                        // Dictionary.Add throws on a duplicate key, which happens when an entity
-                        // is both in the camera view and a child entity, or appears again in the
-                        // additional list. The catch below then drops the whole pass.
-                        searchSegments.Add(entity2, entity2.Segments);
+                        // An entity that is both in the camera view and a child entity, or appears
+                        // again in the additional list, just overwrites its own entry.
+                        searchSegments[entity2] = entity2.Segments;
                     }
                     foreach (IList<DSegment2D> segments in this.AdditionalSegmentsToSearch)
                     {
