@@ -217,10 +217,9 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 			IEnumerator<Pair<bool, List<List<LineSegment>>>> e = this.Values.GetEnumerator();
 			if (e.MoveNext())
 			{
-				// The vertex type of the first segment of the first layer decides the format for
-				// the whole buffer; Add only enforces a consistent type within one layer. An empty
-				// first batch makes this index throw.
-				if (e.Current.Value2[0][0].VertexType == VertexType.Absolute)
+				// The vertex type of the first segment found decides the format for the whole
+				// buffer; Add only enforces a consistent type within one layer.
+				if (firstSegment().VertexType == VertexType.Absolute)
 					return typeof(Microsoft.DirectX.Direct3D.CustomVertex.PositionColored);
 				else
 					return typeof(Microsoft.DirectX.Direct3D.CustomVertex.TransformedColored);
@@ -233,12 +232,21 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 			IEnumerator<Pair<bool, List<List<LineSegment>>>> e = this.Values.GetEnumerator();
 			if (e.MoveNext())
 			{
-				if (e.Current.Value2[0][0].VertexType == VertexType.Absolute)
+				if (firstSegment().VertexType == VertexType.Absolute)
 					return VertexFormats.Diffuse | VertexFormats.Position;
 				else
 					return VertexFormats.Diffuse | VertexFormats.PositionRhw;
 			}
 			throw new InvalidOperationException("Impossible: Vertex collection 'System.Collections.Generic.List<System.Collections.Generic.List<LineSegment>>' is 0 items.");
+		}
+
+		private LineSegment firstSegment()
+		{
+			foreach (Pair<bool, List<List<LineSegment>>> layer in this.Values)
+				foreach (List<LineSegment> batch in layer.Value2)
+					if (batch.Count > 0)
+						return batch[0];
+			return null;
 		}
 
 		public int Count
@@ -345,7 +353,7 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 			if (e.MoveNext())
 			{
 				int vertexCount = Count * 2;
-				switch (e.Current.Value2[0][0].VertexType)
+				switch (firstSegment().VertexType)
 				{
 					case VertexType.Absolute:
 						{
@@ -748,11 +756,12 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 
 		public void ClearLayerSegments(string layer)
 		{
-			// The layer is kept with its visibility but emptied of batches, so it has no batch to
-			// append to afterwards.
+			// The layer is kept with its visibility and left with one empty batch to append to.
 			this[layer].Value2.Clear();
-			// Throws KeyNotFoundException if the layer was never added or has no regions entry.
-			this.Regions[layer].Clear();
+			this[layer].Value2.Add(new List<LineSegment>());
+			// Throws KeyNotFoundException if the layer was never added.
+			if (this.Regions.ContainsKey(layer))
+				this.Regions[layer].Clear();
 			if (CurrentLayerRegion != null && CurrentLayerRegion.Value1 == layer)
 				SetCurrentLayerRegion(null);
 			OnDataChanged(this, EventArgs.Empty);
@@ -795,11 +804,11 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 				{
 					// Rebuild when segments changed, or when the view changed and the vertices
 					// depend on the projection.
-					if (_requiresInitialise || (viewChanged && e.Current.Value2[0][0].VertexType == VertexType.FromReference))
+					if (_requiresInitialise || (viewChanged && firstSegment().VertexType == VertexType.FromReference))
 						initialiseVertexBuffer(device, project);
 
 					int stride;
-					stride = e.Current.Value2[0][0].VertexType == VertexType.Absolute ? Microsoft.DirectX.Direct3D.CustomVertex.PositionColored.StrideSize : Microsoft.DirectX.Direct3D.CustomVertex.TransformedColored.StrideSize;
+					stride = firstSegment().VertexType == VertexType.Absolute ? Microsoft.DirectX.Direct3D.CustomVertex.PositionColored.StrideSize : Microsoft.DirectX.Direct3D.CustomVertex.TransformedColored.StrideSize;
 
 					// This holds segments rather than vertices, and it is compared against
 					// totalVertexCount, which is also incremented in segments (array.Length / 2).
@@ -884,6 +893,21 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 
 								totalVertexCount += array.Length / 2;
 								currentCount += array.Length / 2;
+
+								if (totalVertexCount == totalVertexCountOnDevice)
+								{
+									device.VertexFormat = getVertexFormat();
+									device.SetStreamSource(0, _vertexBuffer, 0);
+									_vertexBuffer.Unlock();
+
+									try
+									{
+										device.DrawPrimitives(PrimitiveType.LineList, currentOffset, currentCount);
+									}
+									catch (InvalidCallException)
+									{
+									}
+								}
 							}
 						}
 					}
