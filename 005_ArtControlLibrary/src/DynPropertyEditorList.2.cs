@@ -763,8 +763,8 @@ namespace ArtControlLibrary
         }
 
         private void CancelButton_Click(object sender, EventArgs e) {
-            // Pressing Cancel a second time on the same form instance throws, because
-            // cancelPressed is never cleared except by OK.
+            // Pressing Cancel a second time during one showing throws, because cancelPressed is
+            // cleared only by OK and when the form loads.
             if (cancelPressed) {
                 throw new InvalidOperationException("The cancel button has already been pressed.");
             }
@@ -795,6 +795,7 @@ namespace ArtControlLibrary
             // populating Table before showing the form. A new Dictionary is made here so that
             // later Add and Remove calls on elementTable do not reach the snapshot.
             originalElementTable = new Dictionary<string, object>(elementTable);
+            cancelPressed = false;
         }
         #endregion
     }
