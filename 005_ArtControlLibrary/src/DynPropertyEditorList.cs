@@ -236,6 +236,7 @@ namespace ArtControlLibrary
 					this.Text = "DynPropertyEditorList";
 					this.Load += delegate(object sender, EventArgs e)
 					{
+						cancelPressed = false;
 						cancelResult = new Dictionary<string, object>(resultTable);
 					};
 					this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.HandleFormClosed);
