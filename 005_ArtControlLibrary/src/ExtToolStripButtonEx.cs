@@ -136,6 +136,7 @@ namespace ArtControlLibrary
 
             // A decay of 1 keeps the repeat interval constant unless a caller changes it.
             AutoRepeatDecay = 1;
+            AutoRepeatDelay = 2000;
         }
 
         protected override void OnVisibleChanged(EventArgs e)
@@ -275,7 +276,7 @@ namespace ArtControlLibrary
         DateTime lastRepeat; 
 
         [DefaultValue(400)]
-        private int autoRepeatInterval;
+        private int autoRepeatInterval = 400;
 
         [Description("A click event will be fired at an interval whilst the button is held down")]
         [DefaultValue(false)]
