@@ -44,16 +44,18 @@ namespace ArtControlLibrary
             if (lastWord.Length > 0)
             {
                 int pos = 0;
+                bool found = false;
                 foreach (string item in DataBox.Items)
                 {
                     // An item equal to the whole typed word does not open the list, so a finished
                     // keyword does not keep it popping up.
                     if (item.StartsWith(lastWord, StringComparison.OrdinalIgnoreCase) && item.ToUpper() != lastWord)
                     {
-                        OpenWindow(pos); break;
+                        OpenWindow(pos); found = true; break;
                     }
                     pos++;
                 }
+                if (!found) CloseWindowSafe();
             }
             else
             {
@@ -67,11 +69,10 @@ namespace ArtControlLibrary
         /// <returns></returns>
         private string GetLastWordUpper()
         {
-            // Scans back from the caret to the last delimiter. The found index keeps the delimiter
-            // itself, so for "G0 DR|" the word is " DR"; only at the start of the text (index 0)
-            // is there no leading delimiter.
+            // Scans back from the caret to the last delimiter. The word starts just after that
+            // delimiter, so for "G0 DR|" the word is "DR"; with no delimiter it starts at index 0.
             int last = Text.Substring(0, SelectionStart).LastIndexOf(WordDelimiter);
-            if (last < 0) last = 0;
+            if (last < 0) last = 0; else last += WordDelimiter.Length;
             // Returns the text from the word start up to the caret and ignores anything after it.
             return Text.Substring(last, SelectionStart - last);
         }
@@ -92,9 +93,9 @@ namespace ArtControlLibrary
         private void AppleLastWord(string WordToInsert)
         {
             // Uses the same word bounds as GetLastWordUpper, so the replaced span is the span that
-            // was matched. The delimiter at the start of that span is removed with it.
+            // was matched. The delimiter before that span is kept.
             int last = Text.Substring(0, SelectionStart).LastIndexOf(WordDelimiter);
-            if (last < 0) last = 0;
+            if (last < 0) last = 0; else last += WordDelimiter.Length;
             Text = Text.Remove(last, SelectionStart - last);
             Text = Text.Insert(last, WordToInsert);
             // Puts the caret right after the inserted word. For example, inserting "DRILL" at
