@@ -124,6 +124,7 @@ namespace ArtControlLibrary
             this.btnCategories.Name = "btnCategories";
             this.btnCategories.Size = new Size(23, 22);
             this.btnCategories.ToolTipText = "Categories";
+            this.btnCategories.CheckedChanged += delegate { ReInitializeTreeView(ItemTree.SelectedNode == null ? null : ItemTree.SelectedNode.Text); };
             // 
             // btnAdd
             // 
@@ -443,7 +444,7 @@ namespace ArtControlLibrary
         private bool IsSelectionCategory(TreeNode node)
         {
             return CategoriesButtonVisible  // if this is not the case - we can be sure that this is not so
-                && !btnCategories.Checked
+                && btnCategories.Checked
                 && node.Level == 0;         
         }
 
@@ -521,7 +522,7 @@ namespace ArtControlLibrary
             // of truth and any previous selection is lost.
             ItemTree.Nodes.Clear();
             TreeNode nodeToBeSelected = null;
-            if (!CategoriesButtonVisible || btnCategories.Checked)
+            if (!CategoriesButtonVisible || !btnCategories.Checked)
             {
                 List<string> sortedItems = new List<string>(itemAndCategoryTable.Keys);
                 // Without a supplied comparison the entries sort with the default string comparer.
