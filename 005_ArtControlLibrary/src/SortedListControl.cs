@@ -75,6 +75,10 @@ namespace ArtControlLibrary
         {
             InitializeComponent();
             this.treeView.HideSelection = false;
+            this.singleCategoryButton.CheckedChanged += new System.EventHandler((object sender, System.EventArgs e) =>
+            {
+                RefreshTree(this.treeView.SelectedNode == null ? null : this.treeView.SelectedNode.Text);
+            });
             this.treeView.DrawNode += new System.Windows.Forms.DrawTreeNodeEventHandler((object sender, System.Windows.Forms.DrawTreeNodeEventArgs e) =>
             {
                 System.Drawing.Font font = e.Node.NodeFont ?? e.Node.TreeView.Font;
