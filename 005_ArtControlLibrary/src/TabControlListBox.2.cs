@@ -91,6 +91,7 @@ namespace ArtControlLibrary
                     attachedControl.SizeChanged -= attachedControl_SizeChanged;
                     attachedControl.LocationChanged -= attachedControl_SizeChanged;
                     attachedControl.ControlAdded -= attachedControl_TabPagesChanged;
+                    attachedControl.ControlRemoved -= attachedControl_ControlRemoved;
                     attachedControl.SelectedIndexChanged -= attachedControl_SelectedIndexChanged;
                 }
                 this.attachedControl = value;
@@ -101,8 +102,9 @@ namespace ArtControlLibrary
                     // A move of the tab control uses the same handler as a resize, so the list is
                     // realigned and refilled either way.
                     attachedControl.LocationChanged += attachedControl_SizeChanged;
-                    // Only ControlAdded is hooked. Removing a page does not refresh the list.
+                    // Adding or removing a page refreshes the list.
                     attachedControl.ControlAdded += attachedControl_TabPagesChanged;
+                    attachedControl.ControlRemoved += attachedControl_ControlRemoved;
                     attachedControl.SelectedIndexChanged += attachedControl_SelectedIndexChanged;
                 }
             }
@@ -175,20 +177,33 @@ namespace ArtControlLibrary
         {
             try
             {
+                selectionFlag++;
                 listBox1.BeginUpdate();
 
                 listBox1.Items.Clear();
 
                 foreach (TabPage p in AttachedControl.TabPages)
                 {
+                    // A page being removed is still in TabPages while ControlRemoved is raised,
+                    // but no longer has the tab control as its parent.
+                    if (p.Parent != attachedControl)
+                        continue;
                     listBox1.Items.Add(p.Text);
+                    p.TextChanged -= attachedControl_ControlRemoved;
+                    p.TextChanged += attachedControl_ControlRemoved;
                 }
                 // The index is clamped to at least 0. The upper bound is Count, not Count - 1, so
-                // an out-of-range value throws and is caught below, which skips EndUpdate.
+                // an out-of-range value throws and is caught below; EndUpdate still runs.
                 listBox1.SelectedIndex = Math.Max(0, Math.Min(attachedControl.SelectedIndex, listBox1.Items.Count));
-                listBox1.EndUpdate();
             }
             catch { }
+            finally
+            {
+                // listBox1 is made only by InitializeComponents, which no constructor calls.
+                if (listBox1 != null)
+                    listBox1.EndUpdate();
+                selectionFlag--;
+            }
         }
 
         /// <summary>
@@ -418,11 +433,9 @@ namespace ArtControlLibrary
                 pe.Graphics.DrawString(hittedItem, this.Control.Font, Brushes.Black, 10, 10);
             }
         }
-        /// <summary>
-        /// Left empty, so the base designer's property filtering is not applied.
-        /// </summary>
         protected override void PreFilterProperties(System.Collections.IDictionary properties)
         {
+            base.PreFilterProperties(properties);
         }
     }
 }
