@@ -26,6 +26,7 @@ namespace ArtControlLibrary
                     _AttachedControl.SizeChanged -= new EventHandler(_AttachedControl_SizeChanged);
                     _AttachedControl.LocationChanged -= new EventHandler(_AttachedControl_SizeChanged);
                     _AttachedControl.ControlAdded -= new ControlEventHandler(_AttachedControl_ControlAdded);
+                    _AttachedControl.ControlRemoved -= new ControlEventHandler(_AttachedControl_ControlRemoved);
                     _AttachedControl.SelectedIndexChanged -= new EventHandler( _AttachedControl_SelectedIndexChanged);
                 }
 
@@ -40,6 +41,7 @@ namespace ArtControlLibrary
                     // control.
                     _AttachedControl.LocationChanged += new EventHandler(_AttachedControl_SizeChanged);
                     _AttachedControl.ControlAdded += new ControlEventHandler(_AttachedControl_ControlAdded);
+                    _AttachedControl.ControlRemoved += new ControlEventHandler(_AttachedControl_ControlRemoved);
                     _AttachedControl.SelectedIndexChanged += new EventHandler(_AttachedControl_SelectedIndexChanged);
                 }
             }
@@ -113,11 +115,33 @@ namespace ArtControlLibrary
         {
             RepopulateListBox();
         }
+
+        private void _AttachedControl_ControlRemoved(object sender, ControlEventArgs e)
+        {
+            // Raised before the page leaves TabPages, so its entry is dropped by index here.
+            e.Control.TextChanged -= new EventHandler(TabPage_TextChanged);
+            RepopulateListBox();
+            if (e.Control is TabPage && _AttachedControl != null)
+            {
+                int index = _AttachedControl.TabPages.IndexOf((TabPage)e.Control);
+                if (index != -1 && listBox1 != null && index < listBox1.Items.Count)
+                {
+                    listBox1.Items.RemoveAt(index);
+                }
+            }
+        }
+
+        private void TabPage_TextChanged(object sender, EventArgs e)
+        {
+            RepopulateListBox();
+        }
       
         private void RepopulateListBox()
         {
             try
             {
+                // Clearing the list must not push -1 and then 0 to the tab control.
+                inSelectedIndex++;
                 listBox1.BeginUpdate();
                 listBox1.Items.Clear();
 
@@ -126,15 +150,23 @@ namespace ArtControlLibrary
                 foreach (TabPage tp in _AttachedControl.TabPages)
                 {
                     listBox1.Items.Add(tp.Text);
+                    tp.TextChanged -= new EventHandler(TabPage_TextChanged);
+                    tp.TextChanged += new EventHandler(TabPage_TextChanged);
                 }
 
                 // The index is clamped at 0 from below, so a tab control with no selection (-1)
                 // shows the first entry selected.
                 listBox1.SelectedIndex = Math.Max(0, Math.Min(_AttachedControl.SelectedIndex, listBox1.Items.Count));
-                listBox1.EndUpdate();
             }
             catch
             {
+            }
+            finally
+            {
+                // listBox1 is made only by InitializeComponent, which no constructor calls.
+                if (listBox1 != null)
+                    listBox1.EndUpdate();
+                inSelectedIndex--;
             }
         }
 
