@@ -106,7 +106,7 @@ namespace ArtControlLibrary
         /// <param name="properties">Dictionary of property values</param>
         protected override void PreFilterProperties(System.Collections.IDictionary properties)
         {
-            
+            base.PreFilterProperties(properties);
         }
         #endregion
 
