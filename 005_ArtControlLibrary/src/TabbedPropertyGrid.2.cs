@@ -115,7 +115,7 @@ namespace ArtControlLibrary
                     // collapsed items.
                     AddFlattened(root, allItems);
 
-                    if (selected != null)
+                    if (selected != null && allItems.Count > 0)
                     {
                         // IndexOf gives -1 when the selection has no PropertyDescriptor, such as a
                         // category row. Tab then goes to index 0, and Shift+Tab wraps to the last
