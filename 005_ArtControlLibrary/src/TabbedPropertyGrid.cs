@@ -113,7 +113,7 @@ namespace ArtControlLibrary
                     // right now.
                     DoToGridItems(root, gridItems);
 
-                    if (item != null)
+                    if (item != null && gridItems.Count > 0)
                     {
                         // IndexOf gives -1 when the selection is not in the list, for example a
                         // category row. Forward then lands on index 0, and backward on -2, which
