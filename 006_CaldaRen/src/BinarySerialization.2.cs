@@ -32,7 +32,10 @@ namespace CaldaRen
                     File.Move(FilePath, FilePath + ".bak");
                 }
             }
-            catch { }
+            catch
+            {
+                if (File.Exists(FilePath)) return false;
+            }
 
             Stream stream = null;
             try
@@ -137,7 +140,7 @@ namespace CaldaRen
                     using (StreamReader reader = new StreamReader(memoryStream))
                     {
                         memoryStream.Position = 0;
-                        return reader.ReadToEnd();
+                        return Convert.ToBase64String(memoryStream.ToArray());
                     }
                 }
             }
@@ -149,7 +152,7 @@ namespace CaldaRen
         {
             if (XmlString == null || XmlString == string.Empty) return default(T);
 
-            using (MemoryStream stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(XmlString)))
+            using (MemoryStream stream = new MemoryStream(Convert.FromBase64String(XmlString)))
             {
                 BinaryFormatter xs = new BinaryFormatter();
                 return (T)xs.Deserialize(stream);
