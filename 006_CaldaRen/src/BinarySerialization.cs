@@ -39,7 +39,10 @@ namespace CaldaRen
                 }
             }
             catch
-            { }
+            {
+                if (File.Exists(FilePath))
+                    return false;
+            }
             Stream stream = null;
             try
             {
@@ -148,11 +151,7 @@ namespace CaldaRen
                 {
                     var binaryFormatter = new BinaryFormatter();
                     binaryFormatter.Serialize(memoryStream, Object2Serialize);
-                    using (var streamReader = new StreamReader(memoryStream))
-                    {
-                        memoryStream.Position = 0;
-                        return streamReader.ReadToEnd();
-                    }
+                    return Convert.ToBase64String(memoryStream.ToArray());
                 }
             }
             catch
@@ -171,7 +170,7 @@ namespace CaldaRen
         {
             if (XmlString == null || XmlString == string.Empty)
                 return default;
-            using (var msOut = new MemoryStream(Encoding.UTF8.GetBytes(XmlString)))
+            using (var msOut = new MemoryStream(Convert.FromBase64String(XmlString)))
             {
                 var ser = new BinaryFormatter();
                 return (T)ser.Deserialize(msOut);
