@@ -78,7 +78,7 @@ namespace CaldaRen
 
             Code = CD.ClassifyLine(this, ref ua);
 
-            if ((Code == EnIntersec.GM_SKEW_NO_CROSS) || (Code == EnIntersec.GM_PARALLEL))
+            if ((Code == EnIntersec.GM_SKEW_NO_CROSS) || (Code == EnIntersec.GM_PARALLEL) || (Code == EnIntersec.GM_COLLINEAR))
             {
                 Pint.x = Pint.y = 0;
                 return Code;
