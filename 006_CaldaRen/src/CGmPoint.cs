@@ -594,6 +594,7 @@ namespace CaldaRen
         {
             // Exact double equality. Points that differ only by rounding compare unequal; use
             // Equal with a tolerance for geometric comparison.
+            if (ReferenceEquals(p1, null) || ReferenceEquals(p2, null)) return ReferenceEquals(p1, p2);
             if (p1.x == p2.x && p1.y == p2.y && p1.z == p2.z)
             {
                 return true;
@@ -602,6 +603,7 @@ namespace CaldaRen
         }
         public static bool operator !=(CGmPoint p1, CGmPoint p2)
         {
+            if (ReferenceEquals(p1, null) || ReferenceEquals(p2, null)) return !ReferenceEquals(p1, p2);
             if (p1.x == p2.x && p1.y == p2.y && p1.z == p2.z)
             {
                 return false;
