@@ -380,15 +380,15 @@ namespace CaldaRen.Collections.Generic
       int i = 0;
       for ( ; i < initialCount; i++)
       {
-        // Always takes index 0 and then removes it, consuming associatedObjects from the front in
-        // step with list[i].
-        objectOrder.Add(list[i], associatedObjects[0]);
-        associatedObjects.RemoveAt(0);
+        // Pairs associatedObjects[i] with list[i]; the paired objects are taken off the front only
+        // after the reorder succeeds.
+        objectOrder.Add(list[i], associatedObjects[i]);
       }
       // Items beyond the end of the associated list are paired with default(T2).
       for ( ; i < list.Count; i++)
         objectOrder.Add(list[i], default(T2));
       MinimumReorder(list, constraints);
+      associatedObjects.RemoveRange(0, initialCount);
       // Inserting at the front from the last item back puts the associated objects in the new list
       // order, ahead of any leftovers. Example: list [A, B] with associated [x, y, z], reordered
       // to [B, A], gives [y, x, z].
