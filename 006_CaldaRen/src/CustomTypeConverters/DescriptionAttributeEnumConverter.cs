@@ -31,6 +31,7 @@ namespace CaldaRen.CustomTypeConverters
       foreach (T enumValue_loopVariable in Enum.GetValues(typeof(T)))
       {
         enumValue = enumValue_loopVariable;
+        if (dic.ContainsKey(enumValue)) continue;
         // The field is looked up by the value's name. A value with no field of its own gets null
         // here and falls back to its ToString text.
         FieldInfo fieldInfo = EnumType.GetField(enumValue.ToString());        //Get the field information
