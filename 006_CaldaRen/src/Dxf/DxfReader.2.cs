@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -22,7 +23,7 @@ namespace CaldaRen.Dxf
                 ResourceStringDecoder.DecodeString(-17846542),
                 ResourceStringDecoder.DecodeString(-17846535),
                 ResourceStringDecoder.DecodeString(-17846582),
-                "POLYLINE",
+                "MTEXT",
                 ResourceStringDecoder.DecodeString(-17846564),
                 ResourceStringDecoder.DecodeString(-17846616),
                 ResourceStringDecoder.DecodeString(-17846597),
@@ -1203,7 +1204,7 @@ namespace CaldaRen.Dxf
                      attributeType = attributeCodeTypes[dxfRecord.ix()];
                 }
 
-                bool isPolyLine = dxfRecord.ix().Equals("POLYLINE");
+                bool isPolyLine = dxfRecord.ix().Equals("MTEXT");
                 int anonNumber = 0;
 
                 dxfRecord =
@@ -1245,16 +1246,16 @@ namespace CaldaRen.Dxf
                         }
                         else
                         {
-                            // Non-string values are converted through the static Parse(string) of
-                            // the target type, so int and double are parsed with the current
-                            // culture; a malformed value raises FormatException wrapped in
+                            // Non-string values are converted through the static Parse(string,
+                            // IFormatProvider) of the target type, so int and double are parsed
+                            // with the invariant culture; a malformed value raises FormatException wrapped in
                             // TargetInvocationException, which is turned into InvalidDataException
                             // below.
                             MethodInfo parseMethod =
                                 attributeEntryType.GetMethod(
                                 "Parse", new Type[]
                                 {
-                                    typeof(string)
+                                    typeof(string), typeof(IFormatProvider)
                                 });
 
                             if (parseMethod == null)
@@ -1263,7 +1264,7 @@ namespace CaldaRen.Dxf
                             }
                             dxfEntity.Add(attributeName,
                                           parseMethod.Invoke(null, new object[]
-                                { dxfRecord.ix() }));
+                                { dxfRecord.ix(), CultureInfo.InvariantCulture }));
                         }
                     }
                     else if (attributeCode != null &&
@@ -1276,7 +1277,7 @@ namespace CaldaRen.Dxf
 
                         if (attributeEntryType == typeof(string))
                         {
-                            // A polyline can carry the same string code several times, and
+                            // Multiline text can carry the same string code several times, and
                             // DxfEntity keys must be unique, so each repeat gets a running suffix:
                             // the first becomes name + ANON + "0" + ANONCLOSE, the next "1", and
                             // so on.
@@ -1299,7 +1300,7 @@ namespace CaldaRen.Dxf
                                 attributeEntryType.GetMethod(
                                 "Parse", new Type[]
                                 {
-                                    typeof(string)
+                                    typeof(string), typeof(IFormatProvider)
                                 });
 
                             if (parseMethod == null)
@@ -1308,7 +1309,7 @@ namespace CaldaRen.Dxf
                             }
                             dxfEntity.Add(attributeName,
                                           parseMethod.Invoke(null, new object[]
-                                { dxfRecord.ix() }));
+                                { dxfRecord.ix(), CultureInfo.InvariantCulture }));
                         }
 
 
