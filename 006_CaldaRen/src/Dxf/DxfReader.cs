@@ -5,6 +5,7 @@ using System.Text;
 using System.IO;
 using System.Reflection;
 using System.ComponentModel;
+using System.Globalization;
 using CaldaRen.DelegateTypes;
 
 namespace CaldaRen.Dxf
@@ -783,7 +784,7 @@ namespace CaldaRen.Dxf
 
                             // Without this check the 0/"ENDSEC" pair would be stored as a value of
                             // the last variable, since its ct() is not 9.
-                            if (pair.ct() == 0 && pair.cv() == "ENDSEC")
+                            if (pair != null && pair.ct() == 0 && pair.cv() == "ENDSEC")
                                 break;
                         }
 
@@ -859,16 +860,16 @@ namespace CaldaRen.Dxf
                             }
                             else
                             {
-                                // Parse(string) is looked up by reflection so one path serves both
+                                // Parse(string, IFormatProvider) is looked up by reflection so one path serves both
                                 // int and double. For a double value, "12.5" becomes 12.5.
-                                // Parse(string) follows the current thread culture, and text that
+                                // Parse is given the invariant culture, and text that
                                 // does not parse ends the record with an exception.
-                                MethodInfo tryParse = type.GetMethod("Parse", new[] {typeof (string)});
+                                MethodInfo tryParse = type.GetMethod("Parse", new[] {typeof (string), typeof (IFormatProvider)});
 
                                 if (tryParse == null)
                                     throw new InvalidDataException();
 
-                                result.Add(value, tryParse.Invoke(null, new object[] {pair.cv()}));
+                                result.Add(value, tryParse.Invoke(null, new object[] {pair.cv(), CultureInfo.InvariantCulture}));
                             }
                         }
                         else if (entity != null && entity.ContainsKey(pair.ct()))
@@ -895,11 +896,11 @@ namespace CaldaRen.Dxf
                             }
                             else
                             {
-                                MethodInfo tryParse = type.GetMethod("Parse", new[] {typeof (string)});
+                                MethodInfo tryParse = type.GetMethod("Parse", new[] {typeof (string), typeof (IFormatProvider)});
                                 if (tryParse == null)
                                     throw new InvalidDataException();
 
-                                result.Add(value, tryParse.Invoke(null, new object[] {pair.cv()}));
+                                result.Add(value, tryParse.Invoke(null, new object[] {pair.cv(), CultureInfo.InvariantCulture}));
                             }
                         }
                         else
