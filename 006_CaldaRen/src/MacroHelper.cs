@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Management;
@@ -136,7 +137,7 @@ namespace CaldaRen
                 Line = Line.ToUpper();
 
 
-                if (Line.StartsWith("IF "))
+                if (Line.StartsWith("IF ") && !Line.StartsWith("IF NOT "))
                 {
                     if (_BeforeLineRead != null)
                     {
@@ -153,9 +154,13 @@ namespace CaldaRen
                     // after it. The while rechecks the line it landed on and stops at once on
                     // anything that is not a plain IF. A true IF simply continues with the next
                     // line.
-                    while (cline.TrimStart().ToUpper().StartsWith("IF ") && !cline.TrimStart().ToUpper().StartsWith("IF NOT ") && !IF(cline))
+                    while (cline.TrimStart().ToUpper().StartsWith("IF ") && !cline.TrimStart().ToUpper().StartsWith("IF NOT ") && !IF(cline.Trim().ToUpper() == "IF NOT" ? cline : cline.TrimStart().Substring(3)))
                     {
                         i = FindMatchingNotIf(i, ref lines);
+                        if (i >= lines.Length)
+                        {
+                            break;
+                        }
 
                         cline = lines[i];
 
@@ -197,9 +202,9 @@ namespace CaldaRen
 
                 else if (Line.StartsWith("$SET") || Line.StartsWith("$["))
                 {
-                    // Remove(0, 4) drops "$SET", and only the first '=' splits, so "$SET X = A=B"
-                    // stores "A=B". A line without '=' sets nothing and is not output.
-                    var args = cline.Trim().Remove(0, 4).Split(new char[] { '=' }, 2);
+                    // Remove drops "$SET", or the "$" of "$[", and only the first '=' splits, so
+                    // "$SET X = A=B" stores "A=B". A line without '=' sets nothing and is not output.
+                    var args = cline.Trim().Remove(0, Line.StartsWith("$SET") ? 4 : 1).Split(new char[] { '=' }, 2);
 
                     if (args.Length > 1)
                     {
@@ -246,9 +251,10 @@ namespace CaldaRen
                 else if (Line.StartsWith("$ADD"))
                 {
 
-                    // Seven characters are cut from the untrimmed line, which fits "$ADD = text"
+                    // Up to seven characters are cut from the trimmed line, which fits "$ADD = text"
                     // and leaves "text".
-                    cline = cline.Substring(7);
+                    cline = cline.TrimStart();
+                    cline = cline.Substring(Math.Min(7, cline.Length));
 
                     if (_BeforeLineRead != null)
                     {
@@ -266,7 +272,8 @@ namespace CaldaRen
 
                     // Five characters fit "$CAT text". The trimmed result is appended to the last
                     // output line, or starts the first one when there is none.
-                    cline = cline.Substring(5);
+                    cline = cline.TrimStart();
+                    cline = cline.Substring(Math.Min(5, cline.Length));
 
                     if (_BeforeLineRead != null)
                     {
@@ -377,7 +384,7 @@ namespace CaldaRen
         {
             string doargs = DoQuerySequences(args);
             var arguments = new List<string>();
-            foreach (Match arg in Regex.Matches(doargs, @"(?:\""[^\""]+\"")|(?:\'[^\']+\')|(?:\w+(?:\.\w+)?)"))
+            foreach (Match arg in Regex.Matches(doargs, @"(?:\""[^\""]+\"")|(?:\'[^\']+\')|(?:(?:-(?=\d))?\w+(?:\.\w+)?)"))
             {
                 if (arg.Value.Contains(','))
                 {
@@ -487,8 +494,8 @@ namespace CaldaRen
                     }
                     for (int i = 0; i < methodParams.Length; i++)
                     {
-                        // Convert.ChangeType parses with the current culture.
-                        objs.Add(Convert.ChangeType(arguments[i], methodParams[i].ParameterType));
+                        // Convert.ChangeType parses with the invariant culture.
+                        objs.Add(Convert.ChangeType(arguments[i], methodParams[i].ParameterType, CultureInfo.InvariantCulture));
                     }
                 }
                 else
@@ -497,10 +504,10 @@ namespace CaldaRen
                     // One-parameter functions convert the whole evaluated argument text, not the
                     // first argument, so #SQRT(2+2) becomes 4 and then 2.
                     var subQuery = DoQuerySequences(args);
-                    objs.Add(Convert.ChangeType(subQuery, methodParams[0].ParameterType));
+                    objs.Add(Convert.ChangeType(subQuery, methodParams[0].ParameterType, CultureInfo.InvariantCulture));
                 }
 
-                return result.DynamicInvoke(objs.ToArray()).ToString();
+                return Convert.ToString(result.DynamicInvoke(objs.ToArray()), CultureInfo.InvariantCulture);
             }
 
             return string.Empty;
@@ -569,6 +576,7 @@ namespace CaldaRen
 
 
             bool? lastMatch = null;
+            string lastOp = "AND";
 
             foreach (Match m in Regex.Matches(IF, @"(NOT)*\s*((?:(?:(?:\""[^\""]+\"")|(?:\'[^\']+\')|(?:\w+(?:\.\w+)?))(?:[=\+\-\*\\<>\?\&])?)+)\s*(?:\s+(AND|OR))?", RegexOptions.IgnoreCase))
             {
@@ -576,6 +584,12 @@ namespace CaldaRen
 
                 var item = m.Groups[2].Value;
                 var IsTrue = false;
+
+                if (m.Groups[1].Value.Length == 0 && (item.ToUpper() == "AND" || item.ToUpper() == "OR"))
+                {
+                    lastOp = item.ToUpper();
+                    continue;
+                }
 
                 if (!bool.TryParse(item, out IsTrue))
                 {
@@ -597,14 +611,18 @@ namespace CaldaRen
 
 
                 }
-                // The first term sets the result. A later term marked NOT makes the result true
-                // when that term is true, and any other later term makes it false when that term
-                // is false.
+                // A term marked NOT is negated, and the first term sets the result. A later term
+                // after OR makes the result true when that term is true, and any other later term
+                // makes it false when that term is false.
+                if (m.Groups[1].Value.Trim().ToUpper() == "NOT")
+                {
+                    IsTrue = !IsTrue;
+                }
                 if (!lastMatch.HasValue)
                 {
                     lastMatch = IsTrue;
                 }
-                else if (m.Groups[1].Value.Trim().ToUpper() == "NOT")
+                else if (lastOp == "OR")
                 {
                     lastMatch = IsTrue ? true : lastMatch;
                 }
@@ -612,6 +630,7 @@ namespace CaldaRen
                 {
                     lastMatch = IsTrue ? lastMatch : false;
                 }
+                lastOp = "AND";
             }
 
 
@@ -652,22 +671,22 @@ namespace CaldaRen
 
 
             // Do * sum
+            if (Query.Contains('/'))
+            {
+                // Operators are applied in the order /, *, +, -, each one over the whole string
+                // before the next. So 6/2*3 becomes 3*3 and then 9, and 8-2+1 becomes 8-1 and then
+                // 7.
+                Query = DoSum(Query, @"\/", new Func<double, double, double>(DivideOp));
+            }
+
             if (Query.Contains('*'))
             {
-                // Operators are applied in the order *, +, /, -, each one over the whole string
-                // before the next. So 6/2*3 becomes 6/6 and then 1, and 8-2+1 becomes 8-1 and then
-                // 7.
                 Query = DoSum(Query, @"\*", new Func<double, double, double>(MultiplyOp));
             }
 
             if (Query.Contains('+'))
             {
                 Query = DoSum(Query, @"\+", new Func<double, double, double>(AddOp));
-            }
-
-            if (Query.Contains('/'))
-            {
-                Query = DoSum(Query, @"\/", new Func<double, double, double>(DivideOp));
             }
 
             if (Query.Contains('-'))
@@ -707,12 +726,12 @@ namespace CaldaRen
 
         public static string CompareNumericals(Match m)
         {
-            // Parsing uses the current culture.
-            double firstSymbol = double.Parse(m.Groups[1].Value);
+            // Parsing uses the invariant culture.
+            double firstSymbol = double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
 
             string Operator = m.Groups[2].Value;
 
-            double SecondSymbol = double.Parse(m.Groups[3].Value);
+            double SecondSymbol = double.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture);
 
             switch (Operator)
             {
@@ -847,19 +866,26 @@ namespace CaldaRen
             {
                 foreach (Match CurrentMatch in Matches)
                 {
-                    double M1 = double.Parse(CurrentMatch.Groups[1].Value);
+                    double M1 = double.Parse(CurrentMatch.Groups[1].Value, CultureInfo.InvariantCulture);
 
                     for (int i = 0; i < CurrentMatch.Groups[3].Captures.Count; i++)
                     {
-                        double M2 = double.Parse(CurrentMatch.Groups[3].Captures[i].Value);
+                        double M2 = double.Parse(CurrentMatch.Groups[3].Captures[i].Value, CultureInfo.InvariantCulture);
                         M1 = (double)method.DynamicInvoke(new object[] { M1, M2 });
                     }
-                    // Replace swaps every occurrence of the chain text at once, and the outer loop
-                    // rescans until no chain remains.
-                    Query = Query.Replace(CurrentMatch.Value, M1.ToString());
+                    // Only this chain is replaced, at its own position, and the outer loop
+                    // rescans until no chain remains. A leading sign after a digit becomes '+' for a
+                    // result that is not negative, so it still joins the number before it.
+                    string M1Text = M1.ToString(CultureInfo.InvariantCulture);
+                    if (CurrentMatch.Index > 0 && char.IsDigit(Query[CurrentMatch.Index - 1]) && "+-".Contains(CurrentMatch.Groups[1].Value[0]) && M1 >= 0)
+                    {
+                        M1Text = "+" + M1Text;
+                    }
+                    Query = Query.Remove(CurrentMatch.Index, CurrentMatch.Length).Insert(CurrentMatch.Index, M1Text);
                     // Brackets left around a single number, such as "(5)", are dropped so that a
                     // later chain can reach it.
                     Query = RemovePointlessParanthesis(Query);
+                    break;
                 }
                 Matches = Ops.Matches(Query);
             }
@@ -911,7 +937,7 @@ namespace CaldaRen
                 var stoc = lines[currentLine].TrimStart();
                 stoc = stoc.ToUpper();
 
-                if (stoc.StartsWith("IF "))
+                if (stoc.StartsWith("IF ") && !stoc.StartsWith("IF NOT "))
                 {
                     nested++;
                 }
