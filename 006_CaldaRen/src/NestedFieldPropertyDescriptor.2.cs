@@ -99,9 +99,9 @@ namespace CaldaRen
 
         public override void SetValue(object component, object value)
         {
-            // Only null or a value of exactly the property's type is stored as is; a subclass
-            // instance or other type goes through conversion below.
-            if ((value == null) || (originalDescriptor.PropertyType == value.GetType()))
+            // Only null or a value assignable to the property's type is stored as is; a value
+            // of any other type goes through conversion below.
+            if ((value == null) || originalDescriptor.PropertyType.IsInstanceOfType(value))
             {
                 try
                 {
