@@ -41,9 +41,9 @@ namespace CaldaRen
 
 		public override void SetValue(object component, object value)
 		{
-			// Only an exact type match is passed straight through; any other non-null value,
-			// including a subclass instance, is converted first.
-			if (value != null && originalDescriptor.PropertyType != value.GetType())
+			// A value assignable to the property type is passed straight through; any other
+			// non-null value is converted first.
+			if (value != null && !originalDescriptor.PropertyType.IsAssignableFrom(value.GetType()))
 			{
 				foreach (Attribute attrib in originalDescriptor.Attributes)
 				{
