@@ -499,7 +499,7 @@ namespace CaldaRen
 			
 			// Under the natural order nulls are inserted at index 0, so only the first slot is
 			// checked.
-			if (a == null)
+			if (a == null && this._comparer == null)
 			{
 				return this.innerList[0] == null ? true : false;
 			}
@@ -1104,7 +1104,7 @@ namespace CaldaRen
 
 			if (num == 0)
 			{
-				return num;
+				return beg;
 			}
 
 			num = this._comparer.Compare(a, innerList[end]);
