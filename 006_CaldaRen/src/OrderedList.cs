@@ -336,7 +336,7 @@ namespace CaldaRen
             if (this.Count == 0) return false;
             // In the default ordering nulls are always inserted at index 0, so a null is present
             // only if slot 0 holds one.
-            if (item == null) return this.innerList[0] == null;
+            if (item == null && this._comparer == null) return this.innerList[0] == null;
             return FirstIndexOf(item) >= 0;
         }
         /// <summary>
