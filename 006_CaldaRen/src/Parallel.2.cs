@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace CaldaRen
@@ -43,6 +44,7 @@ namespace CaldaRen
                 WaitHandle[] autoEvents = new WaitHandle[localSet.Count()];
 
                 int autoCnt = 0;
+                Exception firstError = null;
                 WaitCallback callbackdel = null;
                 foreach (var item in localSet)
                 {
@@ -55,8 +57,18 @@ namespace CaldaRen
                                                            // belonging to its own item.
                                                            int ctxNdx = (int) ((object[]) ia)[0];
                                                            var ctxTItem = (T) ((object[]) ia)[1];
-                                                           action(ctxTItem);
-                                                           ((ManualResetEvent) autoEvents[ctxNdx]).Set();
+                                                           try
+                                                           {
+                                                               action(ctxTItem);
+                                                           }
+                                                           catch (Exception ex)
+                                                           {
+                                                               Interlocked.CompareExchange(ref firstError, ex, null);
+                                                           }
+                                                           finally
+                                                           {
+                                                               ((ManualResetEvent) autoEvents[ctxNdx]).Set();
+                                                           }
                                                        }    // Action
                                     );
 
@@ -65,10 +77,12 @@ namespace CaldaRen
                     autoCnt++;
                 }
 
-                // An exception thrown by action on a pool thread skips Set, so the matching wait
-                // here never returns.
+                // An exception thrown by action on a pool thread is kept and raised here once the
+                // whole batch has signalled.
                 foreach (WaitHandle h in autoEvents)
                     h.WaitOne();
+                if (firstError != null)
+                    ExceptionDispatchInfo.Capture(firstError).Throw();
             } //for 
         } // Each (..) { }
     } // class Parallel
