@@ -176,6 +176,8 @@ namespace CaldaRen
             // Case-insensitive parse with EAN13 when the attribute is absent; an unknown name
             // still throws.
             this.LastBarcodeType = (BarcodeSymbology)Enum.Parse(typeof(BarcodeSymbology), reader.GetAttribute("LastBarcodeType") ?? "EAN13", true);
+
+            reader.Skip();
         }
     }
 }
