@@ -185,6 +185,7 @@ namespace CaldaRen
             this.LastBarcodeType =
                 (BarcodeSymbology)
                 Enum.Parse(typeof(BarcodeSymbology), reader.GetAttribute("LastBarcodeType") ?? "code39", true);
+            reader.Skip();
         }
         #endregion
     }
