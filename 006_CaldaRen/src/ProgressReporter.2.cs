@@ -233,13 +233,13 @@ namespace CaldaRen
         }
 
         /// <summary>
-        /// Each Close removes its entry from Reporters through FormClosing while this loop
-        /// enumerates it.
+        /// Each Close removes its entry from Reporters through FormClosing, so this loop
+        /// enumerates a copy of it.
         /// </summary>
         public static void CloseAll()
         {
             IProgressReporter reporter;
-            foreach (var pr in Reporters.Values)
+            foreach (var pr in new List<IProgressReporter>(Reporters.Values))
             {
                 reporter = pr;
                 reporter.Close();
