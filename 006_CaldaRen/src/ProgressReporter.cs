@@ -201,7 +201,7 @@ namespace CaldaRen
         }
         public static void CloseAll()
         {
-            foreach (var p in FAllReporters.Values)
+            foreach (var p in FAllReporters.Values.ToList())
             {
                 p.Close();
             }
