@@ -56,13 +56,13 @@ namespace CaldaRen
             {
                 result = ((IComparable)xValue).CompareTo(yValue);
             }
-            else if (xValue.Equals(yValue)) //stock Equals
+            else if (Object.Equals(xValue, yValue)) //stock Equals
             {
                 result = 0;
             }
             else //stock unequal fallback
             {
-                result = ((IComparable)xValue).CompareTo(yValue);
+                result = String.Compare(Convert.ToString(xValue), Convert.ToString(yValue));
             }
 
             return result;
@@ -78,13 +78,13 @@ namespace CaldaRen
                 // zero.
                 result = ((IComparable)xValue).CompareTo(yValue) * (-1);
             }
-            else if (xValue.Equals(yValue)) //stock Equals
+            else if (Object.Equals(xValue, yValue)) //stock Equals
             {
                 result = 0;
             }
             else //stock result
             {
-                result = ((IComparable)xValue).CompareTo(yValue) * (-1);
+                result = String.Compare(Convert.ToString(xValue), Convert.ToString(yValue)) * (-1);
             }
 
             return result;
