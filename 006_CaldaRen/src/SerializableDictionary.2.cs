@@ -17,6 +17,13 @@ namespace CaldaRen
                         : Dictionary<TKey, TVal>, IXmlSerializable, ISerializable
     {
         /// <summary>
+        /// Default constructor
+        /// </summary>
+        public SerializableDictionary()
+        {
+        }
+
+        /// <summary>
         /// Costructor to support ISerializable interface
         /// </summary>
         protected SerializableDictionary(SerializationInfo info, StreamingContext context)
