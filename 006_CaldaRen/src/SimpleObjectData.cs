@@ -21,12 +21,16 @@ namespace CaldaRen
                 throw new ArgumentNullException("source");
             }
 
-            // Every public property returned by GetProperties is read, including read-only ones.
+            // Every public non-indexed property with a public getter is read, including read-only ones.
             System.Reflection.PropertyInfo[] sourceProps = source.GetType().GetProperties();
 
             foreach (System.Reflection.PropertyInfo info in sourceProps)
             {
                 System.Reflection.MethodInfo getMethod = info.GetGetMethod();
+                if (getMethod == null || info.GetIndexParameters().Length > 0)
+                {
+                    continue;
+                }
                 Object val = getMethod.Invoke(source, null);
                 this.propertyData.Add(info.Name, val);
             }
@@ -51,9 +55,10 @@ namespace CaldaRen
 
             foreach (KeyValuePair<String, Object> itm in this.Values)
             {
-                // Every stored name must exist on the target. Target properties without a public
+                // Stored names missing on the target are skipped. Target properties without a public
                 // setter are skipped.
-                System.Reflection.MethodInfo targetMethod = targetType.GetProperty(itm.Key).GetSetMethod();
+                System.Reflection.PropertyInfo targetProp = targetType.GetProperty(itm.Key);
+                System.Reflection.MethodInfo targetMethod = targetProp == null ? null : targetProp.GetSetMethod();
                 if (targetMethod != null)
                 {
                     // The stored value must be assignable to the target property's type, or Invoke
