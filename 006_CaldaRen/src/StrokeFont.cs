@@ -62,7 +62,7 @@ internal static class StrokeFont {
         AddLine(0.3498350977897644, 0.9640771150588989, 0.5895673036575317, 0.004088024f, lc, sz);
         AddLine(0.5895673036575317, 0.004088024143129587, 0.46122241020202637, 0.3936234f, lc, sz);
         var end = lc.Last().P2;
-        AddLine(end.X, end.Y, 0.1612223982810974, 0.3936234f, lc, sz);
+        AddLine(0.46122241020202637, 0.3936234f, 0.1612223982810974, 0.3936234f, lc, sz);
         #endregion
         strokes.Add(lc);
       }//L1
