@@ -44,9 +44,9 @@ namespace CaldaRen
             {
                 double pct = (double)(Value - Minimum) / (Maximum - Minimum);
                 // The strings split the range into equal parts. With 4 strings over 0–100, value
-                // 60 gives round(2.4) - 1 = 1, the second string.
-                int idx = (int)Math.Round(Strings.Count * pct) - 1;
-                idx = Math.Min(Strings.Count, Math.Max(0, idx));
+                // 60 gives floor(2.4) = 2, the third string.
+                int idx = (int)Math.Floor(Strings.Count * pct);
+                idx = Math.Min(Strings.Count - 1, Math.Max(0, idx));
                 string str = Strings[idx];
 
                 labeltext.Text = str;
