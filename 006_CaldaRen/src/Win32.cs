@@ -306,10 +306,10 @@ namespace CaldaRen
             // The int is reinterpreted as uint so that masking and shifting work on the raw bits,
             // with no sign extension.
             var l = unchecked((uint)lParam);
-            int x = unchecked((int)(l & 0xffff));
-            // The high 16 bits hold y and the low 16 bits hold x. Both are read as unsigned, so
-            // the result is always in 0..65535. For example, 0x00640032 gives x = 50, y = 100.
-            int y = unchecked((int)((l & 0xffff0000) >> 16));
+            int x = unchecked((short)(l & 0xffff));
+            // The high 16 bits hold y and the low 16 bits hold x. Both are read as signed 16-bit
+            // values, so the result is in -32768..32767. For example, 0x00640032 gives x = 50, y = 100.
+            int y = unchecked((short)((l & 0xffff0000) >> 16));
             return new Point(x, y);
 
         }
