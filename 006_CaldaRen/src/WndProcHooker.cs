@@ -29,7 +29,16 @@ namespace CaldaRen
             // Reading ctl.Handle makes Windows Forms create the handle if the control has none
             // yet.
             if (_h2Ctl.ContainsKey(ctl))
+            {
                 hookData = _h2Ctl[ctl];
+
+                // a parked hook on a control that still has its handle must be reinstalled here
+                if (ctl.IsHandleCreated)
+                {
+                    _h2Ctl.Remove(ctl);
+                    hookData.HookWndProc();
+                }
+            }
             else if (_handle2HookData.ContainsKey(ctl.Handle))
                 hookData = _handle2HookData[ctl.Handle];
 
