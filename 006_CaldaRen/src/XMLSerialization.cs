@@ -125,7 +125,7 @@ namespace CaldaRen
                 _SerilizaXMLReader = XmlReader.Create(_MyFileStream, settings);
                 try
                 {
-                    var tmp = ser.Deserialize(_MyFileStream);
+                    var tmp = ser.Deserialize(_SerilizaXMLReader);
                     returnObject = (T)tmp;
                 }
                 catch (Exception ex)
