@@ -322,14 +322,14 @@ namespace DataTools
             leadinData = tp.Strategy.Leadin == null ? null : new LeadinParameters(tp.Strategy.Leadin);
             leadoutData = tp.Strategy.Leadout == null ? null : new LeadoutParameters(tp.Strategy.Leadout);
 
-            if (!preserveLength)
+            if (leadinData != null && !preserveLength)
             {
                 if (leadinData.Type == LeadinType.Arc)
                     leadinData.Radius = distance;
                 else
                     leadinData.Length = distance;
             }
-            else
+            else if (leadinData != null)
             {
                 if (leadinData.Type == LeadinType.Arc)
                     leadinData.Radius = tp.Strategy.Leadin.Radius;
@@ -2828,7 +2828,7 @@ namespace DataTools
                     foreach (LinearToolPath cTP in ((OpenContour)entity).ToolPaths)
                     {
                         int TMC = cTP.Strategy.MainToolChangerNumber;
-                        if (toolNumDict.Contains(TMC))
+                        if (!toolNumDict.Contains(TMC))
                         {
                             if (KeepMatching)
                             {
