@@ -383,13 +383,13 @@ namespace DataTools {
             leadoutData = tp.Strategy.Leadout == null ? null : new LeadoutParameters(tp.Strategy.Leadout);
             // Without `preserveLength` the leadin length, or radius for circular leadins, is set
             // to the distance from (x, y) to the path.
-            if (!preserveLength) {
+            if (leadinData != null && !preserveLength) {
                 if (leadinData.Type == LeadinType.Circular) {
                     leadinData.Radius = nearestDistance;
                 } else {
                     leadinData.Length = nearestDistance;
                 }
-            } else {
+            } else if (leadinData != null) {
                 if (leadinData.Type == LeadinType.Circular) {
                     leadinData.Radius = tp.Strategy.Leadin.Radius;
                 } else {
@@ -1130,8 +1130,7 @@ namespace DataTools {
                     IList<DSegment2D> prevSegments = output2[output2.Count - 1];
                     double startDepth = prevSegments[prevSegments.Count - 1].Z2;
                     double endDepth = otherOutput.Count > 0 ? otherOutput[0][0].Z1 : 0;
-                    setLinkEdges(desired, startDepth, endDepth);
-                    foreach (DSegment2D link in desired) {
+                    foreach (DSegment2D link in setLinkEdges(desired, startDepth, endDepth)) {
                         prevSegments.Add(link);
                     }
                     if (otherOutput.Count > 0) {
@@ -1159,8 +1158,8 @@ namespace DataTools {
                 if (arc != null) {
                     firstAndLast.Add(new DArc3D(arc, endDepth));
                 } else {
-                    firstAndLast.Add(new DLine3D(desired[0].P1.X, desired[0].P1.Y, endDepth,
-                        desired[0].P1.X, desired[0].P1.Y, endDepth));
+                    firstAndLast.Add(new DLine3D(seg.P1.X, seg.P1.Y, endDepth,
+                        seg.P2.X, seg.P2.Y, endDepth));
                 }
             }
             return firstAndLast;
