@@ -167,8 +167,7 @@ namespace DataTools
                     continue;
                 }
             }
-            // Xor is built as (A - B) plus (B - A). The second set is moved by 10 in each axis
-            // before it is added to the first.
+            // Xor is built as (A - B) plus (B - A). The second set is added to the first.
             if (action == ClipType.Xor)
             {
                 IList<DSegment2D> remoresult1 = DoBoolean(ClipType.Difference, pathA, pathB);
@@ -176,7 +175,6 @@ namespace DataTools
                 foreach (DSegment2D pB in remoresult2)
                 {
                     DSegment2D shift = pB;
-                    shift.Move(10, 10, 10);
                     remoresult1.Add(shift);
                 }
                 return remoresult1;
@@ -185,15 +183,15 @@ namespace DataTools
             Dictionary<string, DPoint2D> dctSplitPoints = new Dictionary<string, DPoint2D>();
             IList<DSegment2D> splitPathA = DSegment2D.Duplicate(pathA);
             IList<DSegment2D> splitPathB = DSegment2D.Duplicate(pathB);
-            // With an empty operand, the other operand's copy is returned as it is, whatever the
-            // operation.
+            // With an empty operand, the result follows from the operation: union keeps the other
+            // operand, intersection is empty, and difference keeps A.
             if (splitPathA.Count == 0)
             {
-                return splitPathB;
+                return action == ClipType.Union ? splitPathB : new List<DSegment2D>();
             }
             else if (splitPathB.Count == 0)
             {
-                return splitPathA;
+                return action == ClipType.Intersection ? new List<DSegment2D>() : splitPathA;
             }
 
 
