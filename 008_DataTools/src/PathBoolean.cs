@@ -412,7 +412,6 @@ namespace DataTools
                 IList<DSegment2D> temp2 = DoBoolean(ClipType.Difference, pathB, pathA);
                 foreach (DSegment2D tempPath in temp2)
                 {
-                    tempPath.Move(10, 10, 10);
                     temp.Add(tempPath);
                 }
                 return temp;
@@ -430,9 +429,10 @@ namespace DataTools
             // caller's lists beyond the zero-length removal above.
             tempPathB = DSegment2D.Duplicate(pathB);
 
-            // If either path is empty, a copy of the other is returned whatever the action.
-            if (tempPathA.Count == 0) return tempPathB; //only occurs with empty paths, can't do any real operations 
-            if (tempPathB.Count == 0) return tempPathA; //only occurs with empty paths, can't do any real operations 
+            // If A is empty, a union returns a copy of B and other actions an empty list. If B is
+            // empty, an intersection returns an empty list and other actions a copy of A.
+            if (tempPathA.Count == 0) return action == ClipType.Union ? tempPathB : tempPathA; //only occurs with empty paths, can't do any real operations 
+            if (tempPathB.Count == 0) return action == ClipType.Intersection ? tempPathB : tempPathA; //only occurs with empty paths, can't do any real operations 
             
             //force counter clockwise
             CydeDor.Methods.ForcePathCounterClockWise(tempPathA);
