@@ -408,6 +408,9 @@ namespace DataTools
                     }
                 }
 
+            if (closestClosedShape == null)
+                return false;
+
             closestPolygonePoint = null;
             // The best-distance variable is reused for the nearest point on a segment of the
             // chosen shape.
