@@ -187,9 +187,9 @@ namespace DataTools
 			{
 				throw new InvalidOperationException();
 			}
-			// Percent is used as a fraction of Length3D less Position: 0.5 with length 20 and
-			// position 0 splits at 10.
-			double length = (this.m_segment.Length3D() - this.m_position) * percent;
+			// Percent is used as a fraction of the segment length, measured the same way as the
+			// split: 0.5 with length 20 splits at 10.
+			double length = ((!threeD) ? this.m_segment.Length2D() : this.m_segment.Length3D()) * percent;
 			if (threeD)
 			{
 				this.BreakSegmentAt3D(length, out segment1, out segment2);
