@@ -912,24 +912,29 @@ namespace ArtSelect
         /// <summary>
         /// Merged layers are collected first and removed afterwards, because removing from
         /// LayersImported inside its own foreach would throw InvalidOperationException. The match
-        /// against _mergedDefaultLayer is exact and case-sensitive. The stash is emptied first so
-        /// it holds only what this call removes.
+        /// against _mergedDefaultLayer is exact and case-sensitive. Removed layers are added to
+        /// the stash, which keeps earlier entries.
         /// </summary>
         private void DeleteMergedDefaultLayers()
         {
-            _removedMergedLayers.Clear();
+            List<Layer> removed = new List<Layer>();
 
             foreach (Layer layer in _Database.LayersImported)
             {
                 if (layer.Name == _mergedDefaultLayer)
                 {
-                    _removedMergedLayers.Add(layer);
+                    removed.Add(layer);
                 }
             }
 
-            foreach (Layer layer in _removedMergedLayers)
+            foreach (Layer layer in removed)
             {
                 _Database.LayersImported.Remove(layer);
+
+                if (!_removedMergedLayers.Contains(layer))
+                {
+                    _removedMergedLayers.Add(layer);
+                }
             }
         }
 
