@@ -30,11 +30,13 @@ namespace ArtTouch
             this.Font = new Font(ab.db(1588804650), 9.75F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.ItemHeight = 30;
             this.Size = new System.Drawing.Size(248, 150);
-            // The index is kept so that a later Init call restores it. _sPath is only updated when
-            // SelectedDrive_Changed has a subscriber.
+            // The index is kept so that a later Init call restores it. _sPath follows the selected
+            // item whether or not SelectedDrive_Changed has a subscriber.
             this.SelectedValueChanged += delegate(object sender, EventArgs e)
             {
                 _iInitialIndex = this.SelectedIndex;
+                if (this.SelectedItem != null)
+                    _sPath = ((clsGraphicListItem)this.SelectedItem).Path;
                 if (SelectedDrive_Changed != null)
                 {
                     // Every item must be a clsGraphicListItem, because the list is filled only by
@@ -64,9 +66,8 @@ namespace ArtTouch
             //may populate or reset the index selected
             if (this.Items.Count > 0)
             {
-                // An index of 0 or less selects the first drive. An index past the last item makes
-                // the SelectedIndex setter throw ArgumentOutOfRangeException.
-                if (_iInitialIndex > 0)
+                // An index of 0 or less, or past the last item, selects the first drive.
+                if (_iInitialIndex > 0 && _iInitialIndex < this.Items.Count)
                     this.SelectedIndex = _iInitialIndex;
                 else
                     this.SelectedIndex = 0;
