@@ -20,7 +20,7 @@ namespace ArtTouch
 		public bool isOpenDialog = true;
 
 		/// <summary>
-		/// Taken from the directory of FileName whenever a dialog closes.
+		/// Taken from the directory of FileName whenever a dialog closes with a file name set.
 		/// </summary>
 		public static string lastDirectory = string.Empty;
 
@@ -155,8 +155,8 @@ namespace ArtTouch
 			if (vFilter.Count == 0)
 				vFilter.Add(new KeyValuePair<string, string>("All", "*.*"));
 
-			if (this.FilterIndex > vFilter.Count - 1)
-				this.FilterIndex = vFilter.Count - 1;
+			if (this.FilterIndex > vFilter.Count)
+				this.FilterIndex = vFilter.Count;
 
 			if (this.FilterIndex < 0)
 				this.FilterIndex = 0;
@@ -184,10 +184,10 @@ namespace ArtTouch
 			if (this.InitialDirectory != null)
 			{
 				// Trailing separators are removed first so the split yields no empty last segment.
-				this.InitialDirectory = this.InitialDirectory.TrimEnd(new char[] { Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar });
+				string sTrimmed = this.InitialDirectory.TrimEnd(new char[] { Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar });
 
 				string[] tmp;
-				tmp = this.InitialDirectory.Split(new char[] { Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar });
+				tmp = sTrimmed.Split(new char[] { Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar });
 
 				// Walks the folder tree from the root node one segment at a time. Segment 0 is the
 				// drive and is skipped. The walk stops at the first segment with no matching child
@@ -221,6 +221,31 @@ namespace ArtTouch
 			//-------------------//Round mod//-------------------//
 			int r = a % b; a = a - r;
 			return a;
+		}
+
+		private object emptyScrollStart = null;
+		private int emptyScrollDepth = 0;
+
+		/// <summary>
+		/// Moves to the previous sibling folder, stopping once the walk comes back to the folder
+		/// where it started.
+		/// </summary>
+		private void scrollFolderPastEmpty()
+		{
+			if (emptyScrollDepth == 0)
+				emptyScrollStart = FolderListView.SelectedNode;
+			else if (FolderListView.SelectedNode == emptyScrollStart)
+				return;
+
+			emptyScrollDepth++;
+			try
+			{
+				scrollFolder(-1);
+			}
+			finally
+			{
+				emptyScrollDepth--;
+			}
 		}
 
 		private void lstDrives_SelectedDrive_Changed(string key)
@@ -480,7 +505,7 @@ namespace ArtTouch
 		//---------Select another type of file filter
 		private void cmdFileFilter_KeyUp(object sender, KeyEventArgs e)
 		{
-			string curFilter = lstFilterListView.Text;
+			string curFilter = this.SelectedFilter.Value;
 
 			this.FileListView.Filter = curFilter;
 
@@ -1028,10 +1053,10 @@ namespace ArtTouch
 								autoScrollFolder = true;
 							}
 							else
-								scrollFolder(-1);
+								scrollFolderPastEmpty();
 						}
 						else
-							scrollFolder(-1);
+							scrollFolderPastEmpty();
 
 						CheckLtterVisible();
 					}
@@ -1124,7 +1149,8 @@ namespace ArtTouch
 			this.Text = "Open";
 			this.FormClosing += (object sender, FormClosingEventArgs e) =>
 			{
-				lastDirectory = Path.GetDirectoryName(this.FileName);
+				if (!string.IsNullOrEmpty(this.FileName))
+					lastDirectory = Path.GetDirectoryName(this.FileName);
 				DynFileDialog.Instance = null;
 
 				External.Parse("!HideTouchKeyboard()");
