@@ -125,6 +125,7 @@ namespace ArtTouch
                     FillExplorer(value);
                 }
                 m_rootPath = value;
+                m_selectedPath = value;
                 // Raised on every set, even when the value matches the current root.
                 if (SelectedPath_Changed != null)
                     SelectedPath_Changed(m_rootPath);
