@@ -92,6 +92,7 @@ namespace ArtTouch
                     e.Cancel = false;
                     CancelEventArgs ee = new CancelEventArgs(false);
                     this.OnFileOk(ee);
+                    e.Cancel = ee.Cancel;
                 });
 
                 this.opend.HelpRequest += new EventHandler((obj, e) =>
