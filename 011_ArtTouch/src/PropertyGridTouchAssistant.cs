@@ -332,10 +332,13 @@ namespace ArtTouch
                 {
                     Refreshing = true;
                     propertyGrid.SelectedGridItem = lastGridItem;
-                    Refreshing = false;
                 }
                 catch
                 {
+                }
+                finally
+                {
+                    Refreshing = false;
                 }
             }
             propertyGrid.SelectedGridItem = selected;
