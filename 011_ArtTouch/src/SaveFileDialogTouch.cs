@@ -96,8 +96,8 @@ namespace ArtTouch
 
         /// <summary>
         /// Copies the results back while the standard dialog is still open, then raises this
-        /// object's own FileOk with separate args. Whatever its handlers set there is not read
-        /// back, and the standard dialog always closes.
+        /// object's own FileOk with separate args. Its Cancel value is passed back, so a handler
+        /// can keep the standard dialog open.
         /// </summary>
         void dialog_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -109,6 +109,7 @@ namespace ArtTouch
             e.Cancel = false;
             var sfe = new System.ComponentModel.CancelEventArgs(false); ;
             OnFileOk(sfe);
+            e.Cancel = sfe.Cancel;
         }
     }
 }
