@@ -24,6 +24,9 @@ namespace ArtDataSet {
             while (path.IsCleanupPass) {
                 cleanupPass = path;
                 cleanupIndex = pathIndex;
+                if (cleanupIndex == 0) {
+                    return new List<ToolPath>();
+                }
                 for (int i = cleanupIndex - 1; i >= 0; i--) {
                     ToolPath rawToolPath = entity.GetRawToolPath(i);
                     if (rawToolPath.CleanupPass == path) {
@@ -33,7 +36,7 @@ namespace ArtDataSet {
                     }
                     // Nothing from cleanupIndex - 1 down to 0 points at this cleanup pass, so the
                     // chain is broken and nothing is returned. When cleanupIndex is 0 this loop
-                    // does not run, and the while condition is checked again on the same path.
+                    // would not run, so that case returns before it.
                     if (i == 0) {
                         return new List<ToolPath>();
                     }
