@@ -375,7 +375,7 @@ namespace ArtDataSet
 					l.Visible = row[0].Visible;
 					l.Locked = row[0].Locked;
 					l.Hierarchy = row[0].Hierarchy;
-					l.InvertShapes = row[0].Locked;
+					l.InvertShapes = row[0].InvertShapes;
 					l.ToolpathingTemplate = new String(row[0].ToolpathingTemplate.ToCharArray());
 				}
 				LayerSet.Add(e.Layer, l);
