@@ -917,15 +917,15 @@ namespace ArtDataSet
 
 
 			Group currentGroup = null;
+			HashSet<Group> handledGroups = new HashSet<Group>();
 			foreach (Entity currentEntity in this.EntitiesOnSheetNumber(sheetNumber))
 			{
-				// A grouped entity is tested through its whole group. The group is tested again
-				// for each of its members, so with modifySelection a group with an even number of
-				// members hit by the window toggles back to its first state.
+				// A grouped entity is tested through its whole group. The group is tested only
+				// once, however many of its members are on the sheet.
 				currentGroup = this.GetContainingGroup(currentEntity);
 				if (currentGroup != null)
 				{
-					if (this.IsWithin(currentGroup, tplane, rplane, bplane, lplane))
+					if (handledGroups.Add(currentGroup) && this.IsWithin(currentGroup, tplane, rplane, bplane, lplane))
 					{
 						// If it is within, check to see if the currentGroup is valid and select it.
 						if (this.IsGroupValidForOperation(currentGroup, EntityOperationType.SelectWindow, false, string.Empty))
