@@ -189,7 +189,7 @@ namespace ArtDataSet
 				Group containingGroup = GetContainingGroup(sourceRoot);
 				//We need to also check that the number of entities in the group is the same as it was at the start of the operation
 				//in case the user intended to keep the two pieces grouped.
-				if (sourceGroupedDegree == containingGroup.Entities.Count)
+				if (containingGroup != null && sourceGroupedDegree == containingGroup.Entities.Count)
 					Ungroup(containingGroup);
 			}
 		}
@@ -290,12 +290,12 @@ namespace ArtDataSet
 				entity.RawSegments.Add(seg);
 			change.AddEntity(entity);
 			change.Type = ChangeType.ModifyShape;
-			AddChangeRecord(change);
-			EndChanges(change, false);
-			// Flags are set after EndChanges, so listeners notified there still see the old cached
-			// segments and bounds.
+			// Flags are set before EndChanges, so listeners notified there see the new segments
+			// and bounds.
 			entity.SegmentsNeedUpdate = true;
 			entity.BoundsNeedUpdate = true;
+			AddChangeRecord(change);
+			EndChanges(change, false);
 		}
 
 		public void EnactChange(ChangeRequest cr)
