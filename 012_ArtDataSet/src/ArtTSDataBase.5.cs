@@ -190,6 +190,7 @@ namespace ArtDataSet
 			#endregion // Generate planes
 
 			Group containingGroup = null;
+			HashSet<Group> handledGroups = new HashSet<Group>();
 			// An entity in a group is judged only through its group: the group is taken when all
 			// its entities are inside, and the entity is never selected alone.
 			foreach (Entity e in this.EntitiesOnSheetNumber(sheetNumber))
@@ -202,7 +203,8 @@ namespace ArtDataSet
 				{
 					//then make sure the entities are added as a pair
 					//if the it is a valid entity
-					if (IsWithin(containingGroup, tface, rface, bface, lface) &&
+					if (handledGroups.Add(containingGroup) &&
+						IsWithin(containingGroup, tface, rface, bface, lface) &&
 						IsGroupValidForOperation(containingGroup, EntityOperationType.SelectWindow, false, string.Empty))
 					{
 						if (modifySelection)
