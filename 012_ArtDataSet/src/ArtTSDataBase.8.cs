@@ -670,8 +670,8 @@ namespace ArtDataSet
                             foreach (Entity subEntity in ((IComplexShape)entity).ComponentShapes)
                             {
                                 // In this first pass, a ClosedShape child is added only together
-                                // with its holes and contours. Other component kinds, including
-                                // nested complex shapes, are added when the buffer is drained.
+                                // with its holes and contours. Other non-complex kinds are added
+                                // directly, and nested complex shapes when the buffer is drained.
                                 if (subEntity is ClosedShape)
                                 {
                                     if (!selectedEntitys.ContainsKey(subEntity.EntityID))
@@ -703,6 +703,10 @@ namespace ArtDataSet
                                 if (subEntity is IComplexShape)
                                 {
                                     complexShapeBuffer.Add((IComplexShape)subEntity);
+                                }
+                                else if (!selectedEntitys.ContainsKey(subEntity.EntityID))
+                                {
+                                    selectedEntitys.Add(subEntity.EntityID, subEntity);
                                 }
                             }
 
