@@ -432,8 +432,8 @@ namespace ArtDataSet
             if (disable)
                 EnableMutipleUndo();
 
-            // The loop goes over the current Selection, not over the entites argument.
-            foreach (Entity e in Selection)
+            // The loop goes over the entites argument.
+            foreach (Entity e in entites)
                 SetLayer(e, targetLayer);
 
             if (disable)
@@ -515,8 +515,8 @@ namespace ArtDataSet
             rec.Entity = entity;
             rec.ChangeType = ChangeType.ModifyShape;
             AddUndoRecord(rec);
-            NotifyChange(rec, false);
             entity.Scale(center, scale);
+            NotifyChange(rec, false);
             IList<DSegment2D> xform = entity.Segments;
 
             if (shape != null)
