@@ -184,6 +184,8 @@ namespace ArtDataSet
         {
             lock (this.toolpaths)
             {
+                if (this.toolpathsIfNeeded == null)
+                    this.toolpathsIfNeeded = new List<ClosedToolPath>();
                 lock (this.toolpathsIfNeeded)
                 {
                     this.toolpathsIfNeeded.Clear();
@@ -201,8 +203,9 @@ namespace ArtDataSet
                     // link is rebuilt by looking up the raw partner's index.
                     for (int i = 0; i < this.toolpaths.Count; ++i)
                     {
-                        if (this.toolpaths[i].CleanupPass != null)
-                            this.toolpathsIfNeeded[i].CleanupPass = this.toolpathsIfNeeded[this.toolpaths.IndexOf((ClosedToolPath)this.toolpaths[i].CleanupPass)];
+                        int index = this.toolpaths[i].CleanupPass != null ? this.toolpaths.IndexOf((ClosedToolPath)this.toolpaths[i].CleanupPass) : -1;
+                        if (index >= 0)
+                            this.toolpathsIfNeeded[i].CleanupPass = this.toolpathsIfNeeded[index];
                     }
 
                     // A new engraving list is built each time, so a list returned earlier by
@@ -216,8 +219,9 @@ namespace ArtDataSet
 
                     for (int i = 0; i < this.engravings.Count; ++i)
                     {
-                        if (this.engravings[i].CleanupPass != null)
-                            this.realTimeEngravings[i].CleanupPass = this.realTimeEngravings[this.engravings.IndexOf((Engraving)this.engravings[i].CleanupPass)];
+                        int index = this.engravings[i].CleanupPass != null ? this.engravings.IndexOf((Engraving)this.engravings[i].CleanupPass) : -1;
+                        if (index >= 0)
+                            this.realTimeEngravings[i].CleanupPass = this.realTimeEngravings[index];
                     }
                     this.ToolpathsNeedUpdate = false;
                 }
