@@ -232,7 +232,7 @@ namespace ArtDataSet {
                 // A lead-in that is switched off, has zero length or zero arc angle, or whose tool
                 // type has no HasLeadin property gives no lead-in. The lead-out is still computed,
                 // from the point one overburn length past the start.
-                if (((leadin.Type == SettingsData.Toolpathing.LeadinType.None) 
+                if (((leadin == null) || (leadin.Type == SettingsData.Toolpathing.LeadinType.None) 
                             || ((((leadin.Type == SettingsData.Toolpathing.LeadinType.Line) 
                             || (leadin.Type == SettingsData.Toolpathing.LeadinType.Spiral)) 
                             && (leadin.Length == 0)) 
@@ -286,6 +286,7 @@ namespace ArtDataSet {
             if (this.TryCalculateLeadout(segments, ref leadout, startSegmentNumber, startPositionOnSegment, counterClockwise, avoidingOtherShapes, otherShapesToAvoid, out leadoutSegments, tolerance)) {
                 return;
             }
+            segments = null;
             object propertyValue = SettingsData.Toolpathing.ToolParameter.GetPropertyValue(this.Strategy.MainTool, SettingsData.Toolpathing.ToolParameter.CutWidth.Name, typeof(double));
             double num = ((double)(propertyValue));
             if ((num <= 0)) {
@@ -475,9 +476,11 @@ namespace ArtDataSet {
                 return list;
             }
             object propertyValue = SettingsData.Toolpathing.ToolParameter.GetPropertyValue(this.Strategy.MainTool, SettingsData.Toolpathing.ToolParameter.CutWidth.Name, typeof(double));
-            // No fallback step here: a cut width of zero makes both loops below repeat forever at
-            // the same radius, and a negative width makes the radius grow.
+            // When the cut width is zero or less, the step is a tenth of the requested radius.
             double num3 = ((double)(propertyValue));
+            if ((num3 <= 0)) {
+                num3 = (leadin.Radius / 10);
+            }
             if (leadin.IgnoreRestrictions) {
                 double num4 = (leadin.Radius - num3);
                 while ((num4 > 0)) {
@@ -1075,6 +1078,9 @@ namespace ArtDataSet {
                     return this[(this.Count - 1)].P23D;
                 }
                 double num = this.GetOverburnLength();
+                if (this.IsReverseDirection()) {
+                    num = -(num);
+                }
                 int i = this.StartSegmentNumber;
                 double num2 = this.StartPositionOnSegment;
                 // Walks forward and wraps past the last segment to segment 0. For example,
