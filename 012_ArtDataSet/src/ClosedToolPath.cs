@@ -343,7 +343,7 @@ namespace ArtDataSet
             {
                 // A zero length or zero arc angle counts as no lead-in. So does a main tool whose
                 // type has no HasLeadin property, which is found by reflection.
-                if (leadin.Type == LeadinType.None
+                if (leadin == null || leadin.Type == LeadinType.None
                     || ((leadin.Type == LeadinType.ArcTangent || (leadin.Type == LeadinType.LineTangent)) && leadin.Length == 0)
                     || (leadin.Type == LeadinType.ArcRadial && leadin.ArcAngle == 0)
                     || Strategy.MainTool.GetType().GetProperty(ToolParameter.HasLeadin.Name) == null
@@ -498,7 +498,7 @@ namespace ArtDataSet
 
                         DPoint2D startPt = this[segNum].GetPoint2D(posOnSeg);
 
-                        IList<DSegment2D> segments = SpiralPath.AngledShiftedPath(this, leadin.Angle * Math.PI / 180, startPt, segNum, posOnSeg, length, tolerance, counterClockwise, true);
+                        IList<DSegment2D> segments = SpiralPath.AngledShiftedPath(this, (IsVCutReversePath ? -leadin.Angle : leadin.Angle) * Math.PI / 180, startPt, segNum, posOnSeg, length, tolerance, counterClockwise, true);
 
                         IList<DSegment2D> leadoutOut;
                         if (CheckLeadinLeadoutSafety(segments, ref leadout, segNum, posOnSeg, counterClockwise, avoidingOtherShapes, otherShapesToAvoid, out leadoutOut, tolerance))
@@ -517,6 +517,8 @@ namespace ArtDataSet
                     length -= cutwidth;
                 }
             }
+
+            leadinSegments = null;
         }
 
         /// <summary>
@@ -919,6 +921,11 @@ namespace ArtDataSet
             // The lead-out is worked out on a new parameters object with other shapes ignored,
             // then checked against them. leadout is replaced only when that check passes, so a
             // rejected candidate leaves the caller's parameters as they were.
+            if (leadout == null)
+            {
+                leadoutSegments = null;
+                return true;
+            }
             SettingsData.Toolpathing.LeadoutParameters newLeadout = new LeadoutParameters(leadout);
             leadoutSegments = CalculateLeadout(ref newLeadout, leadoutEndSegmentNumber, leadoutEndPositionOnSegment, counterClockwise, false, null, tolerance);
             if (CheckLeadoutSafety(leadoutSegments, avoidingOtherShapes, otherShapesToAvoid, tolerance))
@@ -1408,6 +1415,7 @@ namespace ArtDataSet
             if (mLeadin != null)
                 mLeadin.PropertyChanged += OnLeadinLeadoutChanged;
 
+            BoundsNeedUpdate = true;
             InvalidateLeadinLeadout();
         }
 
@@ -1430,6 +1438,7 @@ namespace ArtDataSet
             if (mLeadout != null)
                 mLeadout.PropertyChanged += OnLeadinLeadoutChanged;
 
+            BoundsNeedUpdate = true;
             InvalidateLeadinLeadout();
         }
 
@@ -1485,10 +1494,13 @@ namespace ArtDataSet
         {
             IList<DSegment2D> leadin;
             IList<DSegment2D> leadout;
-            // Fields are passed by ref, so a moved start or shortened parameters go straight back
-            // into them. This bypasses the setters, which would mark the leads out of date again.
-            CalculateLeadin(ref mLeadin, 
-                            ref mLeadout,
+            // Start fields are passed by ref, so a moved start goes straight back into them. This
+            // bypasses the setters, which would mark the leads out of date again. Replaced
+            // parameter objects are taken over below with the change handler moved to them.
+            LeadinParameters leadinParams = mLeadin;
+            LeadoutParameters leadoutParams = mLeadout;
+            CalculateLeadin(ref leadinParams, 
+                            ref leadoutParams,
                             ref mStartSegmentNumber,
                             ref mStartPositionOnSegment, 
                             GetLeadinToolpathingDirectionCounterClockwise(),
@@ -1497,6 +1509,22 @@ namespace ArtDataSet
                             out leadin,
                             out leadout,
                             Globals.ToolpathingTolerance);
+            if (!ReferenceEquals(leadinParams, mLeadin))
+            {
+                if (mLeadin != null)
+                    mLeadin.PropertyChanged -= OnLeadinLeadoutChanged;
+                mLeadin = leadinParams;
+                if (mLeadin != null)
+                    mLeadin.PropertyChanged += OnLeadinLeadoutChanged;
+            }
+            if (!ReferenceEquals(leadoutParams, mLeadout))
+            {
+                if (mLeadout != null)
+                    mLeadout.PropertyChanged -= OnLeadinLeadoutChanged;
+                mLeadout = leadoutParams;
+                if (mLeadout != null)
+                    mLeadout.PropertyChanged += OnLeadinLeadoutChanged;
+            }
             mLeadinSegments = leadin;
             mLeadoutSegments = leadout;
             // Cleared last, so if CalculateLeadin throws, the flag stays set and the next read
@@ -1548,6 +1576,8 @@ namespace ArtDataSet
                     return this[Count - 1].P23D;
 
                 double overburn = GetOverburn();
+                if (GetLeadinToolpathingDirectionCounterClockwise())
+                    overburn = -overburn;
 
                 int segmentNumber = StartSegmentNumber;
                 double posOnSegment = StartPositionOnSegment;
@@ -1669,6 +1699,9 @@ namespace ArtDataSet
         /// <returns></returns>
         public double GetOverburn()
         {
+            if (this.Strategy.MainTool == null)
+                return 0;
+
             double overburn = 0;
             // Missing overburn, pass count or depth values fall back to 0, 1 and 0.
             object tempOverburn = ToolParameter.GetPropertyValue(this.Strategy.MainTool, ToolParameter.Overburn.Name, typeof(double));
