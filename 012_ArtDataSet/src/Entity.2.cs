@@ -549,7 +549,11 @@ namespace ArtDataSet
             DSegment2D dv = null;
             foreach (DSegment2D seg in _Segments)
             {
-                if (seg is DLine3D)
+                if (seg is IEnumerable<DSegment2D>)
+                {
+                    dv = (DSegment2D)Activator.CreateInstance(seg.GetType(), new object[] { seg });
+                }
+                else if (seg is DLine3D)
                 {
                     dv = new DLine3D(seg);
                 }
