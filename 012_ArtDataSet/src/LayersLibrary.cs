@@ -218,7 +218,9 @@ namespace ArtDataSet {
                         }
                         // BeginInvoke runs subscribers on a thread-pool thread. Handlers must
                         // marshal to the UI thread before touching controls.
-                        this.LayerChanged.BeginInvoke(sender, new LayersChangedEventArgs(affectedLayer), null, null);
+                        foreach (LayersChangedEventHandler handler in this.LayerChanged.GetInvocationList()) {
+                            handler.BeginInvoke(sender, new LayersChangedEventArgs(affectedLayer), null, null);
+                        }
                     }
                 }
             }
@@ -394,7 +396,7 @@ namespace ArtDataSet {
         /// </summary>
         public SettingsData.ToolShopDataSet.LayerLibraryRow this[int index] {
             get {
-                if (0 <= index && index < this.Count) {
+                if (0 <= index && index < this.bindingSource.Count) {
                     return (SettingsData.ToolShopDataSet.LayerLibraryRow)((DataRowView)this.bindingSource.List[index]).Row;
                 }
 
@@ -423,15 +425,15 @@ namespace ArtDataSet {
         }
 
         IEnumerator<SettingsData.ToolShopDataSet.LayerLibraryRow> IEnumerable<SettingsData.ToolShopDataSet.LayerLibraryRow>.GetEnumerator() {
-            return (IEnumerator<SettingsData.ToolShopDataSet.LayerLibraryRow>)this.bindingSource.GetEnumerator();
+            return this.DataSetGetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() {
-            return ((IEnumerable<SettingsData.ToolShopDataSet.LayerLibraryRow>)this.bindingSource).GetEnumerator();
+            return this.DataSetGetEnumerator();
         }
 
         public IEnumerator<SettingsData.ToolShopDataSet.LayerLibraryRow> DataSetGetEnumerator() {
-            for (int i = 0; i < this.Count; i++)
+            for (int i = 0; i < this.bindingSource.Count; i++)
                 yield return this[i];
         }
 
@@ -487,11 +489,11 @@ namespace ArtDataSet {
         }
 
         public void DataSetSetLayerCurrentJob(string layer, bool isOn) {
-            this.DataSetSetBooleanColumnValue(layer, "OLD", isOn);
+            this.DataSetSetBooleanColumnValue(layer, "CURRENTJOB", isOn);
         }
 
         public void DataSetSetLayerCurrentJob(string layer, string material, double thickness, bool isOn) {
-            this.DataSetSetLayerColumnValueByMaterial(layer, material, thickness, "OLD", isOn);
+            this.DataSetSetLayerColumnValueByMaterial(layer, material, thickness, "CURRENTJOB", isOn);
         }
 
         /// <summary>
@@ -714,9 +716,11 @@ namespace ArtDataSet {
             // it exact.
             if (null != bestFit) {
                 if (bestFit.Name.ToUpper() == layerName.ToUpper()) {
-                    if (bestFit.Material.ToUpper() == materialName.ToUpper() ||
+                    if (bestFit.IsMaterialNull() ||
+                        bestFit.Material.ToUpper() == materialName.ToUpper() ||
                         bestFit.Material == string.Empty) {
-                        if (bestFit.Thickness == materialThickness ||
+                        if (bestFit.IsThicknessNull() ||
+                            bestFit.Thickness == materialThickness ||
                             0 == bestFit.Thickness) {
                             // the match is a 100% match
                             isExactMatch = true;
@@ -778,12 +782,12 @@ namespace ArtDataSet {
         }
 
         /// <summary>
-        /// Removes only the first row found, through the binding source so bound grids update.
+        /// Removes only the first row found; bound grids update through the view.
         /// </summary>
         public bool Remove(Layer item) {
             SettingsData.ToolShopDataSet.LayerLibraryRow found = this.DataSetFind(item.Name, item.Material, item.Thickness);
             if (null != found) {
-                this.bindingSource.Remove(found);
+                found.Delete();
                 return true;
             }
             return false;
