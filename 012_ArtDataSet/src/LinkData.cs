@@ -23,7 +23,7 @@ namespace ArtDataSet
          set
          {
             m_destShape = value;
-            OnChanged("DestinationRoot");
+            OnChanged("DestinationRootEntity");
          }
       }
       public Entity SourceRootEntity
@@ -32,7 +32,7 @@ namespace ArtDataSet
          set
          {
             m_sourceShape = value;
-            OnChanged("SourceRoot");
+            OnChanged("SourceRootEntity");
          }
       }
 
@@ -44,18 +44,18 @@ namespace ArtDataSet
       public ClosedShape Destination
       {
          get { return m_destRoot; }
-         set { m_destRoot = value; OnChanged("Dest"); }
+         set { m_destRoot = value; OnChanged("Destination"); }
       }
 
       public int SourceToolpathIndex
       {
          get { return m_sourceTool; }
-         set { m_sourceTool = value; OnChanged("SourceToolpath"); }
+         set { m_sourceTool = value; OnChanged("SourceToolpathIndex"); }
       }
       public int DestinationToolpathIndex
       {
          get { return m_destTool; }
-         set { m_destTool = value; OnChanged("DestToolpath"); }
+         set { m_destTool = value; OnChanged("DestinationToolpathIndex"); }
       }
       
       /// <summary>
