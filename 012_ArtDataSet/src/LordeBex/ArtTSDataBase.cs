@@ -437,8 +437,8 @@ namespace LordeBex
                     fullGeometryLayers[entity.Layer].Visible = rows[0].Visible;
                     fullGeometryLayers[entity.Layer].Locked = rows[0].Locked;
                     fullGeometryLayers[entity.Layer].Hierarchy = rows[0].Hierarchy;
-                    // InvertShapes is filled from the library's Locked column.
-                    fullGeometryLayers[entity.Layer].InvertShapes = rows[0].Locked;
+                    // InvertShapes is filled from the library's InvertShapes column.
+                    fullGeometryLayers[entity.Layer].InvertShapes = rows[0].InvertShapes;
                     // The template string is copied into a new string instance rather than shared.
                     fullGeometryLayers[entity.Layer].ToolpathingTemplate = new string(rows[0].ToolpathingTemplate.ToCharArray());
                 }
@@ -487,7 +487,7 @@ namespace LordeBex
                     IList<Entity> ungroupedGeometries = UngroupIgnoreLinks(containingGroup);
                     Group(CaldaRen.DelegateTypes.DelegateFunctions.Filter<Entity>(ungroupedGeometries, delegate(Entity ent)
                     {
-                        return ent.EntityID == entity.EntityID;
+                        return ent.EntityID != entity.EntityID;
                     }));
                 }
             }
@@ -604,8 +604,8 @@ namespace LordeBex
             // detached.
             RemoveToolPaths(childEntity);
 
-            // The child is removed from geometries but not from fullGeometryDictionaries.
-            geometries.Remove(childEntity.EntityID);
+            // The child is removed from geometries and from fullGeometryDictionaries.
+            RemoveFromFullGeometryLayerDictionary(childEntity);
             if (openContour != null)
             {
                 parentEntity.OpenContours.RemoveAt(index);
