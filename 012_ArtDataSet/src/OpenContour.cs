@@ -96,6 +96,7 @@ namespace ArtDataSet
       lock (ToolPathLockObject)
       {
         _RawToolPathMemory.Insert(insertionIndex, ltp);
+        ToolpathsNeedUpdate = true;
       }
     }
     internal void _AssociateToolPathAsCleanupPass(int toolpathIndex, int cleanupPassIndex)
