@@ -69,7 +69,7 @@ namespace ArtDataSet.SaveFileTypes
     /// Protobuf form; member numbers 1 to 7 are the wire identity and must stay fixed.
     /// </summary>
     [Serializable()]
-    [ProtoBuf.ProtoContract(UseProtoMembersOnly = true)]
+    [ProtoBuf.ProtoContract(UseProtoMembersOnly = true, SkipConstructor = true)]
     internal sealed partial class ClosedToolpathData_1_5_1_Proto
     {
         [ProtoBuf.ProtoMember(1)]
