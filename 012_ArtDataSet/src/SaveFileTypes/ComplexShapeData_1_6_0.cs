@@ -61,6 +61,13 @@ namespace ArtDataSet.SaveFileTypes
         SimpleTextData_1_6_0_Proto simpleTextData_Proto;
 
         /// <summary>
+        /// Used by the serializer when loading.
+        /// </summary>
+        private ComplexShapeData_1_6_0_Proto()
+        {
+        }
+
+        /// <summary>
         /// Constructs a new instance from the given complex shape.
         /// </summary>
         /// <param name="complexShape">The complex shape.</param>

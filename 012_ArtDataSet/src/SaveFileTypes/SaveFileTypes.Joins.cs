@@ -89,9 +89,6 @@ namespace ArtDataSet.SaveFileTypes
 
     internal sealed partial class ComplexShapeData_1_6_0_Proto
     {
-        /// <summary>For protobuf-net, which fills the fields after.</summary>
-        public ComplexShapeData_1_6_0_Proto() { }
-
         internal Entity GetComplexShape() { return getEntity(); }
     }
 
