@@ -162,6 +162,9 @@ namespace ArtDataSet.SaveFileTypes.Legacy
                         {
                             ((ClosedShape)models[e.ContainingShapeID]).Holes.Add(containingShape);
                         }
+                        // Pointed at its container, so the loop below does not add it on its own too.
+                        model.OutsideShape = models[e.ContainingShapeID];
+                        models.Add(e.ID, model);
                     }
                     else if (saveDatabaseSettings == null || saveDatabaseSettings.RestoreOrphans)
                     {
