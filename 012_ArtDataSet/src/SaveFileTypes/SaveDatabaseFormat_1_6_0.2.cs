@@ -310,8 +310,11 @@ namespace ArtDataSet.SaveFileTypes
                }
                else
                   if (null == saveSettings || saveSettings.RestoreOrphans)
-                     entityLibrary.Add(entityData.GetEntityID(),
-                        entityData.GetEntity());
+                  {
+                     Entity orphan = entityData.GetEntity();
+                     entityLibrary.Add(entityData.GetEntityID(), orphan);
+                     topLevelEntities.Add(orphan);
+                  }
                   else
                      throw new InvalidOperationException(
                         m.bl(853807151));
