@@ -249,7 +249,10 @@ namespace ArtDataSet.SaveFileTypes
                             IComplexShape subShape = complexShapes[0];
                             complexShapes.RemoveAt(0);
 
-                            dictionary.Add(((Entity)subShape).EntityID, (Entity)subShape);
+                            if (!dictionary.ContainsKey(((Entity)subShape).EntityID))
+                            {
+                                dictionary.Add(((Entity)subShape).EntityID, (Entity)subShape);
+                            }
 
                             foreach (Entity nextShape in subShape.ComponentShapes)
                             {
@@ -300,11 +303,13 @@ namespace ArtDataSet.SaveFileTypes
                     else
                     {
                         // A null settings object means the defaults, so a parentless entry is
-                        // kept. The entry is only indexed for groups, links and cut order. It is
-                        // not added to shapes.
+                        // kept. The entry is indexed for groups, links and cut order, and added
+                        // to shapes.
                         if (this.settings == null || this.settings.RestoreOrphans)
                         {
-                            dictionary.Add(entity_data.ut(), entity_data.uu());
+                            Entity orphan = entity_data.uu();
+                            dictionary.Add(entity_data.ut(), orphan);
+                            shapes.Add(orphan);
                         }
                         else
                         {
@@ -510,6 +515,10 @@ namespace ArtDataSet.SaveFileTypes
             {
                 Entity entity = todo[0];
                 todo.RemoveAt(0);
+                if (newDictionary.ContainsKey(entity.EntityID))
+                {
+                    continue;
+                }
                 newDictionary.Add(entity.EntityID, entity);
 
                 ClosedShape closedShape = entity as ClosedShape;
