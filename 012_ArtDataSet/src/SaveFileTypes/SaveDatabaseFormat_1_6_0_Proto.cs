@@ -186,7 +186,7 @@ namespace ArtDataSet.SaveFileTypes
                                         IComplexShape a = toConsider[0];
                                         toConsider.RemoveAt(0);
 
-                                        newIDEntitiesLookup.Add(((Entity)a).EntityID, (Entity)a);
+                                        newIDEntitiesLookup[((Entity)a).EntityID] = (Entity)a;
 
                                         foreach (Entity j in a.ComponentShapes)
                                         {
@@ -222,7 +222,11 @@ namespace ArtDataSet.SaveFileTypes
                             ((ClosedShape)newIDEntitiesLookup[i.GetOutsideShapeID()]).GetOpenContours().Add((OpenContour)temp);
                     }
                     else if (settings == null || settings.RestoreOrphans)
-                        newIDEntitiesLookup.Add(i.GetEntityID(), i.ToEntity());
+                    {
+                        Entity restored = i.ToEntity();
+                        newIDEntitiesLookup.Add(i.GetEntityID(), restored);
+                        orphanedEntities.Add(restored);
+                    }
                     else
                         throw new InvalidOperationException("Orphaned dependent entities");
 
@@ -364,7 +368,7 @@ namespace ArtDataSet.SaveFileTypes
                 Entity i = openList[0];
                 openList.RemoveAt(0);
 
-                entitiesLookup.Add(i.EntityID, i);
+                entitiesLookup[i.EntityID] = i;
                 ClosedShape shape = i as ClosedShape;
                 if (shape != null)
                 {
