@@ -62,7 +62,7 @@ namespace ArtDraw.ParametricShapes
                     p1 = p2;
                     continue;
                 }
-                segs.Add(new DLine3D(p1.X, p1.Y, Z, p2.X, p2.Y, Z));
+                segs.Add(new DLine3D(p1.X, p1.Y, 0, p2.X, p2.Y, 0));
                 p1 = p2;
             }
             segs = OffsetSegments(ConvertRef(segs,ReferenceLocation.CC,targetRef));
