@@ -69,9 +69,9 @@ namespace CydeDor.ParametricShapes {
 				double rad = Width / 2;
 				// The circle is three arcs of 2π/3 each around the origin, later moved from the
 				// centre reference.
-				segs.Add(new DArc3D(center, rad, 0, Math.PI * 2 / 3, true, Z));
-				segs.Add(new DArc3D(center, rad, Math.PI * 2 / 3, -Math.PI * 2 / 3, true, Z));
-				segs.Add(new DArc3D(center, rad, -Math.PI * 2 / 3, 0, true, Z));
+				segs.Add(new DArc3D(center, rad, 0, Math.PI * 2 / 3, true, 0));
+				segs.Add(new DArc3D(center, rad, Math.PI * 2 / 3, -Math.PI * 2 / 3, true, 0));
+				segs.Add(new DArc3D(center, rad, -Math.PI * 2 / 3, 0, true, 0));
 				segs = OffsetSegments(ConvertRef(segs, ReferenceLocation.CC, targetRef));
 			} else {
 				int DotsPerQuad = 300;
@@ -93,7 +93,7 @@ namespace CydeDor.ParametricShapes {
 					if(prev.X == 0 && prev.Y == 0) {
 						prev = newPoint;
 					} else {
-						segs.Add(new DLine3D(prev.X, prev.Y, this.Z, newPoint.X, newPoint.Y, this.Z));
+						segs.Add(new DLine3D(prev.X, prev.Y, 0, newPoint.X, newPoint.Y, 0));
 						prev = newPoint;
 					}
 				}
