@@ -49,7 +49,7 @@ namespace CydeDor.ParametricShapes {
 				if(prev.X == 0 && prev.Y == 0) {
 					prev = newPoint;
 				} else {
-					segs.Add(new DLine3D(prev.X, prev.Y, this.Z, newPoint.X, newPoint.Y, this.Z));
+					segs.Add(new DLine3D(prev.X, prev.Y, 0, newPoint.X, newPoint.Y, 0));
 					prev = newPoint;
 				}
 			}
