@@ -18,10 +18,10 @@ namespace CydeDor.ParametricShapes {
 			List<DSegment2D> segs = new List<DSegment2D>();
 			// Drawn counterclockwise from the origin as the bottom-left corner, so the conversion
 			// starts from BL.
-			segs.Add(new DLine3D(0, 0, Z, Width, 0, Z));
-			segs.Add(new DLine3D(Width, 0, Z, Width, Height, Z));
-			segs.Add(new DLine3D(Width, Height, Z, 0, Height, Z));
-			segs.Add(new DLine3D(0, Height, Z, 0, 0, Z));
+			segs.Add(new DLine3D(0, 0, 0, Width, 0, 0));
+			segs.Add(new DLine3D(Width, 0, 0, Width, Height, 0));
+			segs.Add(new DLine3D(Width, Height, 0, 0, Height, 0));
+			segs.Add(new DLine3D(0, Height, 0, 0, 0, 0));
 			segs = OffsetSegments(ConvertRef(segs, ReferenceLocation.BL, targetRef));
 			return segs;
 		}
