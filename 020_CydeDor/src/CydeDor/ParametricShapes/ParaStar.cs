@@ -153,7 +153,7 @@ namespace CydeDor.ParametricShapes
                     prev = cur;
                 else
                 {
-                    result.Add(new DLine3D(prev.X, prev.Y, Z, cur.X, cur.Y, Z));
+                    result.Add(new DLine3D(prev.X, prev.Y, 0, cur.X, cur.Y, 0));
                     prev = cur;
                 }
             }
