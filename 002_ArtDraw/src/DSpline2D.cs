@@ -32,7 +32,7 @@ namespace ArtDraw
 
         public override DSegment2D Duplicate()
         {
-            return new DSpline2D(P13D, P23D) { MidPoints = new HookedList<DPoint3D>(MidPoints) };
+            return new DSpline2D(P13D, P23D) { MidPoints = new HookedList<DPoint3D>(MidPoints.Select(p => new DPoint3D(p))) };
         }
         public override IList<DSegment2D> GenerateSegments()
         {
