@@ -68,6 +68,16 @@ namespace RalbeTec
                     // Two wrapping ranges share the wrap point, so their overlap wraps too: (10,
                     // 2) and (8, 3) give (10, 2).
                     result.Add(new CyclicRange(Math.Max(minimum, other.minimum), Math.Min(maximum, other.maximum)));
+                    // The upper arm of one can also meet the lower arm of the other: (1, 0) and
+                    // (5, 4) also give (1, 4).
+                    if (minimum < other.maximum)
+                    {
+                        result.Add(new CyclicRange(minimum, other.maximum));
+                    }
+                    else if (other.minimum < maximum)
+                    {
+                        result.Add(new CyclicRange(other.minimum, maximum));
+                    }
                 }
                 else
                 {
