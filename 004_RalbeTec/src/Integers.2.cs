@@ -24,7 +24,7 @@ namespace RalbeTec
             }
             if (a == 0 || b == 0)
             {
-                return 0;
+                return Math.Max(a, b);
             }
             int larger = Math.Max(a, b);
             int smaller = Math.Min(a, b);
