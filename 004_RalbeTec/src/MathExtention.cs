@@ -50,14 +50,8 @@ namespace RalbeTec
             if (result > 1e-5)
                 return result;
             // Brings value into [−2π, 2π] so the series terms stay small.
-            while (value > (2 * Math.PI))
-            {
-                value -= 2 * Math.PI;
-            }
-            while (value < (2 * -Math.PI))
-            {
-                value += 2 * Math.PI;
-            }
+            if (value > (2 * Math.PI) || value < (2 * -Math.PI))
+                value %= 2 * Math.PI;
 
             List<double> res = new List<double>();
             bool positive = true;
