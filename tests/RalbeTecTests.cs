@@ -52,5 +52,29 @@ namespace Tests
             Assert.Equal(2, Integers.GreatestCommonDivisor(4, 6));
             Assert.Equal(12, Integers.LowestCommonMultiple(4, 6));
         }
+
+        [Fact]
+        public void TwoWrappingRangesMeetAcrossTheWrapAndInAPlainPiece()
+        {
+            // x >= 1 or x <= 0, with x >= 5 or x <= 4: x >= 5 or x <= 0, and 1 to 4.
+            var parts = new CyclicRange(1, 0).Intersect(new CyclicRange(5, 4));
+            Assert.Equal(new[] { new CyclicRange(5, 0), new CyclicRange(1, 4) }, parts);
+        }
+
+        [Fact]
+        public void DisjointIntervalsOfTextMeetInTheEmptyInterval()
+        {
+            var none = new Interval<string>("a", true, "b", true) & new Interval<string>("c", true, "d", true);
+            Assert.True(none.IsEmpty());
+            Assert.True(none == Interval<string>.EmptyInterval);
+        }
+
+        [Fact]
+        public void ASmallLeadingCoefficientGivesAnAccurateRoot()
+        {
+            // 1e-8 x^2 + x + 1000 = 0 has a root near -1000.01, which the iteration finds.
+            double x = Quadratics.AutoSolution1(1e-8, 1, 1000);
+            Assert.Equal(0, 1e-8 * x * x + x + 1000, 6);
+        }
     }
 }
