@@ -150,6 +150,37 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void TheClosingNodeOfAShapeStartingWithAnArcHoldsThatArcsPoint()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                ClosedShape shape = new ClosedShape(new List<DSegment2D> { new DArc2D(new DPoint2D(0, 0), new DPoint2D(5, -3), new DPoint2D(10, 0)),
+                    new DLine2D(10, 0, 10, 10), new DLine2D(10, 10, 0, 10), new DLine2D(0, 10, 0, 0) });
+                main.DataBase.Add(shape);
+                main.DataBase.SetSheetNumber(shape, SettingsData.Globals.WorkSheet);
+                FormDraw draw = (FormDraw)main.Modules["DRAW"];
+                Activate(main, "Edit Selected Shape");
+                Run(main, "SELECTBYID " + shape.EntityID);
+
+                // The closing node at (0,0) starts the arc, whose point node comes first.
+                Assert.IsType<DrawingNodeArcPoint>(draw.DrawingNodes[0]);
+                Assert.Same(draw.DrawingNodes[0], draw.DrawingNodes.Last().P1ArcNode);
+            }
+        }
+
+        [Fact]
+        public void ACopiedSplineTakesAHeightOfItsOwn()
+        {
+            DSpline2D spline = new DSpline2D(new DPoint3D(0, 0, 0), new DPoint3D(10, 0, 0));
+            spline.ExtendTo(new DPoint3D(20, 5, 0));
+            DSpline2D copy = (DSpline2D)spline.Duplicate();
+            copy.Z2 = 3;
+            Assert.Equal(3, copy.Z2);
+            Assert.Equal(0, spline.Z2);
+        }
+
         /// <summary>Focuses the box and types the value, then lets the window's timer run before the next box.</summary>
         private static void Type(TextBox box, string value)
         {
