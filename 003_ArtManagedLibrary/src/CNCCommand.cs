@@ -72,6 +72,8 @@ namespace ArtManagedLibrary {
 				for (int i = Parameters.Count - 1; i >= 0; --i)
 					if (Parameters[i] == null)
 						Parameters.RemoveAt(i);
+				if (Parameters.Count == 0)
+					return;
 				if (Parameters[0] is string) {
 					sb.Append('\"');
 					foreach(char c in (string)Parameters[0])
@@ -172,12 +174,12 @@ namespace ArtManagedLibrary {
 		}
 
 		/// <summary>
-		/// Every invalid command returns the same text, so Equals and GetHashCode, which both go
-		/// through this method, treat any two invalid commands as equal.
+		/// An invalid command returns a backslash followed by its stored text, which Equals and
+		/// GetHashCode both go through.
 		/// </summary>
 		public override string ToString() {
 			if (CommandType == CNCCommandTypeEnum.InvalidCommand) {
-				return @"\";
+				return @"\" + Text;
 			} else {
 				return GetCommandText();
 			}
