@@ -199,6 +199,23 @@ namespace Tests
         }
 
         [Fact]
+        public void DxfLineOnTiltedObjectAxesKeepsItsLength()
+        {
+            using (FormMain main = new FormMain())
+            using (new Shown(main))
+            {
+                // Extrusion (0.6, 0, 0.8): the object X axis is world Y, at full length.
+                List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
+                lines.AddRange(Line("MARK", 0, 0, 10, 0));
+                lines.AddRange(new[] { "210", "0.6", "220", "0", "230", "0.8", "0", "ENDSEC", "0", "EOF" });
+                ReadDrawing(main, WriteFile("tilted.dxf", lines.ToArray()));
+
+                DSegment2D line = main.DataBase.OfType<OpenContour>().Single().Segments.Single();
+                Assert.Equal(10, DPoint3D.Distance(line.P13D, line.P23D), 6);
+            }
+        }
+
+        [Fact]
         public void JobIsWrittenToDxfAndReadBack()
         {
             using (FormMain main = new FormMain())
