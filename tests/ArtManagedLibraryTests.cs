@@ -269,6 +269,16 @@ namespace Tests
         }
 
         [Fact]
+        public void SpindleSpeedIsWrittenInRpmForAnInchPost()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings();
+            definition.UseImperial = true;
+            definition.ResetTempVariables();
+            definition.SetSpindleSpeed(18000, false);
+            Assert.Equal("S18000", definition.ConvertBlockKeysToValues("S<[MIN_SPINDLE_SPEED]>", true).Trim());
+        }
+
+        [Fact]
         public void ModalCoordinatesAreWrittenOnlyWhenTheyChange()
         {
             PostProcessorSettings definition = new PostProcessorSettings();
