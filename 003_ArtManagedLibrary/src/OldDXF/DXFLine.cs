@@ -155,37 +155,37 @@ namespace ArtManagedLibrary.OldDXF
         {
             if (x1 == false)
                 return String.Empty;
-            return X1CODE + System.Environment.NewLine + x1val + System.Environment.NewLine;
+            return X1CODE + System.Environment.NewLine + x1val.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getX2DXF()
         {
             if (x2 == false)
                 return String.Empty;
-            return X2CODE + System.Environment.NewLine + x2val + System.Environment.NewLine;
+            return X2CODE + System.Environment.NewLine + x2val.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getY1DXF()
         {
             if (y1 == false)
                 return String.Empty;
-            return Y1CODE + System.Environment.NewLine + y1val + System.Environment.NewLine;
+            return Y1CODE + System.Environment.NewLine + y1val.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getY2DXF()
         {
             if (y2 == false)
                 return String.Empty;
-            return Y2CODE + System.Environment.NewLine + y2val + System.Environment.NewLine;
+            return Y2CODE + System.Environment.NewLine + y2val.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getZ1DXF()
         {
             if (z1 == false)
                 return String.Empty;
-            return Z1CODE + System.Environment.NewLine + z1val + System.Environment.NewLine;
+            return Z1CODE + System.Environment.NewLine + z1val.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getZ2DXF()
         {
             if (z2 == false)
                 return String.Empty;
-            return Z2CODE + System.Environment.NewLine + z2val + System.Environment.NewLine;
+            return Z2CODE + System.Environment.NewLine + z2val.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
 
         /// <summary>
