@@ -331,13 +331,13 @@ namespace ArtManagedLibrary.OldDXF
         /// Each of these getters returns a group code line and then a value line, each ending with
         /// Environment.NewLine, or an empty string when the value is unset. For example,
         /// setColor(3) makes getColorDXF return "62", newline, "3", newline. Doubles are turned
-        /// into text by string concatenation, so they use the current culture's number format.
+        /// into text with the invariant culture's number format.
         /// </summary>
         public String getScaleDXF()
         {
             if (scale == false)
                 return String.Empty;
-            return ScaleCODE + System.Environment.NewLine + scaleval + System.Environment.NewLine;
+            return ScaleCODE + System.Environment.NewLine + scaleval.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getLinetypeNameDXF()
         {
@@ -349,13 +349,13 @@ namespace ArtManagedLibrary.OldDXF
         {
             if (elevation == false)
                 return String.Empty;
-            return ElevationCODE + System.Environment.NewLine + elevationval + System.Environment.NewLine;
+            return ElevationCODE + System.Environment.NewLine + elevationval.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getThicknessDXF()
         {
             if (thickness == false)
                 return String.Empty;
-            return ThicknessCODE + System.Environment.NewLine + thicknessval + System.Environment.NewLine;
+            return ThicknessCODE + System.Environment.NewLine + thicknessval.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getColorDXF()
         {
@@ -373,19 +373,19 @@ namespace ArtManagedLibrary.OldDXF
         {
             if (extrusionX == false)
                 return String.Empty;
-            return ExtrusionXCODE + System.Environment.NewLine + extrusionXval + System.Environment.NewLine;
+            return ExtrusionXCODE + System.Environment.NewLine + extrusionXval.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getExtrusionYDXF()
         {
             if (extrusionY == false)
                 return String.Empty;
-            return ExtrusionYCODE + System.Environment.NewLine + extrusionYval + System.Environment.NewLine;
+            return ExtrusionYCODE + System.Environment.NewLine + extrusionYval.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getExtrusionZDXF()
         {
             if (extrusionZ == false)
                 return String.Empty;
-            return ExtrusionZCODE + System.Environment.NewLine + extrusionZval + System.Environment.NewLine;
+            return ExtrusionZCODE + System.Environment.NewLine + extrusionZval.ToString(System.Globalization.CultureInfo.InvariantCulture) + System.Environment.NewLine;
         }
         public String getHandleDXF()
         {
