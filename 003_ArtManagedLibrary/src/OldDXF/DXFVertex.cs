@@ -76,14 +76,14 @@ namespace ArtManagedLibrary.OldDXF {
             dxfFresh = false;
         }
         /// <summary>
-        /// Empty when X was never set. Otherwise it returns the code line and the culture-formatted
+        /// Empty when X was never set. Otherwise it returns the code line and the invariant-formatted
         /// value, each followed by Environment.NewLine.
         /// </summary>
         public string getXDXF()
         {
             if (!XAD)
                 return "";
-            return XCODE + Environment.NewLine + X.ToString() + Environment.NewLine;
+            return XCODE + Environment.NewLine + X.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
         public bool hasY()
         {
@@ -103,7 +103,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!YAD)
                 return "";
-            return YCODE + Environment.NewLine + Y.ToString() + Environment.NewLine;
+            return YCODE + Environment.NewLine + Y.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasZ()
@@ -124,7 +124,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!ZAD)
                 return "";
-            return ZCODE + Environment.NewLine + Z.ToString() + Environment.NewLine;
+            return ZCODE + Environment.NewLine + Z.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasBulge()
@@ -145,7 +145,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!BulgeAD)
                 return "";
-            return BulgeCODE + Environment.NewLine + Bulge.ToString() + Environment.NewLine;
+            return BulgeCODE + Environment.NewLine + Bulge.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasCurveTangent()
@@ -166,7 +166,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!CurveTangentAD)
                 return "";
-            return CurveTangentCODE + Environment.NewLine + CurveTangent.ToString() + Environment.NewLine;
+            return CurveTangentCODE + Environment.NewLine + CurveTangent.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
         public bool hasStartWidth()
         {
@@ -186,7 +186,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!StartWidthAD)
                 return "";
-            return StartWidthCODE + Environment.NewLine + StartWidth.ToString() + Environment.NewLine;
+            return StartWidthCODE + Environment.NewLine + StartWidth.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
         public bool hasEndWidth()
         {
@@ -206,7 +206,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!EndWidthAD)
                 return "";
-            return EndWidthCODE + Environment.NewLine + EndWidth.ToString() + Environment.NewLine;
+            return EndWidthCODE + Environment.NewLine + EndWidth.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
         public bool hasFlag()
         {
