@@ -99,14 +99,14 @@ namespace ArtManagedLibrary.OldDXF {
         /// <summary>
         /// Returns one pair: the code line, then the value line, each ending in
         /// Environment.NewLine. When the value was never set it returns an empty string, so
-        /// getExtendedDXF simply drops it. double.ToString() follows the current culture, so the
-        /// decimal separator depends on it.
+        /// getExtendedDXF simply drops it. double.ToString() uses the invariant culture, so the
+        /// decimal separator is always a period.
         /// </summary>
         public string getX1DXF()
         {
             if (!X1AD)
                 return "";
-            return X1CODE + Environment.NewLine + X1.ToString() + Environment.NewLine;
+            return X1CODE + Environment.NewLine + X1.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasX2()
@@ -127,7 +127,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!X2AD)
                 return "";
-            return X2CODE + Environment.NewLine + X2.ToString() + Environment.NewLine;
+            return X2CODE + Environment.NewLine + X2.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasX3()
@@ -148,7 +148,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!X3AD)
                 return "";
-            return X3CODE + Environment.NewLine + X3.ToString() + Environment.NewLine;
+            return X3CODE + Environment.NewLine + X3.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
         public bool hasX4()
         {
@@ -168,7 +168,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!X4AD)
                 return "";
-            return X4CODE + Environment.NewLine + X4.ToString() + Environment.NewLine;
+            return X4CODE + Environment.NewLine + X4.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasY1()
@@ -189,7 +189,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Y1AD)
                 return "";
-            return Y1CODE + Environment.NewLine + Y1.ToString() + Environment.NewLine;
+            return Y1CODE + Environment.NewLine + Y1.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
         public bool hasY2()
@@ -210,7 +210,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Y2AD)
                 return "";
-            return Y2CODE + Environment.NewLine + Y2.ToString() + Environment.NewLine;
+            return Y2CODE + Environment.NewLine + Y2.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
         public bool hasY3()
@@ -231,7 +231,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Y3AD)
                 return "";
-            return Y3CODE + Environment.NewLine + Y3.ToString() + Environment.NewLine;
+            return Y3CODE + Environment.NewLine + Y3.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
         public bool hasY4()
@@ -252,7 +252,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Y4AD)
                 return "";
-            return Y4CODE + Environment.NewLine + Y4.ToString() + Environment.NewLine;
+            return Y4CODE + Environment.NewLine + Y4.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
         public bool hasZ1()
@@ -273,7 +273,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Z1AD)
                 return "";
-            return Z1CODE + Environment.NewLine + Z1.ToString() + Environment.NewLine;
+            return Z1CODE + Environment.NewLine + Z1.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
         public bool hasZ2()
@@ -294,7 +294,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Z2AD)
                 return "";
-            return Z2CODE + Environment.NewLine + Z2.ToString() + Environment.NewLine;
+            return Z2CODE + Environment.NewLine + Z2.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
         public bool hasZ3()
@@ -315,7 +315,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Z3AD)
                 return "";
-            return Z3CODE + Environment.NewLine + Z3.ToString() + Environment.NewLine;
+            return Z3CODE + Environment.NewLine + Z3.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
         public bool hasZ4()
@@ -336,7 +336,7 @@ namespace ArtManagedLibrary.OldDXF {
         {
             if (!Z4AD)
                 return "";
-            return Z4CODE + Environment.NewLine + Z4.ToString() + Environment.NewLine;
+            return Z4CODE + Environment.NewLine + Z4.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
 
         }
 
