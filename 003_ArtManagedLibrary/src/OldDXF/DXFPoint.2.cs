@@ -57,9 +57,9 @@ namespace ArtManagedLibrary.OldDXF
             {
                 return string.Empty;
             }
-            // The number is formatted by the current culture, so a comma decimal separator would
-            // appear in the text if that culture uses one.
-            return XCODE + Environment.NewLine + X + Environment.NewLine;
+            // The number is formatted by the invariant culture, so the decimal separator is always
+            // a period.
+            return XCODE + Environment.NewLine + X.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasY()
@@ -86,7 +86,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return YCODE + Environment.NewLine + Y + Environment.NewLine;
+            return YCODE + Environment.NewLine + Y.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasZ()
@@ -113,7 +113,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return ZCODE + Environment.NewLine + Z + Environment.NewLine;
+            return ZCODE + Environment.NewLine + Z.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public bool hasPdModeOrientation()
@@ -140,7 +140,7 @@ namespace ArtManagedLibrary.OldDXF
                 return string.Empty;
             }
 
-            return PdModeOrientationCODE + Environment.NewLine + PdModeOrientation + Environment.NewLine;
+            return PdModeOrientationCODE + Environment.NewLine + PdModeOrientation.ToString(System.Globalization.CultureInfo.InvariantCulture) + Environment.NewLine;
         }
 
         public override Bounds Bounds
