@@ -66,7 +66,7 @@ namespace ArtManagedLibrary.OldDXF {
 				return 0.0;
 			}
 			string tok = nextToken();
-			return Convert.ToDouble(this.prev);
+			return Convert.ToDouble(this.prev, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		/// <summary>
 		/// Leaves the matching line consumed. After this call, prev is the match and cur is the
