@@ -237,6 +237,47 @@ namespace Tests
         }
 
         [Fact]
+        public void JobWrittenToDxfUnderACommaCultureReadsBackAtItsSize()
+        {
+            using (FormMain main = new FormMain())
+            using (new Shown(main))
+            {
+                List<string> lines = new List<string> { "0", "SECTION", "2", "ENTITIES" };
+                lines.AddRange(Line("PARTS", 0, 0, 12.5, 0));
+                lines.AddRange(Line("PARTS", 12.5, 0, 12.5, 7.5));
+                lines.AddRange(Line("PARTS", 12.5, 7.5, 0, 7.5));
+                lines.AddRange(Line("PARTS", 0, 7.5, 0, 0));
+                lines.AddRange(new[] { "0", "ENDSEC", "0", "EOF" });
+                ReadDrawing(main, WriteFile("plan.dxf", lines.ToArray()));
+                foreach (Entity shape in main.DataBase.ToList())
+                    main.DataBase.SetSheetNumber(shape, Globals.WorkSheet);
+
+                // A user whose culture writes 2,5: the file still holds 12.5, as does an arc's value.
+                System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+                string arc;
+                try
+                {
+                    DXFParserManaged.WriteToDXF(main.DataBase, dir + "\\copy.dxf", false, 1.0);
+                    ArtManagedLibrary.OldDXF.DXFArc dxfArc = new ArtManagedLibrary.OldDXF.DXFArc();
+                    dxfArc.setRadius(2.5);
+                    arc = dxfArc.getDXF();
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
+                Assert.Contains(Environment.NewLine + "2.5" + Environment.NewLine, arc);
+
+                main.NewJob();
+                ReadDrawing(main, Path.Combine(dir, "copy.dxf"));
+                ClosedShape outline = main.DataBase.OfType<ClosedShape>().Single();
+                Assert.Equal(12.5, outline.Bounds.Width, 6);
+                Assert.Equal(7.5, outline.Bounds.Height, 6);
+            }
+        }
+
+        [Fact]
         public void JobIsWrittenThroughAPostProcessorDefinition()
         {
             using (FormMain main = new FormMain())
