@@ -392,7 +392,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         }
 
         /// <summary>
-        /// Pieces of a polysegment are always drawn red; the colour passed in is ignored for them.
+        /// Pieces of a polysegment are drawn in the colour passed in.
         /// </summary>
         public void AddSegmentToVB(LineSegmentList glines, CydeDor.DSegment2D segment, Color currentColor, int entityID, string layer, float scaleFactor)
         {
@@ -400,7 +400,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             {
                 foreach (CydeDor.DSegment2D segmentPiece in (IEnumerable<CydeDor.DSegment2D>)segment)
                 {
-                    AddSegmentToVB(glines, segmentPiece, Color.Red, entityID, layer, scaleFactor);
+                    AddSegmentToVB(glines, segmentPiece, currentColor, entityID, layer, scaleFactor);
                 }
 
                 return;
