@@ -42,13 +42,14 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
             // Skipped while inhibit is set. Otherwise the pending-update flag is cleared before
             // the shallow repaint, so the flag does not stay set after this forced redraw.
-            Globals.Producer.AllTasksFinished += (_, __) =>
+            EventHandler allTasksFinished = (_, __) =>
 			{
 				if (inhibit) return;
 				UpdateDisplay = false;
 				PaintDisplay(new RenderingEventArgs(true, RenderEnum.Shallow, m_CurrentView.SelRectNodeScaleFactor));
 			};
-			Globals.OnUIDisabledChanged += (_, __) =>
+			Globals.Producer.AllTasksFinished += allTasksFinished;
+			EventHandler uiDisabledChanged = (_, __) =>
 			{
 				if (Globals.IsUIDisabled)
 				{
@@ -81,6 +82,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 					Paint += renderDefaultPolyWithDisableOverlay;
 				}
 			};
+			Globals.OnUIDisabledChanged += uiDisabledChanged;
 			// Set before InitializeComponent, so display updates are already suspended while child
 			// components are built.
 			this.SuspendDisplayUpdate = true;
@@ -91,8 +93,16 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 			// application's worksheet manager.
 			if (LicenseManager.UsageMode != LicenseUsageMode.Designtime)
 			{
-				Globals.WorksheetManager.SheetPropertiesChanged += (_, evt) => { this.UpdateDisplay = true; };
+				EventHandler<SheetEventArgs> sheetChanged = (_, evt) => { this.UpdateDisplay = true; };
+				Globals.WorksheetManager.SheetPropertiesChanged += sheetChanged;
+				Disposed += (_, __) => Globals.WorksheetManager.SheetPropertiesChanged -= sheetChanged;
 			}
+			// The global handlers are released with the control, so a disposed display is not kept alive.
+			Disposed += (_, __) =>
+			{
+				Globals.Producer.AllTasksFinished -= allTasksFinished;
+				Globals.OnUIDisabledChanged -= uiDisabledChanged;
+			};
 		}
 
 		private System.Collections.Generic.Dictionary<int, System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Vector3>>> GetGDManyLists()
