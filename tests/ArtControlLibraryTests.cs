@@ -247,5 +247,20 @@ namespace Tests
                 Assert.Equal(new[] { "arrived", "removed" }, seen);
             }
         }
+
+        [Fact]
+        public void ALayerClearedOfItsSegmentsTakesNewOnes()
+        {
+            var list = new ArtControlLibrary.DisplayComponent.VertexHandlers.LineSegmentList();
+            Func<float, ArtControlLibrary.DisplayComponent.VertexHandlers.LineSegment> line = x => new ArtControlLibrary.DisplayComponent.VertexHandlers.LineSegment(
+                ArtControlLibrary.DisplayComponent.VertexHandlers.VertexType.Absolute, new Microsoft.DirectX.Vector3(x, 0, 0), new Microsoft.DirectX.Vector3(x + 1, 0, 0), new Microsoft.DirectX.Vector3(), Color.White);
+            list.Add("A", line(0), true);
+            // The layer never began a region.
+            list.ClearLayerSegments("A");
+            Assert.Equal(0, list.Count);
+            list.Add("A", line(5), true);
+            Assert.Equal(1, list.Count);
+            Assert.Equal(5, list["A"].Value2.SelectMany(b => b).Single().P1.X);
+        }
     }
 }
