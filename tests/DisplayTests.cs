@@ -412,5 +412,29 @@ namespace Tests
                 }
             }
         }
+
+        [Fact]
+        public void EveryCopyOfAHighlightedToolpathIsShifted()
+        {
+            using (var main = new FormMain())
+            {
+                FormDisplay display = Open(main);
+                // 30 lines at y = 10: the eight shifted copies make 240 segments, three batches of the highlight list.
+                List<DSegment2D> lines = new List<DSegment2D>();
+                for (int i = 0; i < 30; i++)
+                    lines.Add(new DLine2D(10 * i, 10, 10 * i + 10, 10));
+                OpenContour contour = new OpenContour(lines);
+                contour.SheetNumber = Globals.WorkSheet;
+                main.DataBase.Add(contour);
+                LinearToolPath path = ToolPathAlong(lines.ToArray());
+                main.DataBase.AddToolPath(path, contour);
+                Settle(display);
+                display.Art3D.HighlightToolPath(contour, path);
+                var segments = display.Art3D.VertexBuffers["ArtStdHighlightPath0"].Values.SelectMany(l => l.Value2).SelectMany(b => b).ToList();
+                Assert.True(segments.Count > 200);
+                // Every copy is moved off the path in x or y, so none starts at (10 i, 10).
+                Assert.DoesNotContain(segments, s => Math.Abs(s.P1.Y - 10) < 1e-3 && Math.Abs(s.P1.X - 10 * Math.Round(s.P1.X / 10)) < 1e-3);
+            }
+        }
     }
 }
