@@ -116,6 +116,7 @@ namespace ArtTouch
                     expandNodes(value);
                 }
                 initialPath = value;
+                path = value;
                 if (SelectedPath_Changed != null)
                 {
                     SelectedPath_Changed(initialPath);
