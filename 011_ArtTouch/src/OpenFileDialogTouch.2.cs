@@ -91,9 +91,9 @@ namespace ArtTouch
                    fileNames = o.FileNames;
                    e.Cancel = false;
                    CancelEventArgs ee = new CancelEventArgs();
-                   // A new CancelEventArgs is passed, so a handler cancelling it cannot stop the
-                   // system dialog from closing.
+                   // A handler cancelling the new CancelEventArgs keeps the system dialog open.
                    base.OnFileOk(ee);
+                   e.Cancel = ee.Cancel;
                });
 
 
