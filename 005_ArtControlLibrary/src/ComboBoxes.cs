@@ -288,7 +288,7 @@ namespace ArtControlLibrary
         private bool _autoRepeat = false;
         [DefaultValue(400)]
         private int _interval = 400;
-        private int _delay = 500;
+        private int _delay = 2000;
         private float _decay = 1.0f;
         private DateTime _timerStart;
 
