@@ -162,6 +162,24 @@ namespace Tests
             Assert.Equal(3, ribbon);
         }
 
+        /// <summary>
+        /// The post-processor key box matches the word after the last delimiter, so a keyword
+        /// typed as a second word is found, and taking one keeps the delimiter before it.
+        /// </summary>
+        [Fact]
+        public void PostProcessorKeyAutoCompleteWorksOnTheWordAfterADelimiter()
+        {
+            using (var box = new PostProcessorKeyAutoComplete())
+            {
+                box.Text = "G0 DR";
+                box.SelectionStart = 5;
+                Assert.Equal("DR", Call(box, "GetLastWordUpper"));
+                Call(box, "AppleLastWord", "DRILL");
+                Assert.Equal("G0 DRILL", box.Text);
+                Assert.Equal(8, box.SelectionStart);
+            }
+        }
+
         public class Sample
         {
             public string Name { get; set; }
@@ -195,6 +213,31 @@ namespace Tests
                 Call(add, "OnClick", EventArgs.Empty);
                 Check();
                 Assert.Single(editor.Table);
+            }
+        }
+
+        /// <summary>
+        /// Tab in the tabbed property grid with every category collapsed and a category row
+        /// selected has no row to move to: the key goes on to the grid and the row stays.
+        /// </summary>
+        [Fact]
+        public void TabbedPropertyGridTabsPastCollapsedCategories()
+        {
+            using (var form = new Form())
+            {
+                var grid = new TabbedPropertyGrid { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.SelectedObject = new Sample { Name = "a" };
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null) root = root.Parent;
+                GridItem category = root.GridItems[0];
+                category.Expanded = false;
+                grid.SelectedGridItem = category;
+                MethodInfo key = typeof(TabbedPropertyGrid).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (Keys k in new[] { Keys.Tab, Keys.Tab | Keys.Shift })
+                    key.Invoke(grid, new object[] { new Message(), k });
+                Assert.Same(category, grid.SelectedGridItem);
             }
         }
 
