@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ArtMessageBox;
 using ArtTouch;
@@ -197,6 +198,34 @@ namespace Tests
             Assert.Equal(DialogResult.Cancel, dialog.ShowDialog());
             Check();
             Assert.Equal("parts", landed);
+        }
+
+        /// <summary>
+        /// FilterIndex is 1-based, so the last index picks the last filter, and a key pressed in
+        /// the filter box keeps that filter's pattern.
+        /// </summary>
+        [Fact]
+        public void TouchFileDialogKeepsTheChosenFilter()
+        {
+            foreach (string name in new[] { "a.dxf", "c.txt" })
+                File.WriteAllText(Path.Combine(dir, name), "0");
+            DynFileDialog.useTouch = true;
+            var dialog = new OpenFileDialogTouch { InitialDirectory = dir, Filter = "DXF (*.dxf)|*.dxf|Text (*.txt)|*.txt", FilterIndex = 2 };
+            string[] listed = null, afterKey = null;
+            WhenShown<OpenFileDialogTouch>(dlg =>
+            {
+                var files = Find<FileList>(dlg, "lstFileListView");
+                listed = files.Items.Cast<FileInformation>().Select(f => f.ShortFileName).ToArray();
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Find<ComboBox>(dlg, "cmbFileType"), new object[] { new KeyEventArgs(Keys.Down) });
+                afterKey = files.Items.Cast<FileInformation>().Select(f => f.ShortFileName).ToArray();
+                Click(dlg, "Close");
+            });
+
+            Assert.Equal(DialogResult.Cancel, dialog.ShowDialog());
+            Check();
+            Assert.Equal(new[] { "c.txt" }, listed);
+            Assert.Equal(new[] { "c.txt" }, afterKey);
         }
 
         public class Cutter
