@@ -46,7 +46,8 @@ namespace CaldaRen
             bool bSuccess = false;
 
             // Backup step: the stale .bak is deleted, then the current file becomes the .bak.
-            // Errors are swallowed, so the save still goes ahead without a backup.
+            // An error while the original is still in place refuses the save; otherwise it goes
+            // ahead without a backup.
             try
             {
                 // if the file already exsits, back it up
@@ -61,7 +62,10 @@ namespace CaldaRen
                     File.Move(FilePath, FilePath + ".bak");
                 }
             }
-            catch { }
+            catch
+            {
+                if (File.Exists(FilePath)) return false;
+            }
 
             Stream stream = null;
 
