@@ -102,6 +102,28 @@ namespace Tests
             File.Delete(path);
         }
 
+        [Fact]
+        public void DxfReaderReadsDotDecimalsUnderACommaCulture()
+        {
+            string path = WriteDrawing(Drawing);
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (var reader = new DxfReader(path, new Dictionary<string, string>()))
+                {
+                    reader.ParseDxfInput();
+                    Assert.Equal(10.0, (double)reader.DxfEntities[0]["X2"]);
+                    Assert.Equal(2.5, (double)reader.DxfEntities[1]["Radius"]);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                File.Delete(path);
+            }
+        }
+
         public static IEnumerable<object[]> Symbologies()
         {
             var texts = new Dictionary<BarcodeSymbology, string>
@@ -180,6 +202,40 @@ namespace Tests
             stream.Position = 0;
             var binary = (SerializableDictionary<int, string>)new BinaryFormatter().Deserialize(stream);
             Assert.Equal("seven", binary[7]);
+        }
+
+        [Fact]
+        public void BinarySerializationStringRoundTrips()
+        {
+            var dictionary = new SerializableDictionary<int, string>(new Dictionary<int, string> { { 1, "one" }, { 7, "seven" } });
+            string text = BinarySerialization.SerializeObj((object)dictionary);
+            Assert.Equal("seven", BinarySerialization.DeserializeString<SerializableDictionary<int, string>>(text)[7]);
+        }
+
+        [Fact]
+        public void MacroHelperFollowsConditionsAndOperatorOrder()
+        {
+            Assert.Equal("7", MacroHelper.DoQuerySequences("1+2*3"));
+            Assert.Equal("10", MacroHelper.DoQuerySequences("8-5+7"));
+            Assert.Equal("X5", MacroHelper.DoQuerySequences("X-5+10"));
+            Assert.True(MacroHelper.IF("A=B OR B=B"));
+            var vars = new Dictionary<string, string> { { "[T]", "5" } };
+            var lines = new[] { "IF [T]=5", "five", "IF NOT [T]=5", "other", "ENDIF", "IF [T]=6", "six", "IF NOT [T]=6", "not six", "ENDIF" };
+            Assert.Equal(new[] { "five", "not six" }, MacroHelper.ParseStringArray(lines, ref vars).ToArray());
+        }
+
+        [Fact]
+        public void CGmGeometryHandlesNullAndCollinearLines()
+        {
+            CGmPoint point = new CGmPoint(1, 2, 0);
+            Assert.False(point == null);
+            Assert.True(point != null);
+            var a = new CGmLine();
+            a.Set(0, 0, 0, 4, 0, 0);
+            var b = new CGmLine();
+            b.Set(2, 0, 0, 6, 0, 0);
+            var crossing = new CGmPoint();
+            Assert.Equal(EnIntersec.GM_COLLINEAR, a.GetIntersection(ref b, ref crossing));
         }
 
         [Fact]
