@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace CaldaRen
@@ -34,6 +35,7 @@ namespace CaldaRen
             for (int i = 0; i <= N/BatchSize; i++)
             {
                 WaitCallback wc = null;
+                Exception firstError = null;
                 var jobsBatch = list.Skip(i * BatchSize).Take(BatchSize);
                 var waiter = new ManualResetEvent[jobsBatch.Count()];
                 int j = 0;
@@ -44,8 +46,18 @@ namespace CaldaRen
                     {
                         var info = (object[])num;
                         int k = (int) info[0];
-                        action((T)info[1]);
-                        waiter[k].Set();
+                        try
+                        {
+                            action((T)info[1]);
+                        }
+                        catch (Exception ex)
+                        {
+                            Interlocked.CompareExchange(ref firstError, ex, null);
+                        }
+                        finally
+                        {
+                            waiter[k].Set();
+                        }
                     };
 
                     // The index j goes with the item, so the worker signals its own slot in
@@ -56,6 +68,9 @@ namespace CaldaRen
 
                 foreach (var e in waiter)
                     e.WaitOne();
+                // An exception thrown by action on a pool thread is raised here once the batch is done.
+                if (firstError != null)
+                    ExceptionDispatchInfo.Capture(firstError).Throw();
             }
         }
     }
