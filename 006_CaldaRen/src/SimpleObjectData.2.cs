@@ -26,6 +26,8 @@ namespace CaldaRen
             foreach (PropertyInfo prop in props)
             {
                 MethodInfo getMethod = prop.GetGetMethod();
+                if (getMethod == null || prop.GetIndexParameters().Length > 0)
+                    continue;
                 object value = getMethod.Invoke(source, null);
                 values.Add(prop.Name, value);
             }
@@ -56,8 +58,9 @@ namespace CaldaRen
             {
                 // Properties are matched by name only; a stored value must fit the target
                 // property's type or Invoke throws.
-                MethodInfo setMethod = targetType.GetProperty(kvp.Key).GetSetMethod();
-                // Properties with no public setter are skipped.
+                PropertyInfo targetProp = targetType.GetProperty(kvp.Key);
+                MethodInfo setMethod = targetProp == null ? null : targetProp.GetSetMethod();
+                // Missing properties and properties with no public setter are skipped.
                 if (setMethod == null)
                     continue;
                 setMethod.Invoke(target, new object[] { kvp.Value });
