@@ -48,11 +48,11 @@ namespace CaldaRen {
         /// </summary>
         private void UpdateLabel() {
             if (Strings != null && Strings.Count > 1) {
-                // Example: 3 strings, range 0..100, value 50 gives p 0.5, Math.Round(1.5) is 2, so
-                // index 1; value 0 gives -1, raised to 0 below.
+                // Example: 3 strings, range 0..100, value 50 gives p 0.5, Math.Floor(1.5) is 1, so
+                // index 1; value 100 gives 3, lowered to 2 below.
                 double p = (double) (Value - Minimum)/(Maximum - Minimum);
-                var index = (int) Math.Round(Strings.Count*p) - 1;
-                index = Math.Min(Strings.Count, Math.Max(0, index));
+                var index = (int) Math.Floor(Strings.Count*p);
+                index = Math.Min(Strings.Count - 1, Math.Max(0, index));
 
                 var text = Strings[index];
                 label.Text = text;
