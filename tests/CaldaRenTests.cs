@@ -387,5 +387,40 @@ namespace Tests
                 owner.Close();
             }
         }
+
+        [Fact]
+        public void ProgressReporterCloseAllClosesEveryWindow()
+        {
+            using (var owner = new Form())
+            {
+                owner.Show();
+                IProgressReporter first = ProgressReporter.GetProgressByKey("CaldaRenTests1", true);
+                IProgressReporter second = ProgressReporter.GetProgressByKey("CaldaRenTests2", true);
+                ProgressReporter.CloseAll();
+                Assert.True(first.IsDisposed);
+                Assert.True(second.IsDisposed);
+                Assert.Null(ProgressReporter.GetProgressByKey("CaldaRenTests2", false));
+                owner.Close();
+            }
+        }
+
+        [Fact]
+        public void XmlSerializationReadsBackPrintingSettings()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                var list = new List<PrintingSettings> { new PrintingSettings(), new PrintingSettings() };
+                list[0].PrinterName = "First";
+                list[1].PrinterName = "Second";
+                XmlSerialization.SerializeObj(list, path);
+                List<PrintingSettings> read = XmlSerialization.DeserializeObj<List<PrintingSettings>>(path);
+                Assert.Equal(new[] { "First", "Second" }, read.Select(p => p.PrinterName).ToArray());
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
     }
 }
