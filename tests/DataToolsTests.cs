@@ -136,6 +136,43 @@ namespace Tests
         }
 
         [Fact]
+        public void ALinkBetweenTwoToolpathsRunsAtTheLiftedHeight()
+        {
+            using (FormMain main = new FormMain())
+            {
+                ArtTSDataBase db = main.DataBase;
+                ClosedShape a = new ClosedShape(Square(0, 0, 10)) { Layer = "CUT" };
+                ClosedShape b = new ClosedShape(Square(20, 0, 10)) { Layer = "CUT" };
+                db.Add(a);
+                db.Add(b);
+                var strategy = new ToolpathingStrategy { MainTool = Tool() };
+                db.AddToolPath(new ClosedToolPath(Square(0, 0, 10), a, new LeadinParameters(), new LeadoutParameters(), 0, 0, false) { Strategy = strategy }, a);
+                db.AddToolPath(new ClosedToolPath(Square(20, 0, 10), b, new LeadinParameters(), new LeadoutParameters(), 0, 0, false) { Strategy = strategy }, b);
+                db.EnableMutipleUndo();
+                db.Link(a, 0, a, b, 0, b, new List<DSegment2D> { new DLine2D(0, 0, 10, -5), new DLine2D(10, -5, 20, 0) });
+                db.DisableMutipleUndo();
+                IList<IList<DSegment2D>> output = DataTools.Methods.GetToolpathOutputData(a.GetClosedToolPath(0), 6);
+                // One run: the first square, the link at the height the tool lifted to, the second square.
+                IList<DSegment2D> run = Assert.Single(output);
+                int i = run.IndexOf(run.Single(s => s.P2.X == 10 && s.P2.Y == -5));
+                AssertAt(run[i].P1, 0, 0);
+                AssertAt(run[i + 1].P2, 20, 0);
+                Assert.Equal(new[] { run[i - 1].Z2, run[i - 1].Z2, run[i + 2].Z1, run[i + 2].Z1 }, new[] { run[i].Z1, run[i].Z2, run[i + 1].Z1, run[i + 1].Z2 });
+            }
+        }
+
+        [Fact]
+        public void XorAndEmptyOperandsOfBooleans()
+        {
+            IList<DSegment2D> xor = PathBoolean.DoBoolean(PathBoolean.ClipType.Xor, Square(0, 0, 10), Square(5, 5, 10));
+            Assert.Equal(new HashSet<string> { "0,0", "10,0", "10,5", "5,5", "5,10", "0,10", "15,5", "15,15", "5,15", "10,10" }, Corners(xor));
+
+            Assert.Empty(PathBoolean.DoBoolean(PathBoolean.ClipType.Intersection, new List<DSegment2D>(), Square(0, 0, 10)));
+            Assert.Empty(PathBoolean.DoBoolean(PathBoolean.ClipType.Intersection, Square(0, 0, 10), new List<DSegment2D>()));
+            Assert.Empty(PathBoolean.DoBoolean(PathBoolean.ClipType.Difference, new List<DSegment2D>(), Square(0, 0, 10)));
+        }
+
+        [Fact]
         public void CleanupJoinsNearEndsIntoAShapeAndDropsAShortSegment()
         {
             using (FormMain main = new FormMain())
