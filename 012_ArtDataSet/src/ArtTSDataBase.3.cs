@@ -200,6 +200,8 @@ namespace ArtDataSet
 			{
 				lastPath = path;
 				previousIndex = previousIndex2;
+				if (previousIndex == 0)
+					return new List<ToolPath>();
 				for (int i = previousIndex - 1; i >= 0; i--)
 				{
 					ToolPath p = entity.GetRawToolPath(i);
