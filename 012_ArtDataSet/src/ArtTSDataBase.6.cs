@@ -71,10 +71,10 @@ namespace ArtDataSet
 
             Record(cr);
 
-            FireUndoAvailable(cr, false);
-
             entity.SegmentsNeedUpdate = true;
             entity.BoundsNeedUpdate = true;
+
+            FireUndoAvailable(cr, false);
         }
 
         #endregion
