@@ -671,6 +671,10 @@ namespace ArtDataSet
                         {
                             complexShapeList.Add((IComplexShape)e);
                         }
+                        else if (!result.ContainsKey(e.EntityID))
+                        {
+                            result.Add(e.EntityID, e);
+                        }
                     }
                     while (complexShapeList.Count > 0)
                     {
