@@ -611,9 +611,9 @@ namespace ArtDataSet
             change.SetHashedRoot(entity);
             change.AddCauseChange(ChangeType.ModifyShape);
             AddChangeRecord(change);
-            ApplyChangeRecord(change);
 
             entity.RawScaleFrom(center, scale);
+            ApplyChangeRecord(change);
 
             IList<DSegment2D> tt = entity.Segments;
             if (theClosedShape != null)
