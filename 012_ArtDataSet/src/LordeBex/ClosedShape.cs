@@ -780,7 +780,8 @@ namespace ArtDataSet
         {
           if (this.closedToolPaths[i].CleanupPass != null)
           {
-            this.closedTPs[i].CleanupPass = this.closedTPs[this.closedToolPaths.IndexOf((ClosedToolPath)this.closedToolPaths[i].CleanupPass)];
+            int index = this.closedToolPaths.IndexOf((ClosedToolPath)this.closedToolPaths[i].CleanupPass);
+            if (index >= 0) this.closedTPs[i].CleanupPass = this.closedTPs[index];
           }
         }
 
@@ -799,7 +800,8 @@ namespace ArtDataSet
         {
           if (this.fillTPs[i].CleanupPass != null)
           {
-            this.engravings[i].CleanupPass = this.engravings[this.fillTPs.IndexOf((Engraving)this.fillTPs[i].CleanupPass)];
+            int index = this.fillTPs.IndexOf((Engraving)this.fillTPs[i].CleanupPass);
+            if (index >= 0) this.engravings[i].CleanupPass = this.engravings[index];
           }
         }
 
@@ -814,7 +816,8 @@ namespace ArtDataSet
         {
           if (this.threadToolPaths[i].CleanupPass != null)
           {
-            this.threadMills[i].CleanupPass = this.threadMills[this.threadToolPaths.IndexOf((ThreadMill)this.threadToolPaths[i].CleanupPass)];
+            int index = this.threadToolPaths.IndexOf((ThreadMill)this.threadToolPaths[i].CleanupPass);
+            if (index >= 0) this.threadMills[i].CleanupPass = this.threadMills[index];
           }
         }
       }
