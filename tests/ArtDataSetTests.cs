@@ -256,6 +256,67 @@ namespace Tests
         }
 
         [Fact]
+        public void WindowSelectionTogglesAGroupOfTwo()
+        {
+            using (FormMain main = new FormMain())
+            {
+                ArtTSDataBase db = main.DataBase;
+                ClosedShape first = Shape(0, 0, "CUT");
+                ClosedShape second = Shape(20, 0, "CUT");
+                db.Add(first);
+                db.Add(second);
+                Group group = db.Group(first, second);
+                db.UnSelectAll();
+
+                // A box round both shapes, seen from above, added to the selection.
+                db.SelectFrustrum(
+                    new DPoint3D(-10, 20, 10), new DPoint3D(40, 20, 10), new DPoint3D(-10, -10, 10), new DPoint3D(40, -10, 10),
+                    new DPoint3D(-10, 20, -10), new DPoint3D(40, 20, -10), new DPoint3D(-10, -10, -10), new DPoint3D(40, -10, -10),
+                    true, first.SheetNumber);
+                Assert.True(db.IsSelected(group));
+            }
+        }
+
+        [Fact]
+        public void ToolPathWithoutLeadoutOrToolGivesItsLeadinAndEnd()
+        {
+            using (FormMain main = new FormMain())
+            {
+                ClosedShape shape = Shape(0, 0, "CUT");
+                // Made without lead-out parameters: the lead-in is worked out, with no lead-out.
+                Type type = ToolTypeBuilder.GenerateToolType(new List<ToolParameter> { ToolParameter.ToolName, ToolParameter.CutWidth, ToolParameter.HasLeadin, ToolParameter.HasLeadout }, 1);
+                object tool = Activator.CreateInstance(type);
+                type.GetProperty(ToolParameter.CutWidth.Name).SetValue(tool, 2.0);
+                ClosedToolPath path = new ClosedToolPath(Square(-1, -1, 12), shape, new LeadinParameters { Type = LeadinType.LineTangent, Length = 5, Angle = 90 }, 0, 6, false) { Strategy = new ToolpathingStrategy { MainTool = tool } };
+                Assert.Single(path.LeadinSegments);
+                Assert.Null(path.LeadoutSegments);
+
+                // No main tool: no overburn, so the cut ends where it starts.
+                ClosedToolPath plain = new ClosedToolPath(Square(-1, -1, 12), shape, new LeadinParameters(), 0, 6, false) { Strategy = new ToolpathingStrategy() };
+                Assert.Equal(5, plain.EndPoint.X, 6);
+                Assert.Equal(-1, plain.EndPoint.Y, 6);
+            }
+        }
+
+        [Fact]
+        public void LayerLibraryRowSetsNewLayerAndCurrentJob()
+        {
+            using (FormMain main = new FormMain())
+            {
+                ArtTSDataBase db = main.DataBase;
+                SafeLayersLibrary library = db.LayersLibrary;
+                // Unlocked, shapes inverted.
+                library.DataSetAdd(new Layer("INV", LayerType.Cutting, true, false, true, false, true, "", "STEEL", 3));
+                db.Add(Shape(0, 0, "INV"));
+                Assert.True(db.LayerSet["INV"].InvertShapes);
+                Assert.False(db.LayerSet["INV"].Locked);
+
+                library.DataSetSetLayerCurrentJob("INV", "STEEL", 3, true);
+                Assert.True(library.DataSetFind("INV", "STEEL", 3).CurrentJob);
+            }
+        }
+
+        [Fact]
         public void LayerLibraryFindsLayersByNameMaterialAndThickness()
         {
             using (FormMain main = new FormMain())
