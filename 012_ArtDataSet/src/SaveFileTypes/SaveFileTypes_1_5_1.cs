@@ -265,6 +265,8 @@ namespace ArtDataSet.SaveFileTypes
 							((ClosedShape)entityLookup[i.ParentID()]).Holes.Add( ShapeResult );
 						else
 							((ClosedShape)entityLookup[i.ParentID()]).OpenContours.Add( (OpenContour)k );
+						k.OutsideShape = entityLookup[i.ParentID()];
+						entityLookup.Add( i.ID(), k );
 					}
 					else 
 					{
