@@ -400,6 +400,8 @@ namespace ArtDataSet.SaveFileTypes
                             ((ClosedShape)idResolutionTable[e.RootID]).OpenContours.Add((OpenContour)d);
                         else
                             ((ClosedShape)idResolutionTable[e.RootID]).Holes.Add(co);
+                        d.OutsideShape = idResolutionTable[e.RootID];
+                        idResolutionTable.Add(e.EntityID, d);
                         continue;
                     }
                     else
