@@ -865,19 +865,7 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 						{
 
 							send = false;
-							device.VertexFormat = getVertexFormat();
-							device.SetStreamSource(0, _vertexBuffer, 0);
-							_vertexBuffer.Unlock();
-
-							try
-							{
-								// The primitive count is the number of line segments, i.e. half
-								// the vertices written since the last lock.
-								device.DrawPrimitives(PrimitiveType.LineList, currentOffset, currentCount);
-							}
-							catch (InvalidCallException)
-							{
-							}
+							drawWritten(device, currentOffset, currentCount);
 
 							if (overflow)
 							{
@@ -895,25 +883,33 @@ namespace ArtControlLibrary.DisplayComponent.VertexHandlers
 								currentCount += array.Length / 2;
 
 								if (totalVertexCount == totalVertexCountOnDevice)
-								{
-									device.VertexFormat = getVertexFormat();
-									device.SetStreamSource(0, _vertexBuffer, 0);
-									_vertexBuffer.Unlock();
-
-									try
-									{
-										device.DrawPrimitives(PrimitiveType.LineList, currentOffset, currentCount);
-									}
-									catch (InvalidCallException)
-									{
-									}
-								}
+									drawWritten(device, currentOffset, currentCount);
 							}
 						}
 					}
 				}
 			}
 			#endregion
+		}
+
+		/// <summary>
+		/// Unlocks the buffer and draws what was written to it since it was last locked.
+		/// </summary>
+		private void drawWritten(Device device, int currentOffset, int currentCount)
+		{
+			device.VertexFormat = getVertexFormat();
+			device.SetStreamSource(0, _vertexBuffer, 0);
+			_vertexBuffer.Unlock();
+
+			try
+			{
+				// The primitive count is the number of line segments, i.e. half
+				// the vertices written since the last lock.
+				device.DrawPrimitives(PrimitiveType.LineList, currentOffset, currentCount);
+			}
+			catch (InvalidCallException)
+			{
+			}
 		}
 	}
 }
