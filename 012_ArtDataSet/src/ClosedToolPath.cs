@@ -1407,13 +1407,7 @@ namespace ArtDataSet
         {
             // Detach from the old parameters first; otherwise edits to them would keep
             // invalidating this path after it has been given new ones.
-            if (mLeadin != null)
-                mLeadin.PropertyChanged -= OnLeadinLeadoutChanged;
-
-            mLeadin = p == null ? null : new LeadinParameters(p);
-
-            if (mLeadin != null)
-                mLeadin.PropertyChanged += OnLeadinLeadoutChanged;
+            ReplaceLeadParameters(ref mLeadin, p == null ? null : new LeadinParameters(p));
 
             BoundsNeedUpdate = true;
             InvalidateLeadinLeadout();
@@ -1430,16 +1424,23 @@ namespace ArtDataSet
 
         internal void SetLeadout(LeadoutParameters p)
         {
-            if (mLeadout != null)
-                mLeadout.PropertyChanged -= OnLeadinLeadoutChanged;
-
-            mLeadout = p == null ? null : new LeadoutParameters(p);
-
-            if (mLeadout != null)
-                mLeadout.PropertyChanged += OnLeadinLeadoutChanged;
+            ReplaceLeadParameters(ref mLeadout, p == null ? null : new LeadoutParameters(p));
 
             BoundsNeedUpdate = true;
             InvalidateLeadinLeadout();
+        }
+
+        /// <summary>
+        /// Moves the change handler from the parameters the field holds to the given ones, which
+        /// the field then holds.
+        /// </summary>
+        private void ReplaceLeadParameters<T>(ref T field, T value) where T : LeadinParameters
+        {
+            if (field != null)
+                field.PropertyChanged -= OnLeadinLeadoutChanged;
+            field = value;
+            if (field != null)
+                field.PropertyChanged += OnLeadinLeadoutChanged;
         }
 
         /// <summary>
@@ -1509,22 +1510,8 @@ namespace ArtDataSet
                             out leadin,
                             out leadout,
                             Globals.ToolpathingTolerance);
-            if (!ReferenceEquals(leadinParams, mLeadin))
-            {
-                if (mLeadin != null)
-                    mLeadin.PropertyChanged -= OnLeadinLeadoutChanged;
-                mLeadin = leadinParams;
-                if (mLeadin != null)
-                    mLeadin.PropertyChanged += OnLeadinLeadoutChanged;
-            }
-            if (!ReferenceEquals(leadoutParams, mLeadout))
-            {
-                if (mLeadout != null)
-                    mLeadout.PropertyChanged -= OnLeadinLeadoutChanged;
-                mLeadout = leadoutParams;
-                if (mLeadout != null)
-                    mLeadout.PropertyChanged += OnLeadinLeadoutChanged;
-            }
+            ReplaceLeadParameters(ref mLeadin, leadinParams);
+            ReplaceLeadParameters(ref mLeadout, leadoutParams);
             mLeadinSegments = leadin;
             mLeadoutSegments = leadout;
             // Cleared last, so if CalculateLeadin throws, the flag stays set and the next read
