@@ -54,9 +54,6 @@ namespace ArtDataSet.SaveFileTypes
 
     internal sealed partial class ClosedToolpathData_1_5_1_Proto
     {
-        /// <summary>For protobuf-net, which fills the fields after.</summary>
-        public ClosedToolpathData_1_5_1_Proto() { }
-
         internal ClosedToolPath GetClosedToolPath(ClosedShape cs) { return getClosedToolPath(cs); }
     }
 
