@@ -35,7 +35,8 @@ namespace ArtDataSet
 		{
 			get
 			{
-				// The sum is computed only on the first read; later reads return the stored value.
+				// The sum is recomputed on every read, because segments can be added or removed at any time.
+				mLength = null;
 				if ( !mLength.HasValue )
 				{
 					double length = 0;
