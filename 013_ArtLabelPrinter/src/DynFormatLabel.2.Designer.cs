@@ -580,7 +580,11 @@ namespace ArtLabelPrinter
             this.tbPageSetup.Name = "tbPageSetup";
             this.tbPageSetup.Size = new System.Drawing.Size(44, 22);
             this.tbPageSetup.Text = "Setup";
-            this.tbPageSetup.Click += new System.EventHandler(DeleteControl);
+            this.tbPageSetup.Click += new System.EventHandler((object sender, System.EventArgs e) =>
+            {
+                this.gobjPageSetupDialog.Document = this.gobjPrintDocument;
+                this.gobjPageSetupDialog.ShowDialog();
+            });
             // 
             // tsSep4
             // 
