@@ -1052,7 +1052,10 @@ namespace ArtLabelPrinter
                             {
                                 using (System.IO.BufferedStream buffStr = new System.IO.BufferedStream(memStream))
                                 {
-                                    curControl.Image = Image.FromStream(memStream);
+                                    using (Image streamImage = Image.FromStream(memStream))
+                                    {
+                                        curControl.Image = new Bitmap(streamImage);
+                                    }
                                 }
 
                             }
@@ -1307,7 +1310,7 @@ namespace ArtLabelPrinter
         void AddBarcode()
         {
             DynSelectFields fieldSel;
-            fieldSel = new DynSelectFields(mds, PrintMode.SheetStockLabel);
+            fieldSel = new DynSelectFields(mds, mintMode);
             if (fieldSel.ShowDialog() == DialogResult.OK)
             {
                 // Offers the last symbology chosen; without settings it falls back to
@@ -1878,7 +1881,7 @@ namespace ArtLabelPrinter
                                     }
                                     else
                                     {
-                                size.Height = ctl.Height + (pnt.Y - e.Y);
+                                size.Height = ctl.Height - (pnt.Y - e.Y);
                                         size.Width = (int)System.Convert.ToInt16((size.Height * ratio));
                                 size.Width = System.Math.Max(20, size.Width);
                                 size.Height = System.Math.Max(20, size.Height);
@@ -1897,7 +1900,7 @@ namespace ArtLabelPrinter
                                     }
                                     else
                                     {
-                                size.Height = ctl.Height + (pnt.Y - e.Y);
+                                size.Height = ctl.Height - (pnt.Y - e.Y);
                                         size.Width = (int)System.Convert.ToInt16((size.Height * ratio));
                                 size.Width = System.Math.Max(20, size.Width);
                                 size.Height = System.Math.Max(20, size.Height);
@@ -1984,12 +1987,12 @@ namespace ArtLabelPrinter
                                         }
                                         else
                                         {
-                                    loc.Y = ctl.Top - (pnt.Y - e.Y);
-                                    size.Height = ctl.Height + (pnt.Y - e.Y);
+                                    loc.Y = ctl.Top;
+                                    size.Height = ctl.Height - (pnt.Y - e.Y);
                                     size.Width = (int)System.Convert.ToInt16((size.Height * ratio));
                                     size.Width = System.Math.Max(20, size.Width);
                                     size.Height = System.Math.Max(20, size.Height);
-                                    loc.X = ctl.Left - (size.Width - ctl.Width);
+                                    loc.X = ctl.Left;
                                         }
                                     }
                                     else
@@ -2001,12 +2004,12 @@ namespace ArtLabelPrinter
                                         }
                                         else
                                         {
-                                    loc.Y = ctl.Top - (pnt.Y - e.Y);
-                                    size.Height = ctl.Height + (pnt.Y - e.Y);
+                                    loc.Y = ctl.Top;
+                                    size.Height = ctl.Height - (pnt.Y - e.Y);
                                     size.Width = (int)System.Convert.ToInt16((size.Height * ratio));
                                     size.Width = System.Math.Max(20, size.Width);
                                     size.Height = System.Math.Max(20, size.Height);
-                                    loc.X = ctl.Left - (size.Width - ctl.Width);
+                                    loc.X = ctl.Left;
                                         }
                                     }
                                     size = ConstrainSize(size);
