@@ -1093,7 +1093,7 @@ namespace ArtLabelPrinter
             OpenFileDialog ofd = new OpenFileDialog();
 
             ofd.InitialDirectory = Globals.DesignerTemplatesDir;
-            ofd.Filter = "Layout Files|*.aspx|All Files (*.*)|*.*";
+            ofd.Filter = "Image Files|*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.tif;*.tiff|All Files (*.*)|*.*";
             ofd.FilterIndex = 0;
             ofd.Multiselect = false;
             ofd.RestoreDirectory = true;
@@ -1479,7 +1479,10 @@ namespace ArtLabelPrinter
                             {
                                 using (BufferedStream buf = new BufferedStream(mem))
                                 {
-                                    ctrl.Image = Image.FromStream(mem);
+                                    using (Image img = Image.FromStream(mem))
+                                    {
+                                        ctrl.Image = new Bitmap(img);
+                                    }
                                 }
                             }
                         }
@@ -2601,12 +2604,12 @@ namespace ArtLabelPrinter
                     }
                     else
                     {
-                        loc.Y = ctrl.Top - (pnt.Y - e.Y);
-                        size.Height = ctrl.Height + (pnt.Y - e.Y);
+                        loc.Y = ctrl.Top;
+                        size.Height = ctrl.Height - (pnt.Y - e.Y);
                         size.Width = (int)Convert.ToInt16(size.Height * ratio);
                         size.Width = Math.Max(20, size.Width);
                         size.Height = Math.Max(20, size.Height);
-                        loc.X = ctrl.Left - (size.Width - ctrl.Width);
+                        loc.X = ctrl.Left;
                     }
                 }
                 else
@@ -2618,12 +2621,12 @@ namespace ArtLabelPrinter
                     }
                     else
                     {
-                        loc.Y = ctrl.Top - (pnt.Y - e.Y);
-                        size.Height = ctrl.Height + (pnt.Y - e.Y);
+                        loc.Y = ctrl.Top;
+                        size.Height = ctrl.Height - (pnt.Y - e.Y);
                         size.Width = (int)Convert.ToInt16(size.Height * ratio);
                         size.Width = Math.Max(20, size.Width);
                         size.Height = Math.Max(20, size.Height);
-                        loc.X = ctrl.Left - (size.Width - ctrl.Width);
+                        loc.X = ctrl.Left;
                     }
                 }                
                 size = ResizeControl(size);
@@ -3060,6 +3063,7 @@ namespace ArtLabelPrinter
             // Switching orientation swaps the panel's width and height through setPrintPaperSize.
             printSettings.PrintLandscape = toolPrintLandscape.Checked;
             this.setPrintPaperSize(printSettings.PrintSize);
+            SetPSett(printSettings);
             Properties.Settings.Default.Save();
 
             // pd is updated so the next setup dialog opens in the same orientation.
