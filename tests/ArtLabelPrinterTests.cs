@@ -257,10 +257,10 @@ namespace Tests
 
                 PartLabelPrintDocument document = new PartLabelPrintDocument();
                 document.DataSet = main.DataBase;
-                // The current sheet, as a range of pages (the last page of a range is not printed).
+                // The current sheet, as a range of one page.
                 document.PrinterSettings.PrintRange = PrintRange.SomePages;
                 document.PrinterSettings.FromPage = Globals.WorkSheet;
-                document.PrinterSettings.ToPage = Globals.WorkSheet + 1;
+                document.PrinterSettings.ToPage = Globals.WorkSheet;
                 List<Bitmap> pages = PrintToPreview(document);
 
                 Assert.Equal(3, pages.Count);
@@ -287,10 +287,10 @@ namespace Tests
 
             PartLabelPrintDocument document = new PartLabelPrintDocument();
             document.DataSet = db;
-            // The current sheet, as a range of pages (the last page of a range is not printed).
+            // The current sheet, as a range of one page.
             document.PrinterSettings.PrintRange = PrintRange.SomePages;
             document.PrinterSettings.FromPage = Globals.WorkSheet;
-            document.PrinterSettings.ToPage = Globals.WorkSheet + 1;
+            document.PrinterSettings.ToPage = Globals.WorkSheet;
             List<Bitmap> pages = null;
             List<string> messages = AnsweringMessageBoxes(() => pages = PrintToPreview(document));
 

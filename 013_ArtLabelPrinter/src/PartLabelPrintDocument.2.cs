@@ -129,7 +129,7 @@ namespace ArtLabelPrinter
             tolerance = Math.Min((Globals.WorkSheetHeight) / marginHeight, (Globals.WorkSheetWidth) / marginWidth);
             // Labels are collected only when the queue is empty. For all sheets and page ranges,
             // that is one sheet at a time as each is used up.
-            if (labelEntities.Count <= 0)
+            while ((labelEntities.Count <= 0) && ((pendingSheets == null) || (pendingSheets.Count > 0)))
             {
                 switch (PrinterSettings.PrintRange)
                 {
@@ -507,8 +507,8 @@ namespace ArtLabelPrinter
                                 StartCap = global::System.Drawing.Drawing2D.LineCap.Round
                             };
                             // The sheet overview is rendered once per sheet and reused for each
-                            // label on it. CollectAllPages clears it when it moves to the next
-                            // sheet.
+                            // label on it. CollectAllPages and CollectSomePages clear it when they
+                            // move to the next sheet.
                             if (sheetImage == null)
                             {
                                 int left = Convert.ToInt32(dataRow["Width"].ToString());
@@ -752,7 +752,7 @@ namespace ArtLabelPrinter
             {
                 pendingSheets = new List<int>();
                 int num = PrinterSettings.FromPage;
-                while (num < PrinterSettings.ToPage)
+                while (num <= PrinterSettings.ToPage)
                 {
                     if (Globals.GetWorkSheets().Contains(num))
                     {
@@ -778,6 +778,7 @@ namespace ArtLabelPrinter
                 }
                 sheetMaterial = Globals.GetWorkSheetMaterial(pendingSheets[0]);
                 pendingSheets.RemoveAt(0);
+                sheetImage = null;
             }
         }
         /// <summary>
