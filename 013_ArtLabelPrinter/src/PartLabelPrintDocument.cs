@@ -75,6 +75,7 @@ namespace ArtLabelPrinter
         protected override void OnEndPrint(PrintEventArgs e)
         {
             m_lWorkSheets = null;
+            m_iNestedBitmap = null;
             base.OnEndPrint(e);
         }
 
@@ -164,7 +165,7 @@ namespace ArtLabelPrinter
             }
 
 
-            if (m_lCurrentPage.Count == 0 && m_iPageNumber <= 1)
+            if (m_lCurrentPage.Count == 0 && m_iPageNumber <= 1 && m_lWorkSheets.Count == 0)
             {
                 ArtMessageBox.MessageBoxEx.Show("There were no seletions found for printing labels!!!" + System.Environment.NewLine +
                     "Please specify the document sheet that contains selleted parts by " + System.Environment.NewLine + "using the Print Settings (found in the File --> Print menu).");
@@ -744,7 +745,7 @@ namespace ArtLabelPrinter
                         }
                         else if (dtr["dataSource"].ToString().ToLower().StartsWith("-barcodes-"))
                         {
-                            string[] barcodeParams = dtr["dataSource"].ToString().Split(new char[] { '-' }, 3);                                
+                            string[] barcodeParams = dtr["dataSource"].ToString().Substring(1).Split(new char[] { '-' }, 3);                                
                             if (barcodeParams.Length >= 3)
                             {
                                 string barcodeData = ConvertDataField(barcodeParams[2], grpTargetGroup);
@@ -884,7 +885,7 @@ namespace ArtLabelPrinter
             {
                 // Record the pages of the chosen range that need to be printed
                 m_lWorkSheets = new List<int>();
-                for (int i = PrinterSettings.FromPage; i < PrinterSettings.ToPage; i++)
+                for (int i = PrinterSettings.FromPage; i <= PrinterSettings.ToPage; i++)
                 {
                     if (Globals.GetWorkSheets().Contains(i))
                     {
