@@ -223,8 +223,8 @@ namespace ArtLabelPrinter
                         LoadAllPrintedItems(e, g);
                         break;
                     case PrintRange.CurrentPage:
-                        // CurrentPage and Selection only set m_mtl and leave the list empty, so
-                        // the Count check below prints nothing for them.
+                        // CurrentPage and Selection put only the work sheet material in the list,
+                        // so one label prints for them.
                         LoadCurrentPrintedItem(e, g);
                         break;
                     case PrintRange.Selection:
@@ -650,10 +650,11 @@ namespace ArtLabelPrinter
             if (m_tobePrintedMaterials == null)
             {
                 m_tobePrintedMaterials = new List<Material>();
-                // Creates the list but leaves it empty, so OnPrintPage draws no label in this
-                // mode.
+                // The list holds only the work sheet material, so OnPrintPage draws one label in
+                // this mode.
                 this.m_mtl = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
                 m_mIDToPrint = m_mtl.Id;
+                m_tobePrintedMaterials.Add(m_mtl);
             }
 
         }
@@ -688,9 +689,10 @@ namespace ArtLabelPrinter
             {
                 m_tobePrintedMaterials = new List<Material>();
 
-                // Same as LoadCurrentPrintedItem: the list stays empty, so no label prints.
+                // Same as LoadCurrentPrintedItem: the list holds the work sheet material only.
                 this.m_mtl = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
                 m_mIDToPrint = m_mtl.Id;
+                m_tobePrintedMaterials.Add(m_mtl);
             }
 
         }
