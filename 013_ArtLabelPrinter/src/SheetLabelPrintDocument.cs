@@ -715,9 +715,9 @@ namespace ArtLabelPrinter
             {
                 this.printMaterials = new List<Material>();
 
-                // FromPage is inclusive and ToPage exclusive, both used as zero-based indexes into
-                // the id list. Example: 1 to 3 prints ids[1] and ids[2].
-                for (int i = this.PrinterSettings.FromPage; i < this.PrinterSettings.ToPage; i++)
+                // FromPage and ToPage are both inclusive and 1-based, limited to the id list.
+                // Example: 1 to 3 prints ids[0], ids[1] and ids[2].
+                for (int i = Math.Max(0, this.PrinterSettings.FromPage - 1); i < Math.Min(this.PrinterSettings.ToPage, this.printingMaterialsIds.Count); i++)
                 {
                     ToolShopDataSet.MaterialLibraryRow row = MaterialLibrary.FindByMaterialID(this.printingMaterialsIds[i]);
 
@@ -745,7 +745,7 @@ namespace ArtLabelPrinter
         /// <param name="graphics">To the graphic context where to draw</param>
         private void PrintLabel_CurrentPage(PrintPageEventArgs e, Graphics graphics)
         {
-            // The current worksheet's material becomes current, but printMaterials stays empty.
+            // The current worksheet's material becomes current and is the only entry in printMaterials.
             if (this.printMaterials == null)
             {
                 this.printMaterials = new List<Material>();
@@ -753,6 +753,8 @@ namespace ArtLabelPrinter
                 this.printMaterial = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
 
                 this.printMaterialId = this.printMaterial.Id;
+
+                this.printMaterials.Add(this.printMaterial);
             }
         }
 
@@ -801,8 +803,8 @@ namespace ArtLabelPrinter
         /// <param name="graphics">To the graphic context where to draw</param>
         private void PrintLabel_Selections(PrintPageEventArgs e, Graphics graphics)
         {
-            // Like the current page case: the worksheet material is current and printMaterials
-            // stays empty.
+            // Like the current page case: the worksheet material is current and is the only
+            // entry in printMaterials.
             if (this.printMaterials == null)
             {
                 this.printMaterials = new List<Material>();
@@ -810,6 +812,8 @@ namespace ArtLabelPrinter
                 this.printMaterial = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
 
                 this.printMaterialId = this.printMaterial.Id;
+
+                this.printMaterials.Add(this.printMaterial);
             }
 
         }
