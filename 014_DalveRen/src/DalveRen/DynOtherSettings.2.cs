@@ -92,11 +92,14 @@ namespace DalveRen
                 outputNCCheckBox.CheckedChanged += new EventHandler(outputNCCheckBox_CheckedChanged);
             }
 
-            // This copies the displayed state back into Globals_ATP. When Toolpath is off, this
-            // persists false for all three values, replacing what was stored.
-            Globals_ATP.CutOrder = cutOrderCheckBox.Checked;
-            Globals_ATP.MoveStartPoints = moveStartpointsCheckBox.Checked;
-            Globals_ATP.OutputNC = outputNCCheckBox.Checked;
+            // This copies the displayed state back into Globals_ATP only while Toolpath is on, so
+            // the stored values are kept while Toolpath is off.
+            if (toolpathCheckBox.Checked)
+            {
+                Globals_ATP.CutOrder = cutOrderCheckBox.Checked;
+                Globals_ATP.MoveStartPoints = moveStartpointsCheckBox.Checked;
+                Globals_ATP.OutputNC = outputNCCheckBox.Checked;
+            }
 
             useDefaultListFileDXFcheckBox.Checked = Properties.Settings.Default.UseDefaultListFileDXF;
             defaultListFileDXFtextbox.Text = Properties.Settings.Default.DefaultListFileDXF;
