@@ -345,7 +345,7 @@ namespace DalveRen {
                     // still no file afterwards, unchecking re-enters this handler with false,
                     // which disables the controls and saves false. The return then skips the rest
                     // of this call.
-                    this.buttonBrowseDefaultListFileDXF.PerformClick();
+                    this.buttonBrowseDefaultListFileDXF_Click(this.buttonBrowseDefaultListFileDXF, EventArgs.Empty);
                 }
                 if (!File.Exists(DalveRen.Properties.Settings.Default.DefaultListFileDXF))
                 {
