@@ -407,10 +407,10 @@ namespace DalveRen
 
 								ListFileDXF layerSetup = new ListFileDXF(fromDXT);
 
-								for (int j = 0; j < listings.Count; j++)
+								for (int j = 0; j < listings.Count && j < listSheets[0].Count; j++)
 								{
-									// Values are matched to keys by position, so a row's value
-									// count is expected to fit inside the header.
+									// Values are matched to keys by position; values beyond the
+									// header are ignored.
 									String currKey = listSheets[0][j].ToUpper();
 									String currValue = listings[j];
 
@@ -617,9 +617,9 @@ namespace DalveRen
 				foreach (ListFileDXF listFile in allListDXFs)
 				{
 					NumericUpDown quantBox = new NumericUpDown();
+					quantBox.Maximum = new decimal(100000);
 					quantBox.Value = listFile.Quantity;
 					quantBox.Dock = DockStyle.Fill;
-					quantBox.Maximum = new decimal(100000);
 
 					Label fileName = new Label();
 					fileName.Text = listFile.FileName;
@@ -840,7 +840,7 @@ namespace DalveRen
 
 			if (useMatCombo)
 			{
-				if (needZero && (thickCombo.FindString(thicknessSelectOverride.ThicknessString) >= 0))
+				if (needZero && (thicknessSelectOverride != null) && (thickCombo.FindString(thicknessSelectOverride.ThicknessString) >= 0))
 				{
 					thickCombo.SelectedIndex = thickCombo.FindString(thicknessSelectOverride.ThicknessString);
 				}
@@ -881,7 +881,10 @@ namespace DalveRen
 			ThicknessItem otherboxItem = otherbox.SelectedItem as ThicknessItem;
 
 			listOfFilesToImport[cell.Row].Material = changedSelection;
-			listOfFilesToImport[cell.Row].Thickness = otherboxItem.ThicknessValue;
+			if (otherboxItem != null)
+			{
+				listOfFilesToImport[cell.Row].Thickness = otherboxItem.ThicknessValue;
+			}
         }
 
         /// <summary>
@@ -952,7 +955,10 @@ namespace DalveRen
 					{
 						ComboBox comboBox = (ComboBox)control;
 
-						listOfFilesToImport[rowIt].Thickness = ((ThicknessItem)comboBox.SelectedItem).ThicknessValue;
+						if (comboBox.SelectedItem != null)
+						{
+							listOfFilesToImport[rowIt].Thickness = ((ThicknessItem)comboBox.SelectedItem).ThicknessValue;
+						}
 					}
 				}
 
@@ -1454,7 +1460,7 @@ namespace DalveRen
 
 					List<Layer> toolpathLayers = new List<Layer>();
 
-					foreach (Layer layer in inDataBase.LayersImported)
+					foreach (Layer layer in inDataBase.LayersImported ?? new List<Layer>())
 					{
 						// Only imported layers that have a template are checked for toolpathing.
 						// When there are none, toolpathing cannot go ahead and the close is
