@@ -327,6 +327,7 @@ namespace DalveRen {
                         for (rowI = wSheet.FirstRow; rowI <= wSheet.LastRow; rowI++) {
                             
                             KExcel.IRow curRow = wSheet.Rows.GetRow(rowI);
+                            headerStringList.Clear();
                             for (uint iColumn = wSheet.FirstCol; iColumn <= wSheet.LastCol; iColumn++) {
                                 KExcel.ICell curCell = curRow.GetCell(iColumn);
                                 if (curCell == null) {
@@ -585,7 +586,7 @@ namespace DalveRen {
             //select the material and the thickness
             matBox.SelectedIndex = mat != null ? matBox.Items.IndexOf(mat) : matBox.Items.Count > 0 ? 0 : -1;
             if (foundMat) {
-                if(foundThick && thickBox.FindString(thick.ThicknessString) >= 0) {
+                if(foundThick && thick != null && thickBox.FindString(thick.ThicknessString) >= 0) {
                     thickBox.SelectedIndex = thickBox.FindString(thick.ThicknessString);
                 }
                 else if (thickBox.Items.Count > 0) {
@@ -618,7 +619,9 @@ namespace DalveRen {
             this.UpdateComboBoxes(matBox, mat, thickBox, null, importSettings[pos.Row]);
             ThicknessItem thick = thickBox.SelectedItem as ThicknessItem;
             importSettings[pos.Row].Material = mat;
-            importSettings[pos.Row].Thickness = thick.ThicknessValue;
+            if (thick != null) {
+                importSettings[pos.Row].Thickness = thick.ThicknessValue;
+            }
         }
 
         private void OnComboThicknessChanged(object sender, System.EventArgs e) {
@@ -1182,8 +1185,10 @@ namespace DalveRen {
 
                     if (control is ComboBox && this.listLayoutPanel.GetColumn(control) == 3) {
                         ComboBox cb = (ComboBox)control;
-                        importSettings[tableRow].Thickness =
-                            ((ThicknessItem)cb.SelectedItem).ThicknessValue;
+                        if (cb.SelectedItem != null) {
+                            importSettings[tableRow].Thickness =
+                                ((ThicknessItem)cb.SelectedItem).ThicknessValue;
+                        }
                     }
                 }
 
