@@ -899,7 +899,7 @@ namespace DalveRen
             if (e.Error == null)
             {
                 // NC output needs both ATP and the output check box.
-                if (enableATPClicked && outputNCFileClicked)
+                if (!e.Cancelled && enableATPClicked && outputNCFileClicked)
                 {
                     Globals.Execute.Invoke(Globals.MdiParent, new object[] { Properties.Resources.ATP_OutputNCAndCsvFiles });
                 }
