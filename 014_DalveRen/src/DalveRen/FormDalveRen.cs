@@ -598,15 +598,20 @@ namespace DalveRen
                 }
                 // A skipped file still advances m_BatchProgress, so progress counts it, but
                 // BatchCount does not.
-                if (Quantity == 0 || sheet == -1) //If the quantity is 0 or is assigned to none, then skip the file
+                bool skipFile = Quantity == 0 || sheet == -1;
+                // A skipped last file still falls through, unread, to the finishing block below.
+                if (skipFile && m_BatchProgress < files.Count) //If the quantity is 0 or is assigned to none, then skip the file
                 {
                     m_Database.DataChanged -= new EventHandler<DatabaseChangedEventArgs>(dataBase_DataChanged);
                     m_Database.DisableMutipleUndo();
                     continue;
                 }
 
-                dxf = new DxfReader(FileName, fileEnumerator.Current.PropertiesDictionary);
-                if (dxf != null)
+                if (!skipFile)
+                {
+                    dxf = new DxfReader(FileName, fileEnumerator.Current.PropertiesDictionary);
+                }
+                if (!skipFile && dxf != null)
                 {
                     dxf.BackgroundWorker = null;
                     dxf.ParseDxfInput();
@@ -715,11 +720,10 @@ namespace DalveRen
                 // commands.
                 m_Database.DisableMutipleUndo();
 
-                // This block runs once, after the last file, when BatchCount reaches files.Count.
-                // BatchCount counts only files that were read. A batch with a skipped file
-                // (quantity 0 or no matching sheet) never reaches this block, so it gets no
-                // nesting, cut ordering, macros or layer reset.
-                if (BatchCount == files.Count && m_bATPEnabled == true)
+                // This block runs once, after the last file, when m_BatchProgress reaches
+                // files.Count. m_BatchProgress counts every file, including skipped ones
+                // (quantity 0 or no matching sheet), so such a batch is still finished.
+                if (m_BatchProgress == files.Count && m_bATPEnabled == true)
                 {
                     //Finish ATP cycle
                     m_Database.EnableMutipleUndo();
