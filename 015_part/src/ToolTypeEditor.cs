@@ -234,9 +234,10 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 					return otpFirst.SequenceNumber.CompareTo(otpSecond.SequenceNumber);
 				});
 
-				foreach (ToolParameter otpCurrent in oSelectedTemplates)
+				foreach (ToolParameter otpTemplate in oSelectedTemplates)
 				{
-					// The catalog object itself goes into the table, not a copy.
+					// A copy of the catalog object goes into the table.
+					ToolParameter otpCurrent = new ToolParameter(otpTemplate);
 					editor.Table.Add(otpCurrent.Name, otpCurrent);
 					otpCurrent.SequenceNumber = i++;
 					otpCurrent.ParameterChanged += delegate { editor.RefreshPropertyGrid(); };
@@ -432,7 +433,7 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 							if (sToolType != "All")
 							{
 								e2.Cancel = true;
-								ToolParameter otpCurrent = oAllTemplates[sToolType];
+								ToolParameter otpCurrent = new ToolParameter(oAllTemplates[sToolType]);
 
 								editor.Table.Add(otpCurrent.Name, otpCurrent);
 								otpCurrent.SequenceNumber = i++;
