@@ -1102,9 +1102,16 @@ namespace ArtCad
             // The template path is resolved through Globals.GetFullPath and is not taken from the
             // working directory.
             VeCAD.FileOpen(Globals.GetFullPath("ArtCAD.vec"));
-            // ShowDialog blocks until this form closes, so the caller resumes only after template
-            // editing ends.
-            this.ShowDialog();  // modal
+            // When the form is not yet visible, ShowDialog blocks until this form closes, so the
+            // caller resumes only after template editing ends.
+            if (!this.Visible)
+            {
+                this.ShowDialog();  // modal
+            }
+            else
+            {
+                this.Activate();
+            }
         }
 
         #endregion
