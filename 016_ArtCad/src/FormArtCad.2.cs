@@ -111,8 +111,8 @@ namespace ArtCad {
       //This is to support key stroke object snaps (this is why I chose F3 - as followed by autocad) 
       if (e.virtKey == (int)System.Windows.Forms.Keys.F3) {//F3 changes object snapping on and off
         // The endpoint button's Enabled state is taken as the state of all eighteen items, so they
-        // must stay in step. Only Enabled changes here; Checked, and so the chosen modes, stay as
-        // they were.
+        // must stay in step. Of the items only Enabled changes here; Checked, and so the chosen
+        // modes, stay as they were, and the control's snapping follows.
         bool LToolChecked = !endPointToolStripButton.Enabled;
         endPointToolStripButton.Enabled = LToolChecked;
         midPointToolStripButton.Enabled = LToolChecked;
@@ -133,6 +133,10 @@ namespace ArtCad {
         toTangentToolStripMenuItem.Enabled = LToolChecked;
         toNearestToolStripMenuItem.Enabled = LToolChecked;
         toGripToolStripMenuItem.Enabled = LToolChecked;
+
+        VeCAD.SnapPutOn(LToolChecked ? 1 : 0);
+        snapModeActive = LToolChecked ? snapModeSaved : 0;
+        VeCAD.SnapPutMode(snapModeActive);
 
         VeCAD.WndSetFocus();
       }
