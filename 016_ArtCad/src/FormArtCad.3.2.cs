@@ -562,6 +562,7 @@ namespace ArtCad
                 }
                 int verts = VeCAD.PlineGetNumVers(pl);
                 bool firstOne = true;
+                index = 0;
 
                 for (int ii = 0; ii < verts; ii++)
                 {
