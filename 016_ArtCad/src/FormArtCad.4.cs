@@ -505,7 +505,7 @@ namespace ArtCad
 
                     for (int ep = 0; ep < pts; ep++)
                     {
-                        VeCAD.PlineGetVer(id, step, ref xxnext, ref yynext, ref zznext);
+                        VeCAD.PlineGetVer(id, ep, ref xxnext, ref yynext, ref zznext);
 
                         step++;
 
