@@ -34,7 +34,7 @@ namespace ArtCad
                 case SettingsData.UnitType.Millimeters: scale = 1.0; break;
                 case SettingsData.UnitType.Centimeters: scale = 10.0; break;
                 case SettingsData.UnitType.Meters: scale = 1000.0; break;
-                case SettingsData.UnitType.Microns: scale = 25.4e-06; break;
+                case SettingsData.UnitType.Microns: scale = 0.001; break;
                 case SettingsData.UnitType.Inches: scale = 25.4; break;
                 case SettingsData.UnitType.Feet: scale = 304.8; break;
                 default: scale = 1.0; break;
@@ -387,11 +387,11 @@ namespace ArtCad
                     // units until it is scaled for SimpleText.
                     for (int i = 0; i < cText.Length; )
                     {
-                        if (cText[i] == '\r' && cText[i + 1] == '\n')
+                        if (cText[i] == '\r')
                         {
                             // Skip to the next line
                             ptText = ptText.Plus(vTextDown.Times(lineSpacing + z));
-                            i += 2;
+                            i += cText[i + 1] == '\n' ? 2 : 1;
                         }
 
                         // Given a line of text, get its EndOfLine IndexOf()
