@@ -1578,6 +1578,7 @@ namespace ArtDisplay
                     // out as four screen values plus the empty entry, and SEGMENTCOMPLETE makes
                     // ReZoom read them as screen coordinates.
                     ZoomWindow = false;
+                    Art3D.DrawDragBox = false;
                     m_forDisplayData.Clear();
                     m_forDisplayData.Add(m_selectionBox1.ToString());
                     m_forDisplayData.Add(m_selectionBox2.ToString());
