@@ -89,7 +89,7 @@ namespace CylaRen
                 try
                 {
                     AccessoryModes modes = (AccessoryModes)accessory.GetType().GetProperty(JobEventName).GetValue(accessory, null);
-                    val = modes.GetType().GetProperty(ModeName).GetValue(modes, null);
+                    val = Convert.ToString(modes.GetType().GetProperty(ModeName).GetValue(modes, null));
                 }
                 catch
                 {
