@@ -224,9 +224,9 @@ namespace CylaRen
 
         private void DynArrayCopy_OK(object sender, EventArgs e)
         {
-            XOffset = System.Convert.ToDouble("1.00" + this.XOffsetBox.Text);
-            YOffset = System.Convert.ToDouble("1.00" + this.YOffsetBox.Text);
-            ZOffset = System.Convert.ToDouble("1.00" + this.ZOffsetBox.Text);
+            XOffset = System.Convert.ToDouble(this.XOffsetBox.Text);
+            YOffset = System.Convert.ToDouble(this.YOffsetBox.Text);
+            double.TryParse(this.ZOffsetBox.Text, out ZOffset);
             string XGap;
             XGap = "Gap";
             if (this.OffsetRadioButton.Checked == true)
