@@ -445,6 +445,8 @@ namespace CylaRen
 		{
 			if (SettingsObj == null)
 				return;
+			if (SettingsGrid.SelectedObject == null)
+				return;
 			Type ObjType = SettingsObj.GetType();
 			// Types must match exactly, and tools are the only exception.
 			if (SettingsGrid.SelectedObject.GetType() != ObjType)
@@ -516,18 +518,31 @@ namespace CylaRen
 		private void DeleteButton_Click(object sender, EventArgs e)
 		{
 			if (Collections[SettingsTypeCombo.SelectedIndex] is IDictionary)
-                ((IDictionary)Collections[SettingsTypeCombo.SelectedIndex]).Remove(SettingsGrid.SelectedObject);
+			{
+				object DeletedKey = Functions.GetDictionaryKey((IDictionary)Collections[SettingsTypeCombo.SelectedIndex], SettingsGrid.SelectedObject);
+				if (DeletedKey != null)
+					((IDictionary)Collections[SettingsTypeCombo.SelectedIndex]).Remove(DeletedKey);
+			}
 			else if (Collections[SettingsTypeCombo.SelectedIndex] is IList)
                 ((IList)Collections[SettingsTypeCombo.SelectedIndex]).Remove(SettingsGrid.SelectedObject);
 			else if (SettingsGrid.SelectedObject is DataRow)
                 ((DataRowCollection)Collections[SettingsTypeCombo.SelectedIndex]).Remove((DataRow)SettingsGrid.SelectedObject);
-			// The selection is cleared and the combo rebuilt, then the navigation buttons are
-			// clicked depending on whether the index was at the start, at the end or in between.
+			// The selection is cleared and the combo rebuilt, the nearest remaining entry is
+			// selected, then the navigation buttons are clicked depending on whether the index
+			// was at the start, at the end or in between.
 			SettingsGrid.SelectedObject = null;
 			GetDropDownBoxOptions();
-			if (GetFilteredIndex() == 0)
+			int DeletedIndex = GetFilteredIndex();
+			if (FilteredObjects != null && FilteredObjects.Count > 0)
+			{
+				UpdateFilteredIndex(Math.Min(DeletedIndex, FilteredObjects.Count - 1));
+				SettingsGrid.SelectedObject = FilteredObjects.ElementAtOrDefault(GetFilteredIndex());
+			}
+			else
+				UpdateFilteredIndex(0);
+			if (DeletedIndex == 0)
 				NextDifferentButton.PerformClick();
-			else if (GetFilteredIndex() == FilteredObjects.Count)
+			else if (DeletedIndex == FilteredObjects.Count)
 				PreviousDifferentButton.PerformClick();
 			else
 			{
