@@ -685,7 +685,7 @@ public class DynOrigin : Form
 
 	private void btnMoveX0_Click(object sender, EventArgs e)
 	{
-		parentWP.Controller.AJogZto(10000, null, null, null, null);
+		parentWP.Controller.AJogAxisto(0, AxisType.X, null, null, null, null);
 	}
 
 	private void btnMoveY0_Click(object sender, EventArgs e)
@@ -695,7 +695,7 @@ public class DynOrigin : Form
 
 	private void btnMoveXYzero_Click(object sender, EventArgs e)
 	{
-		parentWP.Controller.JogZto(0, null, null, null, null);
+		parentWP.Controller.JogXYto(0, 0, null, null, null, null);
 	}
 
 	private void btnOptions_Click(object sender, EventArgs e)
