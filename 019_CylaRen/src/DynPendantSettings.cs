@@ -116,6 +116,8 @@ namespace CylaRen
                 Pendant.MainMenu.Items.Remove(selectedPMI);
             }
 
+            selectedNode = null;
+            selectedPMI = null;
             refreshTree();
         }
 
@@ -280,7 +282,7 @@ namespace CylaRen
         {
             if (selectedNode != null)
             {
-                ((PendantMenuItem)selectedNode.Tag).LCD7 = tb_OkDown.Text;
+                ((PendantMenuItem)selectedNode.Tag).LCD7 = tb_LCD7.Text;
             }
         }
 
