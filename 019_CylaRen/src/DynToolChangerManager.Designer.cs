@@ -70,7 +70,7 @@ namespace CylaRen
             }
             else
             {
-                selected = (TCPositions)this.cb_Gantry.SelectedValue;
+                selected = posInstructions[(int)this.cb_Gantry.SelectedValue];
             }
             selectedPositions = selected;
             lastTCNumber = selected.ToolNumber;
@@ -126,7 +126,7 @@ namespace CylaRen
         private void ToFromEmpty_mousedown(object sender, MouseEventArgs e)
         {
             double distance = 11;
-            if (((Control)sender).Text[0] == '<')
+            if (sender == this.JogGantryDown)
             {
                 distance = -1;
             }
@@ -272,6 +272,7 @@ namespace CylaRen
                         if (args.NewSelection.Value.ToString() != newValue)
                         {
                             this.pg_GantryDetail.Assistant.Refreshing = true;
+                            selectedPositions.ToolNumber = Convert.ToInt32(newValue);
                             saveMachToolChanger();
                             this.cb_Gantry.SelectedItem = MC.ToolChanger.PositionInstructions[Convert.ToInt32(newValue)];
                             this.pg_GantryDetail.Assistant.Refreshing = false;
@@ -304,6 +305,7 @@ namespace CylaRen
             this.but_Remove.Click += new System.EventHandler((Object obj, EventArgs args) =>
                 {
                     if (lastTCNumber != 0 && posInstructions.ContainsKey(lastTCNumber)) posInstructions.Remove(lastTCNumber);
+                    loadMachToolChanger();
                 }
             );
             // 
@@ -344,6 +346,7 @@ namespace CylaRen
             this.JogGantryDown.Text = "from empty";
             this.JogGantryDown.UseVisualStyleBackColor = true;
             this.JogGantryDown.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ToFromEmpty_mousedown);
+            this.JogGantryDown.MouseUp += new System.Windows.Forms.MouseEventHandler(this.JogGantry_MouseUp);
             // 
             // measJogPad1
             // 
