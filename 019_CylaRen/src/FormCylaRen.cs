@@ -637,7 +637,7 @@ namespace CylaRen
                     if (diffZoomValue > 0)
                         this.display.Execute(String.Format("REGEN/CENTRE/{0},{1},{2}/{3}", vec.xreal, vec.yreal, vec.zreal, -diffZoomValue / 2.0f));
                     else
-                        this.display.Execute(String.Format("REGEN/CENTRE/{0},{1},{2}/{3}", vec.xreal, vec.yreal, vec.zreal, diffZoomValue / 2.0f));
+                        this.display.Execute(String.Format("REGEN/CENTRE/{0},{1},{2}/{3}", vec.xreal, vec.yreal, vec.zreal, -diffZoomValue / 2.0f));
                 }
             });
             this.display.Art3D.MouseUp += new MouseEventHandler(CylaRen_MouseUp);
@@ -1984,8 +1984,8 @@ namespace CylaRen
                     if (view.Left + view.PreferredSize.Width > this.touchStripPanel.Width)
                     {
                         //width of reserved display must be
-                        view.MaximumSize = new Size(view.Height, 
-                            this.touchStripPanel.Width - view.Left + 1);
+                        view.MaximumSize = new Size(this.touchStripPanel.Width - view.Left + 1,
+                            view.Height);
                     }
 
                     currWidth += view.PreferredSize.Width;
@@ -3500,7 +3500,7 @@ namespace CylaRen
                     return;
                 }
 
-                if (this.display.Art3D.m_CurrentView.OrthoZoomFactor - m_animateCameraZoomFactors[0] < 0.1f && this.display.Art3D.GetDistanceIn3D(this.display.Art3D.m_CurrentView.CameraPosition, m_animateCameraPositions[0]) < 0.1f)
+                if (Math.Abs(this.display.Art3D.m_CurrentView.OrthoZoomFactor - m_animateCameraZoomFactors[0]) < 0.1f && this.display.Art3D.GetDistanceIn3D(this.display.Art3D.m_CurrentView.CameraPosition, m_animateCameraPositions[0]) < 0.1f)
                 {
                     m_animateCameraPositions.RemoveAt(0);
                     m_animateCameraZoomFactors.RemoveAt(0);
