@@ -215,7 +215,7 @@ namespace CylaRen
         {
             Demo = true;
             string[] portNames = System.IO.Ports.SerialPort.GetPortNames();
-            if (!portNames.Contains<string>(@"\\.\COM" + settings.ControllerPort.ToString()))
+            if (!portNames.Contains<string>(@"COM" + settings.ControllerPort.ToString()))
             {
                 sp = null;
                 return @"COM Does not Exist";
@@ -400,12 +400,12 @@ namespace CylaRen
             SendCommand(cmds[1]);
             int WaitCount = waitingfor.Count;
 
-            while (WaitCount != 0 && WaitTarget == true)
+            while (WaitCount != 0 && WaitTarget == true && !this.abort)
             {
                 WaitCount = waitingfor.Count;
                 foreach (KeyValuePair<Motor, double> waitkvp in waitingfor)
                 {
-                    if (waitkvp.Key.Position - waitkvp.Value < 0.1)
+                    if (Math.Abs(waitkvp.Key.Position - waitkvp.Value) < 0.1)
                         WaitCount--;
                 }
                 System.Windows.Forms.Application.DoEvents();
@@ -693,7 +693,7 @@ namespace CylaRen
 
             // Waits while the last status reply shows the buffer full. An abort ends the wait, and
             // the code is sent anyway.
-            while (CSRotaryFull())
+            while (OUTcode != "&&" && CSRotaryFull())
             {
                 try
                 {
@@ -704,6 +704,7 @@ namespace CylaRen
                     this.openBuffer();
                 if (this.abort)
                     break;
+                Thread.Sleep(1);
 
             }
 
@@ -822,8 +823,18 @@ namespace CylaRen
                 // The bytes read here answer the poll written at the end of the previous pass,
                 // because the request below is sent after this read. StatusBits therefore trail
                 // the machine by one cycle.
-                byte[] checkresult = new byte[this.sp.BytesToRead];
-                this.sp.Read(checkresult, 0, checkresult.Length);
+                byte[] checkresult;
+                try
+                {
+                    checkresult = new byte[this.sp.BytesToRead];
+                    this.sp.Read(checkresult, 0, checkresult.Length);
+                }
+                catch (Exception ex)
+                {
+                    addTroubleShootLog("Status read error ### " + ex.Message);
+                    try { this.sp.Close(); } catch { }
+                    continue;
+                }
 
                 // Each poll clears BUFFEROPEN, so the next SendCode after a poll carries the &$2O
                 // prefix again.
@@ -900,7 +911,7 @@ namespace CylaRen
             int j = 5;
             int MachinePosCtr = 0;
             bool MachinePosStatusBarEnabled = Convert.ToBoolean(FormCylaRen.I.MachinePosStatusBar.Tag);
-            for (int i = 1; i < this.CurrentMotorConfig.Motors.Count; i++)
+            for (int i = 1; i <= this.CurrentMotorConfig.Motors.Count; i++)
             {
                 Motor motor = this.CurrentMotorConfig.Motors.Find(a => a.Number == i);
                 if (motor != null)
@@ -1126,7 +1137,7 @@ namespace CylaRen
                     {
                         AxisSettings[i].MinPos = Math.Min(AxisSettings[i].MinPos, motor.MinimumPosition - motor.MasterOffset);
                         AxisSettings[i].MaxPos = Math.Max(AxisSettings[i].MaxPos, motor.MaximumPosition - motor.MasterOffset);
-                        SendCommand("SCLA" + "(" + motor.Number.ToString() + ")" + "=" + motor.MasterOffset * motor.Scale + "0000000" + "HOMEOFS" + motor.Number.ToString() + "0;");
+                        SendCommand("SCLA" + "(" + motor.Number.ToString() + ")" + "=" + (motor.MasterOffset * motor.Scale).ToString("0.0000000") + "HOMEOFS" + motor.Number.ToString() + "0;");
                     }
                 }
 
