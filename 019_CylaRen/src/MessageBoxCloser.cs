@@ -46,7 +46,7 @@ namespace CylaRen
 			str.Capacity);
 
             if(str.ToString()!="#32770")//"Message Box class name
-                return false;
+                return true;
 
             // 0x10 is WM_CLOSE. SendMessage waits until the dialog has handled it before
             // enumeration continues.
