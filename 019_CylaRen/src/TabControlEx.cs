@@ -9,7 +9,7 @@ namespace CylaRen
 	/// </summary>
 	public class TabControlEx : TabControl
 	{
-        private bool showTabHeaders;
+        private bool showTabHeaders = true;
 
         [DefaultValue(true)]
         [Description("Gets or sets a value indicating whether the tab headers should be drawn")]
