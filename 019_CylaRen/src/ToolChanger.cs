@@ -178,8 +178,8 @@ namespace CylaRen
                     if (!PostChange)
                     {
                         MyMachController.MACHINECUTTING(true);
-                        MachTC(GetFromChanged);
-                        if (!MyMachController.abort)
+                        bool Changed = MachTC(GetFromChanged);
+                        if (Changed && !MyMachController.abort)
                         {
                             EngageMentToolHead(CurTool);
                             if (!MyMachController.abort)
@@ -384,9 +384,9 @@ namespace CylaRen
         public void EngageTC()
         {
             MyMachController.addTroubleShootLog(DecompileLiterals.GetString_1(GetType(), 1048766));
-            // An empty engage command means there is nothing to do. This reads
-            // PosInstructionsCurrentTool, so the current tool must have saved positions.
-            if (this.PosInstructionsCurrentTool.EngageTCCommand == string.Empty)
+            // An empty engage command means there is nothing to do. A current tool with no
+            // saved positions is treated the same way.
+            if (this.PosInstructionsCurrentTool == null || this.PosInstructionsCurrentTool.EngageTCCommand == string.Empty)
             {
                 return;
             }
@@ -494,6 +494,10 @@ namespace CylaRen
             temp =
                 temp.OrderBy(position => position.ToolNumber)
                     .ThenBy(position => position.ToolNumber).ToList();
+            if (temp.Select(position => position.ToolNumber).Distinct().Count() != temp.Count)
+            {
+                throw new ArgumentException("Tool numbers must be unique.");
+            }
             PositionInstructions.Clear();
             foreach (TCPositions item in temp)
             {
