@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using System.Reflection;
 using ArtControlLibrary.DisplayComponent.DXDisplay;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace CylaRen.Tools
 {
@@ -387,7 +388,9 @@ namespace CylaRen.Tools
             string keyStr = (string)getTSToolProperty(TSTool, "Type");
             var dicReport = ToolDefaults.GetDefaults();
             if (dicReport == null) dicReport = new Dictionary<string, ToolDefaults>();
-            IList<ToolParameter> templateA = dicReport[keyStr].Parameters;
+            ToolDefaults defaults;
+            if (keyStr == null || !dicReport.TryGetValue(keyStr, out defaults)) return string.Empty;
+            IList<ToolParameter> templateA = defaults.Parameters;
             foreach (KeyValuePair<string, IList<ToolParameter>> kv in toolTypes.CurrentToolTypes)
             {
                 if (ToolTypeBuilder.EquivalentTemplates(templateA, kv.Value))
@@ -579,7 +582,7 @@ namespace CylaRen.Tools
             if (xpos != null)
             {
                 x = (double)xpos;
-                outc = outc + "X" + x.ToString("F3");
+                outc = outc + "X" + x.ToString("F3", CultureInfo.InvariantCulture);
                 // Tracked positions are updated even when dontSend is true, so they describe the
                 // last command built, not only the last one sent.
                 DynAuto.Instance.nowX = (double)xpos;
@@ -589,16 +592,16 @@ namespace CylaRen.Tools
             if (ypos != null)
             {
                 DynAuto.Instance.nowY = (double)ypos;
-                outc = outc + "Y" + ((double)ypos).ToString("F3");
+                outc = outc + "Y" + ((double)ypos).ToString("F3", CultureInfo.InvariantCulture);
                 FormCylaRen.I.MeshBufferCoord.Y = (float)ypos;
             }
             if (zpos != null)
             {
-                outc = outc + "Z" + ((double)zpos).ToString("F3");
+                outc = outc + "Z" + ((double)zpos).ToString("F3", CultureInfo.InvariantCulture);
                 DynAuto.Instance.nowZ = (double)zpos; ;
                 FormCylaRen.I.MeshBufferCoord.Z = (float)zpos;
             }
-            outc = outc + "F" + feedrate;
+            outc = outc + "F" + feedrate.ToString(CultureInfo.InvariantCulture);
             DynAuto.Instance.nowFeed = feedrate;
             if (!dontSend)
                 MachController.I.SendCode(outc);
