@@ -330,7 +330,7 @@ namespace VME_IO
         public static extern Int32 PmacDPRRotBuf(uint lDevice, bool bCreate);
 
         [DllImport("pcomm32W.dll")]
-        public static extern void PmacDPRSetWord(uint lDevice, int lIndex, byte wData);
+        public static extern void PmacDPRSetWord(uint lDevice, int lIndex, UInt16 wData);
 
         [DllImport("pcomm32W.dll")]
         public static extern void PmacDPRSetuint(uint lDevice, int lIndex, UInt32 dwData);
@@ -357,8 +357,10 @@ namespace VME_IO
         [DllImport("pcomm32W.dll")]
         public static extern void PmacDPRSetDWordMask(uint lDevice, int lIndex, UInt32 dwMask, int bSet);
 
-        [DllImport("pcomm32W.dll")]
-        public static extern void PmacDPRSetFloat(uint lDevice, int lIndex, double fData);
+        public static void PmacDPRSetFloat(uint lDevice, int lIndex, double fData)
+        {
+            PmacDPRSetFloat(lDevice, lIndex, (float)fData);
+        }
 
         [DllImport("pcomm32W.dll")]
         public static extern bool PmacintRTerminate(uint lDevice);
