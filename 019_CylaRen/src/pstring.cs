@@ -144,14 +144,14 @@ namespace CylaRen
         public override bool Equals(object obj)
         {
 			if (obj is pstring)
-				return (Value.Equals(((pstring)obj).Value));
+				return (string.Equals(Value, ((pstring)obj).Value));
 			else
-				return (Value.Equals(obj));
+				return (object.Equals(Value, obj));
         }
 
         public override int GetHashCode()
         {
-			return Value.GetHashCode();
+			return Value == null ? 0 : Value.GetHashCode();
         }
 
         #region ISerializable Members
