@@ -50,7 +50,7 @@ namespace CylaRen
         public override void PaintValue(PaintValueEventArgs e)
         {
             base.PaintValue(e);
-            string text = e.Value.ToString();
+            string text = Convert.ToString(e.Value);
             Bitmap bitmap = Resources.Keyboard_pic;
             Rectangle bounds = e.Bounds;
             bitmap.MakeTransparent();
@@ -58,7 +58,7 @@ namespace CylaRen
             // and 16 high.
             float num = (float)bitmap.Height / (float)bitmap.Width;
             e.Graphics.FillRectangle(Brushes.Black, e.Bounds);
-            e.Graphics.DrawImage(bitmap, 3f, 3f, (float)((e.Bounds.Width - 4) * num), (float)(e.Bounds.Height - 4) * num);
+            e.Graphics.DrawImage(bitmap, e.Bounds.X + 3f, e.Bounds.Y + 3f, (float)((e.Bounds.Width - 4) * num), (float)(e.Bounds.Height - 4) * num);
         }
 
     }
