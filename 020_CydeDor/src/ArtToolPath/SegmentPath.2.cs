@@ -374,6 +374,20 @@ namespace ArtToolPath
                         previousIndex = elements.Count - 1;
                     }
 
+                    // The first short segment of an open path is folded into its successor, but
+                    // only if the successor is longer than the tolerance.
+                    if (isOpenPath && (j == 0))
+                    {
+                        if (!(Methods.Length2D(elements[nextIndex]) > tolerance))
+                        {
+                            continue;
+                        }
+                        elements[nextIndex].P1 = elements[j].P1;
+                        elements.RemoveAt(j);
+                        changed = true;
+                        break;
+                    }
+
                     // The last short segment of an open path is folded into its predecessor, but
                     // only if the predecessor is longer than the tolerance.
                     if (isOpenPath && (j == elements.Count - 1))
