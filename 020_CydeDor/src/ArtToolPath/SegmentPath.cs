@@ -2073,6 +2073,7 @@ namespace ArtToolPath
                                             // passes ten times its starting value. Starting at 1,
                                             // that takes about 232 retries (1.01^232 ≈ 10).
                                             length *= 1.01;
+                                            if (!elementIsLine) toolpath.RemoveAt(toolpath.Count - 1);
                                             continue;
                                         }
                                         toolpath.Add(extraLine);
