@@ -298,6 +298,11 @@ namespace CydeDor {
 
         public Bounds Shift(Vector3D movementVector)
         {
+            if (isUnbounded)
+            {
+                return new Bounds(this);
+            }
+
             return new Bounds(
                 _minx + movementVector.X, _miny + movementVector.Y, _minz + movementVector.Z, _maxx + movementVector.X, _maxy + movementVector.Y, _maxz + movementVector.Z);
         }
@@ -351,8 +356,8 @@ namespace CydeDor {
         // in the corner or on the side, intersection is still considered true.
         public bool Intersects(Bounds other)
         {
-            // A null or unbounded other counts as overlapping.
-            if (other == null || other.isUnbounded)
+            // A null other, or an unbounded box on either side, counts as overlapping.
+            if (other == null || isUnbounded || other.isUnbounded)
             {
                 return true;
             }
@@ -364,7 +369,7 @@ namespace CydeDor {
         // in the corner or on the side, intersection is still considered true.
         public bool Intersects2D(Bounds other)
         {
-            if (other == null || other.isUnbounded)
+            if (other == null || isUnbounded || other.isUnbounded)
             {
                 return true;
             }
