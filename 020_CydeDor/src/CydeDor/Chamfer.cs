@@ -218,7 +218,7 @@ namespace CydeDor
                 }
                 else
                 {
-                    p2 = next.P1;
+                    p2 = next.P2;
                 }
                 chamfer.Add(new DArc2D(p1, p2, radius, span));
                 if(ne != null)
@@ -521,7 +521,7 @@ namespace CydeDor
                 double h = DPoint2D.Distance(a.P1, a.P2) / 2;
                 // Recompute the bulge from the chord for an arc of radius dis, so the arc is no
                 // tighter than the fillet radius. The sign of the original bulge is kept.
-                double b = Math.Tan(Math.Asin(h / 2 / dis) / 2);
+                double b = Math.Tan(Math.Asin(h / dis) / 2);
                 if(a.Bulge < 0)
                     b = -b;
                 a.Bulge = b;
