@@ -350,6 +350,7 @@ namespace CydeDor
 			set
 			{
 				this._bulge = value;
+				this._bounds = null;
 				return;
 			}
 		}
@@ -498,8 +499,7 @@ namespace CydeDor
 								bounds = bounds.Combine(new Bounds(new DRectangle(pts[i], pts[i])));
 						}
 					}
-					// The result is cached until an end point setter clears it; setting Bulge
-					// directly leaves the cache in place.
+					// The result is cached until an end point or bulge setter clears it.
 					this._bounds = bounds;
 				}
 				return this._bounds;
