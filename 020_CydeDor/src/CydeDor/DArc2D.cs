@@ -418,6 +418,7 @@ namespace CydeDor {
             }
             set {
                 _bulge=value;
+                _bounds=null;
             }
         }
 
@@ -881,7 +882,7 @@ namespace CydeDor {
             // The reference point is reduced to its coordinate along axisDir, which is the X used
             // in the rotated frame.
             return FindCrossCoordinatesFromAPointOnAnArbitraryAxis(
-            nontransformedReferenceLocation.Dot(axisDir),
+            nontransformedReferenceLocation.Dot(axisDir.Normalized()),
             axisDir,tolerance);
         }
 
