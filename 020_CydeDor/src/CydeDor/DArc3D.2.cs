@@ -3,7 +3,7 @@ using System;
 namespace CydeDor
 {
 	[Serializable]
-	public class DArc3D : DArc2D
+	public partial class DArc3D : DArc2D
 	{
 		private double _height;
 
