@@ -272,7 +272,7 @@ namespace CydeDor {
         /// becomes 2 × 15 = 30°. An increment of zero yields NaN coordinates.
         /// </summary>
         public static DPoint2D SnapToPolarCoordinates(DPoint2D origin, DPoint2D target, double polarIncrement) {
-			double angle = DPoint2D.AngleRadians(origin, origin + new DPoint2D(-1, 0), target);
+			double angle = DPoint2D.AngleRadians(origin + new DPoint2D(1, 0), origin, target);
 			double angleDegrees = (angle) * (180.0 / Math.PI);
 			angleDegrees = (Math.Round(angleDegrees / polarIncrement)) * polarIncrement;
 			angle = (Math.PI * angleDegrees) / 180.0;
