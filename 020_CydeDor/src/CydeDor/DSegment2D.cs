@@ -1272,6 +1272,7 @@ namespace CydeDor
                         Array.Sort(distances.ToArray(), sorter);
                         coords.Clear();
                         coords.AddRange(sorter);
+                        distances.Sort();
 
 
                         List<DArc2D> arcs = new List<DArc2D>();
