@@ -98,7 +98,7 @@ namespace CydeDor.Optimizations
                     // The negated dot product measures how far each offset points against the
                     // largest one, that is, how much moving toward it would push other points
                     // further out.
-                    double test = -v.Dot(maxBounding);
+                    double test = -v.Dot(maxBounding) / maxBounding.Length;
                     list.Add(test);
                 }
                 double maxDeviation = 0;
