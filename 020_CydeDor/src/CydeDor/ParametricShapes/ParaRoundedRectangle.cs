@@ -23,6 +23,9 @@ namespace CydeDor.ParametricShapes {
 				return _MatchingCorners;
 			}
 			set {
+				if(_MatchingCorners != value) {
+					hasChanged = true;
+				}
 				_MatchingCorners = value;
 			}
 		}
