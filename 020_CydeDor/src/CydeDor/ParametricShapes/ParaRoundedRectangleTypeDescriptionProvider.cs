@@ -58,13 +58,13 @@ namespace CydeDor.ParametricShapes
                 {
                     // When MatchingCorners is true, the three named properties are dropped and
                     // everything else passes. When it is false, every property passes.
-                    if (!shape.MatchingCorners || (property.Name != a.aw(154709029))  && (property.Name != a.aw(154709068))  && (property.Name != a.aw(154709108))) 
+                    if (shape == null || !shape.MatchingCorners || (property.Name != a.aw(154709029))  && (property.Name != a.aw(154709068))  && (property.Name != a.aw(154709108))) 
                     {
                         // Each kept property is wrapped so its display name can be replaced
                         // without touching the parent's descriptor.
                         ParametricPropertyDescriptor descriptor = new ParametricPropertyDescriptor(property);
                         if (property.Name == a.aw(154709089))
-                            descriptor.DisplayName = (shape.MatchingCorners)? a.aw(154708877) : null;
+                            descriptor.DisplayName = (shape != null && shape.MatchingCorners)? a.aw(154708877) : null;
                         result.Add((PropertyDescriptor)descriptor);
                     }
                 }
