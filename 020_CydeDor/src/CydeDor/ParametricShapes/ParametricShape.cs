@@ -20,6 +20,7 @@ namespace CydeDor.ParametricShapes {
 		public bool hasChanged = false;
 
 		private List<DSegment2D> LastGenerated;
+		private ReferenceLocation LastGeneratedRef;
 
 		private double _Width;
 		private double _Height;
@@ -240,10 +241,10 @@ namespace CydeDor.ParametricShapes {
 		}
 
 		public virtual List<DSegment2D> GetShape(ReferenceLocation targetRef) {
-			// The cached list is returned as is; targetRef matters only when the segments are
-			// rebuilt.
-			if(hasChanged) {
+			// The cached list is returned as is unless it was built for another targetRef.
+			if(hasChanged || (LastGenerated != null && LastGeneratedRef != targetRef)) {
 				LastGenerated = GenerateSegments(targetRef);
+				LastGeneratedRef = targetRef;
 				hasChanged = false;
 			}
 			return LastGenerated;
