@@ -506,7 +506,7 @@ namespace CydeDor.PathIntersection {
 							if((area2.StartingLocation.Y==0 || area2.StartingLocation.X==0&&area2.StartingLocation.Y<area1.StartingLocation.Y) && (area2.EndingLocation.X==1&&area2.EndingLocation.Y<area1.EndingLocation.Y))
 								return Empty;
 						} else {
-							if(area2.StartingLocation.X==0&&area2.StartingLocation.Y>area1.StartingLocation.Y&&area2.EndingLocation.Y==1 && area1.EndingLocation.X<area2.EndingLocation.X)
+							if(area2.StartingLocation.X==0&&area2.StartingLocation.Y>area1.StartingLocation.Y&&area2.EndingLocation.Y==1 && area2.EndingLocation.X<area1.EndingLocation.X)
 								return Empty;
 							if((area2.StartingLocation.X==0&&area2.StartingLocation.Y<area1.StartingLocation.Y || area2.StartingLocation.Y==0) && (area2.EndingLocation.X==1 || area2.EndingLocation.Y==1&&area2.EndingLocation.X>area1.EndingLocation.X))
 								return Empty;
