@@ -2273,7 +2273,7 @@ namespace CydeDor
                     var pb = (1 / bg + bg) / 2;
                     // The squared chord length scales the area between chord and arc, and the sign
                     // of the bulge carries the arc's direction into the sum.
-                    ret += xyd * (pb / 2 - Math.Atan(bg) * (1 + pb * pb));
+                    ret += xyd * ((pb - bg) / 2 - Math.Atan(bg) * pb * pb);
                 }
                 ptx = xr;
                 pty = yr;
