@@ -200,9 +200,9 @@ namespace DataTools
                 throw new ArgumentOutOfRangeException("path");
             Segments.Remove(path);
             path.PreviousNode.OutgoingPathSegments.Remove(path);
+            path.NextNode.IncomingPathSegments.Remove(path);
             if (path.PreviousNode.IncomingPathSegments.Count == 0 && path.PreviousNode.OutgoingPathSegments.Count == 0)
                 Nodes.Remove(path.PreviousNode);
-            path.NextNode.IncomingPathSegments.Remove(path);
             // For a self-loop, both ends are the same node, which the check above has already
             // handled, so it is not removed a second time.
             if (path.PreviousNode != path.NextNode && path.NextNode.IncomingPathSegments.Count == 0 && path.NextNode.OutgoingPathSegments.Count == 0)
