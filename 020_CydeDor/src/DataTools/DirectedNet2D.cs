@@ -537,6 +537,7 @@ namespace DataTools {
 								while(path.Count > 0) {
 									adoptorNode.Add(path[0].NextNode);
 									adoptorNode = adoptorNode.Children.Last();
+									adoptorNode.Tag = path[0];
 									path.RemoveAt(0);
 								}
 								DjkAdapter2 newadapter = new DjkAdapter2();
