@@ -728,7 +728,12 @@ namespace ArtNesting
         public IList<string> GetNestingTemplates()
         {
             List<string> names = new List<string>();
-            foreach (KeyValuePair<string, SearchStrategy> kv in this.GetStrategyMap().Strategies)
+            NestingStrategyMap map = this.GetStrategyMap();
+            if (map == null)
+            {
+                return names;
+            }
+            foreach (KeyValuePair<string, SearchStrategy> kv in map.Strategies)
             {
                 names.Add(kv.Key);
             }
