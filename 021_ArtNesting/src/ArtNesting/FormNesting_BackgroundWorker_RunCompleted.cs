@@ -26,9 +26,9 @@ namespace ArtNesting
         {
             bool wasCancelled = e.Cancelled;
             NestingResult result = null;
-            // Reading Result on a cancelled BackgroundWorker run throws, so it is only read when
-            // the run was not cancelled.
-            if (!wasCancelled)
+            // Reading Result on a cancelled or failed BackgroundWorker run throws, so it is only
+            // read when the run was not cancelled and carries no error.
+            if (!wasCancelled && e.Error == null)
             {
                 result = e.Result as NestingResult;
                 if (result != null)
