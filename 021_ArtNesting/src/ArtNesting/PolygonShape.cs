@@ -39,8 +39,8 @@ namespace ArtNesting
         public int AllowableRotation;
 
         /// <summary>
-        /// This is set false once lines is built and is never set back to true in this class. The
-        /// other caches (bounds, centrePoint, sides, points) are likewise filled once.
+        /// This is set false once lines is built and is set back to true only by Refresh. The
+        /// other caches (bounds, centrePoint, sides, points) are likewise filled once and cleared by Refresh.
         /// </summary>
         bool needsUpdate = true;//a flag notifying if we need to update data
 
@@ -218,6 +218,7 @@ namespace ArtNesting
                 xpoints[i] = original.xpoints[i] + dx;
                 ypoints[i] = original.ypoints[i] + dy;
             }
+            centrePoint = null;
             DPoint2D center = this.Centre();
             double Cx = center.X, Cy = center.Y;
             // dtheta is in half-degrees, so 90 gives π/4, that is 45°.
@@ -231,6 +232,11 @@ namespace ArtNesting
                 xpoints[i] = Cx + r * Math.Cos(theta + th);
                 ypoints[i] = Cy + r * Math.Sin(theta + th);
             }
+            bounds = null;
+            lines = null;
+            needsUpdate = true;
+            sides = null;
+            points = null;
         }
 
         /// <summary>
@@ -329,7 +335,7 @@ namespace ArtNesting
         #region Information Extraction
         public DPoint2D Centre()
         {
-            // Cached on the first call and never cleared. It uses original's bounds shifted by dx,
+            // Cached on the first call and cleared only by Refresh. It uses original's bounds shifted by dx,
             // dy, so rotating about the centre does not move it.
             if (this.centrePoint != null)
                 return centrePoint;
