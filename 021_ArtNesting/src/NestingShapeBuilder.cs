@@ -88,7 +88,7 @@ static class NestingShapeBuilder
             rotatedPoint = points[0];
             points.RemoveAt(0);
             points.Add(rotatedPoint);
-        } while (++count < points.Count && !IsWorksheetPoint(points[1], maxX, maxY));
+        } while (++count < points.Count && !(IsWorksheetPoint(rotatedPoint, maxX, maxY) && !IsWorksheetPoint(points[0], maxX, maxY)));
         if (count == points.Count)
             return new List<List<double[]>>();
         double[] currentPoint = (double[])rotatedPoint.Clone();
