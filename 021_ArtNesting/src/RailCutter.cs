@@ -157,7 +157,7 @@ internal sealed class RailCutter
          foreach (Entity item2 in originalRailCut) {
             mDataSet.Delete(item2);
          }
-         SettingsData.Globals.GetWorkSheetMaterial().RemoveRailCut();
+         SettingsData.Globals.GetWorkSheetMaterial(worksheetNumber).RemoveRailCut();
       }
 
       SaveSelection();
