@@ -237,7 +237,7 @@ internal sealed class StrategyEditorForm : Form
 
     private void m_ArrangementList_KeyDown(object sender, KeyEventArgs e)
     {
-        if (e.KeyCode == Keys.Delete)
+        if (e.KeyCode == Keys.Delete && this.arrangementSelecter.SelectedIndex >= 0)
         {
             this.ArrangementNameBox_Delete();
         }
@@ -270,7 +270,7 @@ internal sealed class StrategyEditorForm : Form
 
     private void CancelButton_Click(object sender, EventArgs e)
     {
-        if (this.IsEditingTemplates() && this.OkButton.Text == "Close")
+        if (this.IsEditingTemplates() && this.m_CancelButton.Text == "Close")
             this.okClicked = true;
         else
             this.okClicked = false;
