@@ -188,8 +188,8 @@ namespace ArtTransform
             if (accepted == true)
             {
                 Properties.Settings.Default.RotateAngle = Angle;
-                Properties.Settings.Default.RotateX = XOffset;
-                Properties.Settings.Default.RotateY = YOffset;
+                Properties.Settings.Default.RotateX = offsetRadioButton.Checked ? XOffset - referencePoint.X : XOffset;
+                Properties.Settings.Default.RotateY = offsetRadioButton.Checked ? YOffset - referencePoint.Y : YOffset;
                 Properties.Settings.Default.RotateZ = ZOffset;
                 Properties.Settings.Default.RotateOffsetOrAbsolute = offsetRadioButton.Checked;
                 Properties.Settings.Default.Save();
@@ -486,7 +486,6 @@ private void InitializeComponent()
   this.Text = "Dynamic Rotation";
   this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.DynRotate_FormClosed);
   this.Load += new System.EventHandler(this.DynRotate_Load);
-  this.Click += new System.EventHandler(this.OkButton_Click);
   this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.DynRotate_HelpRequested);
   this.angleGroupBox.ResumeLayout(false);
   this.angleGroupBox.PerformLayout();
