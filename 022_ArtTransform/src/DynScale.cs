@@ -79,7 +79,7 @@ namespace ArtTransform
 
 				//Points TOP - y axis swapped
 				toplow = new RefPoint(Xmin, Ymax, Zmin);
-				topmid = new RefPoint((Xmin + ((Xmax - Xmin) / 2)), Ymax, Zmax);
+				topmid = new RefPoint((Xmin + ((Xmax - Xmin) / 2)), Ymax, 0);
 				toptop = new RefPoint(Xmax, Ymax, 0);
 
 				//Points MIDLE
