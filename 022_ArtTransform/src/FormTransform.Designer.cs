@@ -483,6 +483,7 @@ namespace ArtTransform
             this.scaleToolStripMenuItem.Name = "scaleToolStripMenuItem";
             this.scaleToolStripMenuItem.Size = new System.Drawing.Size(212, 22);
             this.scaleToolStripMenuItem.Text = "&Scale...";
+            this.scaleToolStripMenuItem.Click += new System.EventHandler(this.ScaleButtonClicked);
             // 
             // deleteToolStripMenuItem
             // 
