@@ -1233,7 +1233,7 @@ namespace ArtTransform
                     closed_shape_new_list.Add((ClosedShape)obj);
                 }
             }            
-            data_set.Group(entity_new_list);
+            Group new_group = data_set.Group(entity_new_list);
             foreach (LinkData link in links_list)
             {
                 // Links are carried over by position: the n-th closed shape of the group maps to
@@ -1244,7 +1244,7 @@ namespace ArtTransform
                 link.Destination = closed_shape_new_list[closed_shape_old_list.IndexOf(link.Destination)];
                 data_set.Link(link);
             }
-            return group_element;
+            return new_group;
         }
         #endregion
 
