@@ -103,7 +103,7 @@ namespace ArtTransform
                     addToRightLocation(items, i);
                     pr.IncrementProgress(1);
 
-                    if (pr.Canceled) { return selection; } 
+                    if (pr.Canceled) { pr.Close(); return selection; } 
                 }
             }
 
