@@ -618,6 +618,7 @@ namespace ArtLabelPrinter
             {
                 this.mpsett.PrintLandscape = this.chkLandscape.Checked;
                 SetDown_pPanel(this.mpsett.PrintSize);
+                SetPSett(this.mpsett);
                 Settings.Default.Save();
                 this.gobjPrintDialog.PrinterSettings.DefaultPageSettings.Landscape = this.mpsett.PrintLandscape;
             });
