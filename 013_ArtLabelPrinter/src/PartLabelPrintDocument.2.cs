@@ -79,6 +79,7 @@ namespace ArtLabelPrinter
         {
             // A null pendingSheets makes the Collect methods start again on the next print job.
             pendingSheets = null;
+            sheetImage = null;
             base.OnEndPrint(e);
         }
         System.Data.DataSet layoutData = null;
@@ -508,7 +509,7 @@ namespace ArtLabelPrinter
                             };
                             // The sheet overview is rendered once per sheet and reused for each
                             // label on it. CollectAllPages and CollectSomePages clear it when they
-                            // move to the next sheet.
+                            // move to the next sheet, and OnEndPrint at the end of a job.
                             if (sheetImage == null)
                             {
                                 int left = Convert.ToInt32(dataRow["Width"].ToString());
