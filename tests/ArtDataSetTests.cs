@@ -299,6 +299,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ToolPathLengthFollowsItsSegments()
+        {
+            ClosedToolPath path = new ClosedToolPath(Shape(0, 0, "CUT"));
+            path.AddRange(Square(0, 0, 10));
+            Assert.Equal(40, path.Length2D, 6);
+            path.AddRange(Square(0, 0, 5));
+            Assert.Equal(60, path.Length2D, 6);
+            path.RemoveRange(0, 4);
+            Assert.Equal(20, path.Length2D, 6);
+        }
+
+        [Fact]
         public void LayerLibraryRowSetsNewLayerAndCurrentJob()
         {
             using (FormMain main = new FormMain())
