@@ -300,6 +300,47 @@ namespace Tests
         }
 
         [Fact]
+        public void PartLabelsOfAllSheetsGoOnPastASheetWithoutParts()
+        {
+            int first = Globals.WorkSheet;
+            Globals.AddWorkSheet();
+            int second = Globals.WorkSheet;
+            Globals.WorkSheet = first;
+            try
+            {
+                // The part is on the second sheet only.
+                ArtTSDataBase db = new ArtTSDataBase();
+                ClosedShape part = new ClosedShape(Square(0, 0, 10));
+                part.Layer = "LABELS";
+                db.Add(part);
+                db.SetSheetNumber(part, second);
+                part.Properties["CustomData"] = new CProp("CustomData", "P-100");
+                string black = Color.Black.ToArgb().ToString();
+                string[] columns = { "ctlType", "text", "itemTag", "left", "top", "width", "height", "fontName", "fontSize", "fontBold", "fontItalic", "fontUnderline", "foreColor" };
+                string layout = WriteLayout(columns,
+                    new object[] { "System.Windows.Forms.Label", "FIELD.CUSTOM", "", "10", "10", "200", "30", "Arial", "12", "False", "False", "False", black },
+                    new object[] { "System.Windows.Forms.PictureBox", "", "Barcode-Code128-FIELD.CUSTOM", "10", "60", "200", "50", "Arial", "12", "False", "False", "False", black },
+                    "parts.layt");
+                LabelSettings.Default.PartsPrintingSettings = LabelSettingsFor(layout);
+                LabelSettings.Default.LabelLayers = new StringCollection { "LABELS" };
+
+                PartLabelPrintDocument document = new PartLabelPrintDocument();
+                document.DataSet = db;
+                document.PrinterSettings.PrintRange = PrintRange.AllPages;
+                List<Bitmap> pages = null;
+                Assert.Empty(AnsweringMessageBoxes(() => pages = PrintToPreview(document)));
+
+                AssertSameImage(ExpectedLabel("P-100", "P-100"), Assert.Single(pages));
+            }
+            finally
+            {
+                Globals.WorkSheet = second;
+                Globals.DeleteWorkSheet();
+                Globals.WorkSheet = first;
+            }
+        }
+
+        [Fact]
         public void SheetLabelsPrintOnePageForEachSheetOfTheLibraryWithItsKeywordsAndBarcode()
         {
             ToolShopDataSet.MaterialLibraryDataTable library = new ToolShopDataSet.MaterialLibraryDataTable();
