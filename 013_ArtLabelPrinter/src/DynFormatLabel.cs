@@ -2519,7 +2519,7 @@ namespace ArtLabelPrinter
                     }
                     else
                     {
-                        size.Height = ctrl.Height + (pnt.Y - e.Y);
+                        size.Height = ctrl.Height - (pnt.Y - e.Y);
                         size.Width = (int)Convert.ToInt16(size.Height * ratio);
                         size.Width = Math.Max(20, size.Width);
                         size.Height = Math.Max(20, size.Height);
@@ -2538,7 +2538,7 @@ namespace ArtLabelPrinter
                     }
                     else
                     {
-                        size.Height = ctrl.Height + (pnt.Y - e.Y);
+                        size.Height = ctrl.Height - (pnt.Y - e.Y);
                         size.Width = (int)Convert.ToInt16(size.Height * ratio);
                         size.Width = Math.Max(20, size.Width);
                         size.Height = Math.Max(20, size.Height);
