@@ -1578,8 +1578,8 @@ namespace ArtLabelPrinter
         /// </summary>
         private void AddBarcode()
         {
-            // The field list always comes from Sheet mode, whatever mode this designer is in.
-            DynSelectFields p = new DynSelectFields(tsDataBase, PrintMode.Sheet);
+            // The field list comes from this designer's mode.
+            DynSelectFields p = new DynSelectFields(tsDataBase, printMode);
 
             // if the property is selected, import it
             if (p.ShowDialog() == DialogResult.OK)
