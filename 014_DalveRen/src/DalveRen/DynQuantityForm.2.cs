@@ -301,12 +301,13 @@ namespace DalveRen
 
 						// Search through the entries to find the first row with more than 1 cells and use it as the Key
 						uint keyrows = worksheet.FirstRow;
-						// Header cells are read from FirstCol until the first empty cell, adding
-						// to one shared list; the search stops once more than one key has been
+						// Header cells are read from FirstCol until the first empty cell, each row
+						// into a cleared list; the search stops once more than one key has been
 						// collected, and keyrows is left on that row.
 						for (keyrows = worksheet.FirstRow; keyrows <= worksheet.LastRow; keyrows++)
 						{
 							IRow currRow = worksheet.Rows.GetRow(keyrows);
+							listings.Clear();
 
 							for (uint cols = worksheet.FirstCol; cols <= worksheet.LastCol; cols++)
 							{
