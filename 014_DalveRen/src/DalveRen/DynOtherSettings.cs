@@ -72,8 +72,8 @@ namespace DalveRen {
             }
             else {
                 // Detaching these handlers keeps the forced "unchecked" state below from writing
-                // false into CutOrder and OutputNC through them. The copy after this if/else still
-                // stores the displayed state.
+                // false into CutOrder and OutputNC through them. The copy after this if/else runs
+                // only while Toolpath is on.
                 cutOrderCheckBox.CheckedChanged -= new System.EventHandler(this.cutOrderCheckBox_CheckedChanged);
                 outputNCCheckBox.CheckedChanged -= new System.EventHandler(this.outputNCCheckBox_CheckedChanged);
                 cutOrderCheckBox.Enabled = false;
@@ -89,8 +89,10 @@ namespace DalveRen {
             }
 
             // Force actualize static settings
-            SettingsData.Globals_ATP.CutOrder = this.cutOrderCheckBox.Checked;
-            SettingsData.Globals_ATP.OutputNC = this.outputNCCheckBox.Checked;
+            if (this.toolpathCheckBox.Checked) {
+                SettingsData.Globals_ATP.CutOrder = this.cutOrderCheckBox.Checked;
+                SettingsData.Globals_ATP.OutputNC = this.outputNCCheckBox.Checked;
+            }
 
             // Select them according to default settings...
             this.useDefaultListFileDXFcheckBox.Checked = DalveRen.Properties.Settings.Default.UseDefaultListFileDXF;
