@@ -381,7 +381,7 @@ namespace DalveRen
             {
                 if (!File.Exists(Properties.Settings.Default.DefaultListFileDXF))
                 {
-                    buttonBrowseDefaultListFileDXF.PerformClick();
+                    buttonBrowseDefaultListFileDXF_Click(buttonBrowseDefaultListFileDXF, EventArgs.Empty);
                 }
 
                 if (!File.Exists(Properties.Settings.Default.DefaultListFileDXF))
