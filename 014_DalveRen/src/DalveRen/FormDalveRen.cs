@@ -1051,7 +1051,7 @@ namespace DalveRen
             {
                 if (m_bATPEnabled)
                 {
-                    if (m_bNestOutputNCFile)
+                    if (!e.Cancelled && m_bNestOutputNCFile)
                     {
                         Globals.Execute.Invoke(Globals.MdiParent, new object[] { Properties.Resources._NCWRITE });
                     }
