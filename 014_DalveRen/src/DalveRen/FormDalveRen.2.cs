@@ -434,7 +434,7 @@ namespace DalveRen
             int quantity = 1;
             double nextTop = 0;
             // Counts imported files only; skipped files are not counted. The first imported file
-            // gets the center flag, and the final pass needs i to reach files.Count.
+            // gets the center flag.
             int i = 0;
             lastProgressValue = 0;
             totalFilesCount = files.Count;
@@ -489,14 +489,15 @@ namespace DalveRen
                 }
 
                 // A quantity of 0 or no matching sheet skips the file, but it still counts toward
-                // progress.
-                if (quantity == 0 || workSheet == -1)
+                // progress. A skipped last file still falls through, unread, to the final pass.
+                bool skipFile = quantity == 0 || workSheet == -1;
+                if (skipFile && progressValue < files.Count)
                 {
                     drawnDataBase.DataChanged -= new EventHandler<DatabaseChangedEventArgs>(OnDataChanged);
                     drawnDataBase.DisableMutipleUndo();
                     continue;
                 }
-                else
+                else if (!skipFile)
                 {
                     dxfReader = new DxfReader(file, enumerator.Current.PropertiesDictionary);
 
@@ -592,10 +593,10 @@ namespace DalveRen
                 drawnDataBase.DataChanged -= new EventHandler<DatabaseChangedEventArgs>(OnDataChanged);
                 drawnDataBase.DisableMutipleUndo();
 
-                // Runs at most once, after the last file, and only when every file was imported. A
-                // skipped file leaves i below files.Count, so nesting, start points, cut order,
-                // macros and the layer reset do not run.
-                if (i == files.Count && enableATPClicked)
+                // Runs once, after the last file: progressValue counts every file, skipped ones
+                // included, so a batch with a skipped file still gets nesting, start points, cut
+                // order, macros and the layer reset.
+                if (progressValue == files.Count && enableATPClicked)
                 {
                     
                     // One undo batch covers nesting, start points, cut order and macros.
