@@ -397,6 +397,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ABatchWithAnEntryOfQuantityZeroIsStillNested()
+        {
+            WriteDrawing("PART1.DXF", 50, 30);
+            WriteDrawing("PART2.DXF", 20, 20);
+            string list = WriteList("parts.xlsx", new object[] { "part1.dxf", 2, "MDF", 18 }, new object[] { "part2.dxf", 0, "MDF", 18 });
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                RecordingModule nesting = Record(main, "NESTING");
+                List<string> listed = new List<string>(), messages = new List<string>();
+
+                Assert.Equal(DialogResult.OK, Import(main, list, listed, messages));
+
+                // The entry of quantity 0 is left out; the batch is still finished by its nesting.
+                Assert.Equal(new[] { "2", "2" }, main.DataBase.OfType<ClosedShape>().Select(Occurs));
+                Assert.Equal(new[] { "NEST " + NestingTemplate }, nesting.Commands);
+                main.Close();
+            }
+        }
+
+        [Fact]
         public void ListEntryWithoutItsDrawingIsLeftOutAndTheRestGoOn()
         {
             WriteDrawing("PART1.DXF", 50, 30);
