@@ -212,6 +212,27 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void AZoomWindowDragEndsWithoutItsBox()
+        {
+            using (var main = new FormMain())
+            {
+                FormDisplay display = Open(main);
+                Load(main, Rectangle(0, 0, 100, 50));
+                display.ZoomWindow = true;
+                MethodInfo onDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                MethodInfo onUp = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+                onDown.Invoke(display.Art3D, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 100, 100, 0) });
+                Assert.True(display.Art3D.DrawDragBox);
+
+                onUp.Invoke(display.Art3D, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 300, 250, 0) });
+
+                // The zoom is done and the rubber box no longer drawn.
+                Assert.False(display.ZoomWindow);
+                Assert.False(display.Art3D.DrawDragBox);
+            }
+        }
+
         /// <summary>The box's centre in the middle of the control, its half diagonal half the control's height.</summary>
         private static void Fits(ART3DX art, float x, float y, double halfDiagonal)
         {
