@@ -384,10 +384,10 @@ namespace ArtCad
 					int index = 0;
 					while (index < charText.Length)
 					{
-						if (charText[index] == '\r' && charText[index + 1] == '\n')
+						if (charText[index] == '\r')
 						{
 							start = start.Plus(perp.Times(lineSpace + textHeight));
-							index += 2;
+							index += charText[index + 1] == '\n' ? 2 : 1;
 						}
 
 						// A line runs from index up to the next '\r', or to the end of the padded
