@@ -263,7 +263,7 @@ namespace ArtCollections
 
         bool ICollection<KeyValuePair<TKey,TValue>>.Remove(KeyValuePair<TKey,TValue> item)
         {
-            return Remove(item.Key);
+            return Contains(item) && Remove(item.Key);
         }      
       
         public System.Collections.Generic.IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
