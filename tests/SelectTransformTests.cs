@@ -194,6 +194,26 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTransformMenusScaleOpensTheScaleDialog()
+        {
+            using (Start())
+            {
+                AddSquare(0, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                // Transform, Scale... at 50 % about the dialog's default centre point.
+                WhenDialogOpens<DynScale>(dialog =>
+                {
+                    Field<ComboBox>(dialog, "methodComboBox").SelectedIndex = 0;
+                    Field<MaskedTextBox>(dialog, "txtWidth").Text = "50";
+                    Field<MaskedTextBox>(dialog, "txtHeight").Text = "50";
+                    Field<Button>(dialog, "OKbtn").PerformClick();
+                }, () => Field<ToolStripMenuItem>(main.Modules["TRANSFORM"], "scaleToolStripMenuItem").PerformClick());
+                AssertBounds(SelectionBounds(), 2.5, 2.5, 7.5, 7.5);
+            }
+        }
+
+        [Fact]
         public void ARotateByFortyFiveInOffsetModeKeepsTheShapesCentre()
         {
             using (Start())
