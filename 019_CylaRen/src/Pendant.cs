@@ -147,7 +147,7 @@ namespace CylaRen
         {
             if (this.plugin != null)
                 if (this.plugin.IsOpen)
-                    this.plugin.Write(str);
+                    try { this.plugin.Write(str); } catch { }
         }
 
         public void pollLCD()
