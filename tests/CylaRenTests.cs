@@ -328,6 +328,32 @@ namespace Tests
         }
 
         [Fact]
+        public void TheToolChangerManagerShowsTheChosenToolAndDropsARemovedOne()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
+            cylaRen.Controller.ToolChanger.PositionInstructions.Add(1, new TCPositions(1));
+
+            // Reference -> Tool Changer Manager: choose tool 1, then Remove it.
+            object shown = null;
+            int[] listed = null;
+            WhenShown<DynMessageBox>(box => ClickButton(box, "Tool Changer Manager"));
+            WhenShown<DynToolChangerManager>(manager =>
+            {
+                ComboBox tools = Find<ComboBox>(manager, "cb_Gantry");
+                tools.SelectedIndex = 1;
+                shown = Find<PropertyGridTouch>(manager, "pg_GantryDetail").SelectedObject;
+                Find<Button>(manager, "but_Remove").PerformClick();
+                listed = tools.Items.Cast<KeyValuePair<int, TCPositions>>().Select(kv => kv.Key).ToArray();
+                Find<Button>(manager, "but_Close").PerformClick();
+            }, 200);
+            Field<ToolStripButtonEx>(cylaRen, "toolStripButtonModesButton10").PerformClick();
+            Check();
+
+            Assert.Equal(1, Assert.IsType<TCPositions>(shown).ToolNumber);
+            Assert.Equal(new[] { 0 }, listed);
+        }
+
+        [Fact]
         public void AUserMadeInTheSettingsIsSavedWithThePermissions()
         {
             FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
