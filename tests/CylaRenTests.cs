@@ -354,6 +354,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAccessorysCommandForTheJobsEndIsSent()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+            cylaRen.Controller.AccessoryManager.Accessories.Add(new Accessory
+            {
+                Name = "Dust extraction",
+                Enabled = true,
+                Mode = AccessoryMode.On,
+                EndJob = new AccessoryModes { On = "STOP Y" },
+            });
+
+            cylaRen.Controller.AccessoryManager.triggerEvent(JobEvent.EndJob);
+
+            Assert.Contains("CMD = STOP2ATA", Log());
+        }
+
+        [Fact]
         public void AUserMadeInTheSettingsIsSavedWithThePermissions()
         {
             FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
