@@ -492,11 +492,11 @@ namespace CylaRen.Tools
             {
                 // Arcs are sent as a straight G01 to the end point, so only P2 of the segment
                 // reaches the controller.
-                code = "G01X" + segment.P23D.X.ToString("F3") + "Y" + segment.P23D.Y.ToString("F3") + "Z" + segment.P23D.Z.ToString("F3") + "F" + f;
+                code = "G01X" + segment.P23D.X.ToString("F3", CultureInfo.InvariantCulture) + "Y" + segment.P23D.Y.ToString("F3", CultureInfo.InvariantCulture) + "Z" + segment.P23D.Z.ToString("F3", CultureInfo.InvariantCulture) + "F" + f.ToString(CultureInfo.InvariantCulture);
             }
             else
             {
-                code = "G01X" + segment.P23D.X.ToString("F3") + "Y" + segment.P23D.Y.ToString("F3") + "Z" + segment.P23D.Z.ToString("F3") + "F" + f;
+                code = "G01X" + segment.P23D.X.ToString("F3", CultureInfo.InvariantCulture) + "Y" + segment.P23D.Y.ToString("F3", CultureInfo.InvariantCulture) + "Z" + segment.P23D.Z.ToString("F3", CultureInfo.InvariantCulture) + "F" + f.ToString(CultureInfo.InvariantCulture);
             }
             // The on-screen tool position is moved to the end point before the command is sent.
             FormCylaRen.I.MeshBufferCoord = new MeshCoord((float)segment.P23D.X, (float)segment.P23D.Y, (float)segment.P23D.Z);
