@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using ArtDataSet;
@@ -95,16 +96,16 @@ namespace CylaRen
                         // continue above keeps active motors out of this branch.
                         goto CANCEL;
                     }
-                    GCODE.SendCommand("G93.1 A" + m.CoordSys.ToString() + " C" + m.Number.ToString() + " S" + m.Scale.ToString() + Functions.AxisToString(m.AxisDefinition));
+                    GCODE.SendCommand("G93.1 A" + m.CoordSys.ToString() + " C" + m.Number.ToString() + " S" + m.Scale.ToString(CultureInfo.InvariantCulture) + Functions.AxisToString(m.AxisDefinition));
                     GCODE.SendCommand("G61 A" + m.Number.ToString() + " P1");
                     // Example: MaximumFeed 30000 and Scale 1000 give (30000 / 60000) * 1000 =
                     // "500.0000".
-                    GCODE.SendCommand("G90.6 C" + m.Number.ToString() + " F" + ((m.MaximumFeed / 60000) * m.Scale).ToString("0.0000"));
+                    GCODE.SendCommand("G90.6 C" + m.Number.ToString() + " F" + ((m.MaximumFeed / 60000) * m.Scale).ToString("0.0000", CultureInfo.InvariantCulture));
                     // Tool Acceleration acts as a percentage. Example: MaximumAcceleration 2000
                     // and Acceleration 50 give "1000.0000".
-                    GCODE.SendCommand("G90.7 C" + m.Number.ToString() + " A" + ((m.MaximumAcceleration / 100d) * GCODE.CurrentToolhead.CurrentTool.Acceleration).ToString("0.0000")); //Reduced Limit
-                    GCODE.SendCommand("G90.8 C" + m.Number.ToString() + " A" + m.MaximumAcceleration.ToString("0.0000")); //Absolute Limit
-                    GCODE.SendCommand("G90.2 C" + m.Number.ToString() + " S" + ((m.MaximumFeed / 60000) * m.Scale).ToString("0.0000"));
+                    GCODE.SendCommand("G90.7 C" + m.Number.ToString() + " A" + ((m.MaximumAcceleration / 100d) * GCODE.CurrentToolhead.CurrentTool.Acceleration).ToString("0.0000", CultureInfo.InvariantCulture)); //Reduced Limit
+                    GCODE.SendCommand("G90.8 C" + m.Number.ToString() + " A" + m.MaximumAcceleration.ToString("0.0000", CultureInfo.InvariantCulture)); //Absolute Limit
+                    GCODE.SendCommand("G90.2 C" + m.Number.ToString() + " S" + ((m.MaximumFeed / 60000) * m.Scale).ToString("0.0000", CultureInfo.InvariantCulture));
                     GCODE.SendCommand("G51.4 C" + m.Number.ToString() + " L1"); //SOFT EXC LIM
                     GCODE.SendCommand("G51.0 C" + m.Number.ToString() + " L0"); //SOFT HOME LIM
                     continue;
