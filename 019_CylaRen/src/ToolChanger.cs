@@ -437,7 +437,7 @@ namespace CylaRen
         public void DisengageTC()
         {
             MyMachController.addTroubleShootLog(DecompileLiterals.GetString_1(GetType(), 1048800));
-            if (Functions.IsNullOrEmpty(PosInstructionsCurrentTool.DisengageTCCommand))
+            if (PosInstructionsCurrentTool == null || Functions.IsNullOrEmpty(PosInstructionsCurrentTool.DisengageTCCommand))
             {
                 return;
             }
