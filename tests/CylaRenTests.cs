@@ -371,6 +371,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TwoChangerPositionsGivenOneToolNumberAreKeptOnRebuild()
+        {
+            var changer = new ToolChanger();
+            changer.PositionInstructions.Add(1, new TCPositions(1));
+            changer.PositionInstructions.Add(2, new TCPositions(1));
+
+            Assert.Throws<ArgumentException>(() => changer.RebuildKeysFromToolNumbers());
+            Assert.Equal(new[] { 0, 1, 2 }, changer.PositionInstructions.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
         public void AUserMadeInTheSettingsIsSavedWithThePermissions()
         {
             FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
