@@ -636,7 +636,7 @@ namespace CydeDor
 
 		public List<Vector2D> FindCrossCoordinatesFromAPointOnAnArbitraryAxis(Vector2D nontransformedReferenceLocation, Vector2D axisDir, double tolerance)
 		{
-			return FindCrossCoordinatesFromAPointOnAnArbitraryAxis(nontransformedReferenceLocation.Dot(axisDir), axisDir, tolerance);
+			return FindCrossCoordinatesFromAPointOnAnArbitraryAxis(nontransformedReferenceLocation.Dot(axisDir.Normalized()), axisDir, tolerance);
 		}
 
 		public List<Vector2D> FindCrossCoordinatesFromAPointOnAnArbitraryAxis(double X, Vector2D axisDir, double tolerance)
