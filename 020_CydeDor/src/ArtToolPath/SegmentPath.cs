@@ -297,6 +297,16 @@ namespace ArtToolPath
                     int previous = i - 1;
                     if (previous < 0) previous = shape.Count - 1;
 
+                    // The first segment of an open path has no predecessor, so it is merged into
+                    // the next one, provided that one is not too short itself.
+                    if (isOpenPath && i == 0)
+                    {
+                        if (!(Methods.Length2D(shape[next]) > tooShort)) continue;
+                        shape[next].P1 = shape[i].P1;
+                        shape.RemoveAt(i);
+                        removed = true;
+                        break;
+                    }
                     // The last segment of an open path has no successor, so it is merged into the
                     // previous one, provided that one is not too short itself.
                     if (isOpenPath && i == shape.Count - 1)
