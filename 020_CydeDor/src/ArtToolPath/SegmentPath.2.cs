@@ -2178,6 +2178,10 @@ namespace ArtToolPath
                             });
                             break;
                         }
+                        if (!previousIsLine)
+                        {
+                            outputPath.RemoveAt(outputPath.Count - 1);
+                        }
                         length *= 1.01;
                     }
 
