@@ -481,6 +481,10 @@ namespace CydeDor
 
 		public Bounds Shift(Vector3D movementVector)
 		{
+			if (this.isUnbounded)
+			{
+				return new Bounds(this); // 输出
+			}
 			// 按参数movementVector中X，Y，Z的值进行移动。然后返回移动后的Bounds
 			return new Bounds(
 				this._minx + movementVector.X,
@@ -569,7 +573,7 @@ namespace CydeDor
 		/// </summary>
 		public bool Intersects(Bounds other)
 		{
-			if (other == null || other.isUnbounded)
+			if (other == null || this.isUnbounded || other.isUnbounded)
 			{
 				return true; // 输出
 			}
@@ -588,7 +592,7 @@ namespace CydeDor
 
 		public bool Intersects2D(Bounds other)
 		{
-			if (other == null || other.isUnbounded)
+			if (other == null || this.isUnbounded || other.isUnbounded)
 			{
 				return true; // 输出
 			}
