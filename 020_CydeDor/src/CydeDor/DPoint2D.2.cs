@@ -350,9 +350,8 @@ namespace CydeDor
 		/// <returns>Returns new (snapped) point from target by snapping with polar increment defined.</returns>
 		public static DPoint2D SnapToPolarCoordinates(DPoint2D origin, DPoint2D target, double polarIncrement)
 		{
-			// The angle is measured from the direction pointing to -X of the origin. Yet Cos and
-			// Sin below treat it as measured from +X.
-			double angle = DPoint2D.AngleRadians(origin, origin + new DPoint2D(-1.0, 0.0), target);
+			// The angle is measured at the origin from +X, as Cos and Sin below expect.
+			double angle = DPoint2D.AngleRadians(origin + new DPoint2D(1.0, 0.0), origin, target);
 			double angleDegrees = angle * (180.0 / Math.PI);
 
 			// The angle is rounded to the nearest multiple of the increment. With an increment of
