@@ -69,6 +69,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ShortFirstSegmentOfAnOpenPathIsFoldedIntoTheNext()
+        {
+            var path = new List<DSegment2D>
+            {
+                new DLine2D(0, 0, 0.0001, 0),
+                new DLine2D(0.0001, 0, 10, 0),
+                new DLine2D(10, 0, 10, 10),
+            };
+
+            var route = SegmentPath.CreatePathWorker3(2, null, false, true, PathOffset.Centre, 0.01, path, false, true).Routes.Single();
+
+            // The short piece is merged into the second line; the last line keeps its end.
+            Assert.Equal(2, route.Count);
+            Assert.Equal(new DPoint2D(0, 0), route[0].P1);
+            Assert.Equal(new DPoint2D(10, 0), route[0].P2);
+            Assert.Equal(new DPoint2D(10, 10), route[1].P2);
+        }
+
+        [Fact]
         public void ClosedPathIsOffsetOutwardOrInward()
         {
             var outward = SegmentPath.CreatePathWorker3(2, null, false, true, PathOffset.Centre, 0.01, Square(0, 0, 10), true, false);
