@@ -152,6 +152,22 @@ namespace Tests
         }
 
         [Fact]
+        public void FilletThatUsesUpTheWholeNextLineEndsAtItsFarEnd()
+        {
+            // A right angle whose second leg is exactly the tangent distance of a radius 2 fillet.
+            double leg = 2 * Math.Tan(Math.PI / 4);
+            var path = new List<DSegment2D> { new DLine2D(0, 0, 10, 0), new DLine2D(10, 0, 10, leg) };
+
+            Assert.True(Chamfer.RoundIntersection(path, 0, 2, 1e-6));
+
+            DArc2D fillet = Assert.IsType<DArc2D>(path.Last());
+            Assert.Equal(2, fillet.Radius, 9);
+            Assert.Equal(10, fillet.P2.X, 9);
+            Assert.Equal(leg, fillet.P2.Y, 9);
+            Assert.Equal(path[0].P2, fillet.P1);
+        }
+
+        [Fact]
         public void BoundsIncludeTheBulgeOfArcs()
         {
             var path = new List<DSegment2D>
