@@ -168,6 +168,15 @@ namespace Tests
         }
 
         [Fact]
+        public void PolarSnapRoundsTheAngleAtTheOrigin()
+        {
+            // (4,5) lies 5 away from (1,1) at 53.13 degrees; steps of 15 degrees give 60.
+            var snapped = DPoint2D.SnapToPolarCoordinates(new DPoint2D(1, 1), new DPoint2D(4, 5), 15);
+            Assert.Equal(1 + 5 * Math.Cos(Math.PI / 3), snapped.X, 9);
+            Assert.Equal(1 + 5 * Math.Sin(Math.PI / 3), snapped.Y, 9);
+        }
+
+        [Fact]
         public void BoundsIncludeTheBulgeOfArcs()
         {
             var path = new List<DSegment2D>
