@@ -169,9 +169,9 @@ namespace DataTools {
 				throw new ArgumentOutOfRangeException ("path");
 			Segments.Remove (path);
 			path.PreviousNode.OutgoingPathSegments.Remove (path);
+			path.NextNode.IncomingPathSegments.Remove (path);
 			if (path.PreviousNode.IncomingPathSegments.Count == 0 && path.PreviousNode.OutgoingPathSegments.Count == 0)
 				Nodes.Remove (path.PreviousNode);
-			path.NextNode.IncomingPathSegments.Remove (path);
 			if (path.PreviousNode != path.NextNode && path.NextNode.IncomingPathSegments.Count == 0 && path.NextNode.OutgoingPathSegments.Count == 0)
 				Nodes.Remove (path.NextNode);
 		}
