@@ -2087,7 +2087,7 @@ namespace CydeDor
                     // This adds the area between the chord and the arc, taken from the squared
                     // chord length and the bulge. A zero bulge would divide by zero in v1, so a
                     // DArc2D with bulge 0 would give a non-finite area here.
-                    area += sqCD * (v1 / 2 - Math.Atan(b) * (1 + v1 * v1));
+                    area += sqCD * ((v1 - b) / 2 - Math.Atan(b) * v1 * v1);
                 }
                 lastX = x;
                 lastY = y;
