@@ -27,6 +27,7 @@ namespace ArtDraw.ParametricShapes
         /// Holds null until the first regeneration.
         /// </summary>
         private List<DSegment2D> LastGenerated;
+        private ReferenceLocation LastGeneratedRef;
 
         private double _Width;
         private double _Height;
@@ -307,12 +308,12 @@ namespace ArtDraw.ParametricShapes
         /// <returns>The list of segments</returns>
         public virtual List<DSegment2D> GetShape(ReferenceLocation targetRef)
         {
-            // The cache is not keyed by targetRef: until a property changes, a call with another
-            // reference returns the segments built for the earlier one. The cached list itself is
-            // returned, so a caller's edits to it persist.
-            if (hasChanged)
+            // The cache is rebuilt for another targetRef. The cached list itself is returned, so
+            // a caller's edits to it persist.
+            if (hasChanged || (LastGenerated != null && LastGeneratedRef != targetRef))
             {
                 LastGenerated = GenerateSegments(targetRef);
+                LastGeneratedRef = targetRef;
                 hasChanged = false;
             }
             return LastGenerated;
