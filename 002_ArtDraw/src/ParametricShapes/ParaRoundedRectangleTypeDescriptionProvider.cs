@@ -17,8 +17,8 @@ namespace ArtDraw.ParametricShapes
 
         public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
         {
-            // GetProperties reads MatchingCorners from this instance, so instance must be a
-            // non-null ParaRoundedRectangle.
+            // GetProperties reads MatchingCorners from this instance when there is one; without
+            // one, every property passes.
             return new ICTypeDescriptor(_deefaultProvider.GetTypeDescriptor(objectType, instance), (ParaRoundedRectangle)instance);
         }
 
@@ -44,11 +44,11 @@ namespace ArtDraw.ParametricShapes
                     // When MatchingCorners is set, only TopLeftRadius is kept of the four corner
                     // radii and it stands for all of them; otherwise every property passes
                     // through.
-                    if (!_ots.MatchingCorners || (pd.Name != "TopRightRadius" && pd.Name != "BottomRightRadius" && pd.Name != "BottomLeftRadius"))
+                    if (_ots == null || !_ots.MatchingCorners || (pd.Name != "TopRightRadius" && pd.Name != "BottomRightRadius" && pd.Name != "BottomLeftRadius"))
                     {
                         ParametricPropertyDescriptor pdNew = new ParametricPropertyDescriptor(pd);
                         if (pd.Name == "TopLeftRadius")
-                            pdNew.DisplayName = _ots.MatchingCorners ? "Corner Radius" : null;
+                            pdNew.DisplayName = (_ots != null && _ots.MatchingCorners) ? "Corner Radius" : null;
 
                         pdcNew.Add(pdNew);
                     }
