@@ -315,6 +315,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ShapeIsRebuiltForAnotherReferenceAndForCornerMatching()
+        {
+            var shape = new ParaRoundedRectangle(20, 10);
+            Assert.Equal(0, Bounds.GetBounds(shape.GetShape()).XMin, 9);
+            Assert.Equal(0, Bounds.GetBounds(shape.GetShape(ReferenceLocation.TR)).XMax, 9);
+
+            // Turning matching corners back on gives every corner the top left radius again.
+            shape.MatchingCorners = false;
+            shape.TopRightRadius = 1;
+            Assert.Contains(shape.GetShape().OfType<DArc2D>(), a => Math.Abs(a.Radius - 1) < 1e-9);
+            shape.MatchingCorners = true;
+            Assert.All(shape.GetShape().OfType<DArc2D>(), a => Assert.Equal(2.5, a.Radius, 9));
+        }
+
+        [Fact]
         public void SpiralLeadOutLeavesTheContourAtTheAngle()
         {
             var square = Square(0, 0, 100);
