@@ -330,6 +330,15 @@ namespace Tests
         }
 
         [Fact]
+        public void AreaOfAPathCountsItsArcs()
+        {
+            // A half disc of radius 1: a half circle and its diameter.
+            var halfDisc = new List<DSegment2D> { new DArc2D(new DPoint2D(1, 0), new DPoint2D(-1, 0), 1), new DLine2D(-1, 0, 1, 0) };
+            Assert.Equal(Math.PI / 2, Methods.Area(halfDisc), 9);
+            Assert.Equal(DSegment2D.Area(halfDisc), Methods.AreaLineIntegral(halfDisc), 9);
+        }
+
+        [Fact]
         public void SpiralLeadOutLeavesTheContourAtTheAngle()
         {
             var square = Square(0, 0, 100);
