@@ -386,7 +386,7 @@ namespace ArtNesting
 
 			// Clears the material's flag too, since UpdateRailCutEnabled reads HasRailCut to
 			// choose the button state.
-			Globals.GetWorkSheetMaterial().RemoveRailCut();
+			Globals.GetWorkSheetMaterial( worksheetNum ).RemoveRailCut();
 		}
 		private void ToggleManualNesting( object sender, EventArgs e )
 		{
