@@ -243,5 +243,36 @@ namespace Tests
                 Assert.False(nesting.HasRailCutButton);
             });
         }
+
+        [Fact]
+        public void RailCutReplacedOnAnotherSheetLeavesTheCurrentSheetsCut()
+        {
+            Type toolType = SettingsData.Toolpathing.ToolTypeBuilder.GenerateToolType(new List<SettingsData.Toolpathing.ToolParameter> { SettingsData.Toolpathing.ToolParameter.ToolName, SettingsData.Toolpathing.ToolParameter.CutWidth, SettingsData.Toolpathing.ToolParameter.Depth }, 1);
+            object tool = Activator.CreateInstance(toolType);
+            toolType.GetProperty(SettingsData.Toolpathing.ToolParameter.CutWidth.Name).SetValue(tool, 10.0);
+            AllTemplates.LoadToolpathingTemplates().Templates["RAIL"] = new SettingsData.Toolpathing.ToolpathingStrategy { MainTool = tool };
+            InMainWindow(main =>
+            {
+                ArtTSDataBase db = main.DataBase;
+                int current = Globals.WorkSheet;
+                int other = current + 1;
+                Globals.WorksheetManager.AddWorkSheet(other, new Material(Globals.GetWorkSheetMaterial(current)));
+                foreach (int sheet in new[] { current, other })
+                {
+                    ClosedShape part = Rectangle(0, 0, 1000, 600);
+                    db.Add(part);
+                    db.SetSheetNumber(part, sheet);
+                }
+                // What the rail cut dialog's OK plans (DynAddRailCut): on the current sheet, then twice on the
+                // other, the second replacing the first.
+                RailCutter cutter = new RailCutter(db);
+                foreach (int sheet in new[] { current, other, other })
+                    Assert.True(cutter.PlanRailCut(sheet, RailCutDirection.Right, 0, 0, 0, ToolpathByOptions.ByTemplate, "RAIL", main.GetUndoManager()));
+
+                Assert.True(Globals.GetWorkSheetMaterial(current).HasRailCut);
+                Assert.True(Globals.GetWorkSheetMaterial(other).HasRailCut);
+                Assert.Equal(1, db.OfType<OpenContour>().Count(e => e.IsRailCut && e.SheetNumber == other));
+            });
+        }
     }
 }
