@@ -13,10 +13,6 @@ namespace ArtDataSet
 
 		private ToolPath mCleanupPass;
 		private bool mIsCleanupPass;
-		/// <summary>
-		/// Holds the total length once Length2D has been read; it is empty until then.
-		/// </summary>
-		private double? mLength;
 		private bool mBoundsNeedUpdate = true;
 		
 		#endregion
@@ -36,15 +32,10 @@ namespace ArtDataSet
 			get
 			{
 				// The sum is recomputed on every read, because segments can be added or removed at any time.
-				mLength = null;
-				if ( !mLength.HasValue )
-				{
-					double length = 0;
-					foreach ( DSegment2D segment in this )
-						length += segment.Length2D();
-					mLength = length;
-				}
-				return mLength.Value;
+				double length = 0;
+				foreach ( DSegment2D segment in this )
+					length += segment.Length2D();
+				return length;
 			}
 		}
 
