@@ -95,14 +95,14 @@ namespace ArtDraw
 		/// <summary>
 		/// The outline is marked for rebuilding only when the shape actually changes.
 		/// </summary>
-		private void SetFirstEntity(Entity a)
+		private void SetFirstEntity(Entity entity)
 		{
-			if (firstEntity != a)
+			if (firstEntity != entity)
 			{
 				firstDirty = true;
 			}
-			firstEntity = a;
-			labelFirst.Text = ((a == null) ? ResourceStrings.LookupString(25866743) : (ResourceStrings.LookupString(25866720) + a.EntityID));
+			firstEntity = entity;
+			labelFirst.Text = ((entity == null) ? ResourceStrings.LookupString(25866743) : (ResourceStrings.LookupString(25866720) + entity.EntityID));
 		}
 
 		private Entity GetSecondEntity()
@@ -110,17 +110,17 @@ namespace ArtDraw
 			return secondEntity;
 		}
 
-		private void SetSecondEntity(Entity a)
+		private void SetSecondEntity(Entity entity)
 		{
-			if (secondEntity != a)
+			if (secondEntity != entity)
 			{
 				secondDirty = true;
 			}
-			secondEntity = a;
-			labelSecond.Text = ((a == null) ? ResourceStrings.LookupString(25866743) : (ResourceStrings.LookupString(25866720) + a.EntityID));
+			secondEntity = entity;
+			labelSecond.Text = ((entity == null) ? ResourceStrings.LookupString(25866743) : (ResourceStrings.LookupString(25866720) + entity.EntityID));
 		}
 
-		private void DynBooleanTools_Load(object a, EventArgs e)
+		private void DynBooleanTools_Load(object sender, EventArgs e)
 		{
 			focusTimer.Enabled = true;
 		}
@@ -155,7 +155,7 @@ namespace ArtDraw
 			display.Art3D.MouseUp -= Display_MouseUp;
 		}
 
-		private void Display_MouseDown(object a, MouseEventArgs e)
+		private void Display_MouseDown(object sender, MouseEventArgs e)
 		{
 			if (e.Button == MouseButtons.Left)
 			{
@@ -189,7 +189,7 @@ namespace ArtDraw
 							// After the text is split into letter shapes, the click is replayed so
 							// the letter under the cursor is picked. Deleting the text and adding
 							// the letters share one multiple-undo block.
-							Display_MouseDown(a, e);
+							Display_MouseDown(sender, e);
 						}
 						return;
 					}
@@ -203,15 +203,15 @@ namespace ArtDraw
 			}
 		}
 
-		private void Display_MouseUp(object a, MouseEventArgs e)
+		private void Display_MouseUp(object sender, MouseEventArgs e)
 		{
 		}
 
-		private void Display_MouseMove(object a, MouseEventArgs e)
+		private void Display_MouseMove(object sender, MouseEventArgs e)
 		{
 		}
 
-		private void Display_RefreshModules(object a, RefreshModuleEventArgs e)
+		private void Display_RefreshModules(object sender, RefreshModuleEventArgs e)
 		{
 			if (GetFirstEntity() == null && GetSecondEntity() == null)
 			{
@@ -227,47 +227,47 @@ namespace ArtDraw
 				// one shape set, resultLines is null and resultDirty stays set.
 				if (resultDirty || firstDirty || secondDirty)
 				{
-					List<Vector3> list = new List<Vector3>();
+					List<Vector3> resultPoints = new List<Vector3>();
 					PathBoolean.ClipType type = GetClipType();
 					// The shape's own ID is removed from the returned IDs. The segments of the
 					// remaining IDs go to DoBoolean as extra path lists beside the main outline,
 					// and IDs that look up to null are skipped.
-					List<int> list2 = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetFirstEntity() });
-					list2.Remove(GetFirstEntity().EntityID);
-					List<int> list3 = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetSecondEntity() });
-					list3.Remove(GetSecondEntity().EntityID);
-					IList<IList<DSegment2D>> list4 = new List<IList<DSegment2D>>();
-					IList<IList<DSegment2D>> list5 = new List<IList<DSegment2D>>();
-					foreach (int item in list2)
+					List<int> firstIDs = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetFirstEntity() });
+					firstIDs.Remove(GetFirstEntity().EntityID);
+					List<int> secondIDs = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetSecondEntity() });
+					secondIDs.Remove(GetSecondEntity().EntityID);
+					IList<IList<DSegment2D>> firstExtraPaths = new List<IList<DSegment2D>>();
+					IList<IList<DSegment2D>> secondExtraPaths = new List<IList<DSegment2D>>();
+					foreach (int id in firstIDs)
 					{
-						Entity entity = formDraw.dataBase[item];
+						Entity entity = formDraw.dataBase[id];
 						if (entity != null)
 						{
-							list4.Add(entity.Segments);
+							firstExtraPaths.Add(entity.Segments);
 						}
 					}
-					foreach (int item2 in list3)
+					foreach (int id in secondIDs)
 					{
-						Entity entity2 = formDraw.dataBase[item2];
-						if (entity2 != null)
+						Entity entity = formDraw.dataBase[id];
+						if (entity != null)
 						{
-							list5.Add(entity2.Segments);
+							secondExtraPaths.Add(entity.Segments);
 						}
 					}
-					IList<IList<DSegment2D>> list6 = PathBoolean.DoBoolean(type, GetFirstEntity().Segments, GetSecondEntity().Segments, list4, list5);
-					foreach (IList<DSegment2D> item3 in list6)
+					IList<IList<DSegment2D>> resultPaths = PathBoolean.DoBoolean(type, GetFirstEntity().Segments, GetSecondEntity().Segments, firstExtraPaths, secondExtraPaths);
+					foreach (IList<DSegment2D> path in resultPaths)
 					{
 						// Each flattened segment adds its start and end, so resultLines is a list
 						// of separate pairs rather than a strip.
-						foreach (DSegment2D item4 in item3.ToLines(0.1, 0.6))
+						foreach (DSegment2D segment in path.ToLines(0.1, 0.6))
 						{
-							DPoint3D p1 = item4.P13D;
-							list.Add(new Vector3(((float)p1.X), ((float)p1.Y), ((float)p1.Z)));
-							DPoint3D p2 = item4.P23D;
-							list.Add(new Vector3(((float)p2.X), ((float)p2.Y), ((float)p2.Z)));
+							DPoint3D start = segment.P13D;
+							resultPoints.Add(new Vector3(((float)start.X), ((float)start.Y), ((float)start.Z)));
+							DPoint3D end = segment.P23D;
+							resultPoints.Add(new Vector3(((float)end.X), ((float)end.Y), ((float)end.Z)));
 						}
 					}
-					resultLines = list.ToArray();
+					resultLines = resultPoints.ToArray();
 					resultDirty = false;
 				}
 			}
@@ -277,47 +277,47 @@ namespace ArtDraw
 			}
 			if ((GetFirstEntity() != null) & firstDirty)
 			{
-				List<Vector3> list7 = new List<Vector3>();
+				List<Vector3> firstPoints = new List<Vector3>();
 				// Builds a strip: the first segment adds both ends and later ones only their end.
 				// N segments give N+1 vertices, which assumes each segment starts where the
 				// previous one ended.
-				foreach (DSegment2D item5 in GetFirstEntity().Segments.ToLines(0.1, 0.4))
+				foreach (DSegment2D segment in GetFirstEntity().Segments.ToLines(0.1, 0.4))
 				{
-					if (list7.Count == 0)
+					if (firstPoints.Count == 0)
 					{
-						DPoint3D p3 = item5.P13D;
-						list7.Add(new Vector3(((float)p3.X), ((float)p3.Y), ((float)p3.Z)));
+						DPoint3D start = segment.P13D;
+						firstPoints.Add(new Vector3(((float)start.X), ((float)start.Y), ((float)start.Z)));
 					}
-					DPoint3D p4 = item5.P23D;
-					list7.Add(new Vector3(((float)p4.X), ((float)p4.Y), ((float)p4.Z)));
+					DPoint3D end = segment.P23D;
+					firstPoints.Add(new Vector3(((float)end.X), ((float)end.Y), ((float)end.Z)));
 				}
-				firstOutline = list7.ToArray();
+				firstOutline = firstPoints.ToArray();
 				firstDirty = false;
 			}
 			if ((GetSecondEntity() != null) & secondDirty)
 			{
-				List<Vector3> list8 = new List<Vector3>();
-				foreach (DSegment2D item6 in GetSecondEntity().Segments.ToLines(0.1, 0.4))
+				List<Vector3> secondPoints = new List<Vector3>();
+				foreach (DSegment2D segment in GetSecondEntity().Segments.ToLines(0.1, 0.4))
 				{
-					if (list8.Count == 0)
+					if (secondPoints.Count == 0)
 					{
-						DPoint3D p5 = item6.P13D;
-						list8.Add(new Vector3(((float)p5.X), ((float)p5.Y), ((float)p5.Z)));
+						DPoint3D start = segment.P13D;
+						secondPoints.Add(new Vector3(((float)start.X), ((float)start.Y), ((float)start.Z)));
 					}
-					DPoint3D p6 = item6.P23D;
-					list8.Add(new Vector3(((float)p6.X), ((float)p6.Y), ((float)p6.Z)));
+					DPoint3D end = segment.P23D;
+					secondPoints.Add(new Vector3(((float)end.X), ((float)end.Y), ((float)end.Z)));
 				}
-				secondOutline = list8.ToArray();
+				secondOutline = secondPoints.ToArray();
 				secondDirty = false;
 			}
 		}
 
-		private void Display_RenderModulesTop(object a, RenderModuleEventArgs e)
+		private void Display_RenderModulesTop(object sender, RenderModuleEventArgs e)
 		{
 			Microsoft.DirectX.Direct3D.Line line = null;
-			float num = 0f;
-			float num2 = 0f;
-			int num3 = 0;
+			float slopeScaleDepthBias = 0f;
+			float depthBias = 0f;
+			int index = 0;
 			try
 			{
 				if (GetFirstEntity() == null && GetSecondEntity() == null)
@@ -328,7 +328,7 @@ namespace ArtDraw
 				// if no refresh event came first.
 				if (firstDirty || secondDirty || resultDirty)
 				{
-					Display_RefreshModules(a, new RefreshModuleEventArgs(e.Device, e.DrawingLayers));
+					Display_RefreshModules(sender, new RefreshModuleEventArgs(e.Device, e.DrawingLayers));
 				}
 				if (resultLines != null || firstOutline != null || secondOutline != null)
 				{
@@ -347,8 +347,8 @@ namespace ArtDraw
 					}
 					// The depth bias is saved, made negative so the red result lines sit in front
 					// of coplanar geometry, and restored afterwards.
-					num = e.Device.RenderState.SlopeScaleDepthBias;
-					num2 = e.Device.RenderState.DepthBias;
+					slopeScaleDepthBias = e.Device.RenderState.SlopeScaleDepthBias;
+					depthBias = e.Device.RenderState.DepthBias;
 					e.Device.RenderState.SlopeScaleDepthBias = -1f;
 					e.Device.RenderState.DepthBias = -1E-05f;
 					_ = display.Art3D.m_CurrentView.SelRectLineScaleFactor;
@@ -357,14 +357,14 @@ namespace ArtDraw
 						// The counter drops by two per pass because of the extra decrement below.
 						// With 6 vertices it draws (4,5), (2,3), (0,1). This relies on resultLines
 						// having even length.
-						for (num3 = resultLines.Length - 1; num3 >= 0; num3--)
+						for (index = resultLines.Length - 1; index >= 0; index--)
 						{
-							num3--;
+							index--;
 							line.Width = 6f;
 							line.DrawTransform(new Vector3[2]
 							{
-								resultLines[num3],
-								resultLines[(num3 + 1)]
+								resultLines[index],
+								resultLines[(index + 1)]
 							}, matrix, System.Drawing.Color.Red);
 							line.Antialias = true;
 						}
@@ -373,8 +373,8 @@ namespace ArtDraw
 					{
 						line.Dispose();
 					}
-					e.Device.RenderState.DepthBias = num2;
-					e.Device.RenderState.SlopeScaleDepthBias = num;
+					e.Device.RenderState.DepthBias = depthBias;
+					e.Device.RenderState.SlopeScaleDepthBias = slopeScaleDepthBias;
 				}
 			}
 			catch
@@ -400,7 +400,7 @@ namespace ArtDraw
 			return result;
 		}
 
-		private void buttonApply_Click(object a, EventArgs e)
+		private void buttonApply_Click(object sender, EventArgs e)
 		{
 			if (GetFirstEntity() == null || GetSecondEntity() == null)
 			{
@@ -409,61 +409,61 @@ namespace ArtDraw
 			// Everything Apply adds or deletes is grouped into one undo step, closed at the end.
 			formDraw.dataBase.EnableMutipleUndo();
 			PathBoolean.ClipType type = GetClipType();
-			List<int> list = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetFirstEntity() });
-			list.Remove(GetFirstEntity().EntityID);
-			List<int> list2 = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetSecondEntity() });
-			list2.Remove(GetSecondEntity().EntityID);
-			IList<IList<DSegment2D>> list3 = new List<IList<DSegment2D>>();
-			IList<IList<DSegment2D>> list4 = new List<IList<DSegment2D>>();
-			foreach (int item in list)
+			List<int> firstIDs = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetFirstEntity() });
+			firstIDs.Remove(GetFirstEntity().EntityID);
+			List<int> secondIDs = formDraw.dataBase.GetEntityIDs(new Entity[1] { GetSecondEntity() });
+			secondIDs.Remove(GetSecondEntity().EntityID);
+			IList<IList<DSegment2D>> firstExtraPaths = new List<IList<DSegment2D>>();
+			IList<IList<DSegment2D>> secondExtraPaths = new List<IList<DSegment2D>>();
+			foreach (int id in firstIDs)
 			{
-				Entity entity = formDraw.dataBase[item];
+				Entity entity = formDraw.dataBase[id];
 				if (entity != null)
 				{
-					list3.Add(entity.Segments);
+					firstExtraPaths.Add(entity.Segments);
 				}
 			}
-			foreach (int item2 in list2)
+			foreach (int id in secondIDs)
 			{
-				Entity entity2 = formDraw.dataBase[item2];
-				if (entity2 != null)
+				Entity entity = formDraw.dataBase[id];
+				if (entity != null)
 				{
-					list4.Add(entity2.Segments);
+					secondExtraPaths.Add(entity.Segments);
 				}
 			}
-			IList<IList<DSegment2D>> list5 = DataTools.PathBoolean.DoBoolean(type, GetFirstEntity().Segments, GetSecondEntity().Segments, list3, list4);
+			IList<IList<DSegment2D>> resultPaths = DataTools.PathBoolean.DoBoolean(type, GetFirstEntity().Segments, GetSecondEntity().Segments, firstExtraPaths, secondExtraPaths);
 			// A null or empty result creates nothing, but the originals are still deleted
 			// according to the check boxes.
-			if (list5 != null && list5.Count != 0)
+			if (resultPaths != null && resultPaths.Count != 0)
 			{
-				IList<OpenContour> list6 = new List<OpenContour>();
-				foreach (IList<DSegment2D> item3 in list5)
+				IList<OpenContour> openContours = new List<OpenContour>();
+				foreach (IList<DSegment2D> path in resultPaths)
 				{
-					if (item3.Count == 0)
+					if (path.Count == 0)
 					{
 						continue;
 					}
 					// Open pieces from all result paths are collected first and joined together
 					// afterwards. Only closed entities and the joined output are recorded in
 					// createdEntities.
-					IList<Entity> list7 = formDraw.dataBase.Add(item3, 0.01);
+					IList<Entity> addedEntities = formDraw.dataBase.Add(path, 0.01);
 					{
-						foreach (Entity item4 in list7)
+						foreach (Entity addedEntity in addedEntities)
 						{
-							if (item4 is OpenContour)
+							if (addedEntity is OpenContour)
 							{
-								list6.Add((OpenContour)item4);
+								openContours.Add((OpenContour)addedEntity);
 							}
 							else
 							{
-								createdEntities.Add(item4);
+								createdEntities.Add(addedEntity);
 							}
-							formDraw.dataBase.SetSheetNumber(item4, SettingsData.Globals.WorkSheet);
+							formDraw.dataBase.SetSheetNumber(addedEntity, SettingsData.Globals.WorkSheet);
 						}
 						continue;
 					}
 				}
-				createdEntities.AddRange(CleanupTool.OpenContourJoining(formDraw.dataBase, list6, null));
+				createdEntities.AddRange(CleanupTool.OpenContourJoining(formDraw.dataBase, openContours, null));
 			}
 			// An unchecked box deletes the shape. Clearing the slot stops its preview and blocks a
 			// second Apply.
@@ -484,18 +484,17 @@ namespace ArtDraw
 		/// <summary>
 		/// Swapping marks both outlines dirty whenever the two shapes differ.
 		/// </summary>
-		private void buttonSwap_Click(object a, EventArgs e)
+		private void buttonSwap_Click(object sender, EventArgs e)
 		{
-			Entity entity = GetFirstEntity();
-			Entity entity2 = GetSecondEntity();
-			SetFirstEntity(entity2);
-			SetSecondEntity(entity);
+			Entity first = GetFirstEntity();
+			Entity second = GetSecondEntity();
+			SetFirstEntity(second);
+			SetSecondEntity(first);
 			display.Art3D.UpdateDisplay = true;
 		}
 
-		private void DynBooleanTools_FormClosed(object a, FormClosedEventArgs e)
+		private void DynBooleanTools_FormClosed(object sender, FormClosedEventArgs e)
 		{
-			Entity entity = null;
 			base.Visible = false;
 			focusTimer.Enabled = false;
 			// The created shapes are reported only when the user closes the window.
@@ -507,9 +506,8 @@ namespace ArtDraw
 				if (createdEntities.Count > 0)
 				{
 					SettingsData.Globals.ExecuteMdiParent(ResourceStrings.LookupString(25866535));
-					foreach (Entity item in createdEntities)
+					foreach (Entity entity in createdEntities)
 					{
-						entity = item;
 						SettingsData.Globals.ExecuteMdiParent(ResourceStrings.LookupString(25866545) + entity.EntityID);
 					}
 					SettingsData.Globals.ExecuteMdiParent(ResourceStrings.LookupString(25866507));
@@ -518,7 +516,7 @@ namespace ArtDraw
 			DetachHandlers();
 		}
 
-		private void radio_CheckedChanged(object a, EventArgs e)
+		private void radio_CheckedChanged(object sender, EventArgs e)
 		{
 			if (radioUnion.Checked)
 			{
@@ -542,12 +540,12 @@ namespace ArtDraw
 			display.Art3D.UpdateDisplay = true;
 		}
 
-		private void buttonClose_Click(object a, EventArgs e)
+		private void buttonClose_Click(object sender, EventArgs e)
 		{
 			Close();
 		}
 
-		private void DynBooleanTools_HelpRequested(object a, HelpEventArgs e)
+		private void DynBooleanTools_HelpRequested(object sender, HelpEventArgs e)
 		{
 			Help.ShowHelp(this, ResourceStrings.LookupString(25866413), HelpNavigator.KeywordIndex, ResourceStrings.LookupString(25866424));
 			e.Handled = true;
@@ -741,7 +739,7 @@ namespace ArtDraw
             // focusTimer
             // 
             this.focusTimer.Enabled = true;
-            this.focusTimer.Tick += new System.EventHandler((a, e) =>
+            this.focusTimer.Tick += new System.EventHandler((sender, e) =>
             {
                 if (!Bounds.Contains(MousePosition))
                 {
