@@ -1194,10 +1194,10 @@ namespace ArtDraw
                         (Double.TryParse(ParameterList[1], out Y)) &&
                         (Double.TryParse(ParameterList[2], out Z)))
                     {
-                        bool flag = Boolean.Parse(ParameterList[3]);
+                        bool isRelative = Boolean.Parse(ParameterList[3]);
                         // The parameters are angle in degrees, distance and Z. The point is always
                         // added relative to the last node.
-                        AddPointToShape(PolarLocationToXY(X, Y, Z, flag), true);
+                        AddPointToShape(PolarLocationToXY(X, Y, Z, isRelative), true);
                     }
                 }
                 else if (string.Compare(CommandType, "NODEBACKUP") == 0)
@@ -1266,8 +1266,8 @@ namespace ArtDraw
                         (Double.TryParse(ParameterList[1], out Y)) &&
                         (Double.TryParse(ParameterList[2], out Z)))
                     {
-                        bool flag = Boolean.Parse(ParameterList[3]);
-                        SetNewNodePosition(new DPoint3D(X, Y, Z), flag);
+                        bool isRelative = Boolean.Parse(ParameterList[3]);
+                        SetNewNodePosition(new DPoint3D(X, Y, Z), isRelative);
                     }
 
                 }
@@ -1281,8 +1281,8 @@ namespace ArtDraw
                         (Double.TryParse(ParameterList[1], out Y)) &&
                         (Double.TryParse(ParameterList[2], out Z)))
                     {
-                        bool flag = Boolean.Parse(ParameterList[3]);
-                        SetNewNodePosition(PolarLocationToXY(X, Y, Z, flag), true);
+                        bool isRelative = Boolean.Parse(ParameterList[3]);
+                        SetNewNodePosition(PolarLocationToXY(X, Y, Z, isRelative), true);
                     }
 
                 }
@@ -1296,8 +1296,8 @@ namespace ArtDraw
                         (Double.TryParse(ParameterList[1], out Y)) &&
                         (Double.TryParse(ParameterList[2], out Z)))
                     {
-                        bool flag = Boolean.Parse(ParameterList[3]);
-                        MoveLastNode(new DPoint3D(X, Y, Z), flag);
+                        bool isRelative = Boolean.Parse(ParameterList[3]);
+                        MoveLastNode(new DPoint3D(X, Y, Z), isRelative);
                     }
 
                 }
