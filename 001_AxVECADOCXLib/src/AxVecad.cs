@@ -67,8 +67,7 @@ namespace AxVECAD_OCXLib
 			}
 			// The returned int is passed back as the component produced it. This wrapper does not
 			// check it for failure.
-			int result = ocx.DisplayAddLayer(hDisp, idLayer, color, bOff, bLocked, bPrintable, bMakeActive);
-			return result;
+			return ocx.DisplayAddLayer(hDisp, idLayer, color, bOff, bLocked, bPrintable, bMakeActive);
 		}
 		/// <summary>
 		/// width and height are uint, so negative sizes cannot be expressed from C#. The values
@@ -80,8 +79,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("DisplayAddPage", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.DisplayAddPage(hDisp, idPage, szName, width, height);
-			return result;
+			return ocx.DisplayAddPage(hDisp, idPage, szName, width, height);
 		}
 		public virtual int DisplaySetActivePage(int hDisp, int idLayer)
 		{
@@ -89,8 +87,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("DisplaySetActivePage", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.DisplaySetActivePage(hDisp, idLayer);
-			return result;
+			return ocx.DisplaySetActivePage(hDisp, idLayer);
 		}
 		/// <summary>
 		/// lineWeight is a short, matching the component's signature. Wider values must be narrowed
@@ -110,8 +107,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("DisplayAddLtype", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.DisplayAddLtype(hDisp, idLtype, ltData);
-			return result;
+			return ocx.DisplayAddLtype(hDisp, idLtype, ltData);
 		}
 		public virtual int DisplayMakeLtypeData(int hLtype)
 		{
@@ -119,8 +115,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("DisplayMakeLtypeData", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.DisplayMakeLtypeData(hLtype);
-			return result;
+			return ocx.DisplayMakeLtypeData(hLtype);
 		}
 		public virtual void DisplayVertex(int hDisp, double x, double y, double z)
 		{
@@ -144,8 +139,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("DisplaySetActiveColor", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.DisplaySetActiveColor(hDisp, color);
-			return result;
+			return ocx.DisplaySetActiveColor(hDisp, color);
 		}
 		public virtual void DisplayUpdateExtents(int hDisp)
 		{
@@ -181,8 +175,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("DisplaySetColor", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.DisplaySetColor(iColor, colorRGB);
-			return result;
+			return ocx.DisplaySetColor(iColor, colorRGB);
 		}
 		/// <summary>
 		/// The DC handle is only passed along. Ownership and release stay with the caller.
@@ -209,8 +202,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("WTextGetUnderline", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.WTextGetUnderline(hEnt);
-			return result;
+			return ocx.WTextGetUnderline(hEnt);
 		}
 		public virtual void WTextPutStrikeout(int hEnt, int bStrikeout)
 		{
@@ -226,8 +218,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("WTextGetStrikeout", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.WTextGetStrikeout(hEnt);
-			return result;
+			return ocx.WTextGetStrikeout(hEnt);
 		}
 		public virtual void WTextPutItalic(int hEnt, int bItalic)
 		{
@@ -243,8 +234,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("WTextGetItalic", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.WTextGetItalic(hEnt);
-			return result;
+			return ocx.WTextGetItalic(hEnt);
 		}
 		public virtual void WTextPutAlign(int hEnt, int align)
 		{
@@ -260,8 +250,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("WTextGetAlign", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.WTextGetAlign(hEnt);
-			return result;
+			return ocx.WTextGetAlign(hEnt);
 		}
 		public virtual void WTextPutHeight(int hEnt, double height)
 		{
@@ -282,8 +271,7 @@ namespace AxVECAD_OCXLib
 				throw new InvalidActiveXStateException("WTextGetHeight", ActiveXInvokeKind.MethodInvoke);
 			}
 			// An explicit cast of a value already typed as double is a no-op.
-			double result = (double)ocx.WTextGetHeight(hEnt);
-			return result;
+			return (double)ocx.WTextGetHeight(hEnt);
 		}
 		public virtual void WTextPutAngle(int hEnt, double angle)
 		{
@@ -299,8 +287,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("WTextGetAngle", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = (double)ocx.WTextGetAngle(hEnt);
-			return result;
+			return (double)ocx.WTextGetAngle(hEnt);
 		}
 		public virtual void WTextPutText(int hEnt, string szText)
 		{
@@ -316,8 +303,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddXLine", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddXLine(x, y, z, dX, dY, dZ);
-			return result;
+			return ocx.AddXLine(x, y, z, dX, dY, dZ);
 		}
 		public virtual int AddRay(double x, double y, double z, double dX, double dY, double dZ)
 		{
@@ -325,8 +311,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddRay", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddRay(x, y, z, dX, dY, dZ);
-			return result;
+			return ocx.AddRay(x, y, z, dX, dY, dZ);
 		}
 		/// <summary>
 		/// The result is a COM boolean already marshalled to bool, unlike the int flags used by the
@@ -338,8 +323,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LineIsRay", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.LineIsRay(hEnt);
-			return result;
+			return ocx.LineIsRay(hEnt);
 		}
 		public virtual bool LineIsX(int hEnt)
 		{
@@ -347,8 +331,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LineIsX", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.LineIsX(hEnt);
-			return result;
+			return ocx.LineIsX(hEnt);
 		}
 		public virtual void EntityToTop(int hEnt)
 		{
@@ -392,8 +375,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ImageGetTransparent", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.ImageGetTransparent(hEnt);
-			return result;
+			return ocx.ImageGetTransparent(hEnt);
 		}
 		public virtual void ImagePutTColor(int hEnt, int colorRGB)
 		{
@@ -409,8 +391,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ImageGetTColor", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.ImageGetTColor(hEnt);
-			return result;
+			return ocx.ImageGetTColor(hEnt);
 		}
 		public virtual void EntityPutParkData(int hEnt, string szPark, string szWay)
 		{
@@ -426,8 +407,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("EntityGetParkName", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.EntityGetParkName(hEnt);
-			return result;
+			return ocx.EntityGetParkName(hEnt);
 		}
 		public virtual string EntityGetWayName(int hEnt)
 		{
@@ -435,8 +415,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("EntityGetWayName", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.EntityGetWayName(hEnt);
-			return result;
+			return ocx.EntityGetWayName(hEnt);
 		}
 		/// <summary>
 		/// Both ref arguments are passed by reference through to the component. Whatever it writes
@@ -458,8 +437,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddLinetypeF", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddLinetypeF(szName, szFileName);
-			return result;
+			return ocx.AddLinetypeF(szName, szFileName);
 		}
 		/// <summary>
 		/// data is passed by ref, so the component may read and overwrite the caller's variable.
@@ -495,8 +473,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PageCopy", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.PageCopy(hPage, hDestDwg, hDestPage);
-			return result;
+			return ocx.PageCopy(hPage, hDestDwg, hDestPage);
 		}
 		/// <summary>
 		/// The file name goes straight to the component. No path validation or existence check
@@ -508,8 +485,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PageSave", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.PageSave(hPage, szFileName);
-			return result;
+			return ocx.PageSave(hPage, szFileName);
 		}
 		public virtual int AddWText(string szText, double x, double y, double z)
 		{
@@ -517,8 +493,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddWText", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddWText(szText, x, y, z);
-			return result;
+			return ocx.AddWText(szText, x, y, z);
 		}
 		public virtual double LeaderGetTextH(int hEnt)
 		{
@@ -526,8 +501,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LeaderGetTextH", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = (double)ocx.LeaderGetTextH(hEnt);
-			return result;
+			return (double)ocx.LeaderGetTextH(hEnt);
 		}
 		public virtual void LeaderPutTextH(int hEnt, double height)
 		{
@@ -543,8 +517,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LeaderGetArrSize", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = (double)ocx.LeaderGetArrSize(hEnt);
-			return result;
+			return (double)ocx.LeaderGetArrSize(hEnt);
 		}
 		public virtual void LeaderPutArrSize(int hEnt, double size)
 		{
@@ -579,8 +552,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetLinetypeScale", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = (double)ocx.GetLinetypeScale();
-			return result;
+			return (double)ocx.GetLinetypeScale();
 		}
 		public virtual double LinetypeGetPatternLength(int hLtype)
 		{
@@ -588,8 +560,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LinetypeGetPatternLength", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = (double)ocx.LinetypeGetPatternLength(hLtype);
-			return result;
+			return (double)ocx.LinetypeGetPatternLength(hLtype);
 		}
 		public virtual double LinetypeGetLinesLength(int hLtype)
 		{
@@ -597,8 +568,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LinetypeGetLinesLength", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = (double)ocx.LinetypeGetLinesLength(hLtype);
-			return result;
+			return (double)ocx.LinetypeGetLinesLength(hLtype);
 		}
 		public virtual int LinetypeIsEmpty(int hLtype)
 		{
@@ -606,8 +576,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LinetypeIsEmpty", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.LinetypeIsEmpty(hLtype);
-			return result;
+			return ocx.LinetypeIsEmpty(hLtype);
 		}
 		/// <summary>
 		/// The returned display handle is what the other Display methods take as hDisp. Release it
@@ -619,8 +588,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("DisplayCreate", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.DisplayCreate();
-			return result;
+			return ocx.DisplayCreate();
 		}
 		public virtual int AddBlockFromDrw(int hFromDwg, string szBlockName)
 		{
@@ -628,8 +596,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddBlockFromDrw", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddBlockFromDrw(hFromDwg, szBlockName);
-			return result;
+			return ocx.AddBlockFromDrw(hFromDwg, szBlockName);
 		}
 		/// <summary>
 		/// The file name is forwarded unchanged. Any failure surfaces only through the returned
@@ -641,8 +608,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddBlockFile", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddBlockFile(szFileName);
-			return result;
+			return ocx.AddBlockFile(szFileName);
 		}
 		public virtual int AddBlockXref(string szFileName)
 		{
@@ -650,8 +616,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddBlockXref", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddBlockXref(szFileName);
-			return result;
+			return ocx.AddBlockXref(szFileName);
 		}
 		public virtual bool BlockIsXref(int hBlock)
 		{
@@ -659,8 +624,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("BlockIsXref", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.BlockIsXref(hBlock);
-			return result;
+			return ocx.BlockIsXref(hBlock);
 		}
 		public virtual string XrefGetPath(int hBlock)
 		{
@@ -668,8 +632,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("XrefGetPath", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.XrefGetPath(hBlock);
-			return result;
+			return ocx.XrefGetPath(hBlock);
 		}
 		/// <summary>
 		/// The bool result reports the component's outcome and is returned without interpretation.
@@ -680,8 +643,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("XrefPutPath", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.XrefPutPath(hBlock, szPathName);
-			return result;
+			return ocx.XrefPutPath(hBlock, szPathName);
 		}
 		public virtual bool XrefReload(int hBlock)
 		{
@@ -689,8 +651,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("XrefReload", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.XrefReload(hBlock);
-			return result;
+			return ocx.XrefReload(hBlock);
 		}
 		public virtual int XrefGetStatus(int hBlock)
 		{
@@ -698,8 +659,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("XrefGetStatus", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.XrefGetStatus(hBlock);
-			return result;
+			return ocx.XrefGetStatus(hBlock);
 		}
 		public virtual int CmdUserSelect()
 		{
@@ -707,8 +667,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdUserSelect", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.CmdUserSelect();
-			return result;
+			return ocx.CmdUserSelect();
 		}
 		public virtual void CmdPrompt(string szText, string szDefaultValue)
 		{
@@ -724,8 +683,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdUserGetEntity", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.CmdUserGetEntity();
-			return result;
+			return ocx.CmdUserGetEntity();
 		}
 		public virtual int CmdUserInput()
 		{
@@ -733,8 +691,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdUserInput", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.CmdUserInput();
-			return result;
+			return ocx.CmdUserInput();
 		}
 		/// <summary>
 		/// All three coordinates are ref, so the component fills them in. The caller's initial
@@ -754,8 +711,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdGetInputStr", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.CmdGetInputStr();
-			return result;
+			return ocx.CmdGetInputStr();
 		}
 		/// <summary>
 		/// The point outputs are written through ref. Read them only in light of the returned bool,
@@ -767,8 +723,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdStrToPoint", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.CmdStrToPoint(szValue, ref pX, ref pY, ref pZ);
-			return result;
+			return ocx.CmdStrToPoint(szValue, ref pX, ref pY, ref pZ);
 		}
 		public virtual void CmdSetBasePoint(double x, double y, double z)
 		{
@@ -784,8 +739,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdAddPoint", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.CmdAddPoint(x, y, z);
-			return result;
+			return ocx.CmdAddPoint(x, y, z);
 		}
 		/// <summary>
 		/// iPoint is forwarded unchecked. Range checking, if any, happens in the component and
@@ -797,8 +751,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdGetPoint", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.CmdGetPoint(iPoint, ref pX, ref pY, ref pZ);
-			return result;
+			return ocx.CmdGetPoint(iPoint, ref pX, ref pY, ref pZ);
 		}
 		/// <summary>
 		/// The returned count is the component's value and is not cached here, so each call asks
@@ -810,8 +763,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CmdCountPoints", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.CmdCountPoints();
-			return result;
+			return ocx.CmdCountPoints();
 		}
 		/// <summary>
 		/// pFunc1, pFunc2 and hCursor are plain ints handed to the component. The wrapper keeps no
@@ -823,8 +775,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddCommand", ActiveXInvokeKind.MethodInvoke);
 			}
-			bool result = ocx.AddCommand(iD, szCmdName, szCmdAlias, hCursor, pFunc1, pFunc2);
-			return result;
+			return ocx.AddCommand(iD, szCmdName, szCmdAlias, hCursor, pFunc1, pFunc2);
 		}
 		public virtual int GetCurBlock()
 		{
@@ -832,8 +783,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetCurBlock", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetCurBlock();
-			return result;
+			return ocx.GetCurBlock();
 		}
 		/// <summary>
 		/// The int returned by SetCurBlock is passed back as given.
@@ -844,8 +794,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("SetCurBlock", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.SetCurBlock(hBlock);
-			return result;
+			return ocx.SetCurBlock(hBlock);
 		}
 	}
 }

@@ -32,8 +32,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("SetParam", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.SetParam(param, value);
-			return result;
+			return ocx.SetParam(param, value);
 		}
 		public virtual int GetParam(int param)
 		{
@@ -41,8 +40,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetParam", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetParam(param);
-			return result;
+			return ocx.GetParam(param);
 		}
 		public virtual void Execute(int command)
 		{
@@ -58,8 +56,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("FileNew", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.FileNew();
-			return result;
+			return ocx.FileNew();
 		}
 		public virtual int FileOpen(string szFileName)
 		{
@@ -67,8 +64,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("FileOpen", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.FileOpen(szFileName);
-			return result;
+			return ocx.FileOpen(szFileName);
 		}
 		public virtual int FileSave()
 		{
@@ -76,8 +72,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("FileSave", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.FileSave();
-			return result;
+			return ocx.FileSave();
 		}
 		public virtual int FileSaveAs(string szFileName)
 		{
@@ -85,8 +80,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("FileSaveAs", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.FileSaveAs(szFileName);
-			return result;
+			return ocx.FileSaveAs(szFileName);
 		}
 		public virtual string GetFileName()
 		{
@@ -94,8 +88,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetFileName", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.GetFileName();
-			return result;
+			return ocx.GetFileName();
 		}
 		public virtual string GetShortFileName()
 		{
@@ -103,8 +96,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetShortFileName", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.GetShortFileName();
-			return result;
+			return ocx.GetShortFileName();
 		}
 		public virtual void PrintSetup()
 		{
@@ -120,8 +112,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ProfileLoad", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.ProfileLoad(szProfileName);
-			return result;
+			return ocx.ProfileLoad(szProfileName);
 		}
 		public virtual int ProfileSave(string szProfileName)
 		{
@@ -129,8 +120,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ProfileSave", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.ProfileSave(szProfileName);
-			return result;
+			return ocx.ProfileSave(szProfileName);
 		}
 		public virtual void RecentAdd(string szFileName)
 		{
@@ -146,8 +136,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("RecentDialog", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.RecentDialog(hWndParent, ref pIndex);
-			return result;
+			return ocx.RecentDialog(hWndParent, ref pIndex);
 		}
 		public virtual string RecentGetFileName()
 		{
@@ -155,8 +144,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("RecentGetFileName", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.RecentGetFileName();
-			return result;
+			return ocx.RecentGetFileName();
 		}
 		public virtual void FontsList()
 		{
@@ -212,8 +200,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CboxCreate", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.CboxCreate(controlResourceID, parentHandle, xPos, yPos, width, height, items);
-			return result;
+			return ocx.CboxCreate(controlResourceID, parentHandle, xPos, yPos, width, height, items);
 		}
 		public virtual int CWCreate(int hWndParent, int x, int y, int w, int h)
 		{
@@ -221,8 +208,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CWCreate", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.CWCreate(hWndParent, x, y, w, h);
-			return result;
+			return ocx.CWCreate(hWndParent, x, y, w, h);
 		}
 		public virtual void CWResize(int x, int y, int w, int h)
 		{
@@ -254,8 +240,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("NavCreate", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.NavCreate(hWndParent, x, y, w, h, style);
-			return result;
+			return ocx.NavCreate(hWndParent, x, y, w, h, style);
 		}
 		public virtual int NavGetParam(int param)
 		{
@@ -263,8 +248,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("NavGetParam", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.NavGetParam(param);
-			return result;
+			return ocx.NavGetParam(param);
 		}
 		public virtual int MagGetShow()
 		{
@@ -272,8 +256,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MagGetShow", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.MagGetShow();
-			return result;
+			return ocx.MagGetShow();
 		}
 		public virtual void MagPutShow(int bShow)
 		{
@@ -289,8 +272,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GridGetShow", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GridGetShow();
-			return result;
+			return ocx.GridGetShow();
 		}
 		public virtual void GridPutShow(int bShow)
 		{
@@ -306,8 +288,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GridGetSnap", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GridGetSnap();
-			return result;
+			return ocx.GridGetSnap();
 		}
 		public virtual void GridPutSnap(int bSnap)
 		{
@@ -323,8 +304,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GridGetLevel", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GridGetLevel();
-			return result;
+			return ocx.GridGetLevel();
 		}
 		public virtual void GridPutLevel(int level)
 		{
@@ -372,8 +352,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GridGetColor", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GridGetColor(bBold);
-			return result;
+			return ocx.GridGetColor(bBold);
 		}
 		public virtual void GridPutColor(int bBold, int color)
 		{
@@ -389,8 +368,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GridGetType", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GridGetType(bBold);
-			return result;
+			return ocx.GridGetType(bBold);
 		}
 		public virtual void GridPutType(int bBold, int type)
 		{
@@ -406,8 +384,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PolarGetOn", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.PolarGetOn();
-			return result;
+			return ocx.PolarGetOn();
 		}
 		public virtual void PolarPutOn(int bOn)
 		{
@@ -423,8 +400,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PolarGetAbs", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.PolarGetAbs();
-			return result;
+			return ocx.PolarGetAbs();
 		}
 		public virtual void PolarPutAbs(int bAbs)
 		{
@@ -440,8 +416,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PolarGetDist", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.PolarGetDist();
-			return result;
+			return ocx.PolarGetDist();
 		}
 		public virtual void PolarPutDist(double dist)
 		{
@@ -457,8 +432,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PolarGetDistOn", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.PolarGetDistOn();
-			return result;
+			return ocx.PolarGetDistOn();
 		}
 		public virtual void PolarPutDistOn(int bOn)
 		{
@@ -474,8 +448,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PolarGetInc", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.PolarGetInc();
-			return result;
+			return ocx.PolarGetInc();
 		}
 		public virtual void PolarPutInc(double angle)
 		{
@@ -491,8 +464,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("SnapGetOn", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.SnapGetOn();
-			return result;
+			return ocx.SnapGetOn();
 		}
 		public virtual void SnapPutOn(int bOn)
 		{
@@ -508,8 +480,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("SnapGetMode", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.SnapGetMode();
-			return result;
+			return ocx.SnapGetMode();
 		}
 		public virtual void SnapPutMode(int mode)
 		{
@@ -525,8 +496,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddLine", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddLine(x1, y1, z1, x2, y2, z2);
-			return result;
+			return ocx.AddLine(x1, y1, z1, x2, y2, z2);
 		}
 		public virtual int AddArc(double x, double y, double z, double radius, double startAngle, double angle)
 		{
@@ -534,8 +504,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddArc", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddArc(x, y, z, radius, startAngle, angle);
-			return result;
+			return ocx.AddArc(x, y, z, radius, startAngle, angle);
 		}
 		public virtual int AddEllipse(double x, double y, double z, double rh, double rv, double angle)
 		{
@@ -543,8 +512,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddEllipse", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddEllipse(x, y, z, rh, rv, angle);
-			return result;
+			return ocx.AddEllipse(x, y, z, rh, rv, angle);
 		}
 		public virtual int AddText(string szText, double x, double y, double z)
 		{
@@ -552,8 +520,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddText", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddText(szText, x, y, z);
-			return result;
+			return ocx.AddText(szText, x, y, z);
 		}
 		public virtual int CountEntities()
 		{
@@ -561,8 +528,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("CountEntities", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.CountEntities();
-			return result;
+			return ocx.CountEntities();
 		}
 		public virtual int GetEntityByID(int iD)
 		{
@@ -570,8 +536,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetEntityByID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetEntityByID(iD);
-			return result;
+			return ocx.GetEntityByID(iD);
 		}
 		public virtual int GetEntityByPtr(int ptr)
 		{
@@ -579,8 +544,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetEntityByPtr", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetEntityByPtr(ptr);
-			return result;
+			return ocx.GetEntityByPtr(ptr);
 		}
 		public virtual int EntityGetType(int hEnt)
 		{
@@ -588,8 +552,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("EntityGetType", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.EntityGetType(hEnt);
-			return result;
+			return ocx.EntityGetType(hEnt);
 		}
 		public virtual int EntityGetLayerID(int hEnt)
 		{
@@ -597,8 +560,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("EntityGetLayerID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.EntityGetLayerID(hEnt);
-			return result;
+			return ocx.EntityGetLayerID(hEnt);
 		}
 		public virtual void EntityPutLayerID(int hEnt, int iD)
 		{
@@ -646,8 +608,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ArcGetType", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.ArcGetType(hEnt);
-			return result;
+			return ocx.ArcGetType(hEnt);
 		}
 		public virtual double ArcGetCenterX(int hEnt)
 		{
@@ -655,8 +616,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ArcGetCenterX", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.ArcGetCenterX(hEnt);
-			return result;
+			return ocx.ArcGetCenterX(hEnt);
 		}
 		public virtual double ArcGetCenterY(int hEnt)
 		{
@@ -664,8 +624,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ArcGetCenterY", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.ArcGetCenterY(hEnt);
-			return result;
+			return ocx.ArcGetCenterY(hEnt);
 		}
 		public virtual double ArcGetCenterZ(int hEnt)
 		{
@@ -673,8 +632,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ArcGetCenterZ", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.ArcGetCenterZ(hEnt);
-			return result;
+			return ocx.ArcGetCenterZ(hEnt);
 		}
 		public virtual double ArcGetRadius(int hEnt)
 		{
@@ -682,8 +640,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ArcGetRadius", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.ArcGetRadius(hEnt);
-			return result;
+			return ocx.ArcGetRadius(hEnt);
 		}
 		public virtual double ArcGetStartAngle(int hEnt)
 		{
@@ -691,8 +648,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ArcGetStartAngle", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.ArcGetStartAngle(hEnt);
-			return result;
+			return ocx.ArcGetStartAngle(hEnt);
 		}
 		public virtual double ArcGetAngle(int hEnt)
 		{
@@ -700,8 +656,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("ArcGetAngle", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.ArcGetAngle(hEnt);
-			return result;
+			return ocx.ArcGetAngle(hEnt);
 		}
 		public virtual int PlineGetNumVers(int hEnt)
 		{
@@ -709,8 +664,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("PlineGetNumVers", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.PlineGetNumVers(hEnt);
-			return result;
+			return ocx.PlineGetNumVers(hEnt);
 		}
 		public virtual void PlineGetVer(int hEnt, int index, ref double pX, ref double pY, ref double pZ)
 		{
@@ -750,8 +704,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetStyleID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.TextGetStyleID(hEnt);
-			return result;
+			return ocx.TextGetStyleID(hEnt);
 		}
 		public virtual string TextGetText(int hEnt)
 		{
@@ -759,8 +712,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetText", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.TextGetText(hEnt);
-			return result;
+			return ocx.TextGetText(hEnt);
 		}
 		public virtual void TextGetPoint0(int hEnt, ref double pX, ref double pY, ref double pZ)
 		{
@@ -776,8 +728,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetLen", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.TextGetLen(hEnt);
-			return result;
+			return ocx.TextGetLen(hEnt);
 		}
 		public virtual double TextGetWidth(int hEnt)
 		{
@@ -785,8 +736,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetWidth", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.TextGetWidth(hEnt);
-			return result;
+			return ocx.TextGetWidth(hEnt);
 		}
 		public virtual double TextGetHeight(int hEnt)
 		{
@@ -794,8 +744,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetHeight", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.TextGetHeight(hEnt);
-			return result;
+			return ocx.TextGetHeight(hEnt);
 		}
 		public virtual double TextGetAngle(int hEnt)
 		{
@@ -803,8 +752,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetAngle", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.TextGetAngle(hEnt);
-			return result;
+			return ocx.TextGetAngle(hEnt);
 		}
 		public virtual double TextGetOblique(int hEnt)
 		{
@@ -812,8 +760,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetOblique", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.TextGetOblique(hEnt);
-			return result;
+			return ocx.TextGetOblique(hEnt);
 		}
 		public virtual int TextGetAlign(int hEnt)
 		{
@@ -821,8 +768,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TextGetAlign", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.TextGetAlign(hEnt);
-			return result;
+			return ocx.TextGetAlign(hEnt);
 		}
 		public virtual int MTextGetStyleID(int hEnt)
 		{
@@ -830,8 +776,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetStyleID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.MTextGetStyleID(hEnt);
-			return result;
+			return ocx.MTextGetStyleID(hEnt);
 		}
 		public virtual string MTextGetText(int hEnt)
 		{
@@ -839,8 +784,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetText", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.MTextGetText(hEnt);
-			return result;
+			return ocx.MTextGetText(hEnt);
 		}
 		public virtual void MTextGetPoint(int hEnt, ref double pX, ref double pY, ref double pZ)
 		{
@@ -856,8 +800,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetAH", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.MTextGetAH(hEnt);
-			return result;
+			return ocx.MTextGetAH(hEnt);
 		}
 		public virtual double MTextGetLineSpace(int hEnt)
 		{
@@ -865,8 +808,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetLineSpace", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.MTextGetLineSpace(hEnt);
-			return result;
+			return ocx.MTextGetLineSpace(hEnt);
 		}
 		public virtual int MTextGetLen(int hEnt)
 		{
@@ -874,8 +816,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetLen", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.MTextGetLen(hEnt);
-			return result;
+			return ocx.MTextGetLen(hEnt);
 		}
 		public virtual double MTextGetHeight(int hEnt)
 		{
@@ -883,8 +824,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetHeight", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.MTextGetHeight(hEnt);
-			return result;
+			return ocx.MTextGetHeight(hEnt);
 		}
 		public virtual double MTextGetAngle(int hEnt)
 		{
@@ -892,8 +832,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetAngle", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.MTextGetAngle(hEnt);
-			return result;
+			return ocx.MTextGetAngle(hEnt);
 		}
 		public virtual int MTextGetAlign(int hEnt)
 		{
@@ -901,8 +840,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("MTextGetAlign", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.MTextGetAlign(hEnt);
-			return result;
+			return ocx.MTextGetAlign(hEnt);
 		}
 		public virtual void SelectEntity(int hEnt, int bSelect)
 		{
@@ -918,8 +856,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("SelCount", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.SelCount();
-			return result;
+			return ocx.SelCount();
 		}
 		public virtual void SelClear()
 		{
@@ -951,8 +888,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("SelGetFirstPtr", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.SelGetFirstPtr();
-			return result;
+			return ocx.SelGetFirstPtr();
 		}
 		public virtual int SelGetNextPtr(int ptr)
 		{
@@ -960,8 +896,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("SelGetNextPtr", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.SelGetNextPtr(ptr);
-			return result;
+			return ocx.SelGetNextPtr(ptr);
 		}
 		public virtual int AddLayer(string szName, int color, int lineType, int lineWeight)
 		{
@@ -969,8 +904,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddLayer", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddLayer(szName, color, lineType, lineWeight);
-			return result;
+			return ocx.AddLayer(szName, color, lineType, lineWeight);
 		}
 		public virtual void DeleteLayer(int hLayer)
 		{
@@ -986,8 +920,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetFirstLayer", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetFirstLayer();
-			return result;
+			return ocx.GetFirstLayer();
 		}
 		public virtual int GetNextLayer(int hLayer)
 		{
@@ -995,8 +928,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetNextLayer", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetNextLayer(hLayer);
-			return result;
+			return ocx.GetNextLayer(hLayer);
 		}
 		public virtual int GetLayerByID(int iD)
 		{
@@ -1004,8 +936,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetLayerByID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetLayerByID(iD);
-			return result;
+			return ocx.GetLayerByID(iD);
 		}
 		public virtual int GetLayerByName(string szName)
 		{
@@ -1013,8 +944,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetLayerByName", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetLayerByName(szName);
-			return result;
+			return ocx.GetLayerByName(szName);
 		}
 		public virtual int LayerGetID(int hLayer)
 		{
@@ -1022,8 +952,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LayerGetID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.LayerGetID(hLayer);
-			return result;
+			return ocx.LayerGetID(hLayer);
 		}
 		public virtual string LayerGetName(int hLayer)
 		{
@@ -1031,8 +960,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LayerGetName", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.LayerGetName(hLayer);
-			return result;
+			return ocx.LayerGetName(hLayer);
 		}
 		public virtual int LayerGetLock(int hLayer)
 		{
@@ -1040,8 +968,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LayerGetLock", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.LayerGetLock(hLayer);
-			return result;
+			return ocx.LayerGetLock(hLayer);
 		}
 		public virtual void LayerPutLock(int hLayer, int bLock)
 		{
@@ -1057,8 +984,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("LayerGetVisible", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.LayerGetVisible(hLayer);
-			return result;
+			return ocx.LayerGetVisible(hLayer);
 		}
 		public virtual void LayerPutVisible(int hLayer, int bVisible)
 		{
@@ -1074,8 +1000,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("AddTStyle", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.AddTStyle(szName, szFontName);
-			return result;
+			return ocx.AddTStyle(szName, szFontName);
 		}
 		public virtual int GetFirstTStyle()
 		{
@@ -1083,8 +1008,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetFirstTStyle", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetFirstTStyle();
-			return result;
+			return ocx.GetFirstTStyle();
 		}
 		public virtual int GetNextTStyle(int hTStyle)
 		{
@@ -1092,8 +1016,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetNextTStyle", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetNextTStyle(hTStyle);
-			return result;
+			return ocx.GetNextTStyle(hTStyle);
 		}
 		public virtual int GetTStyleByID(int iD)
 		{
@@ -1101,8 +1024,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetTStyleByID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetTStyleByID(iD);
-			return result;
+			return ocx.GetTStyleByID(iD);
 		}
 		public virtual int GetTStyleByName(string szName)
 		{
@@ -1110,8 +1032,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("GetTStyleByName", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.GetTStyleByName(szName);
-			return result;
+			return ocx.GetTStyleByName(szName);
 		}
 		public virtual int TStyleGetID(int hTStyle)
 		{
@@ -1119,8 +1040,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TStyleGetID", ActiveXInvokeKind.MethodInvoke);
 			}
-			int result = ocx.TStyleGetID(hTStyle);
-			return result;
+			return ocx.TStyleGetID(hTStyle);
 		}
 		public virtual string TStyleGetName(int hTStyle)
 		{
@@ -1128,8 +1048,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TStyleGetName", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.TStyleGetName(hTStyle);
-			return result;
+			return ocx.TStyleGetName(hTStyle);
 		}
 		public virtual string TStyleGetFont(int hTStyle)
 		{
@@ -1137,8 +1056,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TStyleGetFont", ActiveXInvokeKind.MethodInvoke);
 			}
-			string result = ocx.TStyleGetFont(hTStyle);
-			return result;
+			return ocx.TStyleGetFont(hTStyle);
 		}
 		public virtual void TStylePutFont(int hTStyle, string szFontName)
 		{
@@ -1162,8 +1080,7 @@ namespace AxVECAD_OCXLib
 			{
 				throw new InvalidActiveXStateException("TStyleGetOblique", ActiveXInvokeKind.MethodInvoke);
 			}
-			double result = ocx.TStyleGetOblique(hTStyle);
-			return result;
+			return ocx.TStyleGetOblique(hTStyle);
 		}
 		public virtual void TStylePutOblique(int hTStyle, double oblique)
 		{

@@ -749,8 +749,7 @@ namespace AxVECAD_OCXLib {
                 // caller can tell which call was made too early.
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("WTextGetText", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string TEMP_RETURN_VALUE = ocx.WTextGetText(hEnt);
-            return TEMP_RETURN_VALUE;
+            return ocx.WTextGetText(hEnt);
         }
         
         /// <summary>
@@ -761,8 +760,7 @@ namespace AxVECAD_OCXLib {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("WTextGetLen", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            uint TEMP_RETURN_VALUE = ocx.WTextGetLen(hEnt);
-            return TEMP_RETURN_VALUE;
+            return ocx.WTextGetLen(hEnt);
         }
         
         /// <summary>
@@ -806,8 +804,7 @@ namespace AxVECAD_OCXLib {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("WTextGetStyleID", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int TEMP_RETURN_VALUE = ocx.WTextGetStyleID(hEnt);
-            return TEMP_RETURN_VALUE;
+            return ocx.WTextGetStyleID(hEnt);
         }
         
         /// <summary>
@@ -820,8 +817,7 @@ namespace AxVECAD_OCXLib {
             }
             // The int returned by the control is passed back unchanged. The wrapper does not turn
             // a failure value into an exception.
-            int TEMP_RETURN_VALUE = ocx.AddWText2(hDwg, szText, x, y, z, align, h, rotAngle, bItalic, bUnderline, bStrikeout);
-            return TEMP_RETURN_VALUE;
+            return ocx.AddWText2(hDwg, szText, x, y, z, align, h, rotAngle, bItalic, bUnderline, bStrikeout);
         }
         
         /// <summary>
@@ -834,8 +830,7 @@ namespace AxVECAD_OCXLib {
             }
             // The result comes straight from the control, and false is not turned into an
             // exception, so callers must check it.
-            bool TEMP_RETURN_VALUE = ocx.SaveTTF2VCF(szFontName, bBold, bItalic, bUnderline, szFileName);
-            return TEMP_RETURN_VALUE;
+            return ocx.SaveTTF2VCF(szFontName, bBold, bItalic, bUnderline, szFileName);
         }
         
         /// <summary>
@@ -856,8 +851,7 @@ namespace AxVECAD_OCXLib {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TStyleGetBold", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int TEMP_RETURN_VALUE = ocx.TStyleGetBold(hTStyle);
-            return TEMP_RETURN_VALUE;
+            return ocx.TStyleGetBold(hTStyle);
         }
         
         /// <summary>
@@ -874,8 +868,7 @@ namespace AxVECAD_OCXLib {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TStyleGetItalic", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int TEMP_RETURN_VALUE = ocx.TStyleGetItalic(hTStyle);
-            return TEMP_RETURN_VALUE;
+            return ocx.TStyleGetItalic(hTStyle);
         }
         
         public virtual void TStylePutItalic(int hTStyle, int bItalic) {
@@ -889,8 +882,7 @@ namespace AxVECAD_OCXLib {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("TStyleGetUnderline", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int TEMP_RETURN_VALUE = ocx.TStyleGetUnderline(hTStyle);
-            return TEMP_RETURN_VALUE;
+            return ocx.TStyleGetUnderline(hTStyle);
         }
         
         public virtual void TStylePutUnderline(int hTStyle, int bUnderline) {
@@ -919,8 +911,7 @@ namespace AxVECAD_OCXLib {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetParamDouble", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int TEMP_RETURN_VALUE = ocx.GetParamDouble(param);
-            return TEMP_RETURN_VALUE;
+            return ocx.GetParamDouble(param);
         }
         
         /// <summary>
@@ -931,8 +922,7 @@ namespace AxVECAD_OCXLib {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SetParamDouble", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int TEMP_RETURN_VALUE = ocx.SetParamDouble(param, value);
-            return TEMP_RETURN_VALUE;
+            return ocx.SetParamDouble(param, value);
         }
     }
 }
