@@ -247,11 +247,11 @@ namespace ArtDraw
 				offsetInput.Increment = (decimal)(1.0 / Math.Pow(10.0, (double)(SettingsData.Globals.UIUnitsDecimals / 2)));
 				offsetInput.Minimum = new decimal(0L);
 				offsetInput.Maximum = (decimal)SettingsData.Units.fromMM(1000);
-				offsetInput.Value = (decimal)(double)SettingsData.Units.fromMM(Properties.Settings.Default.OffsetOffset);
+				offsetInput.Value = (decimal)SettingsData.Units.fromMM(Properties.Settings.Default.OffsetOffset);
 				cornerLengthInput.Increment = (decimal)(1.0 / Math.Pow(10.0, (double)(SettingsData.Globals.UIUnitsDecimals / 2)));
 				cornerLengthInput.Minimum = new decimal(1L);
 				cornerLengthInput.Maximum = (decimal)SettingsData.Units.fromMM(1000);
-				cornerLengthInput.Value = (decimal)(double)SettingsData.Units.fromMM(Properties.Settings.Default.OffsetCornerLength);
+				cornerLengthInput.Value = (decimal)SettingsData.Units.fromMM(Properties.Settings.Default.OffsetCornerLength);
 				if (Properties.Settings.Default.OffsetSharpCorners)
 				{
 					sharpRadioButton.Checked = true;
