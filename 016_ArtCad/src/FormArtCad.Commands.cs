@@ -537,28 +537,28 @@ namespace ArtCad {
     /// The numbers are VeCAD command codes; each wrapper only forwards its code through
     /// Execute(int).
     /// </summary>
-    public void OnZoomExt() { Execute(102); }
-    protected void OnZoomIn() { Execute(103); }
-    protected void OnZoomOut() { Execute(104); }
-    public void OnZoomPrev() { Execute(105); }
-    public void OnZoomWindow() { Execute(106); }
-    protected void OnZoomSel() { Execute(108); }
+    public void OnZoomExt() { Execute(CadApi.CAD_CMD_ZOOM_EXT); }
+    protected void OnZoomIn() { Execute(CadApi.CAD_CMD_ZOOM_IN); }
+    protected void OnZoomOut() { Execute(CadApi.CAD_CMD_ZOOM_OUT); }
+    public void OnZoomPrev() { Execute(CadApi.CAD_CMD_ZOOM_PREV); }
+    public void OnZoomWindow() { Execute(CadApi.CAD_CMD_ZOOM_WIN); }
+    protected void OnZoomSel() { Execute(CadApi.CAD_CMD_ZOOM_SEL); }
 
-    protected void On3dBack() { Execute(136); }
-    protected void On3dBottom() { Execute(132); }
-    protected void On3dFront() { Execute(135); }
-    protected void On3dLeft() { Execute(133); }
-    protected void On3dNe() { Execute(139); }
-    protected void On3dNw() { Execute(130); }
-    protected void On3dRight() { Execute(134); }
-    protected void On3dSe() { Execute(138); }
-    protected void On3dSw() { Execute(137); }
-    protected void On3dTop() { Execute(131); }
-    protected void On3dVpoint() { Execute(141); }
+    protected void On3dBack() { Execute(CadApi.CAD_CMD_VIEW_BACK); }
+    protected void On3dBottom() { Execute(CadApi.CAD_CMD_VIEW_BOTTOM); }
+    protected void On3dFront() { Execute(CadApi.CAD_CMD_VIEW_FRONT); }
+    protected void On3dLeft() { Execute(CadApi.CAD_CMD_VIEW_LEFT); }
+    protected void On3dNe() { Execute(CadApi.CAD_CMD_VIEW_NE); }
+    protected void On3dNw() { Execute(CadApi.CAD_CMD_VIEW_NW); }
+    protected void On3dRight() { Execute(CadApi.CAD_CMD_VIEW_RIGHT); }
+    protected void On3dSe() { Execute(CadApi.CAD_CMD_VIEW_SE); }
+    protected void On3dSw() { Execute(CadApi.CAD_CMD_VIEW_SW); }
+    protected void On3dTop() { Execute(CadApi.CAD_CMD_VIEW_TOP); }
+    protected void On3dVpoint() { Execute(CadApi.CAD_CMD_VIEW_VPOINT); }
 
-    protected void OnPanPoint() { Execute(112); }
-    public void OnPanRtime() { Execute(111); }
-    public void OnZoomRtime() { Execute(107); }
+    protected void OnPanPoint() { Execute(CadApi.CAD_CMD_PAN_POINT); }
+    public void OnPanRtime() { Execute(CadApi.CAD_CMD_PAN_RTIME); }
+    public void OnZoomRtime() { Execute(CadApi.CAD_CMD_ZOOM_RTIME); }
 
     public void OnFileSave() {
       VeCAD.FileSave();
@@ -575,117 +575,117 @@ namespace ArtCad {
       VeCAD.PrintSetup();
     }
 
-    protected void OnFilePrintpreview() { Execute(903); }
-    public void OnFilePrint() { Execute(901); }
-    protected void OnPreviewExit() { Execute(904); }
-    public void OnPreviewPrint() { Execute(902); }
+    protected void OnFilePrintpreview() { Execute(CadApi.CAD_CMD_PRINTPREVIEW); }
+    public void OnFilePrint() { Execute(CadApi.CAD_CMD_PRINT); }
+    protected void OnPreviewExit() { Execute(CadApi.CAD_CMD_PRINTPREVIEW_END); }
+    public void OnPreviewPrint() { Execute(CadApi.CAD_CMD_PRINT_NODIALOG); }
 
-    protected void OnToolsOptions() { Execute(951); }
-    public void OnToolsArea() { Execute(953); }
-    public void OnToolAreaip() { Execute(963); }
-    public void OnToolsDistance() { Execute(952); }
-    protected void OnToolDistalong() { Execute(964); }
-    protected void OnToolCalibrate() { Execute(954); }
-    protected void OnToolDwginfo() { Execute(955); }
+    protected void OnToolsOptions() { Execute(CadApi.CAD_CMD_OPTIONS); }
+    public void OnToolsArea() { Execute(CadApi.CAD_CMD_AREA); }
+    public void OnToolAreaip() { Execute(CadApi.CAD_CMD_AREAIP); }
+    public void OnToolsDistance() { Execute(CadApi.CAD_CMD_DISTANCE); }
+    protected void OnToolDistalong() { Execute(CadApi.CAD_CMD_DISTPLINE); }
+    protected void OnToolCalibrate() { Execute(CadApi.CAD_CMD_CALIBRATE); }
+    protected void OnToolDwginfo() { Execute(CadApi.CAD_CMD_DWGINFO); }
 
-    protected void OnFmtLayer() { Execute(801); }
-    protected void OnLayersOrder() { Execute(802); }
-    protected void OnFmtColor() { Execute(803); }
-    protected void OnFmtLinetype() { Execute(804); }
-    protected void OnFmtLineweight() { Execute(805); }
-    protected void OnFmtTextstyle() { Execute(806); }
-    protected void OnFmtDimstyle() { Execute(807); }
-    protected void OnFmtPntstyle() { Execute(808); }
-    protected void OnFmtMlinestyle() { Execute(809); }
-    protected void OnFmtPage() { Execute(810); }
-    protected void OnViewPage() { Execute(125); }
-    protected void OnViewBlock() { Execute(811); }
-    protected void OnFmtAttman() { Execute(322); }
+    protected void OnFmtLayer() { Execute(CadApi.CAD_CMD_LAYER); }
+    protected void OnLayersOrder() { Execute(CadApi.CAD_CMD_LAYERS_ORDER); }
+    protected void OnFmtColor() { Execute(CadApi.CAD_CMD_COLOR); }
+    protected void OnFmtLinetype() { Execute(CadApi.CAD_CMD_LINETYPE); }
+    protected void OnFmtLineweight() { Execute(CadApi.CAD_CMD_LINEWEIGHT); }
+    protected void OnFmtTextstyle() { Execute(CadApi.CAD_CMD_TEXTSTYLE); }
+    protected void OnFmtDimstyle() { Execute(CadApi.CAD_CMD_DIMSTYLE); }
+    protected void OnFmtPntstyle() { Execute(CadApi.CAD_CMD_PNTSTYLE); }
+    protected void OnFmtMlinestyle() { Execute(CadApi.CAD_CMD_MLINESTYLE); }
+    protected void OnFmtPage() { Execute(CadApi.CAD_CMD_PAGE); }
+    protected void OnViewPage() { Execute(CadApi.CAD_CMD_PAGE_SELECT); }
+    protected void OnViewBlock() { Execute(CadApi.CAD_CMD_BLOCK); }
+    protected void OnFmtAttman() { Execute(CadApi.CAD_CMD_ATTMAN); }
 
-    protected void OnDrawLine() { Execute(205); }
-    protected void OnDrawRay() { Execute(206); }
-    protected void OnDrawXline() { Execute(207); }
-    protected void OnDrawCircCr() { Execute(221); }
-    protected void OnDrawCircCd() { Execute(222); }
-    protected void OnDrawCirc2p() { Execute(223); }
-    protected void OnDrawCirc3p() { Execute(224); }
-    protected void OnDrawArc3p() { Execute(229); }
-    protected void OnDrawArcSca() { Execute(231); }
-    protected void OnDrawArcSce() { Execute(230); }
-    protected void OnDrawArcScl() { Execute(232); }
-    protected void OnDrawArcSea() { Execute(233); }
-    protected void OnDrawArcSed() { Execute(234); }
-    protected void OnDrawArcSer() { Execute(235); }
-    protected void OnDrawArcCsa() { Execute(237); }
-    protected void OnDrawArcCse() { Execute(236); }
-    protected void OnDrawArcCsl() { Execute(238); }
-    protected void OnDrawArcContinue() { Execute(239); }
-    protected void OnDrawEllipse() { Execute(211); }
-    protected void OnDrawPolyline() { Execute(209); }
-    protected void OnDrawMline() { Execute(208); }
-    protected void OnDrawRect() { Execute(212); }
-    protected void OnDrawPolygon() { Execute(210); }
-    protected void OnDrawSpline() { Execute(242); }
+    protected void OnDrawLine() { Execute(CadApi.CAD_CMD_DRAW_LINE); }
+    protected void OnDrawRay() { Execute(CadApi.CAD_CMD_DRAW_RAY); }
+    protected void OnDrawXline() { Execute(CadApi.CAD_CMD_DRAW_XLINE); }
+    protected void OnDrawCircCr() { Execute(CadApi.CAD_CMD_DRAW_CIRC_CR); }
+    protected void OnDrawCircCd() { Execute(CadApi.CAD_CMD_DRAW_CIRC_CD); }
+    protected void OnDrawCirc2p() { Execute(CadApi.CAD_CMD_DRAW_CIRC_2P); }
+    protected void OnDrawCirc3p() { Execute(CadApi.CAD_CMD_DRAW_CIRC_3P); }
+    protected void OnDrawArc3p() { Execute(CadApi.CAD_CMD_DRAW_ARC_3P); }
+    protected void OnDrawArcSca() { Execute(CadApi.CAD_CMD_DRAW_ARC_SCA); }
+    protected void OnDrawArcSce() { Execute(CadApi.CAD_CMD_DRAW_ARC_SCE); }
+    protected void OnDrawArcScl() { Execute(CadApi.CAD_CMD_DRAW_ARC_SCL); }
+    protected void OnDrawArcSea() { Execute(CadApi.CAD_CMD_DRAW_ARC_SEA); }
+    protected void OnDrawArcSed() { Execute(CadApi.CAD_CMD_DRAW_ARC_SED); }
+    protected void OnDrawArcSer() { Execute(CadApi.CAD_CMD_DRAW_ARC_SER); }
+    protected void OnDrawArcCsa() { Execute(CadApi.CAD_CMD_DRAW_ARC_CSA); }
+    protected void OnDrawArcCse() { Execute(CadApi.CAD_CMD_DRAW_ARC_CSE); }
+    protected void OnDrawArcCsl() { Execute(CadApi.CAD_CMD_DRAW_ARC_CSL); }
+    protected void OnDrawArcContinue() { Execute(CadApi.CAD_CMD_DRAW_ARC_CONT); }
+    protected void OnDrawEllipse() { Execute(CadApi.CAD_CMD_DRAW_ELLIPSE); }
+    protected void OnDrawPolyline() { Execute(CadApi.CAD_CMD_DRAW_POLYLINE); }
+    protected void OnDrawMline() { Execute(CadApi.CAD_CMD_DRAW_MLINE); }
+    protected void OnDrawRect() { Execute(CadApi.CAD_CMD_DRAW_RECT); }
+    protected void OnDrawPolygon() { Execute(CadApi.CAD_CMD_DRAW_POLYGON); }
+    protected void OnDrawSpline() { Execute(CadApi.CAD_CMD_DRAW_SPLINE); }
 
-    protected void OnInsImage() { Execute(253); }
-    protected void OnInsImageManager() { Execute(255); }
-    protected void OnInsXref() { Execute(254); }
-    protected void OnInsXrefManager() { Execute(256); }
+    protected void OnInsImage() { Execute(CadApi.CAD_CMD_INSERT_IMAGE); }
+    protected void OnInsImageManager() { Execute(CadApi.CAD_CMD_IMAGE_MANAGER); }
+    protected void OnInsXref() { Execute(CadApi.CAD_CMD_INSERT_XREF); }
+    protected void OnInsXrefManager() { Execute(CadApi.CAD_CMD_XREF_MANAGER); }
 
-    protected void OnDrawText() { Execute(245); }
-    protected void OnDrawMtext() { Execute(249); }
-    protected void OnDrawWintext() { Execute(250); }
-    protected void OnDrawPointSingle() { Execute(201); }
-    protected void OnDrawHatch() { Execute(246); }
+    protected void OnDrawText() { Execute(CadApi.CAD_CMD_DRAW_TEXT); }
+    protected void OnDrawMtext() { Execute(CadApi.CAD_CMD_DRAW_MTEXT); }
+    protected void OnDrawWintext() { Execute(CadApi.CAD_CMD_DRAW_WTEXT); }
+    protected void OnDrawPointSingle() { Execute(CadApi.CAD_CMD_DRAW_POINT); }
+    protected void OnDrawHatch() { Execute(CadApi.CAD_CMD_DRAW_HATCH); }
 
-    protected void OnInsBlock() { Execute(252); }
-    protected void OnCreateBlock() { Execute(257); }
-    protected void OnInsAttdef() { Execute(258); }
+    protected void OnInsBlock() { Execute(CadApi.CAD_CMD_INSERT_BLOCK); }
+    protected void OnCreateBlock() { Execute(CadApi.CAD_CMD_CREATE_BLOCK); }
+    protected void OnInsAttdef() { Execute(CadApi.CAD_CMD_CREATE_ATTRIB); }
 
-    public void OnEditUndo() { Execute(301); }
-    public void OnEditRedo() { Execute(302); }
-    public void OnEditCut() { Execute(303); }
-    public void OnEditCbCopy() { Execute(304); }
-    public void OnEditPaste() { Execute(305); }
-    protected void OnEditErase() { Execute(311); }
-    protected void OnEditCopy() { Execute(312); }
-    protected void OnEditMove() { Execute(313); }
-    protected void OnEditRotate() { Execute(314); }
-    protected void OnEditScale() { Execute(315); }
-    protected void OnEditMirror() { Execute(316); }
-    protected void OnEditExplode() { Execute(317); }
-    protected void OnEditJoin() { Execute(318); }
-    protected void OnEditTrim() { Execute(319); }
-    protected void OnEditExtend() { Execute(320); }
-    protected void OnEditFillet() { Execute(324); }
-    protected void OnEditUnselect() { Execute(911); }
-    protected void OnEditProp() { Execute(306); }
-    protected void OnEditAttrib() { Execute(321); }
-    protected void OnRepeatLast() { Execute(913); }
+    public void OnEditUndo() { Execute(CadApi.CAD_CMD_UNDO); }
+    public void OnEditRedo() { Execute(CadApi.CAD_CMD_REDO); }
+    public void OnEditCut() { Execute(CadApi.CAD_CMD_CBCUT); }
+    public void OnEditCbCopy() { Execute(CadApi.CAD_CMD_CBCOPY); }
+    public void OnEditPaste() { Execute(CadApi.CAD_CMD_CBPASTE); }
+    protected void OnEditErase() { Execute(CadApi.CAD_CMD_ERASE); }
+    protected void OnEditCopy() { Execute(CadApi.CAD_CMD_COPY); }
+    protected void OnEditMove() { Execute(CadApi.CAD_CMD_MOVE); }
+    protected void OnEditRotate() { Execute(CadApi.CAD_CMD_ROTATE); }
+    protected void OnEditScale() { Execute(CadApi.CAD_CMD_SCALE); }
+    protected void OnEditMirror() { Execute(CadApi.CAD_CMD_MIRROR); }
+    protected void OnEditExplode() { Execute(CadApi.CAD_CMD_EXPLODE); }
+    protected void OnEditJoin() { Execute(CadApi.CAD_CMD_JOIN); }
+    protected void OnEditTrim() { Execute(CadApi.CAD_CMD_TRIM); }
+    protected void OnEditExtend() { Execute(CadApi.CAD_CMD_EXTEND); }
+    protected void OnEditFillet() { Execute(CadApi.CAD_CMD_FILLET); }
+    protected void OnEditUnselect() { Execute(CadApi.CAD_CMD_RESET); }
+    protected void OnEditProp() { Execute(CadApi.CAD_CMD_ENTPROP); }
+    protected void OnEditAttrib() { Execute(CadApi.CAD_CMD_ATTEDIT); }
+    protected void OnRepeatLast() { Execute(CadApi.CAD_CMD_REPEAT); }
 
-    protected void OnToolAids() { Execute(956); }
-    protected void OnExportAvshp() { Execute(931); }
+    protected void OnToolAids() { Execute(CadApi.CAD_CMD_DRAFT_AIDS); }
+    protected void OnExportAvshp() { Execute(CadApi.CAD_CMD_EXPORT_AVSHP); }
     /// <summary>
     /// OnToolAvshpLat and OnToolConvert share code 962, and OnToolAvshpInsert and OnToolInsertAvshp
     /// share 941.
     /// </summary>
-    protected void OnToolAvshpLat() { Execute(962); }
-    protected void OnToolAvshpInsert() { Execute(941); }
-    protected void OnToolConvert() { Execute(962); }
-    protected void OnToolInsertAvshp() { Execute(941); }
+    protected void OnToolAvshpLat() { Execute(CadApi.CAD_CMD_LATLONG); }
+    protected void OnToolAvshpInsert() { Execute(CadApi.CAD_CMD_IMPORT_AVSHP); }
+    protected void OnToolConvert() { Execute(CadApi.CAD_CMD_LATLONG); }
+    protected void OnToolInsertAvshp() { Execute(CadApi.CAD_CMD_IMPORT_AVSHP); }
 
-    protected void OnSelectByhandler() { Execute(507); }
-    protected void OnSelectBykey() { Execute(510); }
-    protected void OnSelectBylayer() { Execute(508); }
-    protected void OnSelectBytext() { Execute(509); }
-    protected void OnSelectBypoint() { Execute(501); }
-    protected void OnSelectByrect() { Execute(502); }
-    protected void OnSelectBydist() { Execute(505); }
-    protected void OnSelectBypolygon() { Execute(503); }
-    protected void OnSelectBypolyline() { Execute(504); }
+    protected void OnSelectByhandler() { Execute(CadApi.CAD_CMD_SEL_BYHANDLER); }
+    protected void OnSelectBykey() { Execute(CadApi.CAD_CMD_SEL_BYKEY); }
+    protected void OnSelectBylayer() { Execute(CadApi.CAD_CMD_SEL_BYLAYER); }
+    protected void OnSelectBytext() { Execute(CadApi.CAD_CMD_SEL_BYTEXT); }
+    protected void OnSelectBypoint() { Execute(CadApi.CAD_CMD_SEL_BYPOINT); }
+    protected void OnSelectByrect() { Execute(CadApi.CAD_CMD_SEL_BYRECT); }
+    protected void OnSelectBydist() { Execute(CadApi.CAD_CMD_SEL_BYDIST); }
+    protected void OnSelectBypolygon() { Execute(CadApi.CAD_CMD_SEL_BYPOLYGON); }
+    protected void OnSelectBypolyline() { Execute(CadApi.CAD_CMD_SEL_BYPOLYLINE); }
 
-    protected void OnToolRasterize() { Execute(942); }
-    protected void OnViewOnlycurlayer() { Execute(142); }
+    protected void OnToolRasterize() { Execute(CadApi.CAD_CMD_RASTERIZE); }
+    protected void OnViewOnlycurlayer() { Execute(CadApi.CAD_CMD_SW_VIEW_CURLAYER); }
 
     /// <summary>
     /// This int overload is separate from the public Execute(string); an int argument picks this

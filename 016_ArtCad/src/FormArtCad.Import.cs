@@ -257,7 +257,7 @@ namespace ArtCad
             }
 
             VeCAD.Purge(3);
-            VeCAD.Execute(102);
+            VeCAD.Execute(CadApi.CAD_CMD_ZOOM_EXT);
 
             string layerName = "";
             int layerID = 0;
@@ -403,7 +403,7 @@ namespace ArtCad
 
             VeCAD.Update();
 
-            VeCAD.Execute(102);
+            VeCAD.Execute(CadApi.CAD_CMD_ZOOM_EXT);
         }
 
         private void ExplodeShapes()

@@ -25,7 +25,7 @@ namespace ArtCad
 			// from the same modes the controls show.
 			VeCAD.SnapPutMode(snapModeSaved);	// snap mode is match to display currently
 
-            Execute(411);		// Set Object Snap mode, execute
+            Execute(CadApi.CAD_CMD_SNAP_DLG);		// Set Object Snap mode, execute
 
 			// Everything below is derived from this value and SnapGetOn as they stand after
 			// Execute returns, not from the earlier button states.
