@@ -182,17 +182,17 @@ namespace ArtCad {
         // ProfileLoad returns an int; any non-zero value counts as loaded.
         bool loaded = System.Convert.ToBoolean(VeCAD.ProfileLoad(cadProfile));
         if (loaded) { //get current character quality
-          charQuality = VeCAD.GetParam(5);
+          charQuality = VeCAD.GetParam(CadApi.CAD_GL_CHARQUALITY);
         }
       }
 
       //restore character quality
-      VeCAD.SetParam(5, charQuality);
+      VeCAD.SetParam(CadApi.CAD_GL_CHARQUALITY, charQuality);
 
       // Default drawing extension
       fileExt = ArtCad.Properties.Settings.Default.DefaultFileExtension;
       // Parameter 26 receives the stored default drawing extension.
-      VeCAD.SetParam(26, fileExt);
+      VeCAD.SetParam(CadApi.CAD_GL_FILEEXT, fileExt);
 
 
       //with the new toolbar buttons, we need to set snapping modes separately, else it
@@ -395,7 +395,7 @@ namespace ArtCad {
 
 
       //cache character quality
-      charQuality = VeCAD.GetParam(5);
+      charQuality = VeCAD.GetParam(CadApi.CAD_GL_CHARQUALITY);
       // The profile is saved only when a profile name is set.
       if (cadProfile.Length > 0) {
         VeCAD.ProfileSave(cadProfile);

@@ -144,7 +144,7 @@ namespace ArtCad
 				// skipped.
 				switch (entityType)
 				{
-					case 2: // line
+					case CadApi.CAD_ENT_LINE: // line
 						{
 							double x1 = 0, y1 = 0, z1 = 0;
 							double x2 = 0, y2 = 0, z2 = 0;
@@ -161,12 +161,12 @@ namespace ArtCad
 								l, layerName1));
 							break;
 						}
-					case 4: // arc
+					case CadApi.CAD_ENT_ARC: // arc
 						{
 							int arcType = VeCAD.ArcGetType(vcEntity);
 							// Only arcs whose type is 2 are taken. Angles are converted from
 							// degrees to radians, so 90 becomes π/2.
-							if (arcType == 2)
+							if (arcType == CadApi.CAD_ARC)
 							{
 								DArc3D a = new DArc3D(
 									new DPoint2D((VeCAD.ArcGetCenterX(vcEntity) * scale),
@@ -226,7 +226,7 @@ namespace ArtCad
 				// Type 5 text is exploded three levels deep into lines and arcs. Each exploded
 				// entity is erased right away, and its pieces are read by ID from the first ID
 				// returned plus an offset from 0 up to the count.
-				if (entityType == 5) // text
+				if (entityType == CadApi.CAD_ENT_TEXT) // text
 				{
 					int tStylePtr = 0;
 
@@ -301,7 +301,7 @@ namespace ArtCad
 											entityType = VeCAD.EntityGetType(segmentPtr);
 											switch (entityType)
 											{
-												case 2: // line
+												case CadApi.CAD_ENT_LINE: // line
 													{
 														double x1 = 0, y1 = 0, z1 = 0;
 														double x2 = 0, y2 = 0, z2 = 0;
@@ -315,10 +315,10 @@ namespace ArtCad
 														segmentText.Add(l);
 														break;
 													}
-												case 4: // arc
+												case CadApi.CAD_ENT_ARC: // arc
 													{
 														int arcType = VeCAD.ArcGetType(segmentPtr);
-														if (arcType == 2)
+														if (arcType == CadApi.CAD_ARC)
 														{
 															DArc3D a = new DArc3D(
 																new DPoint2D((double)(VeCAD.ArcGetCenterX(segmentPtr) * scale),
@@ -561,11 +561,11 @@ namespace ArtCad
 
 			// Navigator parameter 4 is the visibility flag, and 0 to 3 are its position and size,
 			// saved for the next session.
-			this.bShowNavigator = (VeCAD.NavGetParam(4) == 1) ? true : false;
-			this.navX = VeCAD.NavGetParam(0);
-			this.navY = VeCAD.NavGetParam(1);
-			this.navWidth = VeCAD.NavGetParam(2);
-			this.navHeight = VeCAD.NavGetParam(3);
+			this.bShowNavigator = (VeCAD.NavGetParam(CadApi.CAD_NAV_EXIST) == 1) ? true : false;
+			this.navX = VeCAD.NavGetParam(CadApi.CAD_NAV_LEFT);
+			this.navY = VeCAD.NavGetParam(CadApi.CAD_NAV_TOP);
+			this.navWidth = VeCAD.NavGetParam(CadApi.CAD_NAV_WIDTH);
+			this.navHeight = VeCAD.NavGetParam(CadApi.CAD_NAV_HEIGHT);
 
 			SaveArtCadSettings();
 		}

@@ -424,14 +424,14 @@ namespace ArtCad
             {
                 id = VeCAD.GetEntityByPtr(ptr);
                 type = VeCAD.EntityGetType(id);
-                if (type == 2)
+                if (type == CadApi.CAD_ENT_LINE)
                 {
                     ptr = VeCAD.SelGetNextPtr(ptr);
                     continue;
                 }
-                if (type == 4)
+                if (type == CadApi.CAD_ENT_ARC)
                 {
-                    if (VeCAD.ArcGetType(id) == 2)
+                    if (VeCAD.ArcGetType(id) == CadApi.CAD_ARC)
                     {
                         ptr = VeCAD.SelGetNextPtr(ptr);
                         continue;
@@ -439,7 +439,7 @@ namespace ArtCad
                 }
                 else
                 {
-                    if (type == 5 || type == 19)
+                    if (type == CadApi.CAD_ENT_TEXT || type == CadApi.CAD_ENT_MTEXT)
                     {
 
                         // Text entities are not exploded. Their IDs are recorded once each in
@@ -481,41 +481,41 @@ namespace ArtCad
             {
                 id = VeCAD.GetEntityByPtr(ptr);
                 type = VeCAD.EntityGetType(id);
-                if (type == 3)
+                if (type == CadApi.CAD_ENT_POLYLINE)
                 {
                     return true;
                 }
-                if (type == 4)
+                if (type == CadApi.CAD_ENT_ARC)
                 {
-                    if (VeCAD.ArcGetType(id) != 2)
+                    if (VeCAD.ArcGetType(id) != CadApi.CAD_ARC)
                     {
                         return true;
                     }
                 }
                 else
                 {
-                    if (type == 5 || type == 19)
+                    if (type == CadApi.CAD_ENT_TEXT || type == CadApi.CAD_ENT_MTEXT)
                     {
                         ptr = VeCAD.SelGetNextPtr(ptr);
                         continue;
                     }
-                    else if (type == 7)
+                    else if (type == CadApi.CAD_ENT_SHAPE)
                     {
                         return true;
                     }
-                    else if (type == 11)
+                    else if (type == CadApi.CAD_ENT_DIM)
                     {
                         return true;
                     }
-                    else if (type == 12)
+                    else if (type == CadApi.CAD_ENT_HATCH)
                     {
                         return true;
                     }
-                    else if (type == 14)
+                    else if (type == CadApi.CAD_ENT_MLINE)
                     {
                         return true;
                     }
-                    else if (type == 18)
+                    else if (type == CadApi.CAD_ENT_RECT)
                     {
                         return true;
                     }

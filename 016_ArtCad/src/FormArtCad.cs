@@ -541,9 +541,9 @@ namespace ArtCad
             // defaults and the parameter settings.
             VeCAD.Registration(VeCadRegistrationCode);
             VeCAD.AccelSetDefault();
-            VeCAD.SetParam(48, 1);
-            VeCAD.SetParam(25, 0);
-            VeCAD.SetParam(30, 0);
+            VeCAD.SetParam(CadApi.CAD_GL_NOACADWARNING, 1);
+            VeCAD.SetParam(CadApi.CAD_GL_ANGUNITS, 0);
+            VeCAD.SetParam(CadApi.CAD_GL_ENUMDELENTS, 0);
         }
 
         /*
