@@ -238,39 +238,39 @@ namespace ArtCad {
       else {
         // Bit per mode: node 1, endpoint 2, midpoint 4, centre 8, nearest 16, intersection 32,
         // perpendicular 64, tangent 128, grip 256. Endpoint plus midpoint alone gives 6.
-        if (ArtCad.Properties.Settings.Default.ObjectSnapEndpoint) snapModeSaved |= 2;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapEndpoint) snapModeSaved |= CadApi.CAD_SNAP_ENDPOINT;
         endPointToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapEndpoint;
         toEndpointToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapEndpoint;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapMidpoint) snapModeSaved |= 4;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapMidpoint) snapModeSaved |= CadApi.CAD_SNAP_MIDPOINT;
         midPointToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapMidpoint;
         toMidpointToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapMidpoint;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapCentre) snapModeSaved |= 8;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapCentre) snapModeSaved |= CadApi.CAD_SNAP_CENTER;
         centreToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapCentre;
         toCentreToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapCentre;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapGrip) snapModeSaved |= 256;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapGrip) snapModeSaved |= CadApi.CAD_SNAP_GRIP;
         gripToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapGrip;
         toGripToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapGrip;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapIntersection) snapModeSaved |= 32;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapIntersection) snapModeSaved |= CadApi.CAD_SNAP_INTER;
         intersectionToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapIntersection;
         toIntersectionToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapIntersection;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapNearest) snapModeSaved |= 16;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapNearest) snapModeSaved |= CadApi.CAD_SNAP_NEAREST;
         nearestToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNearest;
         toNearestToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNearest;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapNode) snapModeSaved |= 1;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapNode) snapModeSaved |= CadApi.CAD_SNAP_NODE;
         pointToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNode;
         toNodeToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapNode;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular) snapModeSaved |= 64;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular) snapModeSaved |= CadApi.CAD_SNAP_PERPEND;
         perpendicularToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular;
         toPerpendicularToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular;
 
-        if (ArtCad.Properties.Settings.Default.ObjectSnapTangent) snapModeSaved |= 128;
+        if (ArtCad.Properties.Settings.Default.ObjectSnapTangent) snapModeSaved |= CadApi.CAD_SNAP_TANGENT;
         tangentToolStripButton.Checked = ArtCad.Properties.Settings.Default.ObjectSnapTangent;
         toTangentToolStripMenuItem.Checked = ArtCad.Properties.Settings.Default.ObjectSnapTangent;
       }
@@ -348,15 +348,15 @@ namespace ArtCad {
       // ObjectSnapAll is true only when all nine bits are set. The single flags are written too,
       // so a later load of the per-mode branch rebuilds the same mask.
       ArtCad.Properties.Settings.Default.ObjectSnapAll = (snapModeSaved == 511);
-      ArtCad.Properties.Settings.Default.ObjectSnapEndpoint = (snapModeSaved & 2) == 2;
-      ArtCad.Properties.Settings.Default.ObjectSnapCentre = (snapModeSaved & 8) == 8;
-      ArtCad.Properties.Settings.Default.ObjectSnapGrip = (snapModeSaved & 256) == 256;
-      ArtCad.Properties.Settings.Default.ObjectSnapIntersection = (snapModeSaved & 32) == 32;
-      ArtCad.Properties.Settings.Default.ObjectSnapMidpoint = (snapModeSaved & 4) == 4;
-      ArtCad.Properties.Settings.Default.ObjectSnapNearest = (snapModeSaved & 16) == 16;
-      ArtCad.Properties.Settings.Default.ObjectSnapNode = (snapModeSaved & 1) == 1;
-      ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular = (snapModeSaved & 64) == 64;
-      ArtCad.Properties.Settings.Default.ObjectSnapTangent = (snapModeSaved & 128) == 128;
+      ArtCad.Properties.Settings.Default.ObjectSnapEndpoint = (snapModeSaved & CadApi.CAD_SNAP_ENDPOINT) == CadApi.CAD_SNAP_ENDPOINT;
+      ArtCad.Properties.Settings.Default.ObjectSnapCentre = (snapModeSaved & CadApi.CAD_SNAP_CENTER) == CadApi.CAD_SNAP_CENTER;
+      ArtCad.Properties.Settings.Default.ObjectSnapGrip = (snapModeSaved & CadApi.CAD_SNAP_GRIP) == CadApi.CAD_SNAP_GRIP;
+      ArtCad.Properties.Settings.Default.ObjectSnapIntersection = (snapModeSaved & CadApi.CAD_SNAP_INTER) == CadApi.CAD_SNAP_INTER;
+      ArtCad.Properties.Settings.Default.ObjectSnapMidpoint = (snapModeSaved & CadApi.CAD_SNAP_MIDPOINT) == CadApi.CAD_SNAP_MIDPOINT;
+      ArtCad.Properties.Settings.Default.ObjectSnapNearest = (snapModeSaved & CadApi.CAD_SNAP_NEAREST) == CadApi.CAD_SNAP_NEAREST;
+      ArtCad.Properties.Settings.Default.ObjectSnapNode = (snapModeSaved & CadApi.CAD_SNAP_NODE) == CadApi.CAD_SNAP_NODE;
+      ArtCad.Properties.Settings.Default.ObjectSnapPerpendicular = (snapModeSaved & CadApi.CAD_SNAP_PERPEND) == CadApi.CAD_SNAP_PERPEND;
+      ArtCad.Properties.Settings.Default.ObjectSnapTangent = (snapModeSaved & CadApi.CAD_SNAP_TANGENT) == CadApi.CAD_SNAP_TANGENT;
 
       ArtCad.Properties.Settings.Default.GridShow = System.Convert.ToBoolean(VeCAD.GridGetShow());
       ArtCad.Properties.Settings.Default.GridSnap = System.Convert.ToBoolean(VeCAD.GridGetSnap());

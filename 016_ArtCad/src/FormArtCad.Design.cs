@@ -38,8 +38,8 @@ namespace ArtCad
             // Bit 128 is the tangent flag in snapModeSaved; other snap bits are kept as they are.
             // The compound |= and &= also write the field, and the outer assignment stores the
             // same value again.
-            this.snapModeSaved = isChecked ? this.snapModeSaved |= 128 :
-                this.snapModeSaved &= ~128;
+            this.snapModeSaved = isChecked ? this.snapModeSaved |= CadApi.CAD_SNAP_TANGENT :
+                this.snapModeSaved &= ~CadApi.CAD_SNAP_TANGENT;
             // The full mask is sent each time, so every snap mode that is on stays on in the
             // drawing component.
             this.VeCAD.SnapPutMode(this.snapModeSaved);
@@ -66,8 +66,8 @@ namespace ArtCad
             this.nearestToolStripButton.CheckedChanged += new EventHandler(nearestToolStripButton_CheckedChanged);
             this.toNearestToolStripMenuItem.CheckedChanged += new EventHandler(nearestToolStripButton_CheckedChanged);
             // Bit 16 controls nearest snap; for example, with mask 128 turning this on gives 144.
-            this.snapModeSaved = isChecked ? this.snapModeSaved |= 16 :
-                snapModeSaved &= ~16;
+            this.snapModeSaved = isChecked ? this.snapModeSaved |= CadApi.CAD_SNAP_NEAREST :
+                snapModeSaved &= ~CadApi.CAD_SNAP_NEAREST;
             this.VeCAD.SnapPutMode(this.snapModeSaved);
         }
         private void gripToolStripButton_CheckedChanged(object sender, EventArgs e)
@@ -93,8 +93,8 @@ namespace ArtCad
             this.toGripToolStripMenuItem.CheckedChanged += new EventHandler(gripToolStripButton_CheckedChanged);
             // Bit 256 controls grip snap and is set or cleared without touching the tangent or
             // nearest bits.
-            this.snapModeSaved = isChecked ? this.snapModeSaved |= 256 :
-                snapModeSaved &= ~256;
+            this.snapModeSaved = isChecked ? this.snapModeSaved |= CadApi.CAD_SNAP_GRIP :
+                snapModeSaved &= ~CadApi.CAD_SNAP_GRIP;
             this.VeCAD.SnapPutMode(this.snapModeSaved);
         }
         /// <summary>

@@ -686,8 +686,8 @@ namespace ArtCad
 			this.toEndpointToolStripMenuItem.CheckedChanged += new System.EventHandler(this.endPointToolStripButton_CheckedChanged);
 
 			snapModeSaved = (bChecked == false) 
-				? (snapModeSaved &= ~2)
-				: (snapModeSaved | 2);
+				? (snapModeSaved &= ~CadApi.CAD_SNAP_ENDPOINT)
+				: (snapModeSaved | CadApi.CAD_SNAP_ENDPOINT);
 
 			VeCAD.SnapPutMode(snapModeSaved);
 		}
@@ -722,8 +722,8 @@ namespace ArtCad
 			this.toMidpointToolStripMenuItem.CheckedChanged += new System.EventHandler(this.midPointToolStripButton_CheckedChanged);
 
 			snapModeSaved = (bChecked == false)
-				? (snapModeSaved &= ~4)
-				: (snapModeSaved | 4);
+				? (snapModeSaved &= ~CadApi.CAD_SNAP_MIDPOINT)
+				: (snapModeSaved | CadApi.CAD_SNAP_MIDPOINT);
 
 			VeCAD.SnapPutMode(snapModeSaved);
 		}
@@ -758,8 +758,8 @@ namespace ArtCad
 			this.toCentreToolStripMenuItem.CheckedChanged += new System.EventHandler(this.centreToolStripButton_CheckedChanged);
 
 			snapModeSaved = (bChecked == false)
-				? (snapModeSaved &= ~8)
-				: (snapModeSaved | 8);
+				? (snapModeSaved &= ~CadApi.CAD_SNAP_CENTER)
+				: (snapModeSaved | CadApi.CAD_SNAP_CENTER);
 
 			VeCAD.SnapPutMode(snapModeSaved);
 		}
@@ -794,8 +794,8 @@ namespace ArtCad
 			this.toNodeToolStripMenuItem.CheckedChanged += new System.EventHandler(this.pointToolStripButton_CheckedChanged);
 
 			snapModeSaved = (bChecked == false)
-				? (snapModeSaved &= ~1)
-				: (snapModeSaved | 1);
+				? (snapModeSaved &= ~CadApi.CAD_SNAP_NODE)
+				: (snapModeSaved | CadApi.CAD_SNAP_NODE);
 
 			VeCAD.SnapPutMode(snapModeSaved);
 		}
@@ -830,8 +830,8 @@ namespace ArtCad
 			this.toIntersectionToolStripMenuItem.CheckedChanged += new System.EventHandler(this.intersectionToolStripButton_CheckedChanged);
 
 			snapModeSaved = (bChecked == false)
-				? (snapModeSaved &= ~32)
-				: (snapModeSaved | 32);
+				? (snapModeSaved &= ~CadApi.CAD_SNAP_INTER)
+				: (snapModeSaved | CadApi.CAD_SNAP_INTER);
 
 			VeCAD.SnapPutMode(snapModeSaved);
 		}
@@ -866,8 +866,8 @@ namespace ArtCad
 			this.toPerpendicularToolStripMenuItem.CheckedChanged += new System.EventHandler(this.perpendicularToolStripButton_CheckedChanged);
 
 			snapModeSaved = (bChecked == false)
-				? (snapModeSaved &= ~64)
-				: (snapModeSaved | 64);
+				? (snapModeSaved &= ~CadApi.CAD_SNAP_PERPEND)
+				: (snapModeSaved | CadApi.CAD_SNAP_PERPEND);
 
 			VeCAD.SnapPutMode(snapModeSaved);
 		} 

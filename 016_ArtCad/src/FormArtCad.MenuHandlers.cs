@@ -75,39 +75,39 @@ namespace ArtCad
             // 4, centre 8, nearest 16, intersection 32, perpendicular 64, tangent 128, grip 256.
             // For example, a mode of 10 (2 + 8) checks only endpoint and centre, on both the
             // buttons and the menu items.
-            Settings.Default.ObjectSnapEndpoint =((snapModeSaved & 2)==0 ? false : true);
+            Settings.Default.ObjectSnapEndpoint =((snapModeSaved & CadApi.CAD_SNAP_ENDPOINT)==0 ? false : true);
 			endPointToolStripButton.Checked = Settings.Default.ObjectSnapEndpoint;
 			toEndpointToolStripMenuItem.Checked = Settings.Default.ObjectSnapEndpoint;
 
-			Settings.Default.ObjectSnapMidpoint = ((snapModeSaved & 4) == 0 ? false : true);
+			Settings.Default.ObjectSnapMidpoint = ((snapModeSaved & CadApi.CAD_SNAP_MIDPOINT) == 0 ? false : true);
 			midPointToolStripButton.Checked = Settings.Default.ObjectSnapMidpoint;
 			toMidpointToolStripMenuItem.Checked = Settings.Default.ObjectSnapMidpoint;
 
-			Settings.Default.ObjectSnapCentre = ((snapModeSaved & 8) == 0 ? false : true);
+			Settings.Default.ObjectSnapCentre = ((snapModeSaved & CadApi.CAD_SNAP_CENTER) == 0 ? false : true);
 			centreToolStripButton.Checked = Settings.Default.ObjectSnapCentre;
 			toCentreToolStripMenuItem.Checked = Settings.Default.ObjectSnapCentre;
 
-			Settings.Default.ObjectSnapGrip = ((snapModeSaved & 256) == 0 ? false : true);
+			Settings.Default.ObjectSnapGrip = ((snapModeSaved & CadApi.CAD_SNAP_GRIP) == 0 ? false : true);
 			gripToolStripButton.Checked = Settings.Default.ObjectSnapGrip;
 			toGripToolStripMenuItem.Checked = Settings.Default.ObjectSnapGrip;
 
-            Settings.Default.ObjectSnapIntersection = ((snapModeSaved & 32) == 0 ? false : true);
+            Settings.Default.ObjectSnapIntersection = ((snapModeSaved & CadApi.CAD_SNAP_INTER) == 0 ? false : true);
 			intersectionToolStripButton.Checked = Settings.Default.ObjectSnapIntersection;
 			toIntersectionToolStripMenuItem.Checked = Settings.Default.ObjectSnapIntersection;
 
-            Settings.Default.ObjectSnapNearest = ((snapModeSaved & 16) == 0 ? false : true);
+            Settings.Default.ObjectSnapNearest = ((snapModeSaved & CadApi.CAD_SNAP_NEAREST) == 0 ? false : true);
             nearestToolStripButton.Checked = Settings.Default.ObjectSnapNearest;
 			toNearestToolStripMenuItem.Checked = Settings.Default.ObjectSnapNearest;
 
-			Settings.Default.ObjectSnapNode = ((snapModeSaved & 1) == 0 ? false : true);
+			Settings.Default.ObjectSnapNode = ((snapModeSaved & CadApi.CAD_SNAP_NODE) == 0 ? false : true);
 			pointToolStripButton.Checked = Settings.Default.ObjectSnapNode;
 			toNodeToolStripMenuItem.Checked = Settings.Default.ObjectSnapNode;
 
-            Settings.Default.ObjectSnapPerpendicular = ((snapModeSaved & 64) == 0 ? false : true);
+            Settings.Default.ObjectSnapPerpendicular = ((snapModeSaved & CadApi.CAD_SNAP_PERPEND) == 0 ? false : true);
             perpendicularToolStripButton.Checked = Settings.Default.ObjectSnapPerpendicular;
 			toPerpendicularToolStripMenuItem.Checked = Settings.Default.ObjectSnapPerpendicular;
 			
-			Settings.Default.ObjectSnapTangent = ((snapModeSaved & 128) == 0 ? false : true);
+			Settings.Default.ObjectSnapTangent = ((snapModeSaved & CadApi.CAD_SNAP_TANGENT) == 0 ? false : true);
 			tangentToolStripButton.Checked = Settings.Default.ObjectSnapTangent;
 			toTangentToolStripMenuItem.Checked = Settings.Default.ObjectSnapTangent;
 			
