@@ -16,19 +16,19 @@ namespace RalbeTec
         /// <summary>
         /// Левая граница (включена ли в интервал?)
         /// </summary>
-        private bool lowerInclusive2;
+        private bool lowerInclusive;
         /// <summary>
         /// Правая граница (включена ли в интервал?)
         /// </summary>
-        private bool upperInclusive2;
+        private bool upperInclusive;
         /// <summary>
         /// Левая граница интервала
         /// </summary>
-        private T lowerBound2;
+        private T lowerBound;
         /// <summary>
         /// Правая граница интервала
         /// </summary>
-        private T upperBound2;
+        private T upperBound;
 
         /// <summary>
         /// Инициализирует экземпляр интервала
@@ -39,42 +39,42 @@ namespace RalbeTec
         /// <param name="upperBoundInclusive">Правая граница включена в интервал?</param>
         public Interval(T lowerBound, bool lowerBoundInclusive, T upperBound, bool upperBoundInclusive)
         {
-            lowerBound2 = lowerBound;
-            lowerInclusive2 = lowerBoundInclusive;
-            upperBound2 = upperBound;
-            upperInclusive2 = upperBoundInclusive;
+            this.lowerBound = lowerBound;
+            lowerInclusive = lowerBoundInclusive;
+            this.upperBound = upperBound;
+            upperInclusive = upperBoundInclusive;
         }
         /// <summary>
         /// Левая граница включена?
         /// </summary>
         public bool LowerBoundInclusive
         {
-            get { return lowerInclusive2; }
-            set { lowerInclusive2 = value; }
+            get { return lowerInclusive; }
+            set { lowerInclusive = value; }
         }
         /// <summary>
         /// Правая граница включена?
         /// </summary>
         public bool UpperBoundInclusive
         {
-            get { return upperInclusive2; }
-            set { upperInclusive2 = value; }
+            get { return upperInclusive; }
+            set { upperInclusive = value; }
         }
         /// <summary>
         /// Левая граница
         /// </summary>
         public T LowerBound
         {
-            get { return lowerBound2; }
-            set { lowerBound2 = value; }
+            get { return lowerBound; }
+            set { lowerBound = value; }
         }
         /// <summary>
         /// Правая граница
         /// </summary>
         public T UpperBound
         {
-            get { return upperBound2; }
-            set { upperBound2 = value; }
+            get { return upperBound; }
+            set { upperBound = value; }
         }
         /// <summary>
         /// Есть ли в интервале хоть одно значение?
@@ -86,11 +86,11 @@ namespace RalbeTec
             // CompareTo returning 0. For a value type T, default(Interval<T>), and so
             // EmptyInterval, has two equal default bounds with both ends open, and counts as
             // empty.
-            if (!object.Equals((object)this.upperBound2, (object)this.lowerBound2))
+            if (!object.Equals((object)this.upperBound, (object)this.lowerBound))
                 return false;
-            if (!this.upperInclusive2)
+            if (!this.upperInclusive)
                 return true;
-            return !this.lowerInclusive2;
+            return !this.lowerInclusive;
         }
 
         /// <summary>
@@ -107,39 +107,39 @@ namespace RalbeTec
             if (i1.IsEmpty() || i2.IsEmpty())
                 return Interval<T>.EmptyInterval;
             Interval<T> interval = new Interval<T>();
-            if (i2.lowerBound2.CompareTo((object)i1.lowerBound2) > 0)
+            if (i2.lowerBound.CompareTo((object)i1.lowerBound) > 0)
             {
-                interval.lowerBound2 = i2.lowerBound2;
-                interval.lowerInclusive2 = i2.lowerInclusive2;
+                interval.lowerBound = i2.lowerBound;
+                interval.lowerInclusive = i2.lowerInclusive;
             }
-            else if (i2.lowerBound2.Equals((object)i1.lowerBound2))
+            else if (i2.lowerBound.Equals((object)i1.lowerBound))
             {
-                interval.lowerBound2 = i2.lowerBound2;
-                interval.lowerInclusive2 = i2.lowerInclusive2 && i1.lowerInclusive2;
+                interval.lowerBound = i2.lowerBound;
+                interval.lowerInclusive = i2.lowerInclusive && i1.lowerInclusive;
             }
             else
             {
-                interval.lowerBound2 = i1.lowerBound2;
-                interval.lowerInclusive2 = i1.lowerInclusive2;
+                interval.lowerBound = i1.lowerBound;
+                interval.lowerInclusive = i1.lowerInclusive;
             }
 
-            if (i2.upperBound2.CompareTo((object)i1.upperBound2) < 0)
+            if (i2.upperBound.CompareTo((object)i1.upperBound) < 0)
             {
-                interval.upperBound2 = i2.upperBound2;
-                interval.upperInclusive2 = i2.upperInclusive2;
+                interval.upperBound = i2.upperBound;
+                interval.upperInclusive = i2.upperInclusive;
             }
-            else if (i2.upperBound2.Equals((object)i1.upperBound2))
+            else if (i2.upperBound.Equals((object)i1.upperBound))
             {
-                interval.upperBound2 = i2.upperBound2;
-                interval.upperInclusive2 = i2.upperInclusive2 && i1.upperInclusive2;
+                interval.upperBound = i2.upperBound;
+                interval.upperInclusive = i2.upperInclusive && i1.upperInclusive;
             }
             else
             {
-                interval.upperBound2 = i1.upperBound2;
-                interval.upperInclusive2 = i1.upperInclusive2;
+                interval.upperBound = i1.upperBound;
+                interval.upperInclusive = i1.upperInclusive;
             }
             // Crossed bounds, or a single point with an open end, collapse to EmptyInterval.
-            if (interval.upperBound2.CompareTo((object)interval.lowerBound2) < 0 || interval.upperBound2.Equals((object)interval.lowerBound2) && (!interval.upperInclusive2 || !interval.lowerInclusive2))
+            if (interval.upperBound.CompareTo((object)interval.lowerBound) < 0 || interval.upperBound.Equals((object)interval.lowerBound) && (!interval.upperInclusive || !interval.lowerInclusive))
                 return Interval<T>.EmptyInterval;
             return interval;
         }
@@ -157,7 +157,7 @@ namespace RalbeTec
                 return i2.IsEmpty();
             if (i2.IsEmpty())
                 return false;
-            return i1.upperInclusive2 == i2.upperInclusive2 && i1.lowerInclusive2 == i2.lowerInclusive2 && (i1.lowerBound2.Equals((object)i2.lowerBound2) && i1.upperBound2.Equals((object)i2.upperBound2));
+            return i1.upperInclusive == i2.upperInclusive && i1.lowerInclusive == i2.lowerInclusive && (i1.lowerBound.Equals((object)i2.lowerBound) && i1.upperBound.Equals((object)i2.upperBound));
         }
         /// <summary>
         /// Сравнивает интервалы на наличии различий между ними
@@ -190,15 +190,15 @@ namespace RalbeTec
                 return "[X - Empty Interval - X]";
             StringBuilder str = new StringBuilder();
             // Brackets follow the flags alone, since T carries no notion of infinity.
-            if (!lowerInclusive2)
+            if (!lowerInclusive)
                 str.Append('(');
             else
                 str.Append('[');
             // Bounds are printed through their own ToString.
-            str.Append((object)lowerBound2);
+            str.Append((object)lowerBound);
             str.Append(" , ");
-            str.Append((object)upperBound2);
-            if (!upperInclusive2)
+            str.Append((object)upperBound);
+            if (!upperInclusive)
                 str.Append(')');
             else
                 str.Append(']');
