@@ -86,7 +86,7 @@ namespace RalbeTec
             // CompareTo returning 0. For a value type T, default(Interval<T>), and so
             // EmptyInterval, has two equal default bounds with both ends open, and counts as
             // empty.
-            if (!object.Equals((object)this.upperBound, (object)this.lowerBound))
+            if (!object.Equals(this.upperBound, this.lowerBound))
                 return false;
             if (!this.upperInclusive)
                 return true;
@@ -107,12 +107,12 @@ namespace RalbeTec
             if (i1.IsEmpty() || i2.IsEmpty())
                 return Interval<T>.EmptyInterval;
             Interval<T> interval = new Interval<T>();
-            if (i2.lowerBound.CompareTo((object)i1.lowerBound) > 0)
+            if (i2.lowerBound.CompareTo(i1.lowerBound) > 0)
             {
                 interval.lowerBound = i2.lowerBound;
                 interval.lowerInclusive = i2.lowerInclusive;
             }
-            else if (i2.lowerBound.Equals((object)i1.lowerBound))
+            else if (i2.lowerBound.Equals(i1.lowerBound))
             {
                 interval.lowerBound = i2.lowerBound;
                 interval.lowerInclusive = i2.lowerInclusive && i1.lowerInclusive;
@@ -123,12 +123,12 @@ namespace RalbeTec
                 interval.lowerInclusive = i1.lowerInclusive;
             }
 
-            if (i2.upperBound.CompareTo((object)i1.upperBound) < 0)
+            if (i2.upperBound.CompareTo(i1.upperBound) < 0)
             {
                 interval.upperBound = i2.upperBound;
                 interval.upperInclusive = i2.upperInclusive;
             }
-            else if (i2.upperBound.Equals((object)i1.upperBound))
+            else if (i2.upperBound.Equals(i1.upperBound))
             {
                 interval.upperBound = i2.upperBound;
                 interval.upperInclusive = i2.upperInclusive && i1.upperInclusive;
@@ -139,7 +139,7 @@ namespace RalbeTec
                 interval.upperInclusive = i1.upperInclusive;
             }
             // Crossed bounds, or a single point with an open end, collapse to EmptyInterval.
-            if (interval.upperBound.CompareTo((object)interval.lowerBound) < 0 || interval.upperBound.Equals((object)interval.lowerBound) && (!interval.upperInclusive || !interval.lowerInclusive))
+            if (interval.upperBound.CompareTo(interval.lowerBound) < 0 || interval.upperBound.Equals(interval.lowerBound) && (!interval.upperInclusive || !interval.lowerInclusive))
                 return Interval<T>.EmptyInterval;
             return interval;
         }
@@ -157,7 +157,7 @@ namespace RalbeTec
                 return i2.IsEmpty();
             if (i2.IsEmpty())
                 return false;
-            return i1.upperInclusive == i2.upperInclusive && i1.lowerInclusive == i2.lowerInclusive && (i1.lowerBound.Equals((object)i2.lowerBound) && i1.upperBound.Equals((object)i2.upperBound));
+            return i1.upperInclusive == i2.upperInclusive && i1.lowerInclusive == i2.lowerInclusive && (i1.lowerBound.Equals(i2.lowerBound) && i1.upperBound.Equals(i2.upperBound));
         }
         /// <summary>
         /// Сравнивает интервалы на наличии различий между ними
@@ -195,9 +195,9 @@ namespace RalbeTec
             else
                 str.Append('[');
             // Bounds are printed through their own ToString.
-            str.Append((object)lowerBound);
+            str.Append(lowerBound);
             str.Append(" , ");
-            str.Append((object)upperBound);
+            str.Append(upperBound);
             if (!upperInclusive)
                 str.Append(')');
             else
