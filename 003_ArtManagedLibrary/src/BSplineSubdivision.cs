@@ -13,27 +13,27 @@ internal static class BSplineSubdivision
 		checked
 		{
 			// Snapping lets the exact 0.0 and 1.0 tests below work.
-			List<double> list = new List<double>();
-			int num = knots.Count - 1;
-			for (int i = 0; i <= num; i++)
+			List<double> snappedKnots = new List<double>();
+			int lastKnotIndex = knots.Count - 1;
+			for (int i = 0; i <= lastKnotIndex; i++)
 			{
 				if (Math.Abs(knots[i]) < DataTools.Methods.PrecisionTolerance)
 				{
-					list.Add(0.0);
+					snappedKnots.Add(0.0);
 				}
 				else if (Math.Abs(1.0 - knots[i]) < DataTools.Methods.PrecisionTolerance)
 				{
-					list.Add(1.0);
+					snappedKnots.Add(1.0);
 				}
 				else
 				{
-					list.Add(knots[i]);
+					snappedKnots.Add(knots[i]);
 				}
 			}
-			double alpha = list[0];
-			double alpha2 = list[list.Count - 1];
-			double num2 = alpha2 - alpha;
-			if (num2 == 0.0)
+			double knotStart = snappedKnots[0];
+			double knotEnd = snappedKnots[snappedKnots.Count - 1];
+			double knotSpan = knotEnd - knotStart;
+			if (knotSpan == 0.0)
 			{
 				return new List<DSegment2D>
 				{
@@ -41,29 +41,29 @@ internal static class BSplineSubdivision
 				};
 			}
 			// For example, knots 2,2,3,4,4 become 0,0,0.5,1,1.
-			List<double> list2 = new List<double>();
-			list2.Add(0.0);
-			int num3 = list.Count - 2;
-			for (int i = 1; i <= num3; i++)
+			List<double> normalizedKnots = new List<double>();
+			normalizedKnots.Add(0.0);
+			int lastInnerKnotIndex = snappedKnots.Count - 2;
+			for (int i = 1; i <= lastInnerKnotIndex; i++)
 			{
-				list2.Add((list[i] - alpha) / num2);
+				normalizedKnots.Add((snappedKnots[i] - knotStart) / knotSpan);
 			}
-			list2.Add(1.0);
-			knots = list2;
-			double num4 = 0.0;
-			int num5 = controlPoints.Count - 2;
-			for (int i = 0; i <= num5; i++)
+			normalizedKnots.Add(1.0);
+			knots = normalizedKnots;
+			double polygonLength = 0.0;
+			int lastSpanIndex = controlPoints.Count - 2;
+			for (int i = 0; i <= lastSpanIndex; i++)
 			{
-				num4 += controlPoints[i + 1].Minus(controlPoints[i]).Length;
+				polygonLength += controlPoints[i + 1].Minus(controlPoints[i]).Length;
 			}
-			// list3 is a stack of pending parameters; list4[j] is the point of list3[j] for j <
-			// list3.Count, and later points are final.
-			List<double> list3 = new List<double>();
-			List<DPoint2D> list4 = new List<DPoint2D>();
-			list4.Add(new DPoint2D(controlPoints[0]));
-			list3.Add(0.0);
-			int num6 = knots.Count - 1;
-			for (int i = 0; i <= num6; i++)
+			// parameters is a stack of pending parameters; points[j] is the point of parameters[j]
+			// for j < parameters.Count, and later points are final.
+			List<double> parameters = new List<double>();
+			List<DPoint2D> points = new List<DPoint2D>();
+			points.Add(new DPoint2D(controlPoints[0]));
+			parameters.Add(0.0);
+			int lastNormalizedKnotIndex = knots.Count - 1;
+			for (int i = 0; i <= lastNormalizedKnotIndex; i++)
 			{
 				if (knots[i] != 0.0)
 				{
@@ -71,47 +71,47 @@ internal static class BSplineSubdivision
 					{
 						break;
 					}
-					list4.Add(new DPoint2D(BSplineSubdivision.EvaluatePoint(degree, knots[i], knots, controlPoints, weights)));
-					list3.Add(knots[i]);
+					points.Add(new DPoint2D(BSplineSubdivision.EvaluatePoint(degree, knots[i], knots, controlPoints, weights)));
+					parameters.Add(knots[i]);
 				}
 			}
-			list4.Add(new DPoint2D(controlPoints[controlPoints.Count - 1]));
-			list3.Add(knots[knots.Count - 1]);
-			while (list3.Count > 1)
+			points.Add(new DPoint2D(controlPoints[controlPoints.Count - 1]));
+			parameters.Add(knots[knots.Count - 1]);
+			while (parameters.Count > 1)
 			{
 				// The last knot is 1, so this is span times polygon length: 0.005 × 10 = 0.05
 				// passes a tolerance of 0.1.
-				if ((list3[list3.Count - 1] - list3[list3.Count - 2]) / knots[knots.Count - 1] * num4 < tolerance)
+				if ((parameters[parameters.Count - 1] - parameters[parameters.Count - 2]) / knots[knots.Count - 1] * polygonLength < tolerance)
 				{
-					list3.RemoveAt(list3.Count - 1);
+					parameters.RemoveAt(parameters.Count - 1);
 				}
 				else
 				{
-					double num7 = (list3[list3.Count - 1] + list3[list3.Count - 2]) / 2.0;
-					DPoint2D dpoint2D = new DPoint2D(BSplineSubdivision.EvaluatePoint(degree, num7, knots, controlPoints, weights));
+					double midParameter = (parameters[parameters.Count - 1] + parameters[parameters.Count - 2]) / 2.0;
+					DPoint2D midPoint = new DPoint2D(BSplineSubdivision.EvaluatePoint(degree, midParameter, knots, controlPoints, weights));
 					// This places the midpoint between the span's two end points, which the chord
 					// below joins.
-					list4.Insert(list3.Count - 1, dpoint2D);
-					double num8 = CydeDor.Methods.MinDistance2D(new DLine2D(list4[list3.Count - 2], list4[list3.Count]), dpoint2D);
-					if (num8 < tolerance)
+					points.Insert(parameters.Count - 1, midPoint);
+					double chordDistance = CydeDor.Methods.MinDistance2D(new DLine2D(points[parameters.Count - 2], points[parameters.Count]), midPoint);
+					if (chordDistance < tolerance)
 					{
-						list3.RemoveAt(list3.Count - 1);
+						parameters.RemoveAt(parameters.Count - 1);
 					}
 					else
 					{
 						// Each split halves a span, so with a positive tolerance the length test
 						// ends the loop.
-						list3.Insert(list3.Count - 1, num7);
+						parameters.Insert(parameters.Count - 1, midParameter);
 					}
 				}
 			}
-			List<DSegment2D> list5 = new List<DSegment2D>();
-			int num9 = list4.Count - 2;
-			for (int i = 0; i <= num9; i++)
+			List<DSegment2D> chords = new List<DSegment2D>();
+			int lastChordIndex = points.Count - 2;
+			for (int i = 0; i <= lastChordIndex; i++)
 			{
-				list5.Add(new DLine2D(list4[i], list4[i + 1]));
+				chords.Add(new DLine2D(points[i], points[i + 1]));
 			}
-			return list5;
+			return chords;
 		}
 	}
 
@@ -124,34 +124,34 @@ internal static class BSplineSubdivision
 		{
 			if (weights.Count > 0)
 			{
-				double num = 0.0;
-				int num2 = controlPoints.Count - 1;
-				for (int i = 0; i <= num2; i++)
+				double weightSum = 0.0;
+				int lastWeightIndex = controlPoints.Count - 1;
+				for (int i = 0; i <= lastWeightIndex; i++)
 				{
-					num += weights[i] * BSplineSubdivision.BasisFunction(degree, i, t, knots);
+					weightSum += weights[i] * BSplineSubdivision.BasisFunction(degree, i, t, knots);
 				}
-				Vector2D vector2D = default(Vector2D);
-				int num3 = controlPoints.Count - 1;
-				for (int i = 0; i <= num3; i++)
+				Vector2D sum = default(Vector2D);
+				int lastPointIndex = controlPoints.Count - 1;
+				for (int i = 0; i <= lastPointIndex; i++)
 				{
-					Vector2D vector2D2 = controlPoints[i];
-					vector2D = vector2D.Plus(vector2D2.Times(weights[i] * BSplineSubdivision.BasisFunction(degree, i, t, knots)));
+					Vector2D controlPoint = controlPoints[i];
+					sum = sum.Plus(controlPoint.Times(weights[i] * BSplineSubdivision.BasisFunction(degree, i, t, knots)));
 				}
-				if (num != 0.0)
+				if (weightSum != 0.0)
 				{
-					return vector2D.Divide(num);
+					return sum.Divide(weightSum);
 				}
-				return vector2D;
+				return sum;
 			}
 			else
 			{
-				Vector2D vector2D = default(Vector2D);
-				int num4 = controlPoints.Count - 1;
-				for (int i = 0; i <= num4; i++)
+				Vector2D sum = default(Vector2D);
+				int lastPointIndex = controlPoints.Count - 1;
+				for (int i = 0; i <= lastPointIndex; i++)
 				{
-					vector2D = vector2D.Plus(controlPoints[i].Times(BSplineSubdivision.BasisFunction(degree, i, t, knots)));
+					sum = sum.Plus(controlPoints[i].Times(BSplineSubdivision.BasisFunction(degree, i, t, knots)));
 				}
-				return vector2D;
+				return sum;
 			}
 		}
 	}
@@ -175,32 +175,32 @@ internal static class BSplineSubdivision
 				}
 				return result;
 			}
-			double num = BSplineSubdivision.BasisFunction(degree - 1, index, t, knots);
-			double num2 = BSplineSubdivision.BasisFunction(degree - 1, index + 1, t, knots);
+			double lowerBasis = BSplineSubdivision.BasisFunction(degree - 1, index, t, knots);
+			double upperBasis = BSplineSubdivision.BasisFunction(degree - 1, index + 1, t, knots);
 			// Cox–de Boor recursion; equal knots give a zero coefficient instead of 0/0.
-			return ((num == 0.0) ? 0.0 : (BSplineSubdivision.LeftCoefficient(degree, index, t, knots) * num)) + ((num2 == 0.0) ? 0.0 : (BSplineSubdivision.RightCoefficient(degree, index + 1, t, knots) * num2));
+			return ((lowerBasis == 0.0) ? 0.0 : (BSplineSubdivision.LeftCoefficient(degree, index, t, knots) * lowerBasis)) + ((upperBasis == 0.0) ? 0.0 : (BSplineSubdivision.RightCoefficient(degree, index + 1, t, knots) * upperBasis));
 		}
 	}
 
 	private static double LeftCoefficient(int degree, int index, double t, IList<double> knots)
 	{
-		double num = knots[index];
-		double num2 = knots[unchecked(index + degree)];
-		if (num == num2)
+		double startKnot = knots[index];
+		double endKnot = knots[unchecked(index + degree)];
+		if (startKnot == endKnot)
 		{
 			return 0.0;
 		}
-		return (t - num) / (num2 - num);
+		return (t - startKnot) / (endKnot - startKnot);
 	}
 
 	private static double RightCoefficient(int degree, int index, double t, IList<double> knots)
 	{
-		double num = knots[index];
-		double num2 = knots[unchecked(index + degree)];
-		if (num == num2)
+		double startKnot = knots[index];
+		double endKnot = knots[unchecked(index + degree)];
+		if (startKnot == endKnot)
 		{
 			return 0.0;
 		}
-		return (num2 - t) / (num2 - num);
+		return (endKnot - t) / (endKnot - startKnot);
 	}
 }
