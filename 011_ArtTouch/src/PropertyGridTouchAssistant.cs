@@ -119,8 +119,8 @@ namespace ArtTouch
                         {
                             // The collection is rebuilt from the keyboard text through a
                             // constructor that takes one value.
-                            object obj = Activator.CreateInstance(type, kb.Value);
-                            e.NewSelection.PropertyDescriptor.SetValue(target, obj);
+                            object collection = Activator.CreateInstance(type, kb.Value);
+                            e.NewSelection.PropertyDescriptor.SetValue(target, collection);
                             info.Invoke(propertyGrid, new object[] { e.NewSelection, oldValue });
                         }
                     }
@@ -352,8 +352,8 @@ namespace ArtTouch
         {
             Type type = typeof(PropertyGrid);
             System.Reflection.FieldInfo fieldInfo = type.GetField("gridView", BindingFlags.NonPublic | BindingFlags.Instance);
-            object obj = fieldInfo.GetValue(propertyGrid);
-            object returnValue = obj.GetType().InvokeMember("GetAllGridEntries", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod, null, obj, null);
+            object gridView = fieldInfo.GetValue(propertyGrid);
+            object returnValue = gridView.GetType().InvokeMember("GetAllGridEntries", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod, null, gridView, null);
             return (GridItemCollection)returnValue;
         }
 
