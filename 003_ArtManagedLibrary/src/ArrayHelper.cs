@@ -13,11 +13,9 @@ internal static class ArrayHelper
 			{
 				throw new ArgumentNullException();
 			}
-			T[] array = items;
-			if (array.Length != 0)
+			if (items.Length != 0)
 			{
-				T[] array2 = items;
-				return array2[0];
+				return items[0];
 			}
 			return default(T);
 		}
