@@ -21,7 +21,7 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 	{
 		InitializeComponent();
 
-		LeafNodeContextMenuPopup += foo;
+		LeafNodeContextMenuPopup += BuildLeafNodeContextMenu;
 
 		_oEditedToolTypes = editedToolTypes;
 
@@ -50,20 +50,20 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 		// nothing selected.
 		string sSelectedToolType = saToolTypes[1];
 
-		DynListInput howdy = new DynListInput();
-		howdy.Text = "Choose the type of the tool that you're making.";
+		DynListInput toolTypeChooser = new DynListInput();
+		toolTypeChooser.Text = "Choose the type of the tool that you're making.";
 
 		foreach (string sToolType in saToolTypes)
-			howdy.ListBoxMember.Items.Add(sToolType);
+			toolTypeChooser.ListBoxMember.Items.Add(sToolType);
 
-		if (howdy.ShowDialog() == DialogResult.OK)
-			sSelectedToolType = (string)howdy.ListBoxMember.SelectedItem;
+		if (toolTypeChooser.ShowDialog() == DialogResult.OK)
+			sSelectedToolType = (string)toolTypeChooser.ListBoxMember.SelectedItem;
 		else
 			return;
 
-		List<ToolParameter> newNewToolParameterList = new List<ToolParameter>();
-		newNewToolParameterList.Add(new ToolParameter(ToolParameter.ToolName));
-		newNewToolParameterList.Add(new ToolParameter(ToolParameter.ToolNumber));
+		List<ToolParameter> newToolParameterList = new List<ToolParameter>();
+		newToolParameterList.Add(new ToolParameter(ToolParameter.ToolName));
+		newToolParameterList.Add(new ToolParameter(ToolParameter.ToolNumber));
 
 		// A null or one-character choice keeps only the name and number parameters.
 		if (sSelectedToolType != null && sSelectedToolType.Length > 1)
@@ -73,94 +73,94 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 			switch (sSelectedToolType.Substring(0, 2))
 			{
 				case "La":
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.Depth));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ZFeedRate));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.MaxZFeedRate));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.Dwell));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.SpindleSpeed));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.NumberOfPasses));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ContinuousSpiral));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.Overburn));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.Depth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ZFeedRate));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.MaxZFeedRate));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.Dwell));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.SpindleSpeed));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.NumberOfPasses));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ContinuousSpiral));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.Overburn));
 					// Index 11 is Overburn only because of the eleven adds before it (name 0,
 					// number 1, cut width 2 ... continuous spiral 10). Inserting a parameter above
 					// it shifts the target.
-					newNewToolParameterList[11].DisplayName = "Single-Line Overburn";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.RampLeadin));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ReverseDirection));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadin));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.SharpCorners));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.MaxCornerLength));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.PrepierceOffset));
+					newToolParameterList[11].DisplayName = "Single-Line Overburn";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.RampLeadin));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ReverseDirection));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadin));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.SharpCorners));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.MaxCornerLength));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.PrepierceOffset));
 					break;
 				case "Pl":
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ArcVolts));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.PierceDelay));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.PierceHeight));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.Overburn));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadin));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.SharpCorners));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.MaxCornerLength));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.PrepierceOffset));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ArcVolts));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.PierceDelay));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.PierceHeight));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.Overburn));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadin));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.SharpCorners));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.MaxCornerLength));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.PrepierceOffset));
 					break;
 				case "Wa":
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
 					// Fixed indices in this case follow insertion order: 2 cut width, 7 spindle
 					// speed, 8 passes, 9 redraw height.
-					newNewToolParameterList[2].DisplayName = "Kerf Width";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.Depth));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ZFeedRate));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.MaxZFeedRate));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.Dwell));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.SpindleSpeed));
-					newNewToolParameterList[7].DisplayName = "Cutting Speed";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.NumberOfPasses));
-					newNewToolParameterList[8].DisplayName = "Number of Cutting Passes";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.RedrawHeight));
-					newNewToolParameterList[9].DisplayName = "Initial Purge";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.PrepierceOffset));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.IsDrillingTool));
+					newToolParameterList[2].DisplayName = "Kerf Width";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.Depth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ZFeedRate));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.MaxZFeedRate));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.Dwell));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.SpindleSpeed));
+					newToolParameterList[7].DisplayName = "Cutting Speed";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.NumberOfPasses));
+					newToolParameterList[8].DisplayName = "Number of Cutting Passes";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.RedrawHeight));
+					newToolParameterList[9].DisplayName = "Initial Purge";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.PrepierceOffset));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.IsDrillingTool));
 					break;
 				case "Ro":
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
-					newNewToolParameterList[2].DisplayName = "Cutter Diameter";
-					newNewToolParameterList[2].Description = "The diameter of the rotating roundhouse cutter, where the syringe punch will be placed";
-					newNewToolParameterList[2].CanHaveDefault = true;
-					newNewToolParameterList[2].DefaultD = 3;
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.TextWidthRatio));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ExtraSpaces));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.PrinterText));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
+					newToolParameterList[2].DisplayName = "Cutter Diameter";
+					newToolParameterList[2].Description = "The diameter of the rotating roundhouse cutter, where the syringe punch will be placed";
+					newToolParameterList[2].CanHaveDefault = true;
+					newToolParameterList[2].DefaultD = 3;
+					newToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.TextWidthRatio));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ExtraSpaces));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.PrinterText));
 					break;
 				case "Th":
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.CutWidth));
 					// Count - 1 always targets the parameter just added, so this case is
 					// unaffected by reordering.
-					newNewToolParameterList[newNewToolParameterList.Count - 1].DisplayName = "Tool Diameter";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.StartDepth));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.FinishDepth));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ThreadPitch));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ThreadCutInDepthAtTop));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ThreadHasTaper));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ThreadCutInDepthAtBottom));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ThreadTaperAngle));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
-					newNewToolParameterList[newNewToolParameterList.Count - 1].DisplayName = "Cutting Speed";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.SpindleSpeed));
-					newNewToolParameterList[newNewToolParameterList.Count - 1].DisplayName = "Cutter Speed";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.HasRightHandThread));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.CutOutsideMill));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.ReverseDirection));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.TopToBottom));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.NumberOfPasses));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.MaxDepthPerPass));
-					newNewToolParameterList[newNewToolParameterList.Count - 1].DisplayName = "Minimum Depth per Pass";
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadin));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadout));
-					newNewToolParameterList.Add(new ToolParameter(ToolParameter.IsThreadMillingTool));
+					newToolParameterList[newToolParameterList.Count - 1].DisplayName = "Tool Diameter";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.StartDepth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.FinishDepth));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ThreadPitch));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ThreadCutInDepthAtTop));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ThreadHasTaper));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ThreadCutInDepthAtBottom));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ThreadTaperAngle));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.XYFeedRate));
+					newToolParameterList[newToolParameterList.Count - 1].DisplayName = "Cutting Speed";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.SpindleSpeed));
+					newToolParameterList[newToolParameterList.Count - 1].DisplayName = "Cutter Speed";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.HasRightHandThread));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.CutOutsideMill));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.ReverseDirection));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.TopToBottom));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.NumberOfPasses));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.MaxDepthPerPass));
+					newToolParameterList[newToolParameterList.Count - 1].DisplayName = "Minimum Depth per Pass";
+					newToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadin));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.HasLeadout));
+					newToolParameterList.Add(new ToolParameter(ToolParameter.IsThreadMillingTool));
 					break;
 			}
 		}
@@ -169,7 +169,7 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 		// Shared by the closures below, so created or added parameters keep numbering after the
 		// defaults and sort below them.
 		int i = 1;
-		foreach (ToolParameter otp in newNewToolParameterList)
+		foreach (ToolParameter otp in newToolParameterList)
 		{
 			otp.SequenceNumber = i++;
 			otp.ParameterChanged += delegate { editor.RefreshPropertyGrid(); };
@@ -188,7 +188,7 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 		{
 			return ((ToolParameter)editor.Table[a]).SequenceNumber.CompareTo(((ToolParameter)editor.Table[b]).SequenceNumber);
 		};
-		foreach (ToolParameter otp in newNewToolParameterList)
+		foreach (ToolParameter otp in newToolParameterList)
 			editor.Table.Add(otp.Name, new ToolParameter(otp));
 		editor.RefreshList();
 
@@ -198,8 +198,8 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 		foreach (FieldInfo oField in typeof(ToolParameter).GetFields(BindingFlags.Static | BindingFlags.Public))
 			if (oField.FieldType == typeof(ToolParameter))
 			{
-				ToolParameter oCoiledEel = (ToolParameter)oField.GetValue(null);
-				oAllTemplates.Add(oCoiledEel.Name, oCoiledEel);
+				ToolParameter otpField = (ToolParameter)oField.GetValue(null);
+				oAllTemplates.Add(otpField.Name, otpField);
 			}
 
 		editor.AddButtonPressed += delegate(object sender2, CancelEventArgs e2)
@@ -256,12 +256,12 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 			if (editor.CancelPressed)
 				return;
 
-			List<ToolParameter> oBigListOTP = new List<ToolParameter>();
-			foreach (object objectPPKThanOBIWan in editor.Table.Values)
-				oBigListOTP.Add((ToolParameter)objectPPKThanOBIWan);
+			List<ToolParameter> oEditedParameters = new List<ToolParameter>();
+			foreach (object oTableValue in editor.Table.Values)
+				oEditedParameters.Add((ToolParameter)oTableValue);
 
 			// Retrieve warnings.
-			IList<string> warnings = ToolTypeBuilder.GenerateWarnings(oBigListOTP);
+			IList<string> warnings = ToolTypeBuilder.GenerateWarnings(oEditedParameters);
 
 			if (warnings.Count > 0)
 			{
@@ -298,11 +298,11 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 			DynStringInput oName = new DynStringInput();
 			oName.ErrorMessage = "A tool type with the name that you specified already exists.";
 			oName.Text = "What do you want to name this new tool type?";
-			oName.Validating += delegate(object sender4, CancelEventArgs argh)
+			oName.Validating += delegate(object sender4, CancelEventArgs e4)
 			{
 				// sender is this dialog, so a name already in its table is rejected and
 				// ErrorMessage applies.
-				argh.Cancel = ((DynPropertyEditorList)sender).Table.ContainsKey(oName.Value);
+				e4.Cancel = ((DynPropertyEditorList)sender).Table.ContainsKey(oName.Value);
 			};
 			oName.ShowDialog();
 
@@ -310,14 +310,14 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 			{
 				string sToolName = oName.Value;
 
-				List<ToolParameter> oBigListOTP = new List<ToolParameter>();
-				foreach (object objectPPKThanOBIWan in editor.Table.Values)
-					oBigListOTP.Add((ToolParameter)objectPPKThanOBIWan);
+				List<ToolParameter> oEditedParameters = new List<ToolParameter>();
+				foreach (object oTableValue in editor.Table.Values)
+					oEditedParameters.Add((ToolParameter)oTableValue);
 
 				DynPropertyEditorList oOwner = sender as DynPropertyEditorList;
 				// Stored as List<ToolParameter>; the context menu handler casts to that exact
 				// type.
-				oOwner.Table.Add(sToolName, oBigListOTP);
+				oOwner.Table.Add(sToolName, oEditedParameters);
 				oOwner.RefreshList();
 			}
 		}
@@ -331,8 +331,8 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 	/// </summary>
 	private string GenerateEditableToolInformation()
 	{
-		StringBuilder ohYES = new StringBuilder();
-		List<KeyValuePair<string, IList<ToolParameter>>> cgrGeneratorDataBeingProcessed
+		StringBuilder information = new StringBuilder();
+		List<KeyValuePair<string, IList<ToolParameter>>> processedTemplates
 			= new List<KeyValuePair<string, IList<ToolParameter>>>();
 
 		foreach (KeyValuePair<string, object> kvpToolType in this.Table)
@@ -343,20 +343,20 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 			if (oCurrentToolTemplate == null)
 				continue;
 
-			foreach (KeyValuePair<string, IList<ToolParameter>> kvpToolTemplateAwoo
-				in cgrGeneratorDataBeingProcessed)
+			foreach (KeyValuePair<string, IList<ToolParameter>> kvpProcessedTemplate
+				in processedTemplates)
 			{
-				if (ToolTypeBuilder.EquivalentTemplates(oCurrentToolTemplate, kvpToolTemplateAwoo.Value))
+				if (ToolTypeBuilder.EquivalentTemplates(oCurrentToolTemplate, kvpProcessedTemplate.Value))
 				{	// lol warning o.o
-					ohYES.Append(String.Format("Tool type '{0}' is very similar in function to tool type '{1}' but is not exactly the same.", kvpToolType.Key, kvpToolTemplateAwoo.Key));
-					ohYES.Append(Environment.NewLine);
+					information.Append(String.Format("Tool type '{0}' is very similar in function to tool type '{1}' but is not exactly the same.", kvpToolType.Key, kvpProcessedTemplate.Key));
+					information.Append(Environment.NewLine);
 				}
 			}
 
-			cgrGeneratorDataBeingProcessed.Add(new KeyValuePair<string,IList<ToolParameter>>(kvpToolType.Key, oCurrentToolTemplate));
+			processedTemplates.Add(new KeyValuePair<string,IList<ToolParameter>>(kvpToolType.Key, oCurrentToolTemplate));
 		}
 
-		return ohYES.ToString();
+		return information.ToString();
 	}
 
 	void ToolTypesEditor_Load(object sender, EventArgs e)
@@ -368,14 +368,14 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 	/// Builds a node's context menu on its first popup only. A menu that already has items is left
 	/// as is. The node text must be a key in the table.
 	/// </summary>
-	private void foo(TreeNode noo)
+	private void BuildLeafNodeContextMenu(TreeNode node)
 	{
-		if (noo.ContextMenu.MenuItems.Count == 0)
+		if (node.ContextMenu.MenuItems.Count == 0)
 		{	// context menu not yet created for node, so lets do that!
-			string sTP = noo.Text;
+			string sTP = node.Text;
 			// Captured once here; the edit below writes back into this same list instance.
 			List<ToolParameter> oTemplate = (List<ToolParameter>)this.Table[sTP];
-			noo.ContextMenu.MenuItems.Add("View/Edit...", delegate
+			node.ContextMenu.MenuItems.Add("View/Edit...", delegate
 			{
 				int i = 1;
 				DynPropertyEditorList editor = new DynPropertyEditorList();
@@ -410,8 +410,8 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 				foreach (FieldInfo oField in typeof(ToolParameter).GetFields(BindingFlags.Static | BindingFlags.Public))
 					if (oField.FieldType == typeof(ToolParameter))
 					{
-						ToolParameter oCoiledEel = (ToolParameter)oField.GetValue(null);
-						oAllTemplates.Add(oCoiledEel.Name, oCoiledEel);
+						ToolParameter otpField = (ToolParameter)oField.GetValue(null);
+						oAllTemplates.Add(otpField.Name, otpField);
 					}
 				editor.AddButtonPressed += delegate(object sender2, CancelEventArgs e2)
 				{
@@ -453,12 +453,12 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 					if (editor.CancelPressed)
 						return;
 
-					List<ToolParameter> oBigListOTP = new List<ToolParameter>();
-					foreach (object objectPPKThanOBIWan in editor.Table.Values)
-						oBigListOTP.Add((ToolParameter)objectPPKThanOBIWan);
+					List<ToolParameter> oEditedParameters = new List<ToolParameter>();
+					foreach (object oTableValue in editor.Table.Values)
+						oEditedParameters.Add((ToolParameter)oTableValue);
 
 					// Retrieve warnings.
-					IList<string> warnings = ToolTypeBuilder.GenerateWarnings(oBigListOTP);
+					IList<string> warnings = ToolTypeBuilder.GenerateWarnings(oEditedParameters);
 
 					if (warnings.Count > 0)
 					{
@@ -487,8 +487,8 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 					// Cleared and refilled in place, so any other holder of this list sees the
 					// edited parameters.
 					oTemplate.Clear();
-					foreach (object objectPPKThanOBIWan in editor.Table.Values)
-						oTemplate.Add((ToolParameter)objectPPKThanOBIWan);
+					foreach (object oTableValue in editor.Table.Values)
+						oTemplate.Add((ToolParameter)oTableValue);
 
 					Table[sTP] = oTemplate;
 
@@ -544,9 +544,9 @@ public sealed class ToolTypeEditor : DynPropertyEditorList
 			if (oTablePair == null)
 				return o;
 
-			Type oFuck = ToolTypeBuilder.GenerateToolType(oTablePair, true, 1);
+			Type oToolType = ToolTypeBuilder.GenerateToolType(oTablePair, true, 1);
 
-			return Activator.CreateInstance(oFuck);
+			return Activator.CreateInstance(oToolType);
 		};
 		this.AddButtonPressed += new EventHandler<CancelEventArgs>(this.ToolTypesEditor_AddButtonPressed);
 		base.ResumeLayout(false);
