@@ -178,11 +178,11 @@ namespace Setup
             {
                 DirectorySecurity dir = System.IO.Directory.GetAccessControl(commonAppPath);
                 // The rule is granted to Authenticated Users.
-                SecurityIdentifier allEveryone = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);
+                SecurityIdentifier authenticatedUsers = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);
                 const FileSystemRights fsRights = FileSystemRights.Modify | FileSystemRights.Synchronize;
                 // The inheritance flags carry the rule to files and subfolders created later, as
                 // well as to the folder itself.
-                FileSystemAccessRule rule = new FileSystemAccessRule(allEveryone, fsRights, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
+                FileSystemAccessRule rule = new FileSystemAccessRule(authenticatedUsers, fsRights, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
                 dir.AddAccessRule(rule);
                 // Failures here are ignored and installation continues without the extra rights.
                 System.IO.Directory.SetAccessControl(commonAppPath, dir);
