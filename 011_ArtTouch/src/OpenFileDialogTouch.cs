@@ -140,8 +140,7 @@ namespace ArtTouch
                 else
                     FileListView.SelectionMode = SelectionMode.One;
 
-                DialogResult dr = base.ShowDialog();
-                return dr;
+                return base.ShowDialog();
             }
         }
     }

@@ -60,8 +60,7 @@ namespace ArtTouch
             if (useTouch)
             {
                 // In touch mode the owner window is not passed on.
-                DialogResult result = base.ShowDialog();
-                return result;
+                return base.ShowDialog();
             }
             else
             {
