@@ -1793,8 +1793,7 @@ namespace ArtManagedLibrary
 		public static IList<AnnotatedGeometricData> SortAndProcessCutOrder(IList<KeyValuePair<Entity, int>> cutOrderList, int sheetNumber)
 		{
 			IEnumerable<AnnotatedToolpath> toolpaths = ExtractOutputData(cutOrderList);
-			IList<AnnotatedGeometricData> sorted = new List<AnnotatedGeometricData>(SortData(GenerateGeometricData(toolpaths, Globals.GetWorkSheetMaterial(sheetNumber).Thickness)));
-			return sorted;
+			return new List<AnnotatedGeometricData>(SortData(GenerateGeometricData(toolpaths, Globals.GetWorkSheetMaterial(sheetNumber).Thickness)));
 		}
 
 		public static IEnumerable<AnnotatedToolpath> ExtractOutputData(IList<KeyValuePair<Entity, int>> cutOrderList)
@@ -1839,8 +1838,7 @@ namespace ArtManagedLibrary
 				}
 				lastGCode = currentPP.mdlGCode.Next;
 			}
-			IList<string> lines = macroHelper.ParseMultilineString(currentPP.ToolSeqEvents.GetCodeBlock(GetToolType(outputObject), postEvent));
-			return lines;
+			return macroHelper.ParseMultilineString(currentPP.ToolSeqEvents.GetCodeBlock(GetToolType(outputObject), postEvent));
 		}
 
 		/// <summary>
