@@ -263,7 +263,7 @@ namespace ArtManagedLibrary {
 
 			int comments = 0, maxComments = 0;
 			StringBuilder commandBuilder = new StringBuilder(command);
-			int st = 0;
+			int commentStart = 0;
 			// Scan for parenthesised comments. Outside comments, a quote toggles quoted mode and a
 			// backslash skips the next character. Parentheses inside quotes are ignored. Nesting
 			// depth is tracked so only the outermost comment is blanked.
@@ -282,7 +282,7 @@ namespace ArtManagedLibrary {
 						if (!withinQuotes) {
 							++comments;
 							if (comments == 1)
-								st = i;
+								commentStart = i;
 							if (comments > maxComments)
 								maxComments = comments;
 						}
@@ -294,7 +294,7 @@ namespace ArtManagedLibrary {
 								// Comments are overwritten with spaces rather than removed, so
 								// indices in commandBuilder stay aligned with command during the
 								// scan.
-								for (int j = st; j <= i; ++j)
+								for (int j = commentStart; j <= i; ++j)
 									commandBuilder[j] = ' ';
 							} else if (comments < 0) {
 								CNCCommand result = new CNCCommand();
@@ -308,7 +308,7 @@ namespace ArtManagedLibrary {
 			if (commandBuilder != null) {
 				// An unclosed '(' drops everything from its position to the end of the line.
 				if (comments > 0)
-					commandBuilder.Length = st;
+					commandBuilder.Length = commentStart;
 				// Runs backwards so each removal does not shift characters not yet visited. For
 				// example, "G01 (a) X1" becomes "G01 X1".
 				for (int i = commandBuilder.Length - 1; i > 0; --i)

@@ -469,9 +469,9 @@ namespace ArtManagedLibrary {
 
         // A line without '_' makes Substring throw ArgumentOutOfRangeException. Section names
         // cannot contain '_', while names after it may.
-        int _ = line.IndexOf('_');
-        key = line.Substring(0, _);
-        value = line.Substring(_ + 1);
+        int underscoreIndex = line.IndexOf('_');
+        key = line.Substring(0, underscoreIndex);
+        value = line.Substring(underscoreIndex + 1);
         line = (string)value;
 
         value = string.Empty;
@@ -480,12 +480,12 @@ namespace ArtManagedLibrary {
 
           List<string> subLine = new List<string>();
           for (++i; i < lines.Length; i++) {
-            string _line = lines[i];
+            string blockLine = lines[i];
             // The block ends at a line reading exactly section_name). Blank lines inside it are
             // dropped, and with no such line the block runs to the end of the file.
-            if (_line == key + "_" + line + ")") break;
-            if (_line == string.Empty) continue;
-            subLine.Add(_line);
+            if (blockLine == key + "_" + line + ")") break;
+            if (blockLine == string.Empty) continue;
+            subLine.Add(blockLine);
           }
 
           value = subLine.ToArray();
