@@ -143,7 +143,7 @@ namespace ArtTouch
 
 			// Filter parts come in text|pattern pairs, e.g. "JPEG|*.jpg;*.jpeg" gives one entry;
 			// stepping by 2 over an even count keeps i + 1 in range.
-			for (int i = 0; i < MathX(sAllFilter.Length, 2); i += 2)
+			for (int i = 0; i < RoundDownToMultiple(sAllFilter.Length, 2); i += 2)
 			{
 				var sFilterText = sAllFilter[i];
 				var sFilterValue = sAllFilter[i + 1];
@@ -216,7 +216,7 @@ namespace ArtTouch
 		/// Rounds a down to a multiple of b, so a filter string with an odd number of parts drops
 		/// its unpaired last part: 5 parts give 4, that is two text/pattern pairs.
 		/// </summary>
-		private int MathX(int a, int b)
+		private int RoundDownToMultiple(int a, int b)
 		{
 			//-------------------//Round mod//-------------------//
 			int r = a % b; a = a - r;
