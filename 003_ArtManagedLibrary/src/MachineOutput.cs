@@ -761,9 +761,9 @@ namespace ArtManagedLibrary
 		/// </summary>
 		private static AnnotatedGeometricData GenerateToolpathData(AnnotatedToolpath annotatedToolpath, double materialThickness)
 		{
-			AnnotatedGeometricData data2;
+			AnnotatedGeometricData data;
 
-			data2 = new AnnotatedGeometricData()
+			data = new AnnotatedGeometricData()
 			{
 				ExternalShapeID = annotatedToolpath.ExternalShapeID,
 				IsExternal = annotatedToolpath.IsExternal,
@@ -773,27 +773,27 @@ namespace ArtManagedLibrary
 				ToolpathIndex = annotatedToolpath.ToolpathIndex,
 				LayerName = new string( annotatedToolpath.LayerName.ToCharArray() )
 			};
-			foreach (IList<DSegment2D> linearPath in data2.Path)
+			foreach (IList<DSegment2D> linearPath in data.Path)
 			{
 				ChangePointsToLineSegments(linearPath);
 			}
-			LinearToolPath linearPath2 = annotatedToolpath.ToolPath as LinearToolPath;
+			LinearToolPath linearToolpath = annotatedToolpath.ToolPath as LinearToolPath;
 			ArtDataSet.Engraving engravingPath;
-			if (linearPath2 == null)
+			if (linearToolpath == null)
 			{
 				engravingPath = annotatedToolpath.ToolPath as ArtDataSet.Engraving;
 				if (engravingPath == null)
 				{
 					throw new InvalidOperationException("Unsupported toolpath type encountered while compiling output.");
 				}
-				data2.EngravingStrategy = engravingPath.Strategy;
+				data.EngravingStrategy = engravingPath.Strategy;
 			}
 			else
 			{
-				data2.ToolpathingStrategy = linearPath2.Strategy;
+				data.ToolpathingStrategy = linearToolpath.Strategy;
 			}
 
-			return data2;
+			return data;
 		}
 
 		/// <summary>
