@@ -1766,9 +1766,9 @@ namespace ArtManagedLibrary {
         serializer.Serialize(stream, this);
         stream.Seek(0, SeekOrigin.Begin);
 
-        var nObj = (PostProcessorSettings)serializer.Deserialize(stream);
-        nObj.AllocateModals();
-        return nObj;
+        var copy = (PostProcessorSettings)serializer.Deserialize(stream);
+        copy.AllocateModals();
+        return copy;
       }
     }
   }
