@@ -14,14 +14,14 @@ using Microsoft.DirectX.Direct3D;
 namespace ArtControlLibrary.DisplayComponent.DXDisplay
 {
     /// <summary>
-    /// The fields, small methods and events the built ART3DX files (9, 2.2, 3.2, 4.2, 5.2, DirectX,
-    /// 6.2, 7) use but no file declares. Where one member stands under several names (the files
+    /// The fields, small methods and events the built ART3DX files (Fields, Properties, DataBuild,
+    /// VertexBuffers, RenderAndProjection, DirectX, EntityLines, SceneDrawing) use but no file declares. Where one member stands under several names (the files
     /// come from different builds), the other names are forwards onto one store, so every file
     /// reads and writes the same state (rename map in the README).
     /// </summary>
     public partial class ART3DX
     {
-        /// <summary>A segment of the cut-order path (ART3DX.9.cs keeps a list of them, unused).</summary>
+        /// <summary>A segment of the cut-order path (ART3DX.Fields.cs keeps a list of them, unused).</summary>
         private class i
         {
         }

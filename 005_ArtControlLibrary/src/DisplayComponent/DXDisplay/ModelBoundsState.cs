@@ -50,7 +50,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
     }
 
     /// <summary>
-    /// The same holder under the name ART3DX.9.cs gives it.
+    /// The same holder under the name ART3DX.Fields.cs gives it.
     /// </summary>
     internal class n : ModelBoundsState
     {

@@ -7,7 +7,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
     {
         Deep = 0,
         Shallow = 1,
-        // A plain repaint (FormDisplay), and the frame painted when the queued tasks are done (ART3DX.9).
+        // A plain repaint (FormDisplay), and the frame painted when the queued tasks are done (ART3DX.Fields.cs).
         Paint = 2,
         END = 3,
     }

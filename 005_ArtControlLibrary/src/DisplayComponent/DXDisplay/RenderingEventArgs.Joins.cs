@@ -11,7 +11,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         }
 
         /// <summary>
-        /// The render mode the frame is drawn with (ART3DX.7.cs reads it).
+        /// The render mode the frame is drawn with (ART3DX.SceneDrawing.cs reads it).
         /// </summary>
         public RenderEnum RenderType
         {
