@@ -600,7 +600,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         public List<CutOrderData> m_cutOrderList;
         List<CutOrderData> m_CutOrderSave;
 
-        private List<i> m_CutOrderSegments;
+        private List<CutOrderSegment> m_CutOrderSegments;
 
         private List<StartPointData> m_StartPoints;
         [EditorBrowsable(EditorBrowsableState.Never),

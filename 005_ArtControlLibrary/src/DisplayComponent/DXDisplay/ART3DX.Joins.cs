@@ -22,7 +22,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
     public partial class ART3DX
     {
         /// <summary>A segment of the cut-order path (ART3DX.Fields.cs keeps a list of them, unused).</summary>
-        private class i
+        private class CutOrderSegment
         {
         }
 
