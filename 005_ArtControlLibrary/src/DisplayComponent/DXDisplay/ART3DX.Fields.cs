@@ -217,7 +217,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         /// </summary>
         private bool m_FirstFrame = true;
         private object m_RenderLock = new object();
-        private n m_DrawingPartScaledBounds = new n((CydeDor.Bounds)null, true);
+        private ModelBoundsState m_DrawingPartScaledBounds = new ModelBoundsState((CydeDor.Bounds)null, true);
         /// <summary>
         /// Both times start when the control is built, so any interval measured before the first
         /// render or update counts from construction.

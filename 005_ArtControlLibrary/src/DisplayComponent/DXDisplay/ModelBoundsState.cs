@@ -48,15 +48,4 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             return m_Bounds == null ? null : new Bounds(m_Bounds);
         }
     }
-
-    /// <summary>
-    /// The same holder under the name ART3DX.Fields.cs gives it.
-    /// </summary>
-    internal class n : ModelBoundsState
-    {
-        public n(Bounds bounds, bool captured)
-            : base(bounds, captured)
-        {
-        }
-    }
 }
