@@ -39,18 +39,18 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 // Half the device's maximum primitive count, less 2, is kept as the per-batch
                 // limit. For example, a maximum of 1000000 gives 499998.
                 gw = (int)(pGraphicsInfos.WindowedSettings.Capabilities.MaxPrimitiveCount / 2) - 2;
-                fw = new VertexBufferDictionary(pGraphicsInfos.WindowedSettings.Capabilities);
+                m_VertexBuffers = new VertexBufferDictionary(pGraphicsInfos.WindowedSettings.Capabilities);
                 // Both dictionaries start with a list for worksheet 1 and use the same projection
                 // handler. fx is the one the background build writes into.
-                fw.AddNewLineSegmentList(Globals.GetWorkSheetName(1));
-                fw.Project += new ProjectionTransformation(Project);
+                m_VertexBuffers.AddNewLineSegmentList(Globals.GetWorkSheetName(1));
+                m_VertexBuffers.Project += new ProjectionTransformation(Project);
                 fx = new VertexBufferDictionary(pGraphicsInfos.WindowedSettings.Capabilities);
                 fx.AddNewLineSegmentList(Globals.GetWorkSheetName(1));
                 fx.Project += new ProjectionTransformation(Project);
                 m_DeviceType = pGraphicsInfos.WindowedSettings.DeviceType;
                 m_pDevice = new Device(pGraphicsInfos.WindowedSettings.AdapterOrdinal,
                    m_DeviceType,
-                   gg,
+                   form_Control,
                    createFlags,
                    presentParams
                    );
@@ -74,19 +74,19 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         {
             
             // Set pointer to the primary rendering window
-            gg = pTargetControl;
-            m_pParentForm = gg.FindForm();
-            gh = m_pParentForm.IsMdiChild ? m_pParentForm.MdiParent : m_pParentForm;
+            form_Control = pTargetControl;
+            m_pParentForm = form_Control.FindForm();
+            form_ParentForm = m_pParentForm.IsMdiChild ? m_pParentForm.MdiParent : m_pParentForm;
             // Initialize Graphics subsystem using the specified options
-            gd.Initialize(true, DeviceType.Hardware, gg);
+            m_pGraphics.Initialize(true, DeviceType.Hardware, form_Control);
             // A hardware device is tried first. The reference rasterizer is used only if that
             // fails, and if the reference device also fails, setup stops before any events are
             // hooked.
-            if (!CreateThisDevice(gd))
+            if (!CreateThisDevice(m_pGraphics))
             {
                 MessageBoxEx.Show(Globals.MdiParent, "Trying to use REF device -- slow.", "Create Device");
-                gd.Initialize(true, DeviceType.Reference, gg);
-                if (!CreateThisDevice(gd))
+                m_pGraphics.Initialize(true, DeviceType.Reference, form_Control);
+                if (!CreateThisDevice(m_pGraphics))
                 {
                     MessageBoxEx.Show(Globals.MdiParent, "Cannot create device -- launch aborted."
                         + Environment.NewLine + "Please contact the ART Team.", "Create Device");
@@ -114,7 +114,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             };
             // Create and initialis the current view - based on the
             // options that we have previously determined
-            m_CurrentView = new ARTView(this, gg, m_pTimeDelta);
+            m_CurrentView = new ARTView(this, form_Control, m_pTimeDelta);
             if (m_CurrentView == null) return false;
             m_CurrentView.CameraPosition = new Vector3(CameraPositionX, CameraPositionY, CameraPositionZ);
             if (it != null) it(this, null);
@@ -208,7 +208,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         /// <summary>
         /// Background worker body. The argument must be a boxed float. Line data for every entity,
-        /// the cut order markers and the highlighted paths are written to fx, iy and gf, which the
+        /// the cut order markers and the highlighted paths are written to fx, m_CutOrderSave and gf, which the
         /// completion handler later copies onto the UI side.
         /// </summary>
         private void BuildVertexData(object a, DoWorkEventArgs e)
@@ -224,30 +224,30 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
            // Cancellation is checked before each costly stage and once per entity, so a newer
            // request can abort this build quickly.
-           if (!id.CancellationPending)
+           if (!m_BW.CancellationPending)
            {
               // Build vertex buffers
               fx.Clear();
 
-              iy = new List<CutOrderData>();
+              m_CutOrderSave = new List<CutOrderData>();
 
               gf = new Dictionary<int, Dictionary<string, List<Vector3>>>();
-              if (fv.Count > 0)
+              if (database.Count > 0)
               {
                  Bounds extent = null;
-                 foreach (Entity elt in fv.Entities)
+                 foreach (Entity elt in database.Entities)
                  {
                     entity = elt;
                     // We check the flag every loop to see if it's OK to abort processing.
-                    if (id.CancellationPending)
+                    if (m_BW.CancellationPending)
                     {
                        e.Cancel = true;
                        return;
                     }
-                    GeneratePrimitivePathDataForDX(entity, fv.IsSelected(entity), maxToleranceToifferDistance);
+                    GeneratePrimitivePathDataForDX(entity, database.IsSelected(entity), maxToleranceToifferDistance);
                     // Only selected entities widen the extent. An entity whose Bounds is null is
                     // skipped, except as the very first one, where extent starts out null anyway.
-                    if (fv.IsSelected(entity))
+                    if (database.IsSelected(entity))
                     {
                        if (extent == null)
                        {
@@ -263,7 +263,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                  e.Result = new ModelBoundsState(extent, false, maxToleranceToifferDistance);
                  ij = new ModelBoundsState(extent, true, maxToleranceToifferDistance);
 
-                 if (id.CancellationPending)
+                 if (m_BW.CancellationPending)
                  {
                     e.Cancel = true;
                     return;
@@ -271,10 +271,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
                  // Build the cut order data we need to render
                  int iCutOrder = 1;
-                 foreach (System.Collections.Generic.KeyValuePair<Entity, int> entry in fv.CutOrder)
+                 foreach (System.Collections.Generic.KeyValuePair<Entity, int> entry in database.CutOrder)
                  {
                     // We check the flag every loop to see if it's OK to abort processing.
-                    if (id.CancellationPending)
+                    if (m_BW.CancellationPending)
                     {
                        e.Cancel = true;
                        return;
@@ -293,21 +293,21 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                           co.TextColour = Globals.ColorExternalShape;
                           co.WorkSheet = entry.Key.SheetNumber;
                           co.Layer = entry.Key.Layer;
-                          iy.Add(co);
+                          m_CutOrderSave.Add(co);
                        }
                     }
                  }
 
                  if (ShowHighlightedPaths)
                  {
-                    if (id.CancellationPending)
+                    if (m_BW.CancellationPending)
                     {
                        e.Cancel = true;
                        return;
                     }
-                    ja = m_HighlightedToolPathEntity;
-                    iz = m_HighlightedToolPath;
-                    GenerateHighlightedToolPathDataForDX(ja, iz, maxToleranceToifferDistance);
+                    m_HighlightedToolPathEntitySave = m_HighlightedToolPathEntity;
+                    m_HighlightedToolPathSave = m_HighlightedToolPath;
+                    GenerateHighlightedToolPathDataForDX(m_HighlightedToolPathEntitySave, m_HighlightedToolPathSave, maxToleranceToifferDistance);
                     // This return only ends the worker early; the result was already set above.
                     return;
                  }
@@ -399,9 +399,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                        VertexBuffers.Remove(worksheet);
                     }
                  }
-                    m_cutOrderList = new List<CutOrderData>(iy);
-                 ge = new Dictionary<int, Dictionary<string, List<Vector3>>>(gf);
-                 if (fv.Count > 0)
+                    m_cutOrderList = new List<CutOrderData>(m_CutOrderSave);
+                 mesh_pointsDictionary = new Dictionary<int, Dictionary<string, List<Vector3>>>(gf);
+                 if (database.Count > 0)
                  {
 
                     // The buffers built in the background (fx) replace the matching entries in
@@ -426,9 +426,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         {
                             Globals.ShowSelectionInformation(0, 0, 0);
                         }
-                        m_cutOrderList = new List<CutOrderData>(iy);
+                        m_cutOrderList = new List<CutOrderData>(m_CutOrderSave);
                     LineSegmentList workSheetSegments = VertexBuffers[Globals.GetWorkSheetName(Globals.WorkSheet)];
-                    if (workSheetSegments.Count > 0 || ic.Count > 0)
+                    if (workSheetSegments.Count > 0 || m_MeshCoordinates.Count > 0)
                     {
                        if (workSheetSegments.Count > 0)
                        {
@@ -439,7 +439,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                           workSheetSegments.ComputeBoundingSphere(out gz, out ha);
                           go = true;
                        }
-                       if (ic.Count > 0)
+                       if (m_MeshCoordinates.Count > 0)
                        {
                           Vector3 centre = new Vector3();
                           float radius = 0;
@@ -451,7 +451,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                           }
                           LineSegmentList selectionSegments = VertexBuffers["__SELECTION__"];
 
-                          foreach (KeyValuePair<Mesh, MeshCoord> entry in ic)
+                          foreach (KeyValuePair<Mesh, MeshCoord> entry in m_MeshCoordinates)
                           {
                              // adj is rebuilt for each mesh so that its single entry carries the
                              // vertex count of that mesh for the lock call.
@@ -551,8 +551,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                           if (elt.Key == ("__HIGHLIGHTED__") || elt.Key == ("__HIGHLIGHTED_OFFSET__"))
                              VertexBuffers.Add(elt.Key, new LineSegmentList(VertexBuffers, elt.Value));
                        }
-                       m_HighlightedToolPathEntity = ja;
-                       m_HighlightedToolPath = iz;
+                       m_HighlightedToolPathEntity = m_HighlightedToolPathEntitySave;
+                       m_HighlightedToolPath = m_HighlightedToolPathSave;
                     }
                  }
                  else
@@ -568,11 +568,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     il = DateTime.Now;
                  }
 
-                 if (ix != null)
+                 if (m_RefreshModules != null)
                  {
                     try
                     {
-                       ix(this, new RefreshModuleEventArgs(m_pDevice, fv.LayerSetDictionary.Values));
+                       m_RefreshModules(this, new RefreshModuleEventArgs(m_pDevice, database.LayerSetDictionary.Values));
                     }
                     catch
                     {
@@ -673,7 +673,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
            }
            // The current node scale factor is passed as a boxed float, which BuildVertexData casts
            // back.
-           id.RunWorkerAsync(m_CurrentView.SelRectNodeScaleFactor);
+           m_BW.RunWorkerAsync(m_CurrentView.SelRectNodeScaleFactor);
         }
         #endregion
     }

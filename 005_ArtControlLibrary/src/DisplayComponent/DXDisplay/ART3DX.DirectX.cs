@@ -26,12 +26,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 		public StartPointData HighlightStartPoint(int X, int Y) {
 			if (StartPoints == null)
 				return null;
-			// ga is reset on every call, so a miss clears the highlight.
-			ga = -1;
+			// m_StartPointHighlightIndex is reset on every call, so a miss clears the highlight.
+			m_StartPointHighlightIndex = -1;
 			int currIndex = 0;
 			float minDist = 0;
 			foreach (StartPointData dt in StartPoints) {
-				if (dt.WorkSheet == Globals.WorkSheet && fv.LayerSet.ContainsKey(dt.Layer) && fv.LayerSet[dt.Layer].Visible) {
+				if (dt.WorkSheet == Globals.WorkSheet && database.LayerSet.ContainsKey(dt.Layer) && database.LayerSet[dt.Layer].Visible) {
 					VectorPair vp = new VectorPair();
 					vp.xreal = (float)dt.X;
 					vp.yreal = (float)dt.Y;
@@ -48,7 +48,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 
 					float dist = (x * x) + (y * y);
 					// dist is a squared pixel distance, so 100 means a 10-pixel radius. Points
-					// outside it still advance currIndex so that ga stays an index into
+					// outside it still advance currIndex so that m_StartPointHighlightIndex stays an index into
 					// StartPoints.
 					if (dist > 100) {
 						currIndex++;
@@ -56,28 +56,28 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 					}
 					// The first point inside the radius seeds minDist; after that only a strictly
 					// closer point replaces it, so on a tie the earlier point wins.
-					if (ga >= 0) {
+					if (m_StartPointHighlightIndex >= 0) {
 						if (dist < minDist) {
 							minDist = dist;
-							ga = currIndex;
+							m_StartPointHighlightIndex = currIndex;
 						}
 					} else {
 						minDist = dist;
-						ga = currIndex;
+						m_StartPointHighlightIndex = currIndex;
 					}
 				}
 				// Points on other worksheets or hidden layers are counted here too, keeping
 				// currIndex aligned with StartPoints.
 				currIndex++;
 			}
-			// gb holds the previous result; the marker data is flagged for rebuild only when the
+			// m_PreviousStartPointIndex holds the previous result; the marker data is flagged for rebuild only when the
 			// highlighted point changes, not on every mouse move.
-			if (gb != ga) {
-				gb = ga;
+			if (m_PreviousStartPointIndex != m_StartPointHighlightIndex) {
+				m_PreviousStartPointIndex = m_StartPointHighlightIndex;
 				StartPointMarkersDataChanged = true;
 			}
-			if (ga >= 0)
-				return StartPoints[ga];
+			if (m_StartPointHighlightIndex >= 0)
+				return StartPoints[m_StartPointHighlightIndex];
 			else
 				return null;
 		}
@@ -102,19 +102,19 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			if (DrawDragLine) {
 				UpdateDragLine();
 				try {
-					m_pVertexBufferDragLine.SetData(gq, 0, LockFlags.None);
+					m_pVertexBufferDragLine.SetData(m_dragLineVertexData, 0, LockFlags.None);
 				} catch (NullReferenceException) { }
 			}
 			if (DrawDragStartPoint) {
 				UpdateDragStartPoint();
 				try {
-					m_pVertexBufferDragStartPoint.SetData(gs, 0, LockFlags.None);
+					m_pVertexBufferDragStartPoint.SetData(m_dragStartPointVertexData, 0, LockFlags.None);
 				} catch (NullReferenceException) { }
 			}
 			if (DrawDragBox) {
 				UpdateDragBox();
 				try {
-					m_pVertexBufferDragBox.SetData(gt, 0, LockFlags.None);
+					m_pVertexBufferDragBox.SetData(m_dragBoxVertexData, 0, LockFlags.None);
 				} catch (NullReferenceException) { }
 			}
 			// The selection box is made of meshes placed by location rather than a vertex buffer,
@@ -125,18 +125,18 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			if (ShowWorkSheets) {
 				UpdateWorkSheetVertices();
 				try {
-					m_pVertexBufferWorkSheet.SetData(gu, 0, LockFlags.None);
+					m_pVertexBufferWorkSheet.SetData(m_workSheetVertexData, 0, LockFlags.None);
 				} catch (NullReferenceException) { }
 			}
-			// gr may still be null when no cut order path has been built.
-			if (ShowCutOrderPath && gr != null) {
+			// m_pVertexScreenPolyLine may still be null when no cut order path has been built.
+			if (ShowCutOrderPath && m_pVertexScreenPolyLine != null) {
 				try {
-					m_pVertexBufferScreenPolyLine.SetData(gr, 0, LockFlags.None);
+					m_pVertexBufferScreenPolyLine.SetData(m_pVertexScreenPolyLine, 0, LockFlags.None);
 				} catch (NullReferenceException) { }
 			}
 			// we see if there are start points to be shown
 			if (GetStartPoints() != null && GetStartPoints().Count > 0) {
-				UpdateStartPointSet(GetStartPoints(), Globals.WorkSheet, fv.LayerSet);
+				UpdateStartPointSet(GetStartPoints(), Globals.WorkSheet, database.LayerSet);
 			}
 		}
 
@@ -194,7 +194,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			if (m_pDevice != null) {
 				textSprite = new Sprite(m_pDevice);
 				if (winFont != null)
-					hl = new Microsoft.DirectX.Direct3D.Font(m_pDevice, winFont);
+					d3dFont = new Microsoft.DirectX.Direct3D.Font(m_pDevice, winFont);
 				// The bold 12-point font is made only once; the font from winFont is recreated on
 				// every call.
 				if (ip == null)
@@ -204,13 +204,13 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 		}
 
 		void UpdateDragLine() {
-			// When hn is set, the drag start is anchored to the world point ho and re-projected
+			// When m3DMouseStartCoordinatesStored is set, the drag start is anchored to the world point m3DMouseStartCoordinates and re-projected
 			// each update, so it follows zoom and pan.
-			if (hn) {
+			if (m3DMouseStartCoordinatesStored) {
 				VectorPair world = new VectorPair();
-				world.xreal = ho.X;
-				world.yreal = ho.Y;
-				world.zreal = ho.Z;
+				world.xreal = m3DMouseStartCoordinates.X;
+				world.yreal = m3DMouseStartCoordinates.Y;
+				world.zreal = m3DMouseStartCoordinates.Z;
 				VectorPair screen = ConvertToMouseCoordinates(world);
 				hm.screenX = screen.xreal;
 				hm.screenY = screen.yreal;
@@ -223,8 +223,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 		}
 
 		void UpdateDragBox() {
-			if (hn) {
-				Vector3 projected = Project(ho);
+			if (m3DMouseStartCoordinatesStored) {
+				Vector3 projected = Project(m3DMouseStartCoordinates);
 				hm.screenX = projected.X;
 				hm.screenY = projected.Y;
 			}
@@ -240,9 +240,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 		}
 
 		void UpdateDragLine(MousePoint start, MousePoint end) {
-			gq[0].Position = new Vector4(start.screenX, start.screenY,
+			m_dragLineVertexData[0].Position = new Vector4(start.screenX, start.screenY,
 				0, 1);
-			gq[1].Position = new Vector4(end.screenX, end.screenY,
+			m_dragLineVertexData[1].Position = new Vector4(end.screenX, end.screenY,
 				0, 1);
 		}
 
@@ -254,17 +254,17 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			VectorPair dstart = ConvertMouseCoordinates(start);
 			VectorPair dend = ConvertMouseCoordinates(end);
 
-			gs[0].Position = new Vector3(dstart.xreal + markerSize, dstart.yreal, dstart.zreal);
-			gs[1].Position = new Vector3(dstart.xreal, dstart.yreal + markerSize, dstart.zreal);
-			gs[2].Position = new Vector3(dstart.xreal, dstart.yreal + markerSize, dstart.zreal);
-			gs[3].Position = new Vector3(dstart.xreal - markerSize, dstart.yreal, dstart.zreal);
-			gs[4].Position = new Vector3(dstart.xreal - markerSize, dstart.yreal, dstart.zreal);
-			gs[5].Position = new Vector3(dstart.xreal, dstart.yreal - markerSize, dstart.zreal);
-			gs[6].Position = new Vector3(dstart.xreal, dstart.yreal - markerSize, dstart.zreal);
-			gs[7].Position = new Vector3(dstart.xreal + markerSize, dstart.yreal, dstart.zreal);
+			m_dragStartPointVertexData[0].Position = new Vector3(dstart.xreal + markerSize, dstart.yreal, dstart.zreal);
+			m_dragStartPointVertexData[1].Position = new Vector3(dstart.xreal, dstart.yreal + markerSize, dstart.zreal);
+			m_dragStartPointVertexData[2].Position = new Vector3(dstart.xreal, dstart.yreal + markerSize, dstart.zreal);
+			m_dragStartPointVertexData[3].Position = new Vector3(dstart.xreal - markerSize, dstart.yreal, dstart.zreal);
+			m_dragStartPointVertexData[4].Position = new Vector3(dstart.xreal - markerSize, dstart.yreal, dstart.zreal);
+			m_dragStartPointVertexData[5].Position = new Vector3(dstart.xreal, dstart.yreal - markerSize, dstart.zreal);
+			m_dragStartPointVertexData[6].Position = new Vector3(dstart.xreal, dstart.yreal - markerSize, dstart.zreal);
+			m_dragStartPointVertexData[7].Position = new Vector3(dstart.xreal + markerSize, dstart.yreal, dstart.zreal);
 
-			gs[8].Position = new Vector3(dstart.xreal, dstart.yreal, dstart.zreal);
-			gs[9].Position = new Vector3(dend.xreal, dend.yreal, dend.zreal);
+			m_dragStartPointVertexData[8].Position = new Vector3(dstart.xreal, dstart.yreal, dstart.zreal);
+			m_dragStartPointVertexData[9].Position = new Vector3(dend.xreal, dend.yreal, dend.zreal);
 		}
 
 		void UpdateDragBox(MousePoint start, MousePoint end) {
@@ -288,17 +288,17 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			}
 
 			// Eight vertices form four line-list segments tracing the rectangle's edges.
-			gt[0].Position = new Vector4(minx, miny, 0, 1);
-			gt[1].Position = new Vector4(minx, maxy, 0, 1);
+			m_dragBoxVertexData[0].Position = new Vector4(minx, miny, 0, 1);
+			m_dragBoxVertexData[1].Position = new Vector4(minx, maxy, 0, 1);
 
-			gt[2].Position = new Vector4(minx, maxy, 0, 1);
-			gt[3].Position = new Vector4(maxx, maxy, 0, 1);
+			m_dragBoxVertexData[2].Position = new Vector4(minx, maxy, 0, 1);
+			m_dragBoxVertexData[3].Position = new Vector4(maxx, maxy, 0, 1);
 
-			gt[4].Position = new Vector4(maxx, maxy, 0, 1);
-			gt[5].Position = new Vector4(maxx, miny, 0, 1);
+			m_dragBoxVertexData[4].Position = new Vector4(maxx, maxy, 0, 1);
+			m_dragBoxVertexData[5].Position = new Vector4(maxx, miny, 0, 1);
 
-			gt[6].Position = new Vector4(maxx, miny, 0, 1);
-			gt[7].Position = new Vector4(minx, miny, 0, 1);
+			m_dragBoxVertexData[6].Position = new Vector4(maxx, miny, 0, 1);
+			m_dragBoxVertexData[7].Position = new Vector4(minx, miny, 0, 1);
 		}
 
 		void UpdateSelectionBox(MousePoint start, MousePoint end) {
@@ -401,9 +401,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			// With no worksheets displayed, an empty array is used, and no vertex buffer is
 			// created for it.
 			if (Globals.DisplayWorkSheetCount == 0) {
-				gu = new CustomVertex.PositionColored[0]; // Sets all the vertices to 0.
+				m_workSheetVertexData = new CustomVertex.PositionColored[0]; // Sets all the vertices to 0.
 			} else {
-				gu = new CustomVertex.PositionColored[shape.Count]; // For all worksheets.
+				m_workSheetVertexData = new CustomVertex.PositionColored[shape.Count]; // For all worksheets.
 					float width = 0.0f;
 					int j;
 						for (j = 0; j < shape.Count; j++) {
@@ -411,15 +411,15 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 							// A two-value point gets z = 0. Every vertex is offset by the current
 							// width.
 							Vector3 v = new Vector3(width + (float)o[0], (float)o[1], (o.Length > 2 ? (float)o[2] : 0));
-							gu[j].Position = v;
-							gu[j].Color = color[j].ToArgb();
+							m_workSheetVertexData[j].Position = v;
+							m_workSheetVertexData[j].Color = color[j].ToArgb();
 						}
 					// width grows only after the loop, so every vertex uses the same zero offset.
 					width += (float)Globals.WorkSheetWidth + (float)Globals.DisplayWorkSheetGap;
 			}
 			// The worksheets are then put in the VertexBuffer.
 			ReleaseVertexBuffer(m_pVertexBufferWorkSheet);
-			if (gu.Length == 0) {
+			if (m_workSheetVertexData.Length == 0) {
 				m_pVertexBufferWorkSheet = null;
 				return;
 			}
@@ -427,18 +427,18 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			// The managed pool and the Created handler let the data be reloaded when the device is
 			// recreated; the handler is also called here to do the first fill.
 			m_pVertexBufferWorkSheet = new VertexBuffer(typeof(CustomVertex.PositionColored),
-				gu.Length, m_pDevice, Usage.WriteOnly, VertexFormats.Position | VertexFormats.Diffuse, Pool.Managed);
+				m_workSheetVertexData.Length, m_pDevice, Usage.WriteOnly, VertexFormats.Position | VertexFormats.Diffuse, Pool.Managed);
 			m_pVertexBufferWorkSheet.Created += new EventHandler(OnCreateVertexBufferWorkSheet);
-			m_pVertexDataWorkSheet = gu;
+			m_pVertexDataWorkSheet = m_workSheetVertexData;
 			OnCreateVertexBufferWorkSheet(m_pVertexBufferWorkSheet, null);
 			// This will allow shapes other than rectangles to be used for worksheets.
-			CalculateWorkSheetProperties(gu, CustomVertex.PositionColored.StrideSize);
+			CalculateWorkSheetProperties(m_workSheetVertexData, CustomVertex.PositionColored.StrideSize);
 		}
 
 		void MakeLineSegmentSet(LineSegmentList list, LinearToolPath current, int nozzle, System.Drawing.Color color, string layerName) {
 			Layer currentLayer = null;
-			if (fv.LayerSet.ContainsKey(layerName))
-				currentLayer = fv.LayerSet[layerName];
+			if (database.LayerSet.ContainsKey(layerName))
+				currentLayer = database.LayerSet[layerName];
 			// Bridge arcs are flattened into lines using a marker width divided by 20 and a
 			// quarter-turn limit. Entities on a layer that is not registered count as visible.
 			double width = (double)current.GetMarkerWidth() / 20.0;
@@ -528,8 +528,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			// Both the worksheet and bridge lists must be registered for the sheet, or the indexer
 			// lookup fails. The key of the entity ID alone covers the outline and its bridges; the
 			// _TP suffix covers its tool path.
-			LineSegmentList registeredLineSegments = fw[Globals.GetWorkSheetName(entity.SheetNumber)];
-			LineSegmentList registeredBridgeSegments = fw[Globals.GetBridgeName(entity.SheetNumber)];
+			LineSegmentList registeredLineSegments = m_VertexBuffers[Globals.GetWorkSheetName(entity.SheetNumber)];
+			LineSegmentList registeredBridgeSegments = m_VertexBuffers[Globals.GetBridgeName(entity.SheetNumber)];
 			// FrozenColor_PS records the override so it can be removed by ShowEntity.
 			entity.AddPropertyValue("FrozenColor_PS", color);
 			registeredLineSegments.ChangeLayerRegionColor(entity.Layer, entity.EntityID + "", color);
@@ -553,11 +553,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			// Unlike ChangeEntityColors, a null entity is silently ignored here.
 			if (entity == null)
 				return;
-			LineSegmentList registeredLineSegments = fw[Globals.GetWorkSheetName(entity.SheetNumber)];
-			LineSegmentList registeredBridgeSegments = fw[Globals.GetBridgeName(entity.SheetNumber)];
+			LineSegmentList registeredLineSegments = m_VertexBuffers[Globals.GetWorkSheetName(entity.SheetNumber)];
+			LineSegmentList registeredBridgeSegments = m_VertexBuffers[Globals.GetBridgeName(entity.SheetNumber)];
 			// The default colours are restored: outline colour depends on contour kind and
 			// selection, while tool path and bridges return to their fixed colours.
-			bool isSelected = fv.Selection.Contains(entity);
+			bool isSelected = database.Selection.Contains(entity);
 			Color color = Color.Black;
 			if (entity is OpenContour) {
 				color = isSelected ? Globals.ColorSelectedExternalShape : Globals.ColorOpenCountour;

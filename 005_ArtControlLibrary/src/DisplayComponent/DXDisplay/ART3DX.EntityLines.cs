@@ -328,9 +328,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             //check if we have layer info for this segment
             ArtDataSet.Layer curLayer = null;
             // A layer missing from the layer set is drawn as visible.
-            if (fv.LayerSet.ContainsKey(layer))
+            if (database.LayerSet.ContainsKey(layer))
             {
-                curLayer = fv.LayerSet[layer];
+                curLayer = database.LayerSet[layer];
             }
             CydeDor.DArc2D arc = segment as CydeDor.DArc2D;
             // An arc is drawn as a curve only when |bulge| times the chord length is more than

@@ -29,7 +29,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         #region The database
 
         private ArtTSDataBase m_ArtTSDataBase { get { return database; } set { database = value; } }
-        private ArtTSDataBase fv { get { return database; } }
 
         /// <summary>The database's change event: the next update rebuilds the display data.</summary>
         private void Runtime_DataSetChanged(object sender, DatabaseChangedEventArgs e)
@@ -42,9 +41,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         #region Device, target control, vertex buffers
 
         private Graphics m_pGraphics;
-        private Graphics gd { get { return m_pGraphics; } }
-        private Control gg { get { return form_Control; } set { form_Control = value; } }
-        private Form gh { get { return form_ParentForm; } set { form_ParentForm = value; } }
         private object m_pDevSettingsDlg;
         private bool m_bShowStatistics;
         private int gv;
@@ -55,7 +51,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private int gw;
         private bool gn = true;
 
-        private VertexBufferDictionary fw { get { return m_VertexBuffers; } set { m_VertexBuffers = value; } }
         /// <summary>The line lists the background build writes; the completion moves them into VertexBuffers.</summary>
         private VertexBufferDictionary fx;
 
@@ -87,13 +82,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     m_CurrentView.Dispose();
             };
             it += OnCreateDevice;
-            it += (s, e) => { CreateFonts(); lb(); ka(); };
+            it += (s, e) => { CreateFonts(); InitializeGraphics(); SetTransforms(); };
             return true;
         }
 
-        private bool lb() { return InitializeGraphics(); }
-        private bool ka() { return SetTransforms(); }
-        private bool kb() { return InitGraphics(); }
 
         /// <summary>The present parameters for the control's current size.</summary>
         private PresentParameters[] CreatePresentParams()
@@ -172,7 +164,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         #region Background build of the display data
 
         private BackgroundWorker m_updateDisplayBackgroundWorker { get { return m_BW; } }
-        private BackgroundWorker id { get { return m_BW; } }
 
         private bool ie;
         private bool m_UpdateDisplayWorkerRunning { get { return ie; } set { ie = value; } }
@@ -190,12 +181,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private Stopwatch m_TimeStopWatch;
         private System.Windows.Forms.Timer m_Timer;
 
-        private List<CutOrderData> iy { get { return m_CutOrderSave; } set { m_CutOrderSave = value; } }
-        private ToolPath iz { get { return m_HighlightedToolPathSave; } set { m_HighlightedToolPathSave = value; } }
-        private Entity ja { get { return m_HighlightedToolPathEntitySave; } set { m_HighlightedToolPathEntitySave = value; } }
-        private Dictionary<int, Dictionary<string, List<Vector3>>> ge { get { return mesh_pointsDictionary; } set { mesh_pointsDictionary = value; } }
         private Dictionary<int, Dictionary<string, List<Vector3>>> gf;
-        private RefreshModuleEventHandler ix { get { return m_RefreshModules; } }
 
         /// <summary>The last build's result, for the synchronous update.</summary>
         private object m_LastBuildResult;
@@ -226,12 +212,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private void GenerateHighlightedToolPathDataForDX(Entity entity, ToolPath toolPath, float scaleFactor)
         {
             HighlightToolPathScaled(entity, toolPath, scaleFactor);
-        }
-
-        private void ks(Color bridgesColor, Color color, LineSegmentList worksheetVB, LineSegmentList bridgesLineList,
-            ToolPath path, int entityID, string layer, float scaleFactor)
-        {
-            SelectToolpathChildObjectType(bridgesColor, color, worksheetVB, bridgesLineList, path, entityID, layer, scaleFactor);
         }
 
         /// <summary>
@@ -352,8 +332,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private bool m_MouseNewDown;
         private Vector3 m3DMouseStartCoordinates;
         private bool m3DMouseStartCoordinatesStored;
-        private bool hn { get { return m3DMouseStartCoordinatesStored; } }
-        private Vector3 ho { get { return m3DMouseStartCoordinates; } }
         private bool m_DrawDragLine;
         private bool m_DrawDragStartPoint;
         private bool m_DrawDragBox;
@@ -373,19 +351,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private CustomVertex.PositionColored[] m_dragStartPointVertexData;
         private CustomVertex.TransformedColored[] m_dragBoxVertexData;
         private CustomVertex.PositionColored[] m_workSheetVertexData;
-        private CustomVertex.TransformedColored[] gq { get { return m_dragLineVertexData; } }
-        private CustomVertex.PositionColored[] gs { get { return m_dragStartPointVertexData; } }
-        private CustomVertex.TransformedColored[] gt { get { return m_dragBoxVertexData; } }
-        private CustomVertex.PositionColored[] gu { get { return m_workSheetVertexData; } set { m_workSheetVertexData = value; } }
-        private CustomVertex.PositionColored[] gr { get { return m_pVertexScreenPolyLine; } set { m_pVertexScreenPolyLine = value; } }
 
         #endregion
 
         #region Start points and screen polyline
 
         private int m_StartPointHighlightIndex = -1;
-        private int ga { get { return m_StartPointHighlightIndex; } set { m_StartPointHighlightIndex = value; } }
-        private int gb { get { return m_PreviousStartPointIndex; } set { m_PreviousStartPointIndex = value; } }
 
         private List<StartPointData> GetStartPoints()
         {
@@ -399,7 +370,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 RegenerateStartPointMarkersVB(startPoints, workSheet, layers);
         }
 
-        private void jg(bool changed) { SetScreenPolyLineSegmentsChanged(changed); }
         private bool ScreenPolyLineDataChanged { get { return GetScreenPolyLineSegmentsChanged(); } }
 
         #endregion
@@ -409,7 +379,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private static readonly string TOOLS_FONT = System.Drawing.FontFamily.GenericSansSerif.Name;
         private Microsoft.DirectX.Direct3D.Font d3dFont;
         private Microsoft.DirectX.Direct3D.Font ip;
-        private Microsoft.DirectX.Direct3D.Font hl { get { return d3dFont; } set { d3dFont = value; } }
         private Microsoft.DirectX.Direct3D.Font d3dToolsFont { get { return ip; } set { ip = value; } }
         private Microsoft.DirectX.Direct3D.Font m_DefaultFont { get { return d3dFont; } }
         private Microsoft.DirectX.Direct3D.Font m_DisplayFont { get { return d3dFont; } set { d3dFont = value; } }
@@ -419,7 +388,6 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         #region Frame
 
         private Dictionary<Mesh, MeshCoord> m_MeshEntities { get { return m_MeshCoordinates; } set { m_MeshCoordinates = value; } }
-        private Dictionary<Mesh, MeshCoord> ic { get { return m_MeshCoordinates; } }
         private Dictionary<Mesh, MeshCoord> mMeshCoordPairs { get { return m_MeshCoordinates; } }
 
         private RenderModuleEventHandler RenderLoadedShapes { get { return m_RenderModulesBottom; } }
@@ -453,12 +421,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private void Local_BeforeRender(object sender, EventArgs e)
         {
             BuildVertexData();
-            ka();
+            SetTransforms();
         }
         private void Local_Render(object sender, RenderingEventArgs e) { OnRender(sender, e); }
 
         private void ApplyPendingUpdates() { UpdateVertexElements(); }
-        private void RenderStep1Setup() { kb(); ka(); }
+        private void RenderStep1Setup() { InitGraphics(); SetTransforms(); }
         private void DrawBackground() { RenderMesh(); }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
         if (ScreenPolyLineDataChanged)
           ReadScreenPolyLine(ScreenPolyLineSegments);
         if (ShowStartPointMarkers && StartPointMarkersDataChanged)
-          RegenerateStartPointMarkersVB(StartPoints, SettingsData.Globals.WorkSheet, this.fv.LayerSet);
+          RegenerateStartPointMarkersVB(StartPoints, SettingsData.Globals.WorkSheet, this.database.LayerSet);
 
         //settup render
         RenderStep1Setup();
@@ -45,7 +45,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
             // The depth bias is raised only while the loaded shapes are drawn and is reset to 0
             // straight after, so later geometry is not shifted in depth.
             m_pDevice.RenderState.DepthBias = 1;
-            RenderLoadedShapes(this, new RenderModuleEventArgs(m_pDevice, this.fv.LayerSetDictionary.Values));
+            RenderLoadedShapes(this, new RenderModuleEventArgs(m_pDevice, this.database.LayerSetDictionary.Values));
             m_pDevice.RenderState.DepthBias = 0;
           }
           catch {
@@ -113,11 +113,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
           VertexBuffers[SettingsData.Globals.GetStartPointMarkerName(SettingsData.Globals.WorkSheet)].Visible = true;
 
         
-        VertexBuffers.Render(m_pDevice, true, this.fv.LayerSetDictionary.Values);
+        VertexBuffers.Render(m_pDevice, true, this.database.LayerSetDictionary.Values);
 
         // draw handle objects
         if (RenderHandleObjects != null) {
-          RenderHandleObjects(this, new RenderModuleEventArgs(m_pDevice, this.fv.LayerSetDictionary.Values));
+          RenderHandleObjects(this, new RenderModuleEventArgs(m_pDevice, this.database.LayerSetDictionary.Values));
         }
 
         // Drag box
@@ -161,7 +161,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
           if (ShowCutOrder) {
             try {
               this.textSprite.Begin(SpriteFlags.AlphaBlend | SpriteFlags.SortTexture);
-              m_CurrentView.RenderText(m_cutOrderList, SettingsData.Globals.WorkSheet, this.fv.LayerSet);
+              m_CurrentView.RenderText(m_cutOrderList, SettingsData.Globals.WorkSheet, this.database.LayerSet);
               this.textSprite.End();
             }
             catch ( Exception ) {

@@ -77,10 +77,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     y = sp.Y;
                     z = sp.Z;
 
-                    // The entry whose running index equals ga is drawn light blue and the others
+                    // The entry whose running index equals m_StartPointHighlightIndex is drawn light blue and the others
                     // red. The index counts only visible markers on this worksheet, so hidden ones
                     // do not shift it.
-                    Color c = (startPointIndex == ga) ? Color.LightBlue : Color.Red;
+                    Color c = (startPointIndex == m_StartPointHighlightIndex) ? Color.LightBlue : Color.Red;
 
                     // X over Point
                     ls = new LineSegment(VertexType.Absolute, 
@@ -170,7 +170,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         c);
                     startPointMarkersVB.Add(sp.Layer, ls, true);
 
-                    // The index increases only for markers that were drawn, so ga refers to the
+                    // The index increases only for markers that were drawn, so m_StartPointHighlightIndex refers to the
                     // visible markers.
                     startPointIndex++;
                 }
@@ -190,20 +190,20 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             this.ReleaseVertexBuffer(this.m_pVertexBufferScreenPolyLine);
             this.m_pVertexBufferScreenPolyLine = null;
 
-            if (this.gr != null)
+            if (this.m_pVertexScreenPolyLine != null)
             {
-                Array.Clear(this.gr, 0, this.gr.Length);
-                this.gr = null;
+                Array.Clear(this.m_pVertexScreenPolyLine, 0, this.m_pVertexScreenPolyLine.Length);
+                this.m_pVertexScreenPolyLine = null;
             }
 
             // Turn off showing the ScreenPolyLine for now
-            jg(false);
+            SetScreenPolyLineSegmentsChanged(false);
 
             if ((segmentList != null) && (segmentList.Count > 1))
             {
                 // create an array of two vertices for each of the segmentList.Count - 1
                 // segments because a segment needs two points to be drawn in a LineList
-                this.gr = new CustomVertex.PositionColored[(segmentList.Count - 1) * 2];
+                this.m_pVertexScreenPolyLine = new CustomVertex.PositionColored[(segmentList.Count - 1) * 2];
 
                 double[] d = null;
                 double num = 0.0;
@@ -219,8 +219,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     num2 = d[1];
                     num3 = d[2];
 
-                    this.gr[num4].Position = new Vector3((float)num, (float)num2, (float)num3);
-                    this.gr[num4].Color = Color.Red.ToArgb();
+                    this.m_pVertexScreenPolyLine[num4].Position = new Vector3((float)num, (float)num2, (float)num3);
+                    this.m_pVertexScreenPolyLine[num4].Color = Color.Red.ToArgb();
 
                     d = segmentList[i + 1];
 
@@ -229,8 +229,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     num3 = d[2];
 
                     ++num4;
-                    this.gr[num4].Position = new Vector3((float)num, (float)num2, (float)num3);
-                    this.gr[num4].Color = Color.Red.ToArgb();
+                    this.m_pVertexScreenPolyLine[num4].Position = new Vector3((float)num, (float)num2, (float)num3);
+                    this.m_pVertexScreenPolyLine[num4].Color = Color.Red.ToArgb();
 
                     ++num4;
                 }
@@ -238,12 +238,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 // released and set to null above.
                 this.ReleaseVertexBuffer(this.m_pVertexBufferScreenPolyLine);
                 
-                this.m_pVertexBufferScreenPolyLine = new VertexBuffer(typeof(CustomVertex.PositionColored), this.gr.Length, m_pDevice, Usage.WriteOnly, CustomVertex.PositionColored.Format, Pool.Managed);
+                this.m_pVertexBufferScreenPolyLine = new VertexBuffer(typeof(CustomVertex.PositionColored), this.m_pVertexScreenPolyLine.Length, m_pDevice, Usage.WriteOnly, CustomVertex.PositionColored.Format, Pool.Managed);
 
                 // Managed-pool buffers may be recreated, so the Created handler refills them from
                 // m_pVertexDataScreenPolyLine. The data field must therefore stay set.
                 this.m_pVertexBufferScreenPolyLine.Created += OnCreateVertexBufferScreenPolyLine;
-                this.m_pVertexDataScreenPolyLine = this.gr;
+                this.m_pVertexDataScreenPolyLine = this.m_pVertexScreenPolyLine;
 
                 // The handler is called directly once so the new buffer is filled immediately.
                 this.OnCreateVertexBufferScreenPolyLine(this.m_pVertexBufferScreenPolyLine, null);
@@ -262,8 +262,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 return;
             }
 
-            this.ja = entity;
-            this.iz = toolPath;
+            this.m_HighlightedToolPathEntitySave = entity;
+            this.m_HighlightedToolPathSave = toolPath;
 
             // Create the hashmaps If they do not exist
             if (!fx.ContainsKey("ArtStdHighlightPath0"))
@@ -302,11 +302,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             int num = (toolPath.Count < 400) ? 8 : 4;
             Color red = Color.Red;
 
-            // ks is called num times so that each offset group has its own copy of the path
+            // SelectToolpathChildObjectType is called num times so that each offset group has its own copy of the path
             // segments to move.
             for (int i = 0; i < num; i++)
             {
-                ks(red, red, path0, path1, toolPath, entity.EntityID, entity.Layer,
+                SelectToolpathChildObjectType(red, red, path0, path1, toolPath, entity.EntityID, entity.Layer,
                     lineScaleFactor);
             }
 
@@ -441,7 +441,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             {
                 // Unlike the scaled variant, the node scale factor of the current view is passed
                 // here, not a caller-supplied factor.
-                ks(pathColor, pathColor, path0, path1, toolPath, entity.EntityID, entity.Layer,
+                SelectToolpathChildObjectType(pathColor, pathColor, path0, path1, toolPath, entity.EntityID, entity.Layer,
                     m_CurrentView.SelRectNodeScaleFactor);
             }
 
@@ -557,10 +557,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 return;
             }
 
-            bool loaded = lb();
+            bool loaded = InitializeGraphics();
 
-            ka();
-            kb();
+            SetTransforms();
+            InitGraphics();
         }
 
         public void OnDeviceLost(object sender, EventArgs e)
