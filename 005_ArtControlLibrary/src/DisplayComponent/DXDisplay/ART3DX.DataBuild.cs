@@ -323,7 +323,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         {
            if (e.Error != null)
            {
-              ie = false;
+              m_UpdateDisplayWorkerRunning = false;
               if (m_updateDisplayCritical)
               {
                  m_updateDisplayCritical = false;
@@ -434,9 +434,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                        {
                           PrimitiveCount = workSheetSegments.Count;
                           float boxRadius;
-                          workSheetSegments.ComputeBoundingBox(out gx, out gy, out hb, out boxRadius);
+                          workSheetSegments.ComputeBoundingBox(out gx, out gy, out m_workBoxCentreCoordinate, out boxRadius);
                           WorkBoxCentreRadius = boxRadius;
-                          workSheetSegments.ComputeBoundingSphere(out gz, out ha);
+                          workSheetSegments.ComputeBoundingSphere(out m_workSphereCentreCoordinate, out m_workSphereCentreRadius);
                           go = true;
                        }
                        if (m_MeshCoordinates.Count > 0)
@@ -561,11 +561,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                  }
 
                  // The UI is re-enabled only once the build finishes with the model state not
-                 // captured. The timestamp il is taken at that point, marking the end of a
+                 // captured. The timestamp m_TimeEnd is taken at that point, marking the end of a
                  // critical update.
                  if (!b.IsModelStateCaptured() && m_updateDisplayCritical)
                  {
-                    il = DateTime.Now;
+                    m_TimeEnd = DateTime.Now;
                  }
 
                  if (m_RefreshModules != null)
@@ -587,20 +587,20 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     EnableUI();
                  }
                  DataSetDataChanged = false;
-                 ie = false;
+                 m_UpdateDisplayWorkerRunning = false;
                  if (!b.IsModelStateCaptured())
                  {
-                    // Requests that arrived during the build are replayed here. ih is checked
+                    // Requests that arrived during the build are replayed here. m_cancelDisplayAndUpdateCritical is checked
                     // first, so a pending critical update runs before a plain repaint. Only the
                     // plain repaint path signals the producer to continue.
-                    if (ih)
+                    if (m_cancelDisplayAndUpdateCritical)
                     {
-                       ih = false;
+                       m_cancelDisplayAndUpdateCritical = false;
                        UpdateDisplayCritical();
                     }
-                    else if (ii)
+                    else if (m_cancelDisplayAndUpdateNormal)
                     {
-                       ii = false;
+                       m_cancelDisplayAndUpdateNormal = false;
                        PaintDisplay(new RenderingEventArgs(true, RenderEnum.Shallow, b.GetScaleFactor()));
                        UpdateDisplay = false;
                     }
@@ -626,17 +626,17 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
            else if (e.Cancelled)
            {
               DataSetDataChanged = false;
-              ie = false;
+              m_UpdateDisplayWorkerRunning = false;
 
 
-              if (ih)
+              if (m_cancelDisplayAndUpdateCritical)
               {
-                 ih = false;
+                 m_cancelDisplayAndUpdateCritical = false;
                  UpdateDisplayCritical();
               }
-              else if (ii)
+              else if (m_cancelDisplayAndUpdateNormal)
               {
-                 ii = false;
+                 m_cancelDisplayAndUpdateNormal = false;
                  PaintDisplay(new RenderingEventArgs(true, RenderEnum.Shallow, m_CurrentView.SelRectNodeScaleFactor));
                  UpdateDisplay = false;
                  if (SettingsData.Globals.Producer.Count > 0)
@@ -668,7 +668,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
            // again in CompleteBuildDataProcessing.
            if (m_updateDisplayCritical)
            {
-              ik = DateTime.Now;
+              m_TimeStart = DateTime.Now;
               DisableUI();
            }
            // The current node scale factor is passed as a boxed float, which BuildVertexData casts

@@ -197,8 +197,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 					d3dFont = new Microsoft.DirectX.Direct3D.Font(m_pDevice, winFont);
 				// The bold 12-point font is made only once; the font from winFont is recreated on
 				// every call.
-				if (ip == null)
-					ip = new Microsoft.DirectX.Direct3D.Font(m_pDevice, 12, 6, FontWeight.Bold, 1, false, CharacterSet.Ansi,
+				if (d3dToolsFont == null)
+					d3dToolsFont = new Microsoft.DirectX.Direct3D.Font(m_pDevice, 12, 6, FontWeight.Bold, 1, false, CharacterSet.Ansi,
 						Precision.Default, FontQuality.ClearTypeNatural, PitchAndFamily.DefaultPitch, "");
 			}
 		}
@@ -212,27 +212,27 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 				world.yreal = m3DMouseStartCoordinates.Y;
 				world.zreal = m3DMouseStartCoordinates.Z;
 				VectorPair screen = ConvertToMouseCoordinates(world);
-				hm.screenX = screen.xreal;
-				hm.screenY = screen.yreal;
+				m_MouseStartCoordinates.screenX = screen.xreal;
+				m_MouseStartCoordinates.screenY = screen.yreal;
 			}
-			UpdateDragLine(hm, hp);
+			UpdateDragLine(m_MouseStartCoordinates, m_MouseEndCoordinates);
 		}
 
 		void UpdateDragStartPoint() {
-			UpdateDragStartPoint(hm, hq);
+			UpdateDragStartPoint(m_MouseStartCoordinates, m_MouseCurrentCoordinates);
 		}
 
 		void UpdateDragBox() {
 			if (m3DMouseStartCoordinatesStored) {
 				Vector3 projected = Project(m3DMouseStartCoordinates);
-				hm.screenX = projected.X;
-				hm.screenY = projected.Y;
+				m_MouseStartCoordinates.screenX = projected.X;
+				m_MouseStartCoordinates.screenY = projected.Y;
 			}
-			UpdateDragBox(hm, hq);
+			UpdateDragBox(m_MouseStartCoordinates, m_MouseCurrentCoordinates);
 		}
 
 		void UpdateSelectionBox() {
-			UpdateSelectionBox(hr, hs);
+			UpdateSelectionBox(m_ptSelectionStart, m_ptSelectionEnd);
 		}
 
 		void UpdateWorkSheetVertices() {

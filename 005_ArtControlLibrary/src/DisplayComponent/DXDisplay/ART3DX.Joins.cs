@@ -165,19 +165,14 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         private BackgroundWorker m_updateDisplayBackgroundWorker { get { return m_BW; } }
 
-        private bool ie;
-        private bool m_UpdateDisplayWorkerRunning { get { return ie; } set { ie = value; } }
+        private bool m_UpdateDisplayWorkerRunning;
         /// <summary>Set while the completion swaps the built buffers in.</summary>
         private bool ig;
-        private bool ih;
-        private bool ii;
-        private bool m_cancelDisplayAndUpdateCritical { get { return ih; } set { ih = value; } }
-        private bool m_cancelDisplayAndUpdateNormal { get { return ii; } set { ii = value; } }
+        private bool m_cancelDisplayAndUpdateCritical;
+        private bool m_cancelDisplayAndUpdateNormal;
         private ModelBoundsState ij;
-        private DateTime ik;
-        private DateTime il;
-        private DateTime m_TimeStart { get { return ik; } set { ik = value; } }
-        private DateTime m_TimeEnd { get { return il; } set { il = value; } }
+        private DateTime m_TimeStart;
+        private DateTime m_TimeEnd;
         private Stopwatch m_TimeStopWatch;
         private System.Windows.Forms.Timer m_Timer;
 
@@ -220,8 +215,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         /// </summary>
         public void AbortDisplayWorker()
         {
-            ih = false;
-            ii = false;
+            m_cancelDisplayAndUpdateCritical = false;
+            m_cancelDisplayAndUpdateNormal = false;
             if (m_BW != null && m_BW.IsBusy)
                 m_BW.CancelAsync();
         }
@@ -229,7 +224,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         /// <summary>True while the display data is being built (FormDisplay's UIBUSINESS).</summary>
         public bool IsDisplayBusy
         {
-            get { return ie || ig || (m_BW != null && m_BW.IsBusy); }
+            get { return m_UpdateDisplayWorkerRunning || ig || (m_BW != null && m_BW.IsBusy); }
         }
 
         #endregion
@@ -277,17 +272,14 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         private Vector3 gx;
         private Vector3 gy;
-        private Vector3 hb;
-        private Vector3 gz;
-        private float ha;
+        private Vector3 m_workBoxCentreCoordinate;
+        private Vector3 m_workSphereCentreCoordinate;
+        private float m_workSphereCentreRadius;
         private bool go;
         private Vector3 m_BoxMin;
         private Vector3 m_BoxMax;
         private Vector3 m_WorkSheetBoxMin;
         private Vector3 m_WorkSheetBoxMax;
-        private Vector3 m_workBoxCentreCoordinate { get { return hb; } set { hb = value; } }
-        private Vector3 m_workSphereCentreCoordinate { get { return gz; } set { gz = value; } }
-        private float m_workSphereCentreRadius { get { return ha; } set { ha = value; } }
         private Vector3 m_workSheetSphereCentreCoordinate;
         private float m_workSheetSphereCentreRadius;
         private Vector3 m_workSheetBoxCentreCoordinate;
@@ -319,16 +311,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         #region Mouse, drag and selection
 
-        private MousePoint hm;
-        private MousePoint hp;
-        private MousePoint hq;
-        private MousePoint hr;
-        private MousePoint hs;
-        private MousePoint m_MouseStartCoordinates { get { return hm; } set { hm = value; } }
-        private MousePoint m_MouseEndCoordinates { get { return hp; } set { hp = value; } }
-        private MousePoint m_MouseCurrentCoordinates { get { return hq; } set { hq = value; } }
-        private MousePoint m_ptSelectionStart { get { return hr; } set { hr = value; } }
-        private MousePoint m_ptSelectionEnd { get { return hs; } set { hs = value; } }
+        private MousePoint m_MouseStartCoordinates;
+        private MousePoint m_MouseEndCoordinates;
+        private MousePoint m_MouseCurrentCoordinates;
+        private MousePoint m_ptSelectionStart;
+        private MousePoint m_ptSelectionEnd;
         private bool m_MouseNewDown;
         private Vector3 m3DMouseStartCoordinates;
         private bool m3DMouseStartCoordinatesStored;
@@ -378,8 +365,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         private static readonly string TOOLS_FONT = System.Drawing.FontFamily.GenericSansSerif.Name;
         private Microsoft.DirectX.Direct3D.Font d3dFont;
-        private Microsoft.DirectX.Direct3D.Font ip;
-        private Microsoft.DirectX.Direct3D.Font d3dToolsFont { get { return ip; } set { ip = value; } }
+        private Microsoft.DirectX.Direct3D.Font d3dToolsFont;
         private Microsoft.DirectX.Direct3D.Font m_DefaultFont { get { return d3dFont; } }
         private Microsoft.DirectX.Direct3D.Font m_DisplayFont { get { return d3dFont; } set { d3dFont = value; } }
 

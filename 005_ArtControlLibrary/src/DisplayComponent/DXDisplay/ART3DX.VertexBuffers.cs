@@ -569,9 +569,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         public void OnDisposing(object sender, EventArgs e)
         {
-            if (this.ip != null)
+            if (this.d3dToolsFont != null)
             {
-                this.ip.Dispose();
+                this.d3dToolsFont.Dispose();
             }
         }
 
