@@ -35,18 +35,18 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 m_pPresentParams = presentParams;
                 // Create flags for the device
                 CreateFlags createFlags = pGraphicsInfos.WindowedSettings.BehaviorFlags | CreateFlags.FpuPreserve;
-                gv = pGraphicsInfos.WindowedSettings.Capabilities.MaxVertexIndex;
+                m_MaxVertexIndex = pGraphicsInfos.WindowedSettings.Capabilities.MaxVertexIndex;
                 // Half the device's maximum primitive count, less 2, is kept as the per-batch
                 // limit. For example, a maximum of 1000000 gives 499998.
-                gw = (int)(pGraphicsInfos.WindowedSettings.Capabilities.MaxPrimitiveCount / 2) - 2;
+                m_MaxPrimitivesPerBatch = (int)(pGraphicsInfos.WindowedSettings.Capabilities.MaxPrimitiveCount / 2) - 2;
                 m_VertexBuffers = new VertexBufferDictionary(pGraphicsInfos.WindowedSettings.Capabilities);
                 // Both dictionaries start with a list for worksheet 1 and use the same projection
-                // handler. fx is the one the background build writes into.
+                // handler. m_BuildVertexBuffers is the one the background build writes into.
                 m_VertexBuffers.AddNewLineSegmentList(Globals.GetWorkSheetName(1));
                 m_VertexBuffers.Project += new ProjectionTransformation(Project);
-                fx = new VertexBufferDictionary(pGraphicsInfos.WindowedSettings.Capabilities);
-                fx.AddNewLineSegmentList(Globals.GetWorkSheetName(1));
-                fx.Project += new ProjectionTransformation(Project);
+                m_BuildVertexBuffers = new VertexBufferDictionary(pGraphicsInfos.WindowedSettings.Capabilities);
+                m_BuildVertexBuffers.AddNewLineSegmentList(Globals.GetWorkSheetName(1));
+                m_BuildVertexBuffers.Project += new ProjectionTransformation(Project);
                 m_DeviceType = pGraphicsInfos.WindowedSettings.DeviceType;
                 m_pDevice = new Device(pGraphicsInfos.WindowedSettings.AdapterOrdinal,
                    m_DeviceType,
@@ -117,7 +117,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             m_CurrentView = new ARTView(this, form_Control, m_pTimeDelta);
             if (m_CurrentView == null) return false;
             m_CurrentView.CameraPosition = new Vector3(CameraPositionX, CameraPositionY, CameraPositionZ);
-            if (it != null) it(this, null);
+            if (m_DeviceCreated != null) m_DeviceCreated(this, null);
 
             return true;
         }
@@ -208,7 +208,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         /// <summary>
         /// Background worker body. The argument must be a boxed float. Line data for every entity,
-        /// the cut order markers and the highlighted paths are written to fx, m_CutOrderSave and gf, which the
+        /// the cut order markers and the highlighted paths are written to m_BuildVertexBuffers, m_CutOrderSave and m_BuildMeshPoints, which the
         /// completion handler later copies onto the UI side.
         /// </summary>
         private void BuildVertexData(object a, DoWorkEventArgs e)
@@ -216,9 +216,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
            Entity entity;
 
            float maxToleranceToifferDistance = (float)e.Argument;
-           // ij and e.Result start out with null bounds, so a build that is cancelled early or has
+           // m_CapturedModelState and e.Result start out with null bounds, so a build that is cancelled early or has
            // no entities still reports a result.
-           ij = new ModelBoundsState((Bounds)null, true, maxToleranceToifferDistance);
+           m_CapturedModelState = new ModelBoundsState((Bounds)null, true, maxToleranceToifferDistance);
            e.Result = new ModelBoundsState((Bounds)null);
            e.Cancel = false;
 
@@ -227,11 +227,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
            if (!m_BW.CancellationPending)
            {
               // Build vertex buffers
-              fx.Clear();
+              m_BuildVertexBuffers.Clear();
 
               m_CutOrderSave = new List<CutOrderData>();
 
-              gf = new Dictionary<int, Dictionary<string, List<Vector3>>>();
+              m_BuildMeshPoints = new Dictionary<int, Dictionary<string, List<Vector3>>>();
               if (database.Count > 0)
               {
                  Bounds extent = null;
@@ -261,7 +261,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     }
                  }
                  e.Result = new ModelBoundsState(extent, false, maxToleranceToifferDistance);
-                 ij = new ModelBoundsState(extent, true, maxToleranceToifferDistance);
+                 m_CapturedModelState = new ModelBoundsState(extent, true, maxToleranceToifferDistance);
 
                  if (m_BW.CancellationPending)
                  {
@@ -336,9 +336,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
               Stopwatch st = new Stopwatch();
               st.Start();
               // Waits up to about 1000 ms, in 10 ms steps, for an earlier consumer pass to clear
-              // ig. If it is still set after that, this completion is dropped without touching the
+              // m_SwappingBuffers. If it is still set after that, this completion is dropped without touching the
               // buffers, so the newly built data is lost until another build runs.
-              while (ig && st.ElapsedMilliseconds <= 1000)
+              while (m_SwappingBuffers && st.ElapsedMilliseconds <= 1000)
               {
                  System.Threading.Thread.CurrentThread.Join(10);
               }
@@ -349,7 +349,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
               try
               {
                  // privent model from producing until consumer has completed task
-                 ig = true;
+                 m_SwappingBuffers = true;
                  // capture bounding box of the model
                  ModelBoundsState b = (ModelBoundsState)e.Result;
                  m_UserPaused = true;
@@ -400,14 +400,14 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     }
                  }
                     m_cutOrderList = new List<CutOrderData>(m_CutOrderSave);
-                 mesh_pointsDictionary = new Dictionary<int, Dictionary<string, List<Vector3>>>(gf);
+                 mesh_pointsDictionary = new Dictionary<int, Dictionary<string, List<Vector3>>>(m_BuildMeshPoints);
                  if (database.Count > 0)
                  {
 
-                    // The buffers built in the background (fx) replace the matching entries in
+                    // The buffers built in the background (m_BuildVertexBuffers) replace the matching entries in
                     // VertexBuffers. Each list is re-parented to VertexBuffers through the
                     // LineSegmentList constructor.
-                    foreach (KeyValuePair<string, LineSegmentList> elt in fx)
+                    foreach (KeyValuePair<string, LineSegmentList> elt in m_BuildVertexBuffers)
                     {
                     if (VertexBuffers.ContainsKey(elt.Key))
                        {
@@ -434,10 +434,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                        {
                           PrimitiveCount = workSheetSegments.Count;
                           float boxRadius;
-                          workSheetSegments.ComputeBoundingBox(out gx, out gy, out m_workBoxCentreCoordinate, out boxRadius);
+                          workSheetSegments.ComputeBoundingBox(out m_WorkBoxMin, out m_WorkBoxMax, out m_workBoxCentreCoordinate, out boxRadius);
                           WorkBoxCentreRadius = boxRadius;
                           workSheetSegments.ComputeBoundingSphere(out m_workSphereCentreCoordinate, out m_workSphereCentreRadius);
-                          go = true;
+                          m_WorkBoxValid = true;
                        }
                        if (m_MeshCoordinates.Count > 0)
                        {
@@ -488,18 +488,18 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                           VertexBuffers.Remove("__SELECTION__");
 
                           // Combined bounding box (model box + selection box)
-                          Bounds bCurentModelView = new Bounds(gx.X, gx.Y,
-                                 gx.Z, gy.X,
-                                 gy.Y, gy.Z);
+                          Bounds bCurentModelView = new Bounds(m_WorkBoxMin.X, m_WorkBoxMin.Y,
+                                 m_WorkBoxMin.Z, m_WorkBoxMax.X,
+                                 m_WorkBoxMax.Y, m_WorkBoxMax.Z);
                           // combine model extents view with selection view
                           Bounds bCombined = bCurentModelView.Combine(bSelection);
                           // assing values back to model points
-                          gx.X = (float)bCombined.XMin;
-                          gx.Y = (float)bCombined.YMin;
-                          gx.Z = (float)bCombined.ZMin;
-                          gy.X = (float)bCombined.XMax;
-                          gy.Y = (float)bCombined.YMax;
-                          gy.Z = (float)bCombined.ZMax;
+                          m_WorkBoxMin.X = (float)bCombined.XMin;
+                          m_WorkBoxMin.Y = (float)bCombined.YMin;
+                          m_WorkBoxMin.Z = (float)bCombined.ZMin;
+                          m_WorkBoxMax.X = (float)bCombined.XMax;
+                          m_WorkBoxMax.Y = (float)bCombined.YMax;
+                          m_WorkBoxMax.Z = (float)bCombined.ZMax;
 
                           // Compute model view centre
                           WorkBoxCentreCoordinate = new Vector3((float)bCombined.XMin
@@ -546,7 +546,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                        {
                           VertexBuffers.Remove("__HIGHLIGHTED_OFFSET__");
                        }
-                       foreach (KeyValuePair<string, LineSegmentList> elt in fx)
+                       foreach (KeyValuePair<string, LineSegmentList> elt in m_BuildVertexBuffers)
                        {
                           if (elt.Key == ("__HIGHLIGHTED__") || elt.Key == ("__HIGHLIGHTED_OFFSET__"))
                              VertexBuffers.Add(elt.Key, new LineSegmentList(VertexBuffers, elt.Value));
@@ -579,7 +579,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                        throw;
                     }
                  }
-                 ig = false;
+                 m_SwappingBuffers = false;
                  m_UserPaused = false;
                  if (!b.IsModelStateCaptured() && m_updateDisplayCritical)
                  {
@@ -617,7 +617,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
               }
               finally
               {
-                 ig = false;
+                 m_SwappingBuffers = false;
               }
            }
            // case: computation was cancelled due producer receiving communication from the consumer 

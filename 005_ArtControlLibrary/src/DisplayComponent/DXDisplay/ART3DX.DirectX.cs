@@ -144,16 +144,16 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay {
 			// While the camera is frozen, the last stored zoom is returned. Loading a new drawing
 			// overrides the freeze so the new drawing gets its own zoom.
 			if (m_CurrentView != null && m_CurrentView.FreezeCamera && !m_newDrawingLoaded)
-				return hd;
-			hd = zoom;
+				return m_FrozenZoom;
+			m_FrozenZoom = zoom;
 			return zoom;
 		}
 
 		float GetTranslation(float translation) {
 			// Unlike GetZoom, a newly loaded drawing does not override the freeze for translation.
 			if (m_CurrentView != null && m_CurrentView.FreezeCamera)
-				return hk;
-			hk = translation;
+				return m_FrozenTranslation;
+			m_FrozenTranslation = translation;
 			return translation;
 		}
 

@@ -31,21 +31,21 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             VertexHandlers.LineSegmentList worksheetLines;
             // The work sheet, bridge and open contour lists are created once per sheet, the first
             // time any entity of that sheet is drawn. Later entities of the same sheet reuse them.
-            if (!fx.ContainsKey(SettingsData.Globals.GetWorkSheetName(curEntity.SheetNumber)))
+            if (!m_BuildVertexBuffers.ContainsKey(SettingsData.Globals.GetWorkSheetName(curEntity.SheetNumber)))
             {
-                worksheetLines = fx.AddNewLineSegmentList(SettingsData.Globals.GetWorkSheetName(curEntity.SheetNumber));
+                worksheetLines = m_BuildVertexBuffers.AddNewLineSegmentList(SettingsData.Globals.GetWorkSheetName(curEntity.SheetNumber));
                 worksheetLines.Visible = true;
             }
             VertexHandlers.LineSegmentList bridgesLines;
-            if (!fx.ContainsKey(SettingsData.Globals.GetBridgeName(curEntity.SheetNumber)))
+            if (!m_BuildVertexBuffers.ContainsKey(SettingsData.Globals.GetBridgeName(curEntity.SheetNumber)))
             {
-                bridgesLines = fx.AddNewLineSegmentList(SettingsData.Globals.GetBridgeName(curEntity.SheetNumber));
+                bridgesLines = m_BuildVertexBuffers.AddNewLineSegmentList(SettingsData.Globals.GetBridgeName(curEntity.SheetNumber));
                 bridgesLines.Visible = true;
             }
             VertexHandlers.LineSegmentList contourLines;
-            if (!fx.ContainsKey(SettingsData.Globals.GetOpenContourName(curEntity.SheetNumber)))
+            if (!m_BuildVertexBuffers.ContainsKey(SettingsData.Globals.GetOpenContourName(curEntity.SheetNumber)))
             {
-                contourLines = fx.AddNewLineSegmentList(SettingsData.Globals.GetOpenContourName(curEntity.SheetNumber));
+                contourLines = m_BuildVertexBuffers.AddNewLineSegmentList(SettingsData.Globals.GetOpenContourName(curEntity.SheetNumber));
                 contourLines.Visible = true;
             }
 
@@ -73,8 +73,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 currentColor = Color.FromName(overrideColor.ToString());
             }
 
-            VertexHandlers.LineSegmentList worksheetVB = fx[SettingsData.Globals.GetWorkSheetName(curEntity.SheetNumber)];
-            VertexHandlers.LineSegmentList bridgesVB = fx[SettingsData.Globals.GetBridgeName(curEntity.SheetNumber)];
+            VertexHandlers.LineSegmentList worksheetVB = m_BuildVertexBuffers[SettingsData.Globals.GetWorkSheetName(curEntity.SheetNumber)];
+            VertexHandlers.LineSegmentList bridgesVB = m_BuildVertexBuffers[SettingsData.Globals.GetBridgeName(curEntity.SheetNumber)];
 
 
             // This region opens before any child is added. Children then open their own regions,
@@ -112,9 +112,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 Vector3 contourText =  new Vector3((float)zerothPoint.X, (float)zerothPoint.Y, (float)curEntity.Segments[0].Z1);
                 // Marker positions are grouped by sheet and then by layer, so DrawContourText can
                 // draw one sheet and skip hidden layers.
-                if (!gf.ContainsKey(curEntity.SheetNumber)) gf.Add(curEntity.SheetNumber, new Dictionary<string, List<Vector3>>());
-                if (!gf[curEntity.SheetNumber].ContainsKey(curEntity.Layer)) gf[curEntity.SheetNumber].Add(curEntity.Layer, new List<Vector3>());
-                gf[curEntity.SheetNumber][curEntity.Layer].Add(contourText);
+                if (!m_BuildMeshPoints.ContainsKey(curEntity.SheetNumber)) m_BuildMeshPoints.Add(curEntity.SheetNumber, new Dictionary<string, List<Vector3>>());
+                if (!m_BuildMeshPoints[curEntity.SheetNumber].ContainsKey(curEntity.Layer)) m_BuildMeshPoints[curEntity.SheetNumber].Add(curEntity.Layer, new List<Vector3>());
+                m_BuildMeshPoints[curEntity.SheetNumber][curEntity.Layer].Add(contourText);
                 
                 //Set the toolPaths to the set color
                 currentColor = SettingsData.Globals.ColorToolPath;
@@ -380,7 +380,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     else
                         m_pDevice.RenderState.FillMode = FillMode.Solid;
 
-                    m_pDevice.RenderState.ZBufferEnable = gn;
+                    m_pDevice.RenderState.ZBufferEnable = m_ZBufferEnabled;
 
                     // With culling on, counter-clockwise faces are removed.
                     if (BackfaceCulling)

@@ -43,19 +43,19 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private Graphics m_pGraphics;
         private object m_pDevSettingsDlg;
         private bool m_bShowStatistics;
-        private int gv;
+        private int m_MaxVertexIndex;
         /// <summary>Set while the device is lost (PresentDrawing); no reset or resize work runs then.</summary>
-        private bool gp;
+        private bool m_DeviceIsLost;
         /// <summary>Set while the parent form is minimized or hidden.</summary>
-        private bool gm;
-        private int gw;
-        private bool gn = true;
+        private bool m_ParentFormHidden;
+        private int m_MaxPrimitivesPerBatch;
+        private bool m_ZBufferEnabled = true;
 
         /// <summary>The line lists the background build writes; the completion moves them into VertexBuffers.</summary>
-        private VertexBufferDictionary fx;
+        private VertexBufferDictionary m_BuildVertexBuffers;
 
         /// <summary>Raised once the device, its view and its buffers are made.</summary>
-        private EventHandler it;
+        private EventHandler m_DeviceCreated;
 
         private object dxLock = new object();
         private bool m_Resetting;
@@ -81,8 +81,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 if (m_CurrentView != null)
                     m_CurrentView.Dispose();
             };
-            it += OnCreateDevice;
-            it += (s, e) => { CreateFonts(); InitializeGraphics(); SetTransforms(); };
+            m_DeviceCreated += OnCreateDevice;
+            m_DeviceCreated += (s, e) => { CreateFonts(); InitializeGraphics(); SetTransforms(); };
             return true;
         }
 
@@ -167,16 +167,16 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         private bool m_UpdateDisplayWorkerRunning;
         /// <summary>Set while the completion swaps the built buffers in.</summary>
-        private bool ig;
+        private bool m_SwappingBuffers;
         private bool m_cancelDisplayAndUpdateCritical;
         private bool m_cancelDisplayAndUpdateNormal;
-        private ModelBoundsState ij;
+        private ModelBoundsState m_CapturedModelState;
         private DateTime m_TimeStart;
         private DateTime m_TimeEnd;
         private Stopwatch m_TimeStopWatch;
         private System.Windows.Forms.Timer m_Timer;
 
-        private Dictionary<int, Dictionary<string, List<Vector3>>> gf;
+        private Dictionary<int, Dictionary<string, List<Vector3>>> m_BuildMeshPoints;
 
         /// <summary>The last build's result, for the synchronous update.</summary>
         private object m_LastBuildResult;
@@ -224,7 +224,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         /// <summary>True while the display data is being built (FormDisplay's UIBUSINESS).</summary>
         public bool IsDisplayBusy
         {
-            get { return m_UpdateDisplayWorkerRunning || ig || (m_BW != null && m_BW.IsBusy); }
+            get { return m_UpdateDisplayWorkerRunning || m_SwappingBuffers || (m_BW != null && m_BW.IsBusy); }
         }
 
         #endregion
@@ -270,12 +270,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         #region Work box, sphere and sheet extents
 
-        private Vector3 gx;
-        private Vector3 gy;
+        private Vector3 m_WorkBoxMin;
+        private Vector3 m_WorkBoxMax;
         private Vector3 m_workBoxCentreCoordinate;
         private Vector3 m_workSphereCentreCoordinate;
         private float m_workSphereCentreRadius;
-        private bool go;
+        private bool m_WorkBoxValid;
         private Vector3 m_BoxMin;
         private Vector3 m_BoxMax;
         private Vector3 m_WorkSheetBoxMin;
@@ -331,8 +331,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         private bool m_DataSetDataChanged;
         private bool m_StartPointMarkersDataChanged;
         private bool m_newDataBaseLoaded;
-        private float hd;
-        private float hk;
+        private float m_FrozenZoom;
+        private float m_FrozenTranslation;
 
         private CustomVertex.TransformedColored[] m_dragLineVertexData;
         private CustomVertex.PositionColored[] m_dragStartPointVertexData;

@@ -266,19 +266,19 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             this.m_HighlightedToolPathSave = toolPath;
 
             // Create the hashmaps If they do not exist
-            if (!fx.ContainsKey("ArtStdHighlightPath0"))
+            if (!m_BuildVertexBuffers.ContainsKey("ArtStdHighlightPath0"))
             {
-                fx.AddNewLineSegmentList("ArtStdHighlightPath0");
+                m_BuildVertexBuffers.AddNewLineSegmentList("ArtStdHighlightPath0");
             }
 
-            if (!fx.ContainsKey("ArtStdHighlightPath1"))
+            if (!m_BuildVertexBuffers.ContainsKey("ArtStdHighlightPath1"))
             {
-                fx.AddNewLineSegmentList("ArtStdHighlightPath1");
+                m_BuildVertexBuffers.AddNewLineSegmentList("ArtStdHighlightPath1");
             }
 
             // clear overlay toolpath buffer
-            LineSegmentList path0 = fx["ArtStdHighlightPath0"];
-            LineSegmentList path1 = fx["ArtStdHighlightPath1"];
+            LineSegmentList path0 = m_BuildVertexBuffers["ArtStdHighlightPath0"];
+            LineSegmentList path1 = m_BuildVertexBuffers["ArtStdHighlightPath1"];
             path0.Clear();
             path1.Clear();
 
@@ -551,8 +551,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         public void OnDeviceReset(object sender, EventArgs e)
         {
-            // While gp, set by a lost device in PresentDrawing, is true, no reset work is done.
-            if (this.gp)
+            // While m_DeviceIsLost, set by a lost device in PresentDrawing, is true, no reset work is done.
+            if (this.m_DeviceIsLost)
             {
                 return;
             }
@@ -578,8 +578,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         public void OnDeviceResize(object sender, CancelEventArgs e)
         {
             // The resize is cancelled while the device is lost, and also when the parent form is
-            // minimized or hidden, which sets gm.
-            if (this.gp)
+            // minimized or hidden, which sets m_ParentFormHidden.
+            if (this.m_DeviceIsLost)
             {
                 e.Cancel = true;
                 return;
@@ -587,10 +587,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
             if (this.m_pParentForm != null)
             {
-                this.gm = (this.m_pParentForm.WindowState == FormWindowState.Minimized) || 
+                this.m_ParentFormHidden = (this.m_pParentForm.WindowState == FormWindowState.Minimized) || 
                     (this.m_pParentForm.Visible != true);
 
-                if (this.gm)
+                if (this.m_ParentFormHidden)
                 {
                     e.Cancel = true;
                 }
@@ -617,21 +617,21 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 int num5 = 0;
                 for (uint i = 0; i < vertexCount; i++)
                 {
-                    // The data is copied in chunks of gv + 1 vertices. A chunk is flushed when the
-                    // per-chunk counter reaches gv or when the last vertex is reached, so no
+                    // The data is copied in chunks of m_MaxVertexIndex + 1 vertices. A chunk is flushed when the
+                    // per-chunk counter reaches m_MaxVertexIndex or when the last vertex is reached, so no
                     // single lock spans the whole buffer.
-                    if ((num3 == this.gv) || (i == (vertexCount - 1)))
+                    if ((num3 == this.m_MaxVertexIndex) || (i == (vertexCount - 1)))
                     {
                         int[] numArray = new int[1];
-                        if (num3 == this.gv)
+                        if (num3 == this.m_MaxVertexIndex)
                         {
                             // Byte offset for a full chunk: the index of its first vertex times
                             // the vertex size, so num5 is divided by num4 below to get the index.
-                            num5 = (int)((((long)i) - this.gv) * num4);
+                            num5 = (int)((((long)i) - this.m_MaxVertexIndex) * num4);
                             // Set to -1 so that the num3++ at the end of the loop brings the
                             // counter back to 0 for the next chunk.
                             num3 = -1;
-                            numArray[0] = this.gv + 1;
+                            numArray[0] = this.m_MaxVertexIndex + 1;
                             num2++;
                         }
                         else if (num2 == 0)
@@ -645,9 +645,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         {
                             // This is the tail after one or more full chunks. The offset moves one
                             // chunk further in bytes, and the remaining count is the vertices left
-                            // after that offset. With gv = 99, num4 = 16 and 1000 vertices, the
+                            // after that offset. With m_MaxVertexIndex = 99, num4 = 16 and 1000 vertices, the
                             // offset grows by 1600 bytes.
-                            num5 += ((gv + 1) * num4);
+                            num5 += ((m_MaxVertexIndex + 1) * num4);
                             numArray[0] =(int) ((long)vertexCount - (num5 / num4));
                         }
 
@@ -820,7 +820,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             {
                 // The lost state is recorded so that reset and resize handling can back off until
                 // recovery.
-                this.gp = true;
+                this.m_DeviceIsLost = true;
                 return false;
             }
             catch (DriverInternalErrorException)
