@@ -1858,7 +1858,7 @@ namespace ArtControlLibrary.DisplayComponent.DXView
             return v;
         }
 
-        private double rm()
+        private double GetAnimationTimeDelta()
         {
             if (this.AnimationTimer != null)
             {
