@@ -230,10 +230,10 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         }
                         if ((Globals.SnapToIntersection && (objArray[1] != null)) && (objArray[0] != null))
                         {
-                            IEnumerable<DPoint2D> enumerable = Intersections.Intersect(searchSegments[objArray[0]], searchSegments[objArray[1]]);
-                            foreach (DPoint2D dpointd2 in enumerable)
+                            IEnumerable<DPoint2D> intersections = Intersections.Intersect(searchSegments[objArray[0]], searchSegments[objArray[1]]);
+                            foreach (DPoint2D intersection in intersections)
                             {
-                                if (this.CheckNearest((DPoint3D)dpointd2))
+                                if (this.CheckNearest((DPoint3D)intersection))
                                 {
                                     this.tmpsnapType = SnapTypes.Intersection;
                                 }
@@ -242,9 +242,9 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         int index = 0;
                         double d = 0.0;
                         CydeDor.Methods.FindNearestPoint2D(list, second, out index, out d);
-                        DPoint3D point4 = CydeDor.Methods.GetPoint3D(list[index], d);
+                        DPoint3D edgePoint = CydeDor.Methods.GetPoint3D(list[index], d);
                         this.tmpnearestSegment = list[index];
-                        if (Globals.SnapToEdge && this.CheckNearest(point4))
+                        if (Globals.SnapToEdge && this.CheckNearest(edgePoint))
                         {
                             this.tmpsnapType = SnapTypes.Edge;
                         }
@@ -276,34 +276,34 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         if (((Globals.SnapToTangent && this.RelativeSnapPositions != null) && (this.RelativeSnapPositions.Length > 0)) && (this.tmpnearestSegment as DArc2D != null))
                         {
                             DArc2D arc2 = (DArc2D)this.tmpnearestSegment;
-                            foreach (DPoint3D dpointd4 in this.RelativeSnapPositions)
+                            foreach (DPoint3D relativePosition in this.RelativeSnapPositions)
                             {
-                                DPoint2D point5 = arc2.Centre - dpointd4.ToDPoint2D();
-                                double val = point5.ToVector2D().Length;
-                                double num5 = Math.Atan2(point5.Y, point5.X);
+                                DPoint2D toCentre = arc2.Centre - relativePosition.ToDPoint2D();
+                                double val = toCentre.ToVector2D().Length;
+                                double centreAngle = Math.Atan2(toCentre.Y, toCentre.X);
                                 // Tangent points seen from a relative position: a line from the
                                 // point to the centre, turned by the half-angle asin(r/d) plus 90
                                 // degrees either way. Example: r = 1 and d = 2 give asin(0.5) = 30
                                 // degrees, so the candidates lie at the direction angle +120 and
                                 // -120 degrees around the centre. When the point is inside the
                                 // circle (d < r), Asin returns NaN and no tangent is taken.
-                                double num7 = Math.Asin(arc2.Radius / val);
-                                double num8 = num5 + num7 + 1.5707963267948966;
-                                double num9 = num5 - (num7 + 1.5707963267948966);
-                                DPoint2D ptTangent1 = arc2.Centre + new DPoint2D(Math.Cos(num8) * arc2.Radius, Math.Sin(num8) * arc2.Radius);
-                                DPoint2D ptTangent2 = arc2.Centre + new DPoint2D(Math.Cos(num9) * arc2.Radius, Math.Sin(num9) * arc2.Radius);
-                                double num10 = 0.0;
-                                double num11 = 0.0;
+                                double halfAngle = Math.Asin(arc2.Radius / val);
+                                double tangentAngle1 = centreAngle + halfAngle + 1.5707963267948966;
+                                double tangentAngle2 = centreAngle - (halfAngle + 1.5707963267948966);
+                                DPoint2D ptTangent1 = arc2.Centre + new DPoint2D(Math.Cos(tangentAngle1) * arc2.Radius, Math.Sin(tangentAngle1) * arc2.Radius);
+                                DPoint2D ptTangent2 = arc2.Centre + new DPoint2D(Math.Cos(tangentAngle2) * arc2.Radius, Math.Sin(tangentAngle2) * arc2.Radius);
+                                double tangentDistance1 = 0.0;
+                                double tangentDistance2 = 0.0;
                                 // The distance out of FindNearestPoint2D is checked against 0.001
                                 // so that a tangent point of the full circle only counts when it
                                 // lies on the arc itself.
-                                CydeDor.Methods.FindNearestPoint2D(arc2, ptTangent1, out num10, out val);
-                                CydeDor.Methods.FindNearestPoint2D(arc2, ptTangent2, out num11, out val);
-                                if ((num10 < 0.001f) && this.CheckNearest((DPoint3D)ptTangent1))
+                                CydeDor.Methods.FindNearestPoint2D(arc2, ptTangent1, out tangentDistance1, out val);
+                                CydeDor.Methods.FindNearestPoint2D(arc2, ptTangent2, out tangentDistance2, out val);
+                                if ((tangentDistance1 < 0.001f) && this.CheckNearest((DPoint3D)ptTangent1))
                                 {
                                     this.tmpsnapType = SnapTypes.Tangent;
                                 }
-                                if ((num11 < 0.001f) && this.CheckNearest((DPoint3D)ptTangent2))
+                                if ((tangentDistance2 < 0.001f) && this.CheckNearest((DPoint3D)ptTangent2))
                                 {
                                     this.tmpsnapType = SnapTypes.Tangent;
                                 }
@@ -311,14 +311,14 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                         }
                         if ((Globals.SnapToPerpendicular && (this.RelativeSnapPositions != null)) && (this.RelativeSnapPositions.Length > 0))
                         {
-                            foreach (DPoint3D dpointd7 in this.RelativeSnapPositions)
+                            foreach (DPoint3D relativePosition in this.RelativeSnapPositions)
                             {
-                                double num12;
-                                double num13;
-                                DPoint2D point9 = CydeDor.Methods.FindNearestPoint2D(this.tmpnearestSegment, dpointd7.ToDPoint2D(), out num12, out num13);
+                                double distance;
+                                double position;
+                                DPoint2D footPoint = CydeDor.Methods.FindNearestPoint2D(this.tmpnearestSegment, relativePosition.ToDPoint2D(), out distance, out position);
                                 // The first test compares the foot point with P1. The second
                                 // compares the previously published nearestPoint with P2.
-                                if ((point9 != this.tmpnearestSegment.P1) && (this.nearestPoint != this.tmpnearestSegment.P2) && this.CheckNearest((DPoint3D)point9))
+                                if ((footPoint != this.tmpnearestSegment.P1) && (this.nearestPoint != this.tmpnearestSegment.P2) && this.CheckNearest((DPoint3D)footPoint))
                                 {
                                     this.tmpsnapType = SnapTypes.Perpendicular;
                                 }
