@@ -430,7 +430,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     this.nearestEntity = tmpnearestEntity;
                     this.nearestSegments = list;
                     // Only when something was found is the UI thread asked to redraw. Invoke
-                    // blocks this worker until the UI thread runs doc.
+                    // blocks this worker until the UI thread runs MarkDisplayForUpdate.
                     if ((this.tmpsnapType != SnapTypes.None) && !Globals.MdiParent.IsDisposed)
                     {
                         this.RequestDisplayUpdate();
@@ -452,7 +452,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
         private void RequestDisplayUpdate()
         {
-            Globals.MdiParent.Invoke(new MethodInvoker(this.doc));
+            Globals.MdiParent.Invoke(new MethodInvoker(this.MarkDisplayForUpdate));
         }
 
         /// <summary>
@@ -512,7 +512,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             }
         }
 
-        private void doc()
+        private void MarkDisplayForUpdate()
         {
             this.m_ART3Dx.UpdateDisplay = true;
         }
