@@ -446,8 +446,7 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         [DebuggerStepThrough]
         private void delay(int interval)
         {
-            int millisecondsTimeout = interval;
-            Thread.Sleep(millisecondsTimeout);
+            Thread.Sleep(interval);
         }
 
         private void RequestDisplayUpdate()
