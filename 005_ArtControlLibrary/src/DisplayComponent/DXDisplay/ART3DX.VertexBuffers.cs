@@ -206,33 +206,33 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 this.m_pVertexScreenPolyLine = new CustomVertex.PositionColored[(segmentList.Count - 1) * 2];
 
                 double[] d = null;
-                double num = 0.0;
-                double num2 = 0.0;
-                double num3 = 0.0;
-                int num4 = 0;
+                double x = 0.0;
+                double y = 0.0;
+                double z = 0.0;
+                int vertexIndex = 0;
 
                 for (int i = 0; i < (segmentList.Count - 1); ++i)
                 {
                     d = segmentList[i];
 
-                    num = d[0];
-                    num2 = d[1];
-                    num3 = d[2];
+                    x = d[0];
+                    y = d[1];
+                    z = d[2];
 
-                    this.m_pVertexScreenPolyLine[num4].Position = new Vector3((float)num, (float)num2, (float)num3);
-                    this.m_pVertexScreenPolyLine[num4].Color = Color.Red.ToArgb();
+                    this.m_pVertexScreenPolyLine[vertexIndex].Position = new Vector3((float)x, (float)y, (float)z);
+                    this.m_pVertexScreenPolyLine[vertexIndex].Color = Color.Red.ToArgb();
 
                     d = segmentList[i + 1];
 
-                    num = d[0];
-                    num2 = d[1];
-                    num3 = d[2];
+                    x = d[0];
+                    y = d[1];
+                    z = d[2];
 
-                    ++num4;
-                    this.m_pVertexScreenPolyLine[num4].Position = new Vector3((float)num, (float)num2, (float)num3);
-                    this.m_pVertexScreenPolyLine[num4].Color = Color.Red.ToArgb();
+                    ++vertexIndex;
+                    this.m_pVertexScreenPolyLine[vertexIndex].Position = new Vector3((float)x, (float)y, (float)z);
+                    this.m_pVertexScreenPolyLine[vertexIndex].Color = Color.Red.ToArgb();
 
-                    ++num4;
+                    ++vertexIndex;
                 }
                 // The buffer is released again before reallocation, even though it was already
                 // released and set to null above.
@@ -607,73 +607,73 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 VertexBuffer buffer = (VertexBuffer)sender;
                 uint vertexCount = (uint)this.VertexCount;
                 
-                int num2 = 0;
-                int num3 = 0;
+                int fullChunks = 0;
+                int chunkCounter = 0;
                 // Bytes per vertex, taken from the buffer's total size divided by the vertex
                 // count. With 1000 vertices in a 16000-byte buffer this is 16. A vertex count of
                 // zero makes this divide by zero.
-                int num4 = (int)(buffer.SizeInBytes / ((long)vertexCount));
+                int vertexSize = (int)(buffer.SizeInBytes / ((long)vertexCount));
 
-                int num5 = 0;
+                int byteOffset = 0;
                 for (uint i = 0; i < vertexCount; i++)
                 {
                     // The data is copied in chunks of m_MaxVertexIndex + 1 vertices. A chunk is flushed when the
                     // per-chunk counter reaches m_MaxVertexIndex or when the last vertex is reached, so no
                     // single lock spans the whole buffer.
-                    if ((num3 == this.m_MaxVertexIndex) || (i == (vertexCount - 1)))
+                    if ((chunkCounter == this.m_MaxVertexIndex) || (i == (vertexCount - 1)))
                     {
-                        int[] numArray = new int[1];
-                        if (num3 == this.m_MaxVertexIndex)
+                        int[] lockCount = new int[1];
+                        if (chunkCounter == this.m_MaxVertexIndex)
                         {
                             // Byte offset for a full chunk: the index of its first vertex times
-                            // the vertex size, so num5 is divided by num4 below to get the index.
-                            num5 = (int)((((long)i) - this.m_MaxVertexIndex) * num4);
-                            // Set to -1 so that the num3++ at the end of the loop brings the
+                            // the vertex size, so byteOffset is divided by vertexSize below to get the index.
+                            byteOffset = (int)((((long)i) - this.m_MaxVertexIndex) * vertexSize);
+                            // Set to -1 so that the chunkCounter++ at the end of the loop brings the
                             // counter back to 0 for the next chunk.
-                            num3 = -1;
-                            numArray[0] = this.m_MaxVertexIndex + 1;
-                            num2++;
+                            chunkCounter = -1;
+                            lockCount[0] = this.m_MaxVertexIndex + 1;
+                            fullChunks++;
                         }
-                        else if (num2 == 0)
+                        else if (fullChunks == 0)
                         {
                             // No full chunk was flushed, so the whole buffer is filled in one lock
                             // starting at offset zero.
-                            num5 = 0;
-                            numArray[0] = (int)vertexCount;
+                            byteOffset = 0;
+                            lockCount[0] = (int)vertexCount;
                         }
                         else
                         {
                             // This is the tail after one or more full chunks. The offset moves one
                             // chunk further in bytes, and the remaining count is the vertices left
-                            // after that offset. With m_MaxVertexIndex = 99, num4 = 16 and 1000 vertices, the
+                            // after that offset. With m_MaxVertexIndex = 99, vertexSize = 16 and 1000 vertices, the
                             // offset grows by 1600 bytes.
-                            num5 += ((m_MaxVertexIndex + 1) * num4);
-                            numArray[0] =(int) ((long)vertexCount - (num5 / num4));
+                            byteOffset += ((m_MaxVertexIndex + 1) * vertexSize);
+                            lockCount[0] =(int) ((long)vertexCount - (byteOffset / vertexSize));
                         }
 
-                        CustomVertex.PositionColored[] vertexData = (CustomVertex.PositionColored[])buffer.Lock(num5,
+                        CustomVertex.PositionColored[] vertexData = (CustomVertex.PositionColored[])buffer.Lock(byteOffset,
                             typeof(CustomVertex.PositionColored), LockFlags.None,
-                            numArray);
+                            lockCount);
                         
                         // Converts the byte offset back into an index into m_pVertexData, so the
                         // source data and the locked range stay aligned.
-                        int num7 = num5 / num4;
+                        int sourceIndex = byteOffset / vertexSize;
                         
                         CustomVertex.PositionColored[] vectorData = 
                             (CustomVertex.PositionColored[])this.m_pVertexData;
 
-                        for (int j = 0; j < numArray[0]; j++)
+                        for (int j = 0; j < lockCount[0]; j++)
                         {
-                            vertexData[j].Position = new Vector3(vectorData[num7].X, vectorData[num7].Y,
-                                vectorData[num7].Z);
-                            vertexData[j].Color = vectorData[num7].Color;
-                            num7++;
+                            vertexData[j].Position = new Vector3(vectorData[sourceIndex].X, vectorData[sourceIndex].Y,
+                                vectorData[sourceIndex].Z);
+                            vertexData[j].Color = vectorData[sourceIndex].Color;
+                            sourceIndex++;
                         }
                         // The buffer must be unlocked before the next Lock call or before any draw
                         // that uses it.
                         buffer.Unlock();
                     }
-                    num3++;
+                    chunkCounter++;
                 }
             }
         }
