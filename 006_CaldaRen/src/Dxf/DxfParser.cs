@@ -8,7 +8,7 @@ namespace CaldaRen.Dxf
     /// <summary>
     /// The section of a DXF file DxfReader is reading records from.
     /// </summary>
-    internal enum ah
+    internal enum DxfSection
     {
         HeaderSection,
         EntitySection,
@@ -17,42 +17,42 @@ namespace CaldaRen.Dxf
     }
 
     /// <summary>
-    /// One group code / value pair of a DXF file: ct() is the group code, cv() the value text.
+    /// One group code / value pair of a DXF file: Code() is the group code, Value() the value text.
     /// </summary>
-    internal sealed class d
+    internal sealed class DxfCodePair
     {
         private readonly int code;
         private readonly string value;
 
-        public d(int code, string value)
+        public DxfCodePair(int code, string value)
         {
             this.code = code;
             this.value = value;
         }
 
-        public int ct()
+        public int Code()
         {
             return code;
         }
 
-        public string cv()
+        public string Value()
         {
             return value;
         }
     }
 
     /// <summary>
-    /// Reads a DXF file pair by pair with one pair of look-ahead. ds() advances: the pair that was
-    /// ahead becomes the previous one (dq()) and the next pair is read ahead (dr(), null at the end
+    /// Reads a DXF file pair by pair with one pair of look-ahead. Advance() moves on: the pair that was
+    /// ahead becomes the previous one (Previous()) and the next pair is read ahead (Peek(), null at the end
     /// of the file). Values are trimmed, and each key of the replacements found in a value is
-    /// replaced by its text. dn() is the count of characters read so far.
+    /// replaced by its text. CharsRead() is the count of characters read so far.
     /// </summary>
     internal sealed class DxfParser : IDisposable
     {
         private StreamReader reader;
         private readonly IDictionary<string, string> replacements;
-        private d previous;
-        private d current;
+        private DxfCodePair previous;
+        private DxfCodePair current;
         private ulong charCount;
 
         public DxfParser(StreamReader reader, IDictionary<string, string> replacements)
@@ -62,23 +62,23 @@ namespace CaldaRen.Dxf
             current = ReadPair();
         }
 
-        public ulong dn()
+        public ulong CharsRead()
         {
             return charCount;
         }
 
-        public void ds()
+        public void Advance()
         {
             previous = current;
             current = ReadPair();
         }
 
-        public d dq()
+        public DxfCodePair Previous()
         {
             return previous;
         }
 
-        public d dr()
+        public DxfCodePair Peek()
         {
             return current;
         }
@@ -87,28 +87,28 @@ namespace CaldaRen.Dxf
         /// Skips ahead until the pair ahead has the given group code (the start of the next
         /// record for 0), or the file ends.
         /// </summary>
-        public void du(int code)
+        public void SkipTo(int code)
         {
-            while (current != null && current.ct() != code)
-                ds();
+            while (current != null && current.Code() != code)
+                Advance();
         }
 
         /// <summary>
         /// Reads on until the previous pair is (code, value), e.g. (0, "ENDSEC"). False if the
         /// file ends first.
         /// </summary>
-        public bool eb(int code, string value)
+        public bool SkipPast(int code, string value)
         {
-            while (previous == null || previous.ct() != code || !string.Equals(previous.cv(), value, StringComparison.OrdinalIgnoreCase))
+            while (previous == null || previous.Code() != code || !string.Equals(previous.Value(), value, StringComparison.OrdinalIgnoreCase))
             {
                 if (current == null)
                     return false;
-                ds();
+                Advance();
             }
             return true;
         }
 
-        private d ReadPair()
+        private DxfCodePair ReadPair()
         {
             if (reader == null)
                 return null;
@@ -128,7 +128,7 @@ namespace CaldaRen.Dxf
                 foreach (KeyValuePair<string, string> replacement in replacements)
                     if (!string.IsNullOrEmpty(replacement.Key) && value.Contains(replacement.Key))
                         value = value.Replace(replacement.Key, replacement.Value ?? string.Empty);
-            return new d(code, value);
+            return new DxfCodePair(code, value);
         }
 
         private string ReadLine()

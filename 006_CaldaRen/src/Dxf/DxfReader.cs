@@ -426,13 +426,13 @@ namespace CaldaRen.Dxf
         {
             get
             {
-                // A zero from dn() reports 0 without any division.
-                if (parser.dn() == 0)
+                // A zero from CharsRead() reports 0 without any division.
+                if (parser.CharsRead() == 0)
                     return 0;
 
                 // Multiplying before dividing keeps whole percents in integer arithmetic. For
                 // example, 2,500 * 100 / 10,000 gives 25.
-                ulong percent = parser.dn()*100;
+                ulong percent = parser.CharsRead()*100;
 
                 return (int) (percent/fileLength);
             }
@@ -460,7 +460,7 @@ namespace CaldaRen.Dxf
         {
             try
             {
-                // Each call handles one section. The loop ends at EOF or when parser.eb returns
+                // Each call handles one section. The loop ends at EOF or when parser.SkipPast returns
                 // false.
                 while (ParseSection(entitiesOnly))
                     ;
@@ -644,24 +644,24 @@ namespace CaldaRen.Dxf
                 if (BackgroundWorker != null)
                     BackgroundWorker.ReportProgress(PercentageCompleted);
 
-                parser.ds();
+                parser.Advance();
 
-                d pair = parser.dq();
+                DxfCodePair pair = parser.Previous();
 
-                // A null pair or a first ct() other than 0 counts as malformed and goes to the
+                // A null pair or a first Code() other than 0 counts as malformed and goes to the
                 // catch below.
                 if (pair == null)
                 {
                     throw new InvalidDataException();
                 }
-                if (pair.ct() != 0)
+                if (pair.Code() != 0)
                 {
                     throw new InvalidDataException();
                 }
 
-                // The first pair must have ct() 0 and read EOF or SECTION, in any case. EOF is the
+                // The first pair must have Code() 0 and read EOF or SECTION, in any case. EOF is the
                 // only place this method itself returns false.
-                switch (pair.cv().ToUpperInvariant())
+                switch (pair.Value().ToUpperInvariant())
                 {
                     case "EOF":
                         return false;
@@ -671,42 +671,42 @@ namespace CaldaRen.Dxf
                         throw new InvalidDataException();
                 }
 
-                parser.ds();
-                d sectionPair = parser.dq();
+                parser.Advance();
+                DxfCodePair sectionPair = parser.Previous();
 
-                // The section name must come with ct() 2.
-                if (sectionPair == null || sectionPair.ct() != 2)
+                // The section name must come with Code() 2.
+                if (sectionPair == null || sectionPair.Code() != 2)
                 {
                     throw new InvalidDataException();
                 }
 
-                switch (sectionPair.cv().ToUpperInvariant())
+                switch (sectionPair.Value().ToUpperInvariant())
                 {
                     case "HEADER":
                         // With entitiesOnly, HEADER, BLOCKS and TABLES are passed over by
-                        // parser.eb(0, "ENDSEC") instead of being parsed. Only ENTITIES then fills
+                        // parser.SkipPast(0, "ENDSEC") instead of being parsed. Only ENTITIES then fills
                         // a list.
                         if (entitiesOnly)
-                            return parser.eb(0, "ENDSEC");
-                        ParseSectionContents(ah.HeaderSection);
+                            return parser.SkipPast(0, "ENDSEC");
+                        ParseSectionContents(DxfSection.HeaderSection);
                         break;
                     case "ENTITIES":
-                        ParseSectionContents(ah.EntitySection);
+                        ParseSectionContents(DxfSection.EntitySection);
                         break;
                     case "BLOCKS":
                         if (entitiesOnly)
-                            return parser.eb(0, "ENDSEC");
-                        ParseSectionContents(ah.BlockSection);
+                            return parser.SkipPast(0, "ENDSEC");
+                        ParseSectionContents(DxfSection.BlockSection);
                         break;
                     case "TABLES":
                         if (entitiesOnly)
-                            return parser.eb(0, "ENDSEC");
-                        ParseSectionContents(ah.TableSection);
+                            return parser.SkipPast(0, "ENDSEC");
+                        ParseSectionContents(DxfSection.TableSection);
                         break;
                     default:
                         // Any other section name is passed over the same way, whether or not
                         // entitiesOnly is set.
-                        return parser.eb(0, "ENDSEC");
+                        return parser.SkipPast(0, "ENDSEC");
                 }
 
                 return true;
@@ -715,14 +715,14 @@ namespace CaldaRen.Dxf
             {
                 // An InvalidDataException anywhere in the section abandons the rest of it. This
                 // includes one raised from ParseRecord. Whether parsing continues then depends
-                // only on what parser.eb returns.
-                return parser.eb(0, "ENDSEC");
+                // only on what parser.SkipPast returns.
+                return parser.SkipPast(0, "ENDSEC");
             }
         }
 
-        private void ParseSectionContents(ah section)
+        private void ParseSectionContents(DxfSection section)
         {
-            ah state;
+            DxfSection state;
             do
             {
                 // Each ParseRecord call handles one record. It returns false at the section's
@@ -731,16 +731,16 @@ namespace CaldaRen.Dxf
             } while (ParseRecord(state));
         }
 
-        private bool ParseRecord(ah state)
+        private bool ParseRecord(DxfSection state)
         {
             try
             {
                 if (BackgroundWorker != null)
                     BackgroundWorker.ReportProgress(PercentageCompleted);
 
-                parser.ds();
+                parser.Advance();
 
-                d pair = parser.dq();
+                DxfCodePair pair = parser.Previous();
 
                 if (pair == null)
                 {
@@ -748,43 +748,43 @@ namespace CaldaRen.Dxf
                 }
 
 
-                if (state == ah.HeaderSection)
+                if (state == DxfSection.HeaderSection)
                 {
-                    // In the header, a record must have ct() 9, whose cv() is the variable name,
-                    // or ct() 0 with exactly "ENDSEC". Anything else is malformed.
-                    if (pair.ct() == 0)
+                    // In the header, a record must have Code() 9, whose Value() is the variable name,
+                    // or Code() 0 with exactly "ENDSEC". Anything else is malformed.
+                    if (pair.Code() == 0)
                     {
-                        if (pair.cv() == "ENDSEC")
+                        if (pair.Value() == "ENDSEC")
                             return false;
                         else
                             throw new InvalidDataException();
                     }
-                    else if (pair.ct() != 9)
+                    else if (pair.Code() != 9)
                     {
                         throw new InvalidDataException();
                     }
                     else
                     {
                         DXFHeaderVariable header = new DXFHeaderVariable();
-                        header.Name = pair.cv();
-                        pair = parser.dr();
+                        header.Name = pair.Value();
+                        pair = parser.Peek();
 
-                        // Values are gathered until the next ct() of 9, a null, or the 0/"ENDSEC"
+                        // Values are gathered until the next Code() of 9, a null, or the 0/"ENDSEC"
                         // pair. GroupCodes and Values grow together, so index i of one belongs
                         // with index i of the other.
-                        while (pair != null && pair.ct() != 9)
+                        while (pair != null && pair.Code() != 9)
                         {
-                            parser.ds();
-                            pair = parser.dq();
+                            parser.Advance();
+                            pair = parser.Previous();
 
-                            header.GroupCodes.Add(pair.ct());
-                            header.Values.Add(pair.cv());
+                            header.GroupCodes.Add(pair.Code());
+                            header.Values.Add(pair.Value());
 
-                            pair = parser.dr();
+                            pair = parser.Peek();
 
                             // Without this check the 0/"ENDSEC" pair would be stored as a value of
-                            // the last variable, since its ct() is not 9.
-                            if (pair != null && pair.ct() == 0 && pair.cv() == "ENDSEC")
+                            // the last variable, since its Code() is not 9.
+                            if (pair != null && pair.Code() == 0 && pair.Value() == "ENDSEC")
                                 break;
                         }
 
@@ -794,53 +794,53 @@ namespace CaldaRen.Dxf
                 }
                 else
                 {
-                    // Outside the header, every record must start with ct() 0. Its cv() becomes
+                    // Outside the header, every record must start with Code() 0. Its Value() becomes
                     // Type, and an exact "ENDSEC" ends the section.
-                    if (pair.ct() != 0)
+                    if (pair.Code() != 0)
                         throw new InvalidDataException();
 
-                    if (pair.cv() == "ENDSEC")
+                    if (pair.Value() == "ENDSEC")
                         return false;
 
                     DxfEntity result = new DxfEntity();
 
-                    result.Type = pair.cv();
+                    result.Type = pair.Value();
                     IDictionary<int, string> entity = null;
                     IDictionary<int, Type> entityTypesByCode = null;
 
                     // The lookup is case-sensitive. A type not listed in entityTypeNames leaves
                     // entity null, so all its non-special codes go to AddUnknown.
-                    if (entityNames.ContainsKey(pair.cv()))
+                    if (entityNames.ContainsKey(pair.Value()))
                     {
-                        entity = entityNames[pair.cv()];
-                        entityTypesByCode = entityTypes[pair.cv()];
+                        entity = entityNames[pair.Value()];
+                        entityTypesByCode = entityTypes[pair.Value()];
                     }
 
                     bool isDim = false;
 
                     // Only the exact type name DIMENSION turns on TextExtension numbering.
-                    if (pair.cv().Equals("DIMENSION"))
+                    if (pair.Value().Equals("DIMENSION"))
                         isDim = true;
 
-                    pair = parser.dr();
+                    pair = parser.Peek();
 
                     // Counter for the TextExtension suffix. It starts at 0 for each record.
                     int textExtensionVar = 0;
-                    // The record runs until a pair whose ct() is 0, which begins the next record,
-                    // or until dr() returns null.
-                    while (pair != null && pair.ct() != 0)
+                    // The record runs until a pair whose Code() is 0, which begins the next record,
+                    // or until Peek() returns null.
+                    while (pair != null && pair.Code() != 0)
                     {
-                        parser.ds();
-                        pair = parser.dq();
+                        parser.Advance();
+                        pair = parser.Previous();
 
                         string value;
                         Type type;
 
                         // Special codes are checked before the record's own codes, so a code in
                         // specialGroupCodes is always read with the special name and type.
-                        if (specialNames.ContainsKey(pair.ct()))
+                        if (specialNames.ContainsKey(pair.Code()))
                         {
-                            value = specialNames[pair.ct()];
+                            value = specialNames[pair.Code()];
 
                             // A special name already present in result ends this record, so each
                             // special name is stored at most once per record.
@@ -848,15 +848,15 @@ namespace CaldaRen.Dxf
                             {
                                 // end of the entity - push the value back and go to
                                 // the next state
-                                parser.du(0);
+                                parser.SkipTo(0);
                                 break;
                             }
 
-                            type = specialTypes[pair.ct()];
+                            type = specialTypes[pair.Code()];
 
                             if (type == typeof (string))
                             {
-                                result.Add(value, pair.cv());
+                                result.Add(value, pair.Value());
                             }
                             else
                             {
@@ -869,13 +869,13 @@ namespace CaldaRen.Dxf
                                 if (tryParse == null)
                                     throw new InvalidDataException();
 
-                                result.Add(value, tryParse.Invoke(null, new object[] {pair.cv(), CultureInfo.InvariantCulture}));
+                                result.Add(value, tryParse.Invoke(null, new object[] {pair.Value(), CultureInfo.InvariantCulture}));
                             }
                         }
-                        else if (entity != null && entity.ContainsKey(pair.ct()))
+                        else if (entity != null && entity.ContainsKey(pair.Code()))
                         {
-                            value = entity[pair.ct()];
-                            type = entityTypesByCode[pair.ct()];
+                            value = entity[pair.Code()];
+                            type = entityTypesByCode[pair.Code()];
 
                             if (type == typeof (string))
                             {
@@ -892,7 +892,7 @@ namespace CaldaRen.Dxf
                                     value = value + "(" + textExtensionVar.ToString() + ")";
                                     textExtensionVar++;
                                 }
-                                result.Add(value, pair.cv());
+                                result.Add(value, pair.Value());
                             }
                             else
                             {
@@ -900,31 +900,31 @@ namespace CaldaRen.Dxf
                                 if (tryParse == null)
                                     throw new InvalidDataException();
 
-                                result.Add(value, tryParse.Invoke(null, new object[] {pair.cv(), CultureInfo.InvariantCulture}));
+                                result.Add(value, tryParse.Invoke(null, new object[] {pair.Value(), CultureInfo.InvariantCulture}));
                             }
                         }
                         else
                         {
                             // Codes that neither table names are kept as unknowns. ProcessUnknowns
                             // handles them after the whole file has been read.
-                            result.AddUnknown(pair.ct(), pair.cv());
+                            result.AddUnknown(pair.Code(), pair.Value());
                         }
 
-                        pair = parser.dr();
+                        pair = parser.Peek();
                     }
 
                     switch (state)
                     {
-                        case ah.EntitySection:
+                        case DxfSection.EntitySection:
                             entities.Add(result);
                             break;
-                        case ah.TableSection:
+                        case DxfSection.TableSection:
                             // Only BLOCK_RECORD and ENDTAB are left out. Every other record of the
                             // TABLES section is kept, including the TABLE records themselves.
                             if (result.Type != "BLOCK_RECORD" && result.Type != "ENDTAB")
                                 tables.Add(result);
                             break;
-                        case ah.BlockSection:
+                        case DxfSection.BlockSection:
                             // For BLOCK, the "Flags" entry holds the code 2 value from the BLOCK
                             // row of the tables, and it serves as the block name. Names containing
                             // ANONYMOUS or XREF, in any case, are neither listed nor made current.
@@ -976,7 +976,7 @@ namespace CaldaRen.Dxf
             {
                 // ArgumentException, FormatException and TargetInvocationException all leave as
                 // InvalidDataException. ParseSection catches it, and the rest of that section is
-                // left to parser.eb(0, "ENDSEC").
+                // left to parser.SkipPast(0, "ENDSEC").
                 throw new InvalidDataException();
             }
             catch (FormatException)
