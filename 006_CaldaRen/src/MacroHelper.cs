@@ -903,14 +903,14 @@ namespace CaldaRen
         #region public methods
         public static int FindLineOfGoto(string Goto, int currentLine, ref string[] lines)
         {
-            var Gotoo = Goto.ToUpper().Trim().TrimEnd(new char[] { ':' });
+            var label = Goto.ToUpper().Trim().TrimEnd(new char[] { ':' });
             // The label line has no space after GOTO, so "GOTO LOOP" looks for a line starting
             // "GOTOLOOP:". The first such line wins, and the caller's i++ resumes after it. A
             // trailing ':' in the jump text is ignored.
-            var array = lines.FirstOrDefault((line) => line.Trim().ToUpper().StartsWith("GOTO" + Gotoo + ":"));
-            if (array != null)
+            var labelLine = lines.FirstOrDefault((line) => line.Trim().ToUpper().StartsWith("GOTO" + label + ":"));
+            if (labelLine != null)
 
-                return Array.IndexOf(lines, array);
+                return Array.IndexOf(lines, labelLine);
 
 
             // An unknown label leaves the position unchanged, so execution carries on with the

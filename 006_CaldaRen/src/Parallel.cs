@@ -42,9 +42,9 @@ namespace CaldaRen
                 foreach (var x in jobsBatch)
                 {
                     waiter[j] = new ManualResetEvent(false);
-                    if (wc == null) wc = (num) =>
+                    if (wc == null) wc = (state) =>
                     {
-                        var info = (object[])num;
+                        var info = (object[])state;
                         int k = (int) info[0];
                         try
                         {
