@@ -132,8 +132,7 @@ namespace CaldaRen
                 else
                 {
                     double shl = (Start.y - Pnt.y) * (End.x - Start.x) - (Start.x - Pnt.x) * (End.y - Start.y);
-                    double vr = shl / tt;
-                    return vr;
+                    return shl / tt;
                 }
     }
  }

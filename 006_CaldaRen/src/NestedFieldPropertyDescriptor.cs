@@ -79,8 +79,7 @@ namespace CaldaRen
 
 		public override object GetValue(object component)
 		{
-			object val = originalDescriptor.GetValue(innerValue);
-			return val;
+			return originalDescriptor.GetValue(innerValue);
 		}
 
 		protected override object GetInvocationTarget(Type type, object instance)

@@ -125,8 +125,7 @@ namespace CaldaRen
                 _SerilizaXMLReader = XmlReader.Create(_MyFileStream, settings);
                 try
                 {
-                    var tmp = ser.Deserialize(_SerilizaXMLReader);
-                    returnObject = (T)tmp;
+                    returnObject = (T)ser.Deserialize(_SerilizaXMLReader);
                 }
                 catch (Exception ex)
                 {

@@ -78,8 +78,7 @@ namespace CaldaRen.CustomTypeConverters
           {
             if (dic.ContainsKey(enumValue))
             {
-              string str = dic[enumValue];
-              return str;
+              return dic[enumValue];
             }
           }
         }

@@ -559,8 +559,7 @@ namespace CaldaRen.Dxf
                 // when none matches.
                 if (item.Name.ToUpperInvariant() == setting.ToUpperInvariant())
                 {
-                    DXFHeaderVariable header = item;
-                    return header;
+                    return item;
                 }
             }
             return null;
@@ -597,8 +596,7 @@ namespace CaldaRen.Dxf
 
                     if (name.ToUpperInvariant() == styleName.ToUpperInvariant())
                     {
-                        DxfEntity style = entity;
-                        return style;
+                        return entity;
                     }
                 }
 
@@ -618,8 +616,7 @@ namespace CaldaRen.Dxf
 
                     if (name.ToUpperInvariant() == layerName.ToUpperInvariant())
                     {
-                        DxfEntity layer = entity;
-                        return layer;
+                        return entity;
                     }
                 }
 
