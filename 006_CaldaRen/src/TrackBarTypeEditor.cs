@@ -80,7 +80,7 @@ namespace CaldaRen
                         case true when (value is Double):
                             return (double)trackBar1.Value;
                         case true when (value is int):
-                            return (int)trackBar1.Value;
+                            return trackBar1.Value;
                         case true when (value is float):
                             return (float)trackBar1.Value;
                         case true when (value is decimal):
