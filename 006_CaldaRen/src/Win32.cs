@@ -171,10 +171,10 @@ namespace CaldaRen
         public static extern IntPtr LoadCursorFromFile(string str);    // 调用本机光标文件
 
         [DllImport("user32.dll", EntryPoint = "SetWindowLong")]        // 设置窗口变量
-        private static extern int zh(HandleRef p0, int p1, int p2);    // 为了读取用于取所用操作系统的指针长度
+        private static extern int SetWindowLong32(HandleRef hWnd, int nIndex, int dwNewLong);    // 为了读取用于取所用操作系统的指针长度
 
         [DllImport("user32.dll", EntryPoint = "SetWindowLongPtr")]    // 设置窗口变量
-        private static extern IntPtr zi(HandleRef p0, int p1, IntPtr p2); // 为了读取用于取所用操作系统的指针长度
+        private static extern IntPtr SetWindowLongPtr64(HandleRef hWnd, int nIndex, IntPtr dwNewLong); // 为了读取用于取所用操作系统的指针长度
 
         [DllImport("user32.dll", EntryPoint = "CallWindowProc")]
         public static extern IntPtr CallWindowProc(
@@ -294,9 +294,9 @@ namespace CaldaRen
             // value. On that path, ToInt32 cannot overflow, because a 32-bit IntPtr always fits in
             // an int.
             if (IntPtr.Size == 8)
-                return zi(hWnd, nIndex, dwNewLong);
+                return SetWindowLongPtr64(hWnd, nIndex, dwNewLong);
             else
-                return new IntPtr(zh(hWnd, nIndex, dwNewLong.ToInt32()));
+                return new IntPtr(SetWindowLong32(hWnd, nIndex, dwNewLong.ToInt32()));
 
         }
 
