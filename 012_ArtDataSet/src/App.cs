@@ -1,7 +1,7 @@
 namespace ArtDataSet
 {
     /// <summary>
-    /// The exception texts the database throws with, under the names ArtTSDataBase.3.cs reads; the
+    /// The exception texts the database throws with, under the names ArtTSDataBase.Undo.cs reads; the
     /// texts are those of the older copy of the same checks (ArtTSDataBase.2.2.cs).
     /// </summary>
     internal static class App

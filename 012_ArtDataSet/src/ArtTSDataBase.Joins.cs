@@ -8,7 +8,7 @@ namespace ArtDataSet
     /// <summary>
     /// The names under which the newer database files call the undo log, the change event and the
     /// cut order. Each file of the class names them its own way; they all lead to the one
-    /// implementation in ArtTSDataBase.cs, .3.cs, .5.cs and .ApplyChanges.cs.
+    /// implementation in ArtTSDataBase.cs, .Undo.cs, .FrustumLinks.cs and .ApplyChanges.cs.
     /// </summary>
     public partial class ArtTSDataBase
     {

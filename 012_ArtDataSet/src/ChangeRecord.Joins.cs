@@ -6,7 +6,7 @@ namespace ArtDataSet
 {
     /// <summary>
     /// The names under which the database files fill a ChangeRecord. Each one sets the field that
-    /// the undo code (ArtTSDataBase.3.cs) reads back for the record's ChangeType.
+    /// the undo code (ArtTSDataBase.Undo.cs) reads back for the record's ChangeType.
     /// </summary>
     public partial class ChangeRecord
     {
