@@ -620,11 +620,12 @@ namespace ArtDataSet
             {
                 return string.Format(CaldaRen.Properties.Resources.TSDKLayerNotVisible, en.Layer);
             };
-            // func covers the entity and all its descendants, then func2 covers every member of
-            // each group holding the entity. The first failure stops the check and sets m.
-            if (!func(e, isVisible, message, ref m))
+            // CheckEntityAndChildren covers the entity and all its descendants, then
+            // CheckGroupMembers covers every member of each group holding the entity. The first
+            // failure stops the check and sets m.
+            if (!CheckEntityAndChildren(e, isVisible, message, ref m))
                 return false;
-            return func2(e, isVisible, message, ref m);
+            return CheckGroupMembers(e, isVisible, message, ref m);
         }
 
         private bool CheckLockStatus(Entity e, ref string m)
@@ -640,16 +641,16 @@ namespace ArtDataSet
             {
                 return string.Format(CaldaRen.Properties.Resources.TSDKLayerLocked, en.Layer);
             };
-            if (!func(e, isUnlocked, message, ref m))
+            if (!CheckEntityAndChildren(e, isUnlocked, message, ref m))
                 return false;
-            return func2(e, isUnlocked, message, ref m);
+            return CheckGroupMembers(e, isUnlocked, message, ref m);
         }
 
         /// <summary>
         /// Checks depth-first: the entity itself, then its shells, open contours and component
         /// shapes. The first failure returns false with message set.
         /// </summary>
-        private bool func(Entity e, Predicate<Entity> checkValidityFunc, Func<Entity, string> messageFunc, ref string message)
+        private bool CheckEntityAndChildren(Entity e, Predicate<Entity> checkValidityFunc, Func<Entity, string> messageFunc, ref string message)
         {
             if (!checkValidityFunc(e))
             
@@ -662,12 +663,12 @@ namespace ArtDataSet
             {
                 foreach (ClosedShape shape in (e as ClosedShape).Shells)
                 {
-                    if (!func(shape, checkValidityFunc, messageFunc, ref message))
+                    if (!CheckEntityAndChildren(shape, checkValidityFunc, messageFunc, ref message))
                         return false;
                 }
                 foreach (OpenContour cont in (e as ClosedShape).OpenContours)
                 {
-                    if (!func(cont, checkValidityFunc, messageFunc, ref message))
+                    if (!CheckEntityAndChildren(cont, checkValidityFunc, messageFunc, ref message))
                     {
                         // A failing open contour reports the parent's layer, while a failing shell
                         // keeps the message for the shell's own layer.
@@ -680,14 +681,14 @@ namespace ArtDataSet
             {
                 foreach (Entity child in (e as IComplexShape).ComponentShapes)
                 {
-                    if (!func(child, checkValidityFunc, messageFunc, ref message))
+                    if (!CheckEntityAndChildren(child, checkValidityFunc, messageFunc, ref message))
                         return false;
                 }
             }
             return true;
         }
 
-        private bool func2(Entity e, Predicate<Entity> checkValidityFunc, Func<Entity, string> messageFunc, ref string message)
+        private bool CheckGroupMembers(Entity e, Predicate<Entity> checkValidityFunc, Func<Entity, string> messageFunc, ref string message)
         {
             // An entity in several groups has the members of all of them checked, and the entity
             // itself is checked again as a member.
@@ -697,7 +698,7 @@ namespace ArtDataSet
                 {
                     foreach (Entity en in g.Entities)
                     {
-                        if (!func(en, checkValidityFunc, messageFunc, ref message))
+                        if (!CheckEntityAndChildren(en, checkValidityFunc, messageFunc, ref message))
                             return false;
                     }
                 }
