@@ -368,9 +368,9 @@ namespace ArtDataSet
                 // no longer present are dropped.
                 if (e.SheetNumber != sheetNumber)
                 {
-                    bool flag = this.Entities.Contains(e.OutsideShape ?? e);
+                    bool isStillPresent = this.Entities.Contains(e.OutsideShape ?? e);
 
-                    if (flag) continue;
+                    if (isStillPresent) continue;
                 }
                 cutOrder.RemoveAt(i);
             }
@@ -515,11 +515,11 @@ namespace ArtDataSet
 
             // Multiple undo is turned on only if it was off, and turned off only by this call, so
             // an outer caller's span stays open.
-            bool flag = !this.IsMultipleStepEnabled;
-            if (flag) this.EnableMutipleUndo();
+            bool turnedOnHere = !this.IsMultipleStepEnabled;
+            if (turnedOnHere) this.EnableMutipleUndo();
             foreach (Entity e in entites)
                 this.SetLayer(e, targetLayer);
-            if (flag) this.DisableMutipleUndo();
+            if (turnedOnHere) this.DisableMutipleUndo();
 
             return true;
         }

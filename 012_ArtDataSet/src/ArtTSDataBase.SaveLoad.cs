@@ -1004,7 +1004,7 @@ namespace ArtDataSet
                 {
                     string fileExtension = Path.GetExtension(filename);
 
-                    object obj = null;
+                    object loaded = null;
 
                     Globals.ListMissingTools = true;
 
@@ -1013,7 +1013,7 @@ namespace ArtDataSet
 
                         using (GZipStream buffStream2 = new GZipStream(buffStream, CompressionMode.Decompress, true))
                         {
-                            obj = Serializer.Deserialize<ArtDataSet.SaveFileTypes.SaveDatabaseFormat_1_6_0_Proto>(buffStream2);
+                            loaded = Serializer.Deserialize<ArtDataSet.SaveFileTypes.SaveDatabaseFormat_1_6_0_Proto>(buffStream2);
                         }
 
                     }
@@ -1039,7 +1039,7 @@ namespace ArtDataSet
 
                                 serializer.Binder = new GenericArtSerializationBinder();
 
-                                obj = serializer.Deserialize(buffStream2);
+                                loaded = serializer.Deserialize(buffStream2);
                             }
                         }
                         else
@@ -1048,7 +1048,7 @@ namespace ArtDataSet
 
                             serializer.Binder = new GenericArtSerializationBinder();
 
-                            obj = serializer.Deserialize(buffStream);
+                            loaded = serializer.Deserialize(buffStream);
 
                         }
                     }
@@ -1056,7 +1056,7 @@ namespace ArtDataSet
 
 
 
-                    ISaveDatabaseFormat saveObject = obj as ISaveDatabaseFormat;
+                    ISaveDatabaseFormat saveObject = loaded as ISaveDatabaseFormat;
 
                     if (saveObject == null)
                     {

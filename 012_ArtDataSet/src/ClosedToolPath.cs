@@ -244,17 +244,17 @@ namespace ArtDataSet
             {
                 if (this.Strategy.MainTool != null)
                 {
-                    object obj = ToolParameter.GetPropertyValue(this.Strategy.MainTool, ToolParameter.CutWidth.Name, typeof(double));
-                    if (obj != null)
-                        cutWidth = (double)obj;
+                    object cutWidthValue = ToolParameter.GetPropertyValue(this.Strategy.MainTool, ToolParameter.CutWidth.Name, typeof(double));
+                    if (cutWidthValue != null)
+                        cutWidth = (double)cutWidthValue;
 
                     if (this.Strategy.HasPrePiercing && this.Strategy.PrepiercingTool != null)
                     {
 
                         double prepierceCutWidth = 0;
-                        obj = ToolParameter.GetPropertyValue(this.Strategy.PrepiercingTool, ToolParameter.CutWidth.Name, typeof(double));
-                        if (obj != null)
-                            prepierceCutWidth = (double)obj;
+                        cutWidthValue = ToolParameter.GetPropertyValue(this.Strategy.PrepiercingTool, ToolParameter.CutWidth.Name, typeof(double));
+                        if (cutWidthValue != null)
+                            prepierceCutWidth = (double)cutWidthValue;
 
                         if (prepierceCutWidth > cutWidth)
                             cutWidth = prepierceCutWidth;

@@ -312,10 +312,10 @@ namespace ArtDataSet
       public double GetMarkerWidth()
       {
          double cutWidth = 0;
-         object obj = ToolParameter.GetPropertyValue(Strategy.MainTool, ToolParameter.CutWidth.Name, typeof(double));
-         if (obj is double)
+         object cutWidthValue = ToolParameter.GetPropertyValue(Strategy.MainTool, ToolParameter.CutWidth.Name, typeof(double));
+         if (cutWidthValue is double)
          {
-            cutWidth = (double)obj;
+            cutWidth = (double)cutWidthValue;
          }
          if (cutWidth < 1)
          {

@@ -34,9 +34,9 @@ namespace ArtDataSet.SaveFileTypes
             {
                 // Elements are the boxed ints written by the constructor. Anything else throws
                 // InvalidCastException.
-                int num = (int)x;
-                Entity val = l[num];
-                list.Add(val);
+                int entityId = (int)x;
+                Entity entity = l[entityId];
+                list.Add(entity);
             }
             return list;
         }

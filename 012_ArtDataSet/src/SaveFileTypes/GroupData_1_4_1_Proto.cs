@@ -37,10 +37,10 @@ namespace ArtDataSet.SaveFileTypes
         public IList<Entity> GetEntities(IDictionary<int, Entity> l)
         {
             List<Entity> list = new List<Entity>();
-            foreach (int num in entities)
+            foreach (int entityId in entities)
             {
-                Entity val = l[num];
-                list.Add(val);
+                Entity entity = l[entityId];
+                list.Add(entity);
             }
             return list;
         }        

@@ -106,19 +106,19 @@ namespace ArtDataSet.SaveFileTypes
                 bool atpLayers = Globals.IsATPLoaded;
                 Layer layer;
 
-                foreach (object obj in this.layers)
+                foreach (object savedLayer in this.layers)
                 {
                     layer = null;
 
                     // Saved layers may be Layer_1_6_0 items, which are converted, or Layer items,
                     // which are cast. Any other type throws InvalidCastException.
-                    if (obj is Layer_1_6_0)
+                    if (savedLayer is Layer_1_6_0)
                     {
-                        layer = new Layer((Layer_1_6_0)obj);
+                        layer = new Layer((Layer_1_6_0)savedLayer);
                     }
                     else
                     {
-                        layer = (Layer)obj;
+                        layer = (Layer)savedLayer;
                     }
 
                     // Layers with an empty name are skipped entirely, both in the drawing and in
@@ -334,14 +334,14 @@ namespace ArtDataSet.SaveFileTypes
 
                 if (this.links != null)
                 {
-                    foreach (object obj in this.links)
+                    foreach (object savedLink in this.links)
                     {
                         // A link is dropped with a warning if any ID it names is missing. A value
                         // of -1 for the third or fourth member means no entity. A failed cast to
                         // ClosedShape is not caught here, so it fails the whole load.
                         try
                         {
-                            LinkData_1_5_0 link_data = (LinkData_1_5_0)obj;
+                            LinkData_1_5_0 link_data = (LinkData_1_5_0)savedLink;
                             links.Add(link_data.vu((ClosedShape)dictionary[link_data.vo()], (ClosedShape)dictionary[link_data.vp()], link_data.vq() == -1 ? null : dictionary[link_data.vq()], link_data.vr() == -1 ? null : dictionary[link_data.vr()]));
                         }
                         catch (KeyNotFoundException)
