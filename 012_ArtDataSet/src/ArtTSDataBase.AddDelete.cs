@@ -103,10 +103,10 @@ namespace ArtDataSet
 					#region ArcParsing
 					if (arcMap.ContainsKey(segPair.Value)) {
 						Dictionary<DPoint3D, Dictionary<DPoint3D, HashSet<Double>>> layerMap = arcMap[segPair.Value];
-						DPoint3D xP1 = ((DSegment2D)ncArc).P13D;
+						DPoint3D xP1 = ncArc.P13D;
 						if (layerMap.ContainsKey(xP1)) {
 							Dictionary<DPoint3D, HashSet<Double>> xMap = layerMap[xP1];
-							DPoint3D xP2 = ((DSegment2D)ncArc).P23D;
+							DPoint3D xP2 = ncArc.P23D;
 							if (xMap.ContainsKey(xP2)) {
 								HashSet<Double> N = xMap[xP2];
 								Double r = ncArc.Bulge;
@@ -126,7 +126,7 @@ namespace ArtDataSet
 							Dictionary<DPoint3D, HashSet<Double>> xMap = new Dictionary<DPoint3D,HashSet<Double>>();
 							HashSet<Double> N = new HashSet<Double>();
 							N.Add(ncArc.Bulge);
-							xMap.Add(((DSegment2D)ncArc).P23D, N);
+							xMap.Add(ncArc.P23D, N);
 							layerMap.Add(xP1, xMap);
 							parsingList.Add(segPair);
 						}
@@ -135,8 +135,8 @@ namespace ArtDataSet
 						Dictionary<DPoint3D, HashSet<Double>> xMap = new Dictionary<DPoint3D,HashSet<Double>>();
 						HashSet<Double> N = new HashSet<Double>();
 						N.Add(ncArc.Bulge);
-						xMap.Add(((DSegment2D)ncArc).P23D, N);
-						layerMap.Add(((DSegment2D)ncArc).P13D, xMap);
+						xMap.Add(ncArc.P23D, N);
+						layerMap.Add(ncArc.P13D, xMap);
 						arcMap.Add(segPair.Value, layerMap);
 						parsingList.Add(segPair);
 					}

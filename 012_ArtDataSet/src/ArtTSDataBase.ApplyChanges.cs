@@ -815,7 +815,7 @@ namespace ArtDataSet
             if (!ReferenceEquals(lastArc, null))
             {
                 double bulge = lastArc.Bulge;
-                ((DSegment2D)lastArc).P2 = contour2.Segments[0].P1;
+                lastArc.P2 = contour2.Segments[0].P1;
                 lastArc.Bulge = bulge;
             }
             else
@@ -830,7 +830,7 @@ namespace ArtDataSet
                 if (!ReferenceEquals(firstArc, null))
                 {
                     double bulge = firstArc.Bulge;
-                    ((DSegment2D)firstArc).P1 = change.Entity.RawSegments[change.Entity.RawSegments.Count - 1].P2;
+                    firstArc.P1 = change.Entity.RawSegments[change.Entity.RawSegments.Count - 1].P2;
                     firstArc.Bulge = bulge;
                 }
                 else

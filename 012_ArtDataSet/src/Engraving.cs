@@ -168,10 +168,10 @@ namespace ArtDataSet
 					double CutWidth = 0;
 					// CutWidth stays 0 without a strategy, tool or width value, so no padding is
 					// added.
-					if ((object)_Strategy != null)
-						if ((object)_Strategy.Tool != null)
+					if (_Strategy != null)
+						if (_Strategy.Tool != null)
 						{
-							object val = SettingsData.Toolpathing.ToolParameter.GetPropertyValue((object)_Strategy.Tool, SettingsData.Toolpathing.ToolParameter.CutWidth.Name, typeof(double));
+							object val = SettingsData.Toolpathing.ToolParameter.GetPropertyValue(_Strategy.Tool, SettingsData.Toolpathing.ToolParameter.CutWidth.Name, typeof(double));
 							if (val != null)
 								CutWidth = (double)val;
 						}

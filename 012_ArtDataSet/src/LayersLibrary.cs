@@ -444,11 +444,11 @@ namespace ArtDataSet {
                 // included.
                 Layer l = new Layer(r.Name.ToString(),
                     (LayerType)r.LayerType,
-                    (bool)(r.Visible),
-                    (bool)(r.Locked),
-                    (bool)(r.Import),
-                    (bool)(r.Hierarchy),
-                    (bool)(r.InvertShapes),
+                    r.Visible,
+                    r.Locked,
+                    r.Import,
+                    r.Hierarchy,
+                    r.InvertShapes,
                     r.ToolpathingTemplate,
                     r.Material,
                     (double)r.Thickness);

@@ -93,7 +93,7 @@ namespace ArtDataSet.SaveFileTypes
 			{
 				this.toolPaths.Add( new ToolPathData_1_5_1( i, null ) );
 				if( i.CleanupPass != null )
-					this.toolpathCleanupPassIndicies.Add( e.GetLinearToolPathIndexOf( i ), e.GetLinearToolPathIndexOf( (LinearToolPath)(ToolPath)i.CleanupPass ) );
+					this.toolpathCleanupPassIndicies.Add( e.GetLinearToolPathIndexOf( i ), e.GetLinearToolPathIndexOf( (LinearToolPath)i.CleanupPass ) );
 			}
 		}
 		
@@ -139,7 +139,7 @@ namespace ArtDataSet.SaveFileTypes
 			{
 				this.toolPaths_Proto.Add( new ToolPathData_1_5_1_Proto( i, null ) );
 				if( i.CleanupPass != null )
-					this.toolpathCleanupPassIndicies_Proto.Add( new KeyValuePair<Int32, Int32>( e.GetLinearToolPathIndexOf( i ), e.GetLinearToolPathIndexOf( (LinearToolPath)(ToolPath)i.CleanupPass ) ) );
+					this.toolpathCleanupPassIndicies_Proto.Add( new KeyValuePair<Int32, Int32>( e.GetLinearToolPathIndexOf( i ), e.GetLinearToolPathIndexOf( (LinearToolPath)i.CleanupPass ) ) );
 			}
 		}
 		
