@@ -225,7 +225,7 @@ namespace ArtDataSet
 				#region Handling SimpleText
 				SimpleText sText = entity as SimpleText;
 				if (sText != null) {
-					// Only the letters' open contours and holes enter cn. The letter shapes
+					// Only the letters' open contours and holes enter childEntities. The letter shapes
 					// themselves do not.
 					foreach (Entity e in sText.LetterShapes) {
 						ClosedShape tShape = e as ClosedShape;
@@ -460,7 +460,7 @@ namespace ArtDataSet
 			}
 			if (index < 0) throw new ArgumentException("Can't delete a child entity selectively out of a group of standalone entities", "childEntity");
 			RemoveToolPaths(childEntity, true);
-			// The child leaves cn before the parent's list. PreviousIndex keeps its position so
+			// The child leaves childEntities before the parent's list. PreviousIndex keeps its position so
 			// undo can reinsert it in the same slot.
 			childEntities.Remove(childEntity.EntityID);
 			if (openContour != null) {

@@ -41,7 +41,7 @@ namespace ArtDataSet
                     c.AddRawLinearToolPath((LinearToolPath)toolpath);
                     c.ToolpathsNeedUpdate = true;
                     // The new path is taken to be the last one, at index count minus one, so it is
-                    // appended to co.
+                    // appended to cutOrder.
                     cutOrder.Add(new KeyValuePair<Entity, int>(c, c.LinearToolPathCount() - 1));
                 }
             }
@@ -64,7 +64,7 @@ namespace ArtDataSet
                         cs.AddClosedRawToolPath((ClosedToolPath)toolpath);
                         cs.ToolpathsNeedUpdate = true;
                         // With no fills and no thread mills, the new closed path is the last raw
-                        // path, so appending its index to co is enough.
+                        // path, so appending its index to cutOrder is enough.
                         if (cs.FillCount() == 0 && cs.ThreadMillCount() == 0)
                         {
                             cutOrder.Add(new KeyValuePair<Entity, int>(cs, cs.ClosedToolPathCount() - 1));
@@ -72,7 +72,7 @@ namespace ArtDataSet
                         else
                         {
                             // Otherwise the new path sits in front of the fills or thread mills.
-                            // co is copied before ReOrder so the record keeps the order as it was.
+                            // cutOrder is copied before ReOrder so the record keeps the order as it was.
                             // Worked: 2 closed paths (after adding) give index 1.
                             change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
                             index = cs.ClosedToolPathCount() - 1;
@@ -162,7 +162,7 @@ namespace ArtDataSet
             else
                 throw new System.NotImplementedException();
 
-            // co is snapshotted for the record, then every entry of this entity is dropped.
+            // cutOrder is snapshotted for the record, then every entry of this entity is dropped.
             // Walking backwards keeps RemoveAt from skipping the entry after a removed one.
             change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
             for (int i = cutOrder.Count - 1; i >= 0; i--)
@@ -204,7 +204,7 @@ namespace ArtDataSet
             if (tp.IsCleanupPass) RemoveCleanupPass(entity, toolpathIndex);
 
             ChangeRecord change = new ChangeRecord();
-            // co is copied before RemoveTPO shifts indices, so the record keeps the order from
+            // cutOrder is copied before RemoveTPO shifts indices, so the record keeps the order from
             // before the removal.
             change.SetOldToolpathOrder(new List<KeyValuePair<Entity, int>>(cutOrder));
             RemoveTPO(entity, toolpathIndex);
@@ -319,8 +319,8 @@ namespace ArtDataSet
         }
 
         /// <summary>
-        /// Removes the co entry for path toolpathIndex of e and moves later entries of e down by
-        /// one, each keeping its place in co. Other entities are untouched. Worked: entries for e
+        /// Removes the cutOrder entry for path toolpathIndex of e and moves later entries of e down by
+        /// one, each keeping its place in cutOrder. Other entities are untouched. Worked: entries for e
         /// at 0, 2 and 3, with toolpathIndex 2, become 0 and 2.
         /// </summary>
         void RemoveTPO(Entity e, int toolpathIndex)
@@ -355,7 +355,7 @@ namespace ArtDataSet
         {
             ChangeRecord change = new ChangeRecord();
             change.AddCauseChange(ChangeType.ChangeCutOrder);
-            // The current list goes to the record and co becomes a copy, so the removals below do
+            // The current list goes to the record and cutOrder becomes a copy, so the removals below do
             // not touch the list the record was given.
             change.SetOldToolpathOrder(cutOrder);
 
@@ -385,7 +385,7 @@ namespace ArtDataSet
             ChangeRecord change = new ChangeRecord();
             change.AddCauseChange(ChangeType.ChangeCutOrder);
             change.SetOldToolpathOrder(cutOrder);
-            // co becomes a new list, so neither the caller's sequence nor the list given to the
+            // cutOrder becomes a new list, so neither the caller's sequence nor the list given to the
             // record is shared with it.
             cutOrder = new List<KeyValuePair<Entity, int>>(newCutOrder);
             AddChangeRecord(change);
@@ -396,7 +396,7 @@ namespace ArtDataSet
         internal void AppendCutOrderNoChange(IEnumerable<KeyValuePair<Entity, int>> part)
         {
             // Null or empty input adds no record. The record is given the appended part, not the
-            // whole of co.
+            // whole of cutOrder.
             if (part == null || part.Count() == 0) return;
             ChangeRecord change = new ChangeRecord();
             change.AddCauseChange(ChangeType.AppendToCutOrder);
@@ -701,7 +701,7 @@ namespace ArtDataSet
                     entities.Add(hole.EntityID, hole);
                     childEntities.Remove(hole.EntityID);
                     // Each released child becomes an outside shape with no parent. Its ID moves
-                    // from cn to cm, the reverse of AddChildElement.
+                    // from childEntities to entities, the reverse of AddChildElement.
                     hole.IsOutsideShape = true;
                     hole.SetOutsideShape(null);
                 }
@@ -745,7 +745,7 @@ namespace ArtDataSet
             change.AddCauseChange(ChangeType.AddChildElement);
             change.SetHashedRoot(outside);
             change.AddChildEntity(inside);
-            // The child's ID moves from cm to cn, the reverse of RemoveHierarchy.
+            // The child's ID moves from entities to childEntities, the reverse of RemoveHierarchy.
             entities.Remove(inside.EntityID);
             childEntities.Add(inside.EntityID, inside);
             inside.SetOutsideShape(outside);
@@ -768,7 +768,7 @@ namespace ArtDataSet
         {
             if (contour1 == null) throw new ArgumentNullException("contour1");
             if (contour2 == null) throw new ArgumentNullException("contour2");
-            // Both contours must be non-empty, on the same layer and keys of cm. The last point of
+            // Both contours must be non-empty, on the same layer and keys of entities. The last point of
             // contour1 must lie within tolerance of the first point of contour2. Any failure
             // throws before anything changes. Worked: with tolerance 0.01, an end at (10, 0) and a
             // start at (10, 0.005) meet.
@@ -854,8 +854,8 @@ namespace ArtDataSet
                 }
             }
 
-            // Both contours leave cm and cp, and the joined entity is added to cm before the
-            // record is added.
+            // Both contours leave entities and selectedIndividualEntities, and the joined entity is
+            // added to entities before the record is added.
             entities.Remove(contour1.EntityID);
             entities.Remove(contour2.EntityID);
             if (selectedIndividualEntities.ContainsKey(contour1.EntityID)) selectedIndividualEntities.Remove(contour1.EntityID);

@@ -557,7 +557,7 @@ namespace ArtDataSet
 					if (startLocation < desitnationLoc)
 					{
 						this.cutOrder.Insert(desitnationLoc, new KeyValuePair<Entity, int>(start, startTPIndex));
-						// Example: with co = [H, X, D], removing D gives [H, X], inserting H at 2
+						// Example: with cutOrder = [H, X, D], removing D gives [H, X], inserting H at 2
 						// gives [H, X, H], and removing index 0 leaves [X, H], so the joined chain
 						// takes the later of the two places. When the head comes after the
 						// destination, only the destination entry is dropped.

@@ -166,7 +166,7 @@ namespace ArtDataSet
 
         public void SelectItem(int index)
         {
-            // An index not in cm is ignored.
+            // An index not in entities is ignored.
             if (entities.ContainsKey(index))
                 SelectItem(entities[index]);
         }
@@ -287,7 +287,7 @@ namespace ArtDataSet
             if (selectedIndividualEntities.ContainsKey(entity.EntityID))
                 return true;
             // A grouped entity counts as selected when its group is, even though the entity itself
-            // is not in cp.
+            // is not in selectedIndividualEntities.
             var groupInEntity = GetContainingGroup(entity);
             if (groupInEntity == null)
                 return false;

@@ -13,8 +13,8 @@ namespace ArtDataSet
 		{
 			if (contour == null)
 				throw new ArgumentNullException("contour");
-			// Only entities in cm are accepted, so a contour held as the child of a shape in cn is
-			// rejected.
+			// Only entities in entities are accepted, so a contour held as the child of a shape in
+			// childEntities is rejected.
 			if (!this.entities.ContainsKey(contour.EntityID))
 				throw new ArgumentException("Cannot reverse contour not in this database", "contour");
 
@@ -422,7 +422,8 @@ namespace ArtDataSet
 					shapeWithHierarchy.Holes.Add(hole);
 					hole.IsOutsideShape = false;
 					hole.SetParent(shapeWithHierarchy);
-					// Restored holes move from the top-level map cm back into the child map cn.
+					// Restored holes move from the top-level map entities back into the child map
+					// childEntities.
 					this.entities.Remove(hole.EntityID);
 					this.childEntities.Add(hole.EntityID, hole);
 					if (this.selectedIndividualEntities.ContainsKey(hole.EntityID))
