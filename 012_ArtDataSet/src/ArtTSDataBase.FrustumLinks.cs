@@ -106,9 +106,9 @@ namespace ArtDataSet
 						}
 					}
 
-					foreach (var e1 in cs.ComponentShapes)
+					foreach (var component in cs.ComponentShapes)
 					{
-						AddSubParts(e1, l);
+						AddSubParts(component, l);
 					}
 				}
 			}

@@ -171,9 +171,9 @@ namespace ArtDataSet
 					if (_Strategy != null)
 						if (_Strategy.Tool != null)
 						{
-							object val = SettingsData.Toolpathing.ToolParameter.GetPropertyValue(_Strategy.Tool, SettingsData.Toolpathing.ToolParameter.CutWidth.Name, typeof(double));
-							if (val != null)
-								CutWidth = (double)val;
+							object cutWidthValue = SettingsData.Toolpathing.ToolParameter.GetPropertyValue(_Strategy.Tool, SettingsData.Toolpathing.ToolParameter.CutWidth.Name, typeof(double));
+							if (cutWidthValue != null)
+								CutWidth = (double)cutWidthValue;
 						}
 
 					// A cut width of 0.25 gives a pad of 0.125.
