@@ -15,7 +15,7 @@ namespace CylaRen
         public double XOffset, YOffset, ZOffset;
         public double Columns, Rows;
         
-        object p;
+        object owner;
 
         private System.ComponentModel.IContainer components;
         public RadioButton OffsetRadioButton;
@@ -36,10 +36,10 @@ namespace CylaRen
         private Label ZOffsetLabel;
         private ErrorProvider eProvider;
 
-        public DynArrayCopy(object p)
+        public DynArrayCopy(object owner)
         {
 			InitializeComponent();
-			this.p = p;
+			this.owner = owner;
 			XOffset = 0;
             YOffset = 0;
             ZOffset = 0;
@@ -51,11 +51,11 @@ namespace CylaRen
 
         private void XOffsetBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            bool P;
+            bool parsed;
             // TryParse writes straight into the field and leaves 0 there when parsing fails;
             // e.Cancel then keeps focus in the box until the text is a number.
-            P = double.TryParse(this.XOffsetBox.Text, out XOffset);
-            if (P == false)
+            parsed = double.TryParse(this.XOffsetBox.Text, out XOffset);
+            if (parsed == false)
             {
                 e.Cancel = true;
                 this.XOffsetBox.SelectAll();
@@ -135,10 +135,10 @@ namespace CylaRen
 
         private void DynArrayColumnsBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            bool P;
+            bool parsed;
             // Accepts any double, so 2.5 passes; on a parse failure Columns becomes 0.
-            P = double.TryParse(this.DynArrayColumnsBox.Text, out Columns);
-            if (P == true)
+            parsed = double.TryParse(this.DynArrayColumnsBox.Text, out Columns);
+            if (parsed == true)
             {
                 if (Columns < 1)
                 {
@@ -168,9 +168,9 @@ namespace CylaRen
 
         private void DynArrayRowsBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            bool P;
-            P = double.TryParse(this.DynArrayRowsBox.Text, out Rows);
-            if (P == true)
+            bool parsed;
+            parsed = double.TryParse(this.DynArrayRowsBox.Text, out Rows);
+            if (parsed == true)
             {
                 if (Rows < 1)
                 {
@@ -200,9 +200,9 @@ namespace CylaRen
 
         private void YOffsetBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            bool P;
-            P = double.TryParse(this.YOffsetBox.Text, out YOffset);
-            if (P == false)
+            bool parsed;
+            parsed = double.TryParse(this.YOffsetBox.Text, out YOffset);
+            if (parsed == false)
             {
                 e.Cancel = true;
                 this.YOffsetBox.SelectAll();

@@ -1153,13 +1153,13 @@ namespace CylaRen
                 return;
 
             // == Fix if paramName = Width-Height ==
-            string[] array = new string[2] { string.Empty, string.Empty };
+            string[] paramParts = new string[2] { string.Empty, string.Empty };
             // "Axis-Position" names, such as "X-CENTER", are split. Without a dash the position is
             // empty, and the defaults below apply: X uses XMin, Y uses YMin and Z uses ZMax.
             if (paramName.Contains("-"))
             {
-                array = paramName.Split('-');
-                paramName = array[0];
+                paramParts = paramName.Split('-');
+                paramName = paramParts[0];
             }
 
             switch (operand)
@@ -1184,7 +1184,7 @@ namespace CylaRen
                                 case "X":
                                     // Matched case-sensitively, unlike the axis name, so
                                     // "x-center" falls to XMin.
-                                    switch (array[1])
+                                    switch (paramParts[1])
                                     {
                                         case "MIN": compare = item.Bounds.XMin; break;
                                         case "CENTER": compare = (item.Bounds.XMax + item.Bounds.XMin) / 2; break;
@@ -1193,7 +1193,7 @@ namespace CylaRen
                                     } break;
 
                                 case "Y":
-                                    switch (array[1])
+                                    switch (paramParts[1])
                                     {
                                         case "MAX": compare = item.Bounds.YMax; break;
                                         case "CENTER": compare = (item.Bounds.YMax + item.Bounds.YMin) / 2; break;
@@ -1202,7 +1202,7 @@ namespace CylaRen
                                     } break;
 
                                 case "Z":
-                                    switch (array[1])
+                                    switch (paramParts[1])
                                     {
                                         case "MIN": compare = item.Bounds.ZMin; break;
                                         case "MAX": compare = item.Bounds.ZMax; break;
@@ -1276,10 +1276,10 @@ namespace CylaRen
         public void selectByParam(string paramName, char operand, string compVal, bool unselectAll)
         {
             // == Fix if paramName = Width-Height ==
-            string[] array = new string[2] { string.Empty, string.Empty };
+            string[] paramParts = new string[2] { string.Empty, string.Empty };
             if (paramName.Contains("-")) {
-                array = paramName.Split('-');
-                paramName = array[0];
+                paramParts = paramName.Split('-');
+                paramName = paramParts[0];
             }
 
             switch (operand)
@@ -1305,7 +1305,7 @@ namespace CylaRen
                                 case "HEIGHT": compare = item.Bounds.Height; break;
                                 case "AREA": compare = item.Bounds.Area; break;
                                 case "X":
-                                    switch (array[1])
+                                    switch (paramParts[1])
                                     {
                                         case "MIN": compare = item.Bounds.XMin; break;
                                         case "CENTER": compare = (item.Bounds.XMax + item.Bounds.XMin) / 2; break;
@@ -1314,7 +1314,7 @@ namespace CylaRen
                                     } break;
 
                                 case "Y":
-                                    switch (array[1])
+                                    switch (paramParts[1])
                                     {
                                         case "MAX": compare = item.Bounds.YMax; break;
                                         case "CENTER": compare = (item.Bounds.YMax + item.Bounds.YMin) / 2; break;
@@ -1323,7 +1323,7 @@ namespace CylaRen
                                     } break;
 
                                 case "Z":
-                                    switch (array[1])
+                                    switch (paramParts[1])
                                     {
                                         case "MIN": compare = item.Bounds.ZMin; break;
                                         case "MAX": compare = item.Bounds.ZMax; break;

@@ -827,8 +827,8 @@ namespace CylaRen
         public void LoadMenu()
         {
             Application.DoEvents();
-            bool flag = File.Exists("menu.xml");
-            if (flag)
+            bool menuFileExists = File.Exists("menu.xml");
+            if (menuFileExists)
             {
                 PendantCategory pendantCategory = DeSerializeObject("menu.xml");
                 this.MainMenu = pendantCategory;
@@ -838,7 +838,7 @@ namespace CylaRen
                 this.MainMenu = new PendantCategory("Main Menu");
                 this.SaveMenu();
             }
-            else if (!flag)
+            else if (!menuFileExists)
             {
                 this.SaveMenu();
             }

@@ -510,17 +510,17 @@ namespace CylaRen
         /// </summary>
         public int? AddNewToolPosition(bool askNumber)
         {
-            int num = 1;
-            while (this.PositionInstructions.ContainsKey(num))
+            int toolNumber = 1;
+            while (this.PositionInstructions.ContainsKey(toolNumber))
             {
-                num++;
+                toolNumber++;
             }
-            DynNumericKeypad dynNumericKeypad = new DynNumericKeypad(num, "Please enter the Tool Number.");
+            DynNumericKeypad dynNumericKeypad = new DynNumericKeypad(toolNumber, "Please enter the Tool Number.");
             if (!askNumber || dynNumericKeypad.ShowDialog() == DialogResult.OK)
             {
-                if (int.TryParse(dynNumericKeypad.Value, out num))
+                if (int.TryParse(dynNumericKeypad.Value, out toolNumber))
                 {
-                    if (this.PositionInstructions.ContainsKey(num))
+                    if (this.PositionInstructions.ContainsKey(toolNumber))
                     {
                         if (MessageBoxEx.Show("The entered tool number already exists.", "Existing ToolNumber.", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
                         {
@@ -529,9 +529,9 @@ namespace CylaRen
                     }
                     else
                     {
-                        TCPositions tcPosition = new TCPositions(num);
-                        this.PositionInstructions.Add(num, tcPosition);
-                        return num;
+                        TCPositions tcPosition = new TCPositions(toolNumber);
+                        this.PositionInstructions.Add(toolNumber, tcPosition);
+                        return toolNumber;
                     }
                 }
                 else if (MessageBoxEx.Show("The entered tool number is not valid" + Environment.NewLine + "Please enter a number between 0-255.", "Invalid Tool Number.", MessageBoxButtons.RetryCancel) == DialogResult.Retry)

@@ -129,20 +129,20 @@ namespace CylaRen
                 TypeDictionary.Add(type, toolType);
             }
 
-            object obj = null;
+            object tool = null;
 
             if(toolType != null)
-                obj = Activator.CreateInstance(toolType);
+                tool = Activator.CreateInstance(toolType);
 
             // No matching class gives a plain Tool.
-            if (obj == null)
-                obj = new Tool();
+            if (tool == null)
+                tool = new Tool();
 
             // The resolved class must derive from Tool, or the cast below throws.
-            if (obj is Tool)
-                ((Tool)obj).Type = type;
+            if (tool is Tool)
+                ((Tool)tool).Type = type;
 
-            return(Tool)obj;
+            return(Tool)tool;
         }
         /// <summary>
         /// Generate a None tool in case we don't have one

@@ -56,9 +56,9 @@ namespace CylaRen
             bitmap.MakeTransparent();
             // Height-to-width ratio of the keyboard picture, for example 0.5 for an image 32 wide
             // and 16 high.
-            float num = (float)bitmap.Height / (float)bitmap.Width;
+            float ratio = (float)bitmap.Height / (float)bitmap.Width;
             e.Graphics.FillRectangle(Brushes.Black, e.Bounds);
-            e.Graphics.DrawImage(bitmap, e.Bounds.X + 3f, e.Bounds.Y + 3f, (float)((e.Bounds.Width - 4) * num), (float)(e.Bounds.Height - 4) * num);
+            e.Graphics.DrawImage(bitmap, e.Bounds.X + 3f, e.Bounds.Y + 3f, (float)((e.Bounds.Width - 4) * ratio), (float)(e.Bounds.Height - 4) * ratio);
         }
 
     }
