@@ -1259,8 +1259,7 @@ namespace CylaRen
         public void SelectAllOnSheet()
         {
             // Selects only entities on the current worksheet.
-            int num = SettingsData.Globals.WorkSheet;
-            this.dataSet.SelectAllOnSheet(num, false);
+            this.dataSet.SelectAllOnSheet(SettingsData.Globals.WorkSheet, false);
         }
 
         public void selectByParam(string paramName, char operand, string compVal)

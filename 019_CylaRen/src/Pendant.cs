@@ -830,8 +830,7 @@ namespace CylaRen
             bool menuFileExists = File.Exists("menu.xml");
             if (menuFileExists)
             {
-                PendantCategory pendantCategory = DeSerializeObject("menu.xml");
-                this.MainMenu = pendantCategory;
+                this.MainMenu = DeSerializeObject("menu.xml");
             }
             if (this.MainMenu == null || this.MainMenu.Identity == string.Empty)
             {

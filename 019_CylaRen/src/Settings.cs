@@ -176,8 +176,7 @@ namespace CylaRen
         {
             // Whatever the helper returns is passed through unchanged, including any null it
             // yields for a missing or unreadable file.
-            Settings FromFile = Functions.DeserializeObjXml<Settings>(FilePath);
-            return FromFile;
+            return Functions.DeserializeObjXml<Settings>(FilePath);
         }
         public static Settings Deserialize()
         {

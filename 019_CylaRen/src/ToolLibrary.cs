@@ -277,8 +277,7 @@ namespace CylaRen
                 MessageBoxEx.Show("Multiple Tools found, Using First!");
                 return null;
             }
-            Tool item = list.First();
-            return item;
+            return list.First();
         }
         #endregion
     

@@ -221,10 +221,9 @@ namespace CylaRen
         {
             Type type = base.GetType();
             PropertyInfo[] properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public);
-            PropertyInfo[] array = properties;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < properties.Length; i++)
             {
-                PropertyInfo property = array[i];
+                PropertyInfo property = properties[i];
                 if (property.CanWrite && property.CanRead && property.GetType().IsSerializable)
                 {
                     info.AddValue(property.Name, property.GetValue(this, null));
