@@ -393,8 +393,8 @@ namespace CylaRen
                 // Converts counts to units: 4000 counts at Scale 2000 gives Position 2.0. Scale
                 // starts at 0, and with it still 0 the double division gives infinity or NaN
                 // rather than throwing.
-                _Position = (double)value / Scale;
-                _PositionCounts = (double)value;
+                _Position = value / Scale;
+                _PositionCounts = value;
             }
         }
         [Browsable(false)]

@@ -901,7 +901,7 @@ namespace CylaRen
                         if (this.LCDLines[i] != null)
                         {
                             for (int k = 0; k < Math.Min(this.CharactersWide, this.LCDLines[i].Text.Length); k++)
-                                e.Graphics.DrawString(this.LCDLines[i].Text[k].ToString(), LCDFont, System.Drawing.Brushes.Black, (float)x * k + x / 4, y * i);
+                                e.Graphics.DrawString(this.LCDLines[i].Text[k].ToString(), LCDFont, System.Drawing.Brushes.Black, x * k + x / 4, y * i);
                         }
 
                     float scale = y / g.hh().Height;

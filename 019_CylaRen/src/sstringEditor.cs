@@ -58,7 +58,7 @@ namespace CylaRen
             // and 16 high.
             float ratio = (float)bitmap.Height / (float)bitmap.Width;
             e.Graphics.FillRectangle(Brushes.Black, e.Bounds);
-            e.Graphics.DrawImage(bitmap, e.Bounds.X + 3f, e.Bounds.Y + 3f, (float)((e.Bounds.Width - 4) * ratio), (float)(e.Bounds.Height - 4) * ratio);
+            e.Graphics.DrawImage(bitmap, e.Bounds.X + 3f, e.Bounds.Y + 3f, (e.Bounds.Width - 4) * ratio, (float)(e.Bounds.Height - 4) * ratio);
         }
 
     }
