@@ -235,7 +235,7 @@ namespace CylaRen
         {
             for (int i = 0; i < tlp.ColumnCount; i++)
             {
-                Control c = (Control)tlp.GetControlFromPosition(i, row);
+                Control c = tlp.GetControlFromPosition(i, row);
                 c.Visible = show;
             }
         }
