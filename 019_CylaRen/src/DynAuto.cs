@@ -11,9 +11,6 @@ using CylaRen.Tools;
 using ArtManagedLibrary;
 using ArtMessageBox;
 using SettingsData;
-using X = CylaRen.FormCylaRen;
-using C = CylaRen.MachController;
-using TT = System.DateTime;
 
 
 namespace CylaRen
@@ -24,7 +21,7 @@ namespace CylaRen
     /// </summary>
     public class DynAuto : Form
     {
-        public DynAuto(X Controller)
+        public DynAuto(FormCylaRen Controller)
         {
             InitializeComponent();
             Instance = this;
@@ -34,7 +31,7 @@ namespace CylaRen
         private int cuttimes;
         private bool TriggerReCutNeeded;
 
-        public static TT CutStartTime;
+        public static DateTime CutStartTime;
         public int currentShape = 0;
         public int currentToolPath = 0;
         public int currentSegment = 0; //saves off the current machine position
@@ -46,9 +43,9 @@ namespace CylaRen
         public double lastFeed;
         
         public static Direction cutdirection = Direction.Still;
-        private X GUI { get { return X.I; } }
-        private C GCODE { get { return C.I; } }
-        private Tool Tool { get { return C.I.CurrentToolhead.CurrentTool; } }
+        private FormCylaRen GUI { get { return FormCylaRen.I; } }
+        private MachController GCODE { get { return MachController.I; } }
+        private Tool Tool { get { return MachController.I.CurrentToolhead.CurrentTool; } }
         private Pendant P { get { return Pendant.Instance; } }
         private Settings SETTINGS { get { return Settings.I; } }
 
