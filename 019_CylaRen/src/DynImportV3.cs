@@ -772,12 +772,12 @@ namespace CylaRen
             {
                 AccessoryButton acc = new AccessoryButton();
                 acc.Name = accessoryreader["ButNam"].ToString();
-                // The stored positions and sizes go through Scales.Gt with a direction that
+                // The stored positions and sizes go through Scales.TwipsToPixels with a direction that
                 // matches the axis. Y and height use Vertical, and X and width use Horizontal.
-                acc.Top = Scales.Gt(ConvertToInt(accessoryreader["ButPosY"]), TwipsMeasureDirection.Vertical);
-                acc.Left = Scales.Gt(ConvertToInt(accessoryreader["ButPosX"]), TwipsMeasureDirection.Horizontal);
-                acc.Width = Scales.Gt(ConvertToInt(accessoryreader["ButSizX"]), TwipsMeasureDirection.Horizontal);
-                acc.Height = Scales.Gt(ConvertToInt(accessoryreader["ButSizY"]), TwipsMeasureDirection.Vertical);
+                acc.Top = Scales.TwipsToPixels(ConvertToInt(accessoryreader["ButPosY"]), TwipsMeasureDirection.Vertical);
+                acc.Left = Scales.TwipsToPixels(ConvertToInt(accessoryreader["ButPosX"]), TwipsMeasureDirection.Horizontal);
+                acc.Width = Scales.TwipsToPixels(ConvertToInt(accessoryreader["ButSizX"]), TwipsMeasureDirection.Horizontal);
+                acc.Height = Scales.TwipsToPixels(ConvertToInt(accessoryreader["ButSizY"]), TwipsMeasureDirection.Vertical);
                 acc.OutputStatusBit = ConvertToInt(accessoryreader["ButOutBit"]);
                 acc.TriggerStatusBit = ConvertToInt(accessoryreader["ButTrgBit"]);
                 acc.TurnsOnButton = accessoryreader["ButOnBut"].ToString();

@@ -8,7 +8,7 @@ namespace CylaRen
         /// <summary>
         /// Twips to pixels at the screen's resolution in that direction.
         /// </summary>
-        public static int Gt(int twips, TwipsMeasureDirection direction)
+        public static int TwipsToPixels(int twips, TwipsMeasureDirection direction)
         {
             return ArtTransform.TwipsMeasure.ConvertTwipsToPixels(twips, direction);
         }

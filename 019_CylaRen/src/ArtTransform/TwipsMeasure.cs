@@ -11,10 +11,10 @@ namespace ArtTransform
         public static int ConvertTwipsToPixels(int twips, TwipsMeasureDirection Dir)
         {
             double val = twips;
-            double k = dpi(Dir);
+            double pixelsPerInch = dpi(Dir);
             // 1440 twips at 96 dpi gives 96 pixels; the int cast truncates, so 14 twips at 96 dpi
             // (0.93) gives 0.
-            return (int)((val * k) / TwipsPerInch);
+            return (int)((val * pixelsPerInch) / TwipsPerInch);
         }
         
         public static int ConvertPixelsToTwips(int pixels, TwipsMeasureDirection Dir)
