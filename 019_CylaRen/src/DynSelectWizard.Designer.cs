@@ -1035,27 +1035,27 @@ namespace CylaRen
                 }
                 if (this.checkBoxPositionX.Checked)
                 {
-                    string str1 = aa.lu(-1509314861);
+                    string xPosition = aa.lu(-1509314861);
                     if (this.radioButtonTopLeft.Checked || this.radioButtonMiddleLeft.Checked || this.radioButtonBottomLeft.Checked)
-                        str1 = aa.lu(-1509314861);
+                        xPosition = aa.lu(-1509314861);
                     else if (this.radioButtonTopCenter.Checked || this.radioButtonMiddleCenter.Checked || this.radioButtonBottomCenter.Checked)
-                        str1 = aa.lu(-1509322071);
+                        xPosition = aa.lu(-1509322071);
                     else if (this.radioButtonTopRight.Checked || this.radioButtonMiddleRight.Checked || this.radioButtonBottomRight.Checked)
-                        str1 = aa.lu(-1509314837);
-                    this.parentForm.unselectByParam(aa.lu(-1509314845) + str1, '>', this.textBoxPositionXMax.Text);
-                    this.parentForm.unselectByParam(aa.lu(-1509314845) + str1, '<', this.textBoxPositionXMin.Text);
+                        xPosition = aa.lu(-1509314837);
+                    this.parentForm.unselectByParam(aa.lu(-1509314845) + xPosition, '>', this.textBoxPositionXMax.Text);
+                    this.parentForm.unselectByParam(aa.lu(-1509314845) + xPosition, '<', this.textBoxPositionXMin.Text);
                 }
                 if (this.checkBoxPositionY.Checked)
                 {
-                    string str2 = aa.lu(-1509314828);
+                    string yPosition = aa.lu(-1509314828);
                     if (this.radioButtonTopLeft.Checked || this.radioButtonTopCenter.Checked || this.radioButtonTopRight.Checked)
-                        str2 = aa.lu(-1509314932);
+                        yPosition = aa.lu(-1509314932);
                     else if (this.radioButtonMiddleLeft.Checked || this.radioButtonMiddleCenter.Checked || this.radioButtonMiddleRight.Checked)
-                        str2 = aa.lu(-1509322071);
+                        yPosition = aa.lu(-1509322071);
                     else if (this.radioButtonBottomLeft.Checked || this.radioButtonBottomCenter.Checked || this.radioButtonBottomRight.Checked)
-                        str2 = aa.lu(-1509314828);
-                    this.parentForm.unselectByParam(aa.lu(-1509314940) + str2, '>', this.textBoxPositionYMax.Text);
-                    this.parentForm.unselectByParam(aa.lu(-1509314940) + str2, '<', this.textBoxPositionYMin.Text);
+                        yPosition = aa.lu(-1509314828);
+                    this.parentForm.unselectByParam(aa.lu(-1509314940) + yPosition, '>', this.textBoxPositionYMax.Text);
+                    this.parentForm.unselectByParam(aa.lu(-1509314940) + yPosition, '<', this.textBoxPositionYMin.Text);
                 }
                 this.parentForm.dataSet.DisableMutipleUndo();
                 this.parentForm.refreshSelection();

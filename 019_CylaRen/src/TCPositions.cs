@@ -372,7 +372,7 @@ namespace CylaRen
 
         public override string ToString()
         {
-            string text = string.Empty;
+            string toolName = string.Empty;
             try
             {
              
@@ -380,7 +380,7 @@ namespace CylaRen
                 // number.
                 var toolInfoItem = MachController.I.ToolChanger.GetToolByNumber(ToolNumber);
                 string value = Tool.getTSToolProperty(toolInfoItem, ToolbitProps.ToolName).ToString();
-                text = value;
+                toolName = value;
                 
             }
             catch
@@ -388,7 +388,7 @@ namespace CylaRen
             }
             // Number and name are joined with no separator; for example, tool 3 named Drill gives
             // "3Drill".
-            return ToolNumber.ToString() + text;
+            return ToolNumber.ToString() + toolName;
         }
     }
 }

@@ -41,18 +41,18 @@ namespace CylaRen
             Type type = base.GetType();
             foreach (SerializationEntry current in info)
             {
-                string text = current.Name;
+                string propertyName = current.Name;
                 // Names starting with '<' are reduced to capture group 1 of the pattern before the
                 // property lookup.
-                if (text[0] == '<')
+                if (propertyName[0] == '<')
                 {
-                    text = Regex.Match(text, DecompileLiterals.GetString_1(GetType(), 1048890)).Groups[1].Value;
+                    propertyName = Regex.Match(propertyName, DecompileLiterals.GetString_1(GetType(), 1048890)).Groups[1].Value;
                 }
                 // A name with no matching property is skipped. A value that fails to set is
                 // ignored, so one bad entry does not stop the load.
                 try
                 {
-                    PropertyInfo property = type.GetProperty(text);
+                    PropertyInfo property = type.GetProperty(propertyName);
                     if (property != null)
                     {
                         property.SetValue(this, current.Value, null);
