@@ -379,8 +379,7 @@ namespace CylaRen
                 // Any failure while looking up the tool or its name is swallowed, leaving only the
                 // number.
                 var toolInfoItem = MachController.I.ToolChanger.GetToolByNumber(ToolNumber);
-                string value = Tool.getTSToolProperty(toolInfoItem, ToolbitProps.ToolName).ToString();
-                toolName = value;
+                toolName = Tool.getTSToolProperty(toolInfoItem, ToolbitProps.ToolName).ToString();
                 
             }
             catch
