@@ -40,7 +40,7 @@ namespace CydeDor
 		[ProtoMember(8, IsRequired = false)]
 		[NonSerialized]
 		[OptionalField]
-		private List<DSegment2D> cl;
+		private List<DSegment2D> _lines;
 
 		/// <summary>
 		/// The cached centre is never serialized; after loading it is computed again from the
@@ -48,7 +48,7 @@ namespace CydeDor
 		/// </summary>
 		[XmlIgnore]
 		[NonSerialized]
-		private DPoint3D cm;
+		private DPoint3D _center;
 
 		#endregion 私有字段
 
@@ -224,8 +224,8 @@ namespace CydeDor
 				// The centre is cached on first read and never recomputed, so the six extents must
 				// not change once Center has been read; Pad and the other padding methods only
 				// change fresh copies, which start with no cache.
-				this.cm = this.cm ?? new DPoint3D((this.XMin + this.XMax) / 2.0, (this.YMin + this.YMax) / 2.0, (this.ZMin + this.ZMax) / 2.0);
-				return this.cm;
+				this._center = this._center ?? new DPoint3D((this.XMin + this.XMax) / 2.0, (this.YMin + this.YMax) / 2.0, (this.ZMin + this.ZMax) / 2.0);
+				return this._center;
 			}
 		}
 
@@ -239,21 +239,21 @@ namespace CydeDor
 			{
 				// The outline is built once and the same list is handed to every caller, so adding
 				// to or removing from it changes Lines for every later reader.
-				if (this.cl == null)
+				if (this._lines == null)
 				{
-					// 当第一次访问Lines属性的时候，cl会初始化，添加四条直线，即定界盒的轮廓线。
+					// 当第一次访问Lines属性的时候，_lines会初始化，添加四条直线，即定界盒的轮廓线。
 
-					this.cl = new List<DSegment2D>();
+					this._lines = new List<DSegment2D>();
 
 					// The edges run left side up, top side right, right side down, bottom side
 					// left, a closed clockwise loop where each end point starts the next edge.
-					this.cl.Add(new DLine2D(this._minx, this._miny, this._minx, this._maxy)); // 输入
-					this.cl.Add(new DLine2D(this._minx, this._maxy, this._maxx, this._maxy)); // 输入
-					this.cl.Add(new DLine2D(this._maxx, this._maxy, this._maxx, this._miny)); // 输入
-					this.cl.Add(new DLine2D(this._maxx, this._miny, this._minx, this._miny)); // 输入
+					this._lines.Add(new DLine2D(this._minx, this._miny, this._minx, this._maxy)); // 输入
+					this._lines.Add(new DLine2D(this._minx, this._maxy, this._maxx, this._maxy)); // 输入
+					this._lines.Add(new DLine2D(this._maxx, this._maxy, this._maxx, this._miny)); // 输入
+					this._lines.Add(new DLine2D(this._maxx, this._miny, this._minx, this._miny)); // 输入
 				}
 
-				return this.cl;
+				return this._lines;
 			}
 		}
 
@@ -344,31 +344,31 @@ namespace CydeDor
 			}
 
 			var pt = points[0];
-			var num = this._minx;
-			var num2 = this._maxx;
-			var num3 = this._miny;
-			var num4 = this._maxy;
-			var num5 = this._minz;
-			var num6 = this._maxz;
+			var minX = this._minx;
+			var maxX = this._maxx;
+			var minY = this._miny;
+			var maxY = this._maxy;
+			var minZ = this._minz;
+			var maxZ = this._maxz;
 			if (this.isUnbounded)
 			{
 				// An unbounded start takes its range from the first point; that point is visited
 				// again in the loop with no effect. A null element throws NullReferenceException
 				// here or in the loop.
-				num2 = (num = pt.X);
-				num4 = (num3 = pt.Y); // 输出
-				num6 = (num5 = pt.Z); // 输出
+				maxX = (minX = pt.X);
+				maxY = (minY = pt.Y); // 输出
+				maxZ = (minZ = pt.Z); // 输出
 			}
 			foreach (var t in points)
 			{
-				num = Math.Min(num, t.X);
-				num2 = Math.Max(num2, t.X); // 输出
-				num3 = Math.Min(num3, t.Y); // 输出
-				num4 = Math.Max(num4, t.Y);
-				num5 = Math.Min(num5, t.Z);
-				num6 = Math.Max(num6, t.Z);
+				minX = Math.Min(minX, t.X);
+				maxX = Math.Max(maxX, t.X); // 输出
+				minY = Math.Min(minY, t.Y); // 输出
+				maxY = Math.Max(maxY, t.Y);
+				minZ = Math.Min(minZ, t.Z);
+				maxZ = Math.Max(maxZ, t.Z);
 			}
-			return new Bounds(num, num3, num5, num2, num4, num6); // 输出
+			return new Bounds(minX, minY, minZ, maxX, maxY, maxZ); // 输出
 		}
 
 		/// <summary>
