@@ -18,35 +18,35 @@ namespace CydeDor
 			if(point == null) {throw new ArgumentNullException("point");}
 			// Exact zero test with no tolerance, so rounding can make a nearly collinear point
 			// fail.
-			return cp(point)==0.0;
+			return Determinant(point)==0.0;
 		}
 		
 		// Returns true if point is to the left of the line
 		public bool IsLeftOfLine(DPoint2D point)
 		{
 			if(point == null) {throw new ArgumentNullException("point");}
-			return cp(point)>0.0;
+			return Determinant(point)>0.0;
 		}
 		
 		// Returns true if point is to the left of or on the line
 		public bool IsLeftOfOrOnLine(DPoint2D point)
 		{
 			if(point == null) {throw new ArgumentNullException("point");}
-			return cp(point)>=0.0;
+			return Determinant(point)>=0.0;
 		}
 		
 		// Returns true if point is to the right of the line
 		public bool IsRightOfLine(DPoint2D point)
 		{
 			if(point == null) {throw new ArgumentNullException("point");}
-			return cp(point)<0.0;
+			return Determinant(point)<0.0;
 		}
 		
 		// Returns true if point is to the right of or on the line
 		public bool IsRightOfOrOnLine(DPoint2D point)
 		{
 			if(point == null) {throw new ArgumentNullException("point");}
-			return cp(point)<=0.0;
+			return Determinant(point)<=0.0;
 		}
 		
 		// Returns the displacement vector between the start and end points of the line
@@ -96,7 +96,7 @@ namespace CydeDor
 		/// means left, a negative one right, and zero means collinear. For example, P1 (0,0), P2
 		/// (1,0) and point (0,1) give 1*1 - 0*0 = 1, so the point is on the left.
 		/// </summary>
-		private double cp(DPoint2D point)
+		private double Determinant(DPoint2D point)
 		{
 			if(point == null) {throw new ArgumentNullException("point");}
 			Vector2D disp = Displacement;
