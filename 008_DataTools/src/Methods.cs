@@ -10,7 +10,7 @@ using SettingsData.Toolpathing;
 
 namespace DataTools {
     public static class Methods {
-        private static double da = 0.001;
+        private static double spiralAccuracy = 0.001;
 
         /// <summary>
         /// General high precision tolerance value. Default 0.00001.
@@ -2856,11 +2856,11 @@ namespace DataTools {
         public static double SpiralAccuracy {
             [DebuggerStepThrough]
             get {
-                return da;
+                return spiralAccuracy;
             }
             [DebuggerStepThrough]
             set {
-                da = value;
+                spiralAccuracy = value;
             }
         }
 
