@@ -67,7 +67,7 @@ namespace ArtTransform
             /// </summary>
             private RefPoint SetRefPointToMasterNow;
             private Color myColor;
-            private bool xx;
+            private bool accepted;
             #endregion 
 
             public DynScale(object p, double Xmin, double Ymin, double Zmin,
@@ -125,7 +125,7 @@ namespace ArtTransform
                 // the targets and axis sizes, so those must be assigned first. The stored index
                 // has to be 0 or 1, the only two items in the list.
                 methodComboBox.SelectedIndex = Properties.Settings.Default.DynScaleMethodIndex;
-                xx = false;
+                accepted = false;
                 
             }
 
@@ -439,7 +439,7 @@ namespace ArtTransform
                 {
                     // This is set only when every child passes validation. It decides whether the
                     // chosen method is saved on close.
-                    xx = true;
+                    accepted = true;
                     this.Close();
                 }
             }
@@ -448,7 +448,7 @@ namespace ArtTransform
             {
                 // Cancel has CausesValidation turned off, so it closes even while a box holds text
                 // that does not parse.
-                xx = false;
+                accepted = false;
                 this.Close();
             }
 
@@ -494,7 +494,7 @@ namespace ArtTransform
             {
                 // The method is saved only after OK. Cancel and the close from Load keep the
                 // stored index.
-                if (xx)
+                if (accepted)
                 {
                     Properties.Settings.Default.DynScaleMethodIndex = methodComboBox.SelectedIndex;
                     Properties.Settings.Default.Save();
