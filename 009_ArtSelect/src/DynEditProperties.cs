@@ -49,7 +49,7 @@ namespace ArtSelect
 
         private void SetContextMenuStripToNull()
         {
-            this.dataGridView1.ContextMenuStrip = (ContextMenuStrip)null;
+            this.dataGridView1.ContextMenuStrip = null;
         }
 
         private void SetForView()
@@ -57,9 +57,9 @@ namespace ArtSelect
             this.dataGridView1.AllowUserToOrderColumns = false;
             this.dataGridView1.Columns["attributeName"].DisplayIndex = 0;
             // An emptied cell stores an empty string rather than DBNull.
-            this.dataGridView1.Columns["attributeName"].DefaultCellStyle.DataSourceNullValue = (object)string.Empty;
+            this.dataGridView1.Columns["attributeName"].DefaultCellStyle.DataSourceNullValue = string.Empty;
             this.dataGridView1.Columns["attributeValue"].DisplayIndex = 1;
-            this.dataGridView1.Columns["attributeValue"].DefaultCellStyle.DataSourceNullValue = (object)string.Empty;
+            this.dataGridView1.Columns["attributeValue"].DefaultCellStyle.DataSourceNullValue = string.Empty;
         }
 
         /// <summary>
@@ -79,9 +79,9 @@ namespace ArtSelect
                 {
 
                     if (value == null) continue;
-                    CProp cProp1 = (CProp)null;
+                    CProp cProp1 = null;
                     if (propsTotal.Count > 0)
-                      cProp1 = propsTotal.Find((Predicate<CProp>)(a => a.Name == value.Name));
+                      cProp1 = propsTotal.Find(a => a.Name == value.Name);
                     if (cProp1 == null) propsTotal.Add(value);
                     else if (cProp1.Value == null) cProp1.Value = value.Value;
                     else if (value.Value.ToString() != cProp1.Value.ToString())
@@ -90,7 +90,7 @@ namespace ArtSelect
                         CProp cProp2 = null;
                         if (propsMixed.Count > 0)
                         {
-                            cProp2 = propsMixed.Find((Predicate<CProp>)(a => a.Name == value.Name));
+                            cProp2 = propsMixed.Find(a => a.Name == value.Name);
                             if (cProp2 == null) currental = true;
                         }
                         else
@@ -120,19 +120,19 @@ namespace ArtSelect
      
             foreach (CProp cProp3 in propsTotal)
             {
-                 CProp cProp = propsMixed.Find((Predicate<CProp>)( a => a.Name == cProp3.Name));
+                 CProp cProp = propsMixed.Find(a => a.Name == cProp3.Name);
 
                 // Attributes whose value is not a string get no row.
                 if (cProp3.Value is string)
                 {
-                      int index = this.dataGridView1.Rows.Add((object)false,(object)cProp3.Name, (object)cProp3.Value);
+                      int index = this.dataGridView1.Rows.Add(false,cProp3.Name, cProp3.Value);
                       if (cProp == null)
                         this.dataGridView1.Rows[index].DefaultCellStyle.ForeColor = SystemColors.ControlText;
                 }
 
                 this.dataGridView1.DefaultCellStyle.BackColor = SystemColors.ControlLight;
                 ++num;
-                this.copy.Add(new CProp(cProp3.Name, (object)cProp3.Value));
+                this.copy.Add(new CProp(cProp3.Name, cProp3.Value));
 
             }
 
@@ -173,11 +173,11 @@ namespace ArtSelect
                     if (properties.ContainsKey(prop.Name))
                        properties[prop.Name].Value = prop.Value;
                     else
-                      properties.Add(prop.Name, new CProp(prop.Name, (object)prop.Value));
+                      properties.Add(prop.Name, new CProp(prop.Name, prop.Value));
                 }
                 // The item gets a new dictionary, so the removals below do not change the
                 // dictionary being enumerated.
-                entity.Properties = new Dictionary<string, CProp>((IDictionary<string, CProp>)properties);
+                entity.Properties = new Dictionary<string, CProp>(properties);
                 foreach (CProp prop in properties.Values)
                 {
                     if (!stringList.Contains(prop.Name.ToUpper()))
@@ -223,7 +223,7 @@ namespace ArtSelect
 
         private void InitializeComponent()
         {
-            this.components = (IContainer)new Container();
+            this.components = new Container();
             DataGridViewCellStyle gridViewCellStyle = new DataGridViewCellStyle();
             this.contextMenuStripAddAttribute = new ContextMenuStrip(this.components);
             this.addAttributeUnderCursor = new ToolStripMenuItem();
@@ -240,7 +240,7 @@ namespace ArtSelect
             ToolStripItemCollection items = this.contextMenuStripAddAttribute.Items;
             ToolStripItem[] toolStripItemArray = new ToolStripItem[1];
             ToolStripMenuItem toolStripMenuItem = this.addAttributeUnderCursor;
-            toolStripItemArray[0] = (ToolStripItem)toolStripMenuItem;
+            toolStripItemArray[0] = toolStripMenuItem;
             items.AddRange(toolStripItemArray);
             this.contextMenuStripAddAttribute.Name = "contextMenuStripAddAttribute";
             this.contextMenuStripAddAttribute.Size = new Size(166, 26);
@@ -288,11 +288,11 @@ namespace ArtSelect
             this.dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             DataGridViewColumnCollection columns = this.dataGridView1.Columns;
             DataGridViewColumn[] dataGridViewColumnArray = new DataGridViewColumn[3];
-            dataGridViewColumnArray[0] = (DataGridViewColumn)this.modified;
+            dataGridViewColumnArray[0] = this.modified;
             DataGridViewTextBoxColumn viewTextBoxColumn1 = this.attributeName;
-            dataGridViewColumnArray[1] = (DataGridViewColumn)viewTextBoxColumn1;
+            dataGridViewColumnArray[1] = viewTextBoxColumn1;
             DataGridViewTextBoxColumn viewTextBoxColumn2 = this.attributeValue;
-            dataGridViewColumnArray[2] = (DataGridViewColumn)viewTextBoxColumn2;
+            dataGridViewColumnArray[2] = viewTextBoxColumn2;
             columns.AddRange(dataGridViewColumnArray);
             this.dataGridView1.ContextMenuStrip = this.contextMenuStripAddAttribute;
             gridViewCellStyle.Alignment = DataGridViewContentAlignment.MiddleLeft;
@@ -371,16 +371,16 @@ namespace ArtSelect
             this.attributeValue.HeaderText = "Значение";
             this.attributeValue.Name = "attributeValue";
             this.attributeValue.Width = 250;
-            this.AcceptButton = (IButtonControl)this.btnOK;
+            this.AcceptButton = this.btnOK;
             this.AutoScaleDimensions = new SizeF(96f, 96f);
             this.AutoScaleMode = AutoScaleMode.Dpi;
             this.AutoSize = true;
-            this.CancelButton = (IButtonControl)this.btnCancel;
+            this.CancelButton = this.btnCancel;
             this.ClientSize = new Size(506, 337);
             this.ControlBox = false;
-            this.Controls.Add((Control)this.dataGridView1);
-            this.Controls.Add((Control)this.btnCancel);
-            this.Controls.Add((Control)this.btnOK);
+            this.Controls.Add(this.dataGridView1);
+            this.Controls.Add(this.btnCancel);
+            this.Controls.Add(this.btnOK);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.Name = "DynEditProp";
             this.ShowIcon = false;
