@@ -2659,7 +2659,7 @@ System.Environment.NewLine +
 
                                 this.LoadTemplateMapLibrary();
 
-                                ((Control)this.DataGridView_Dock_Style_Layer).Refresh();
+                                this.DataGridView_Dock_Style_Layer.Refresh();
 
                                 // The command's return value is used only for non-default items. A
                                 // missing previous name falls back to "Set ToolPathing", and a
