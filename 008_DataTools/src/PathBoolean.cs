@@ -481,7 +481,7 @@ namespace DataTools
                         DSegment2D.Swap(pathB1);
                         newPathA.AddRange(pathB1); //add the B parts inside A (and these need to be flipped so they are vice versa B to A)
                     }
-                    pathA2 = CleanupTool.OrderPath((IList<DSegment2D>)newPathA);
+                    pathA2 = CleanupTool.OrderPath(newPathA);
                     return pathA2;
                 // Intersection keeps A inside B and, when closed, B inside A.
                 case ClipType.Intersection:
@@ -490,14 +490,14 @@ namespace DataTools
                     {
                         newPathA2.AddRange(pathB1); //add the B join
                     }
-                    newPathA2 = (List<DSegment2D>)CleanupTool.OrderPath((IList<DSegment2D>)newPathA2);
+                    newPathA2 = (List<DSegment2D>)CleanupTool.OrderPath(newPathA2);
                     return newPathA2;
                     
                 // Union keeps the pieces of each outline that lie outside the other.
                 case ClipType.Union:
                     List<DSegment2D> newPath = new List<DSegment2D>(pathA2); //add the leftovers
                     newPath.AddRange(pathB2); //add the leftvers
-                    newPath = (List<DSegment2D>)CleanupTool.OrderPath((IList<DSegment2D>)newPath); 
+                    newPath = (List<DSegment2D>)CleanupTool.OrderPath(newPath); 
                     return newPath;
                 case ClipType.Xor:
                     List<DSegment2D> newPathA3 = new List<DSegment2D>();
