@@ -113,7 +113,6 @@ namespace ArtSelect
 
 
             
-            int num = 0;
             // Value text is transparent by default. Only names absent from propsMixed get visible
             // text, so a value that differs between items stays hidden until its row is edited.
             this.dataGridView1.Columns["attributeValue"].DefaultCellStyle.ForeColor = Color.Transparent;
@@ -131,7 +130,6 @@ namespace ArtSelect
                 }
 
                 this.dataGridView1.DefaultCellStyle.BackColor = SystemColors.ControlLight;
-                ++num;
                 this.copy.Add(new CProp(cProp3.Name, cProp3.Value));
 
             }
@@ -152,9 +150,7 @@ namespace ArtSelect
             List<string> stringList = new List<string>();
             for (int index = 0; index < this.dataGridView1.Rows.Count; ++index)
             {
-                string str = this.dataGridView1.Rows[index].Cells["attributeName"].Value as string;
-
-                attributeName = str;
+                attributeName = this.dataGridView1.Rows[index].Cells["attributeName"].Value as string;
                 // The blank new-row line has no name and is skipped.
                 if (attributeName == null) continue;
                 // Names are compared upper-cased. Two ticked rows with the same upper-cased name
