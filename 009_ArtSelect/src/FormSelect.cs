@@ -122,13 +122,13 @@ namespace ArtSelect
 
             ResourceManager icons = new ResourceManager("ArtSelect.Properties.Resources",
                 typeof(FormSelect).Assembly);
-            object obj;
+            object rotateCursor;
 
             // When present, the RotateCursor icon also serves as the image of selMulti.
-            obj = icons.GetObject("RotateCursor");
-            if (obj is Icon)
+            rotateCursor = icons.GetObject("RotateCursor");
+            if (rotateCursor is Icon)
             {
-                this.selMulti.Image = ((Icon)obj).ToBitmap();
+                this.selMulti.Image = ((Icon)rotateCursor).ToBitmap();
             }
 
             //Object in the background thread
@@ -1330,20 +1330,20 @@ namespace ArtSelect
             if (comboBoxSheetNumber.SelectedItem == null)
                 return;
 
-            string str;
+            string worksheetID;
             string worksheetIDWithMaterialID = comboBoxSheetNumber.SelectedItem.ToString();
             if (worksheetIDWithMaterialID.Contains(Constants.SHEET_MATERIAL_SEPARATOR))
             {
-                str = worksheetIDWithMaterialID.Substring(0, worksheetIDWithMaterialID
+                worksheetID = worksheetIDWithMaterialID.Substring(0, worksheetIDWithMaterialID
                     .IndexOf(Constants.SHEET_MATERIAL_SEPARATOR));
             }
             else
             {
-                str = worksheetIDWithMaterialID;
+                worksheetID = worksheetIDWithMaterialID;
             }
 
             int worksheet;
-            bool bValue = int.TryParse(str, out worksheet);
+            bool bValue = int.TryParse(worksheetID, out worksheet);
             if (bValue == true)
             {
                 // Picking the worksheet that is already current does nothing.
