@@ -1157,15 +1157,11 @@ namespace ArtSelect
         /// </summary>
         private void UpdateSheetComboBox(int theSheet)
         {
-            string theName;
-
             comboBoxSheetNumber.Items.Clear();
 
-            foreach (string str in Globals.GetWorkSheetNamesWithMaterialInfo())
+            foreach (string sheetName in Globals.GetWorkSheetNamesWithMaterialInfo())
             {
-                theName = str;
-
-                comboBoxSheetNumber.Items.Add(theName);
+                comboBoxSheetNumber.Items.Add(sheetName);
             }
 
             // With no worksheet names, the combo box stays empty and nothing is selected.
