@@ -304,8 +304,7 @@ namespace CydeDor {
             get {
                 // A bulge b gives 4*atan(b), strictly between -360 and 360 degrees; b 1 is 180
                 // degrees, and a negative b sweeps clockwise.
-                var result=4*Math.Atan(_bulge);
-                return result;
+                return 4*Math.Atan(_bulge);
             }
         }
 
@@ -374,8 +373,7 @@ namespace CydeDor {
                 // Example: chord 2 and bulge 1 give sin 90° = 1, so the radius is 1. A zero bulge
                 // makes the divisor zero, giving infinity for a nonzero chord.
                 var sinClosed=Math.Sin(Math.Atan(_bulge)*2.0);
-                var r=Math.Abs(chordLength/2.0/sinClosed);
-                return r;
+                return Math.Abs(chordLength/2.0/sinClosed);
             }
         }
 
@@ -404,8 +402,7 @@ namespace CydeDor {
                 var common2=vecToCenter*Math.Cos(fullAngle);
                 if(_bulge<0.0)
                     common2=-common2;
-                var result=common1+common2;
-                return result;
+                return common1+common2;
             }
         }
 
@@ -1111,8 +1108,7 @@ namespace CydeDor {
             // The search starts from linear interpolation of x between the end X values; for
             // example, ends at X 0 and 4 with x 1 give t 0.25.
             var t0=(x-P1.X)/(P2.X-P1.X);
-            var result=RefineIntersection(x,t0,ptolerance);
-            return result;
+            return RefineIntersection(x,t0,ptolerance);
         }
         /// <summary>
         /// Finds the point of the arc whose X equals x, starting from chord fraction t (0 at P1, 1
@@ -1451,8 +1447,7 @@ namespace CydeDor {
                 i++;
             } while(previous!=sum);
             // previous equals sum here, because the loop exits only when they match.
-            var result=h+previous;
-            return result;
+            return h+previous;
         }
 
         /// <summary>

@@ -53,8 +53,7 @@ namespace CydeDor
 			get
 			{
 				// X and Y come from the cached 2D box, and Z comes from z1 and z2.
-				var rtn = new Bounds(base.Bounds.XMin,base.Bounds.YMin,Math.Min(Z1,Z2),base.Bounds.XMax,base.Bounds.YMax,Math.Max(Z1,Z2));
-				return rtn;
+				return new Bounds(base.Bounds.XMin,base.Bounds.YMin,Math.Min(Z1,Z2),base.Bounds.XMax,base.Bounds.YMax,Math.Max(Z1,Z2));
 			}
 		}
 		#endregion Properties

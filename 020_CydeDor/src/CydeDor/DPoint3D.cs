@@ -450,8 +450,7 @@ namespace CydeDor
 
             // Each axis is scaled about the reference point. Example: point (4,0,0) scaled by 2
             // from (2,0,0) gives (6,0,0).
-            DPoint3D result = new DPoint3D(referenceLocation.X + diffX * scaleX, referenceLocation.Y + diffY * scaleY, referenceLocation.Z + diffZ * scaleZ);
-            return result;
+            return new DPoint3D(referenceLocation.X + diffX * scaleX, referenceLocation.Y + diffY * scaleY, referenceLocation.Z + diffZ * scaleZ);
         }
 
         /// <summary>
