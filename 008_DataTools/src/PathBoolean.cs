@@ -756,8 +756,7 @@ namespace DataTools
             {
                 finalizedSegments.Add(results);
             }
-            IList<IList<DSegment2D>> finalResult = finalizedSegments;
-            return finalResult;
+            return finalizedSegments;
         }
 
         /// <summary>
