@@ -2359,9 +2359,9 @@ System.Environment.NewLine +
                         {
                             bool jobSpecificLayers = ctMgrNon.SelectedTab == tpMgrJob;
 
-                            string e1 = this.DataGridView_Dock_Style_Layer["dgvColLayerName", e.RowIndex].Value.ToString();
-                            string e2 = this.DataGridView_Dock_Style_Layer["dgvColLayerMaterial", e.RowIndex].Value.ToString();
-                            double e3 = (double)this.DataGridView_Dock_Style_Layer["dgvColLayerThickness", e.RowIndex].Value;
+                            string layerName = this.DataGridView_Dock_Style_Layer["dgvColLayerName", e.RowIndex].Value.ToString();
+                            string layerMaterial = this.DataGridView_Dock_Style_Layer["dgvColLayerMaterial", e.RowIndex].Value.ToString();
+                            double layerThickness = (double)this.DataGridView_Dock_Style_Layer["dgvColLayerThickness", e.RowIndex].Value;
 
                             // The cast needs the grid bound to the layer library. Only the ATP Job
                             // and Layer tabs reach this point, and both are bound that way.
@@ -2370,7 +2370,7 @@ System.Environment.NewLine +
                             // A row with the same name, material and thickness but a different ID
                             // is a duplicate of the row being edited. The edited row itself does
                             // not count.
-                            ToolShopDataSet.LayerLibraryRow row = _Database.LayersLibrary.DataSetFind(e1, e2, e3);
+                            ToolShopDataSet.LayerLibraryRow row = _Database.LayersLibrary.DataSetFind(layerName, layerMaterial, layerThickness);
 
                             if (row != null && currentId != row.ID)
                             {
@@ -2378,7 +2378,7 @@ System.Environment.NewLine +
 
                                 if (jobSpecificLayers && _inAddOrEdit && onJob == false)
                                 {
-                                    if (_machinedMaterials.Exists(p => (p.Name == row.Material || e2 == "UNDEF") && (p.Thickness == row.Thickness || e3 == 0)))
+                                    if (_machinedMaterials.Exists(p => (p.Name == row.Material || layerMaterial == "UNDEF") && (p.Thickness == row.Thickness || layerThickness == 0)))
                                     {
                                         // The handlers are unhooked so RemoveCurrent does not
                                         // re-enter this validation or run dataGridView_RowsRemoved
@@ -2393,7 +2393,7 @@ System.Environment.NewLine +
                                     }
 
                                     this.ttLayers.Active = true;
-                                    this.ttLayers.Show(string.Format("The layer name '{0}' is not defined in the material database.  Please do not add a layer unless you also add its material and thickness.", e1),
+                                    this.ttLayers.Show(string.Format("The layer name '{0}' is not defined in the material database.  Please do not add a layer unless you also add its material and thickness.", layerName),
                                         this,
                                         this.DataGridView_Dock_Style_Layer.Width / 2,
                                         this.DataGridView_Dock_Style_Layer.Height / 2,
@@ -2409,9 +2409,9 @@ System.Environment.NewLine +
 
                                 string infoString = string.Empty;
 
-                                if (e3 > 0)
+                                if (layerThickness > 0)
                                 {
-                                    infoString = SettingsData.Units.GetNumberString(e3, null) + SettingsData.Units.UnitPostfix;
+                                    infoString = SettingsData.Units.GetNumberString(layerThickness, null) + SettingsData.Units.UnitPostfix;
                                 }
                                 else
                                 {
@@ -2419,7 +2419,7 @@ System.Environment.NewLine +
                                 }
 
                                 this.ttLayers.Active = true;
-                                this.ttLayers.Show(string.Format("Layer '{0}' with Material '{1}' and  Thickness '{2}' is already defined.  Please set a new name, material or thickness.", e1, e2, infoString),
+                                this.ttLayers.Show(string.Format("Layer '{0}' with Material '{1}' and  Thickness '{2}' is already defined.  Please set a new name, material or thickness.", layerName, layerMaterial, infoString),
                                     this,
                                     this.DataGridView_Dock_Style_Layer.Width / 2,
                                     this.DataGridView_Dock_Style_Layer.Height / 2,
@@ -2437,16 +2437,16 @@ System.Environment.NewLine +
 
                                 if (this._inAddOrEdit)
                                 {
-                                    ((DataRowView)gmlmboxLayerManager.Current)[ToolShopDataSet.LayerLibraryTable.NameColumn.ColumnName] = e1;
+                                    ((DataRowView)gmlmboxLayerManager.Current)[ToolShopDataSet.LayerLibraryTable.NameColumn.ColumnName] = layerName;
 
                                     if (jobSpecificLayers)
                                     {
-                                        ToolShopDataSet.LayerLibraryRow currentOnJob = _Database.LayersLibrary.DataSetFind(e1, e2, e3);
+                                        ToolShopDataSet.LayerLibraryRow currentOnJob = _Database.LayersLibrary.DataSetFind(layerName, layerMaterial, layerThickness);
 
                                         if (currentOnJob != null && currentOnJob.CurrentJob)
                                         {
                                             this.ttLayers.Active = true;
-                                            this.ttLayers.Show(string.Format("The name '{0}' is already defined for this material and thickness.  Please create a unique new one. 'currentOnJob' is true.", e1), this,
+                                            this.ttLayers.Show(string.Format("The name '{0}' is already defined for this material and thickness.  Please create a unique new one. 'currentOnJob' is true.", layerName), this,
                                                 this.DataGridView_Dock_Style_Layer.Width / 2,
                                                 this.DataGridView_Dock_Style_Layer.Height / 2,
                                                 5000);
@@ -2472,10 +2472,10 @@ System.Environment.NewLine +
                                     // matches or the layer is UNDEF, and the thickness matches or
                                     // the layer thickness is 0. For example, "UNDEF"/0 passes
                                     // whenever _machinedMaterials is not empty.
-                                    if (!_machinedMaterials.Exists(p => (p.Name == e2 || e2 == "UNDEF") && (p.Thickness == e3 || e3 == 0)))
+                                    if (!_machinedMaterials.Exists(p => (p.Name == layerMaterial || layerMaterial == "UNDEF") && (p.Thickness == layerThickness || layerThickness == 0)))
                                     {
                                         this.ttLayers.Active = true;
-                                        this.ttLayers.Show(string.Format("The layer name '{0}' is not defined in the material database.  Please do not add a layer unless you also add its material and thickness.", e1), this,
+                                        this.ttLayers.Show(string.Format("The layer name '{0}' is not defined in the material database.  Please do not add a layer unless you also add its material and thickness.", layerName), this,
                                             this.DataGridView_Dock_Style_Layer.Width / 2,
                                             this.DataGridView_Dock_Style_Layer.Height / 2,
                                             5000);
