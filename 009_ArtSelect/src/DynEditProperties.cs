@@ -86,17 +86,17 @@ namespace ArtSelect
                     else if (cProp1.Value == null) cProp1.Value = value.Value;
                     else if (value.Value.ToString() != cProp1.Value.ToString())
                     {
-                        bool currental = false;
+                        bool isFirstDifference = false;
                         CProp cProp2 = null;
                         if (propsMixed.Count > 0)
                         {
                             cProp2 = propsMixed.Find(a => a.Name == value.Name);
-                            if (cProp2 == null) currental = true;
+                            if (cProp2 == null) isFirstDifference = true;
                         }
                         else
-                            currental = true;
+                            isFirstDifference = true;
 
-                        if (currental)
+                        if (isFirstDifference)
                         {
                             cProp2 = new CProp(value.Name, new List<object>());
                             propsMixed.Add(cProp2);
