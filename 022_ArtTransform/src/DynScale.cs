@@ -44,7 +44,7 @@ namespace ArtTransform
             public double ResultingMultiplerY;
             public double ResultingMultiplerZ;
 
-            object myp;
+            object owner;
 
             RefPoint toplow = null; RefPoint topmid = null; RefPoint toptop = null;
             RefPoint midlow = null; RefPoint midmid = null; RefPoint midtop = null;
@@ -75,7 +75,7 @@ namespace ArtTransform
             {
                 InitializeComponent();
 
-                myp = p;
+                owner = p;
 
 				//Points TOP - y axis swapped
 				toplow = new RefPoint(Xmin, Ymax, Zmin);
@@ -327,12 +327,12 @@ namespace ArtTransform
                 }
                 else
                 {
-                    string mythexy = methodComboBox.SelectedItem.ToString().ToUpper();
+                    string methodText = methodComboBox.SelectedItem.ToString().ToUpper();
 
                     // A percentage is taken of the original extent, so 150 on an extent of 40
                     // gives a target of 60. Any other entry goes through Units.toMM before it is
                     // stored.
-                    if (mythexy == "%")
+                    if (methodText == "%")
                         this.TargetWidth = (p / 100)*SizeOfXAxis;
                     else
                         this.TargetWidth = SettingsData.Units.toMM(p);
@@ -354,9 +354,9 @@ namespace ArtTransform
                 }
                 else
                 {
-                    string mythexy = methodComboBox.SelectedItem.ToString().ToUpper();
+                    string methodText = methodComboBox.SelectedItem.ToString().ToUpper();
 
-                    if (mythexy == "%")
+                    if (methodText == "%")
                         this.TargetHeight = (p / 100) * SizeOfYAxis;
                     else
                         this.TargetHeight = SettingsData.Units.toMM(p);
@@ -400,9 +400,9 @@ namespace ArtTransform
                 else
                 {
 
-                    string mythexy = methodComboBox.SelectedItem.ToString().ToUpper();
+                    string methodText = methodComboBox.SelectedItem.ToString().ToUpper();
 
-                    if (mythexy == "%")
+                    if (methodText == "%")
                         this.TargetDepth = (p / 100) * SizeOfZAxis;
                     else
                         this.TargetDepth = SettingsData.Units.toMM(p);
@@ -454,9 +454,9 @@ namespace ArtTransform
 
             private void methodComboBox_SelectedIndexChanged(object sender, EventArgs e)
             {
-                string mythexy = methodComboBox.SelectedItem.ToString().ToUpper();
+                string methodText = methodComboBox.SelectedItem.ToString().ToUpper();
 
-                if (mythexy == "%")
+                if (methodText == "%")
                 {
                     // An axis with no extent always shows 100, because its factor is fixed at 1.
                     if (SizeOfXAxis == 0)
