@@ -612,10 +612,10 @@ namespace ArtNesting
                 stMousePoint.screenY = e.Y;
                 // The press position in screen pixels is kept in all four cached fields as the
                 // start of the drag box.
-                cachedWidth = System.Convert.ToDouble(e.X);
-                cachedHeight = System.Convert.ToDouble(e.Y);
-                cachedGapX = cachedWidth;
-                cachedGapY = cachedHeight;
+                dragStartX = System.Convert.ToDouble(e.X);
+                dragStartY = System.Convert.ToDouble(e.Y);
+                dragEndX = dragStartX;
+                dragEndY = dragStartY;
                 this.displayForm.Art3D.Store3DMouseStartCoordinates(stMousePoint);
                 this.displayForm.Art3D.DrawDragBox = true;
             }

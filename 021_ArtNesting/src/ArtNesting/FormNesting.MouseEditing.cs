@@ -232,8 +232,8 @@ namespace ArtNesting
 
             // The release point is stored before branching because the box selection below reads
             // it.
-            cachedGapX = Convert.ToDouble(e.X);
-            cachedGapY = Convert.ToDouble(e.Y);
+            dragEndX = Convert.ToDouble(e.X);
+            dragEndY = Convert.ToDouble(e.Y);
 
             // The drag preview is cleared on every release that gets past the checks above.
             displayForm.Art3D.ScreenPolyLineSegments = null;
@@ -321,17 +321,17 @@ namespace ArtNesting
                 // Exact equality between the release point and the stored point counts as a click
                 // and selects at one point. Any difference, even one pixel, becomes a box
                 // selection using both corners.
-                if (cachedWidth == cachedGapX && cachedHeight == cachedGapY)
+                if (dragStartX == dragEndX && dragStartY == dragEndY)
                 {
                     displayForm.Art3D.DrawDragBox = false;
-                    cmd = string.Format("SELECTWINDOW *//{0}_{1}", cachedWidth, cachedHeight);
+                    cmd = string.Format("SELECTWINDOW *//{0}_{1}", dragStartX, dragStartY);
                 }
                 else
                 {
                     NestStartedMethod.Invoke(MdiParent, new object[] {
                         StringTable.hc(-939649489)});
-                    cmd = string.Format(StringTable.hc(-939649488), cachedWidth, cachedHeight, cachedGapX);
-                    cmd += string.Format(StringTable.hc(-939649434), cachedGapY);
+                    cmd = string.Format(StringTable.hc(-939649488), dragStartX, dragStartY, dragEndX);
+                    cmd += string.Format(StringTable.hc(-939649434), dragEndY);
                 }
                 NestStartedMethod.Invoke(MdiParent, new object[] {
                     cmd});
@@ -366,11 +366,11 @@ namespace ArtNesting
         /// first to start a fresh preview. Each segment adds its own start and end, so shared
         /// vertices appear twice.
         /// </summary>
-        private void BuildCutOrderPath(IList<DSegment2D> xy)
+        private void BuildCutOrderPath(IList<DSegment2D> segments)
         {
             if (GetScreenPolylines() == null)
                 SetScreenPolylines(new List<double[]>());
-            foreach (DSegment2D segment in xy)
+            foreach (DSegment2D segment in segments)
             {
                 DPoint3D s = segment.P13D;
                 DPoint3D e = segment.P23D;
@@ -383,33 +383,33 @@ namespace ArtNesting
                     // Arcs are approximated by extra points every 20 degrees between the ends. For
                     // example, a 90° arc adds points at 20, 40, 60 and 80 degrees past its start.
                     // An included angle of zero adds none. The arc points reuse the start Z.
-                    double aba = 20;
+                    double stepDegrees = 20;
                     DArc2D arc = (DArc2D)((object)segment);
                     DPoint2D centre = arc.Centre;
-                    double cnt = aba;
+                    double degrees = stepDegrees;
                     if (arc.IncludedAngleInRadians > 0)
                     {
-                        while (cnt < arc.IncludedAngleInDegrees)
+                        while (degrees < arc.IncludedAngleInDegrees)
                         {
-                            Vector2D dd1 = new Vector2D(arc.StartAngleInRadians + cnt / 180 * Math.PI);
-                            Vector2D dd2 = dd1.Times(arc.Radius);
-                            Vector2D dd3 = dd2.Plus(centre.ToVector2D());
+                            Vector2D direction = new Vector2D(arc.StartAngleInRadians + degrees / 180 * Math.PI);
+                            Vector2D radius = direction.Times(arc.Radius);
+                            Vector2D point = radius.Plus(centre.ToVector2D());
                             GetScreenPolylines().Add(new double[]{
-                                (double)dd3.X, (double)dd3.Y, (double)s.Z});
-                            cnt += aba;
+                                (double)point.X, (double)point.Y, (double)s.Z});
+                            degrees += stepDegrees;
                         }
                     }
                     else
                     {
                         // A negative included angle walks clockwise: -20, -40 and so on, while
                         // still above the included angle.
-                        for (double dcnt = -aba; dcnt > arc.IncludedAngleInDegrees; dcnt -= aba)
+                        for (double clockwiseDegrees = -stepDegrees; clockwiseDegrees > arc.IncludedAngleInDegrees; clockwiseDegrees -= stepDegrees)
                         {
-                            Vector2D de1 = new Vector2D(arc.StartAngleInRadians + dcnt / 180 * Math.PI);
-                            Vector2D de2 = de1.Times(arc.Radius);
-                            Vector2D de3 = de2.Plus(centre.ToVector2D());
+                            Vector2D direction = new Vector2D(arc.StartAngleInRadians + clockwiseDegrees / 180 * Math.PI);
+                            Vector2D radius = direction.Times(arc.Radius);
+                            Vector2D point = radius.Plus(centre.ToVector2D());
                             GetScreenPolylines().Add(new double[]{
-                                (double)de3.X, (double)de3.Y, (double)s.Z});
+                                (double)point.X, (double)point.Y, (double)s.Z});
                         }
                     }
                 }
@@ -424,36 +424,36 @@ namespace ArtNesting
         /// part on the current worksheet: a gap of zero means no intersection, and a positive gap
         /// means not within that distance. A negative gap gets the edge test only.
         /// </summary>
-        private bool IsRotationAllowed(double tmpX)
+        private bool IsRotationAllowed(double angle)
         {
-            double in2 = GetGapFromTextBox();
+            double gap = GetGapFromTextBox();
             List<Entity> source = new List<Entity>();
-            List<int> list2 = new List<int>();
+            List<int> selectedIds = new List<int>();
             foreach (Entity entity in this.GetEntities())
             {
-                list2.Add(entity.EntityID);
+                selectedIds.Add(entity.EntityID);
                 source.Add(Entity.Clone(entity));
             }
             foreach (Entity entity in source)
-                entity.UnsafeRotate(centerPoint2D.X, centerPoint2D.Y, tmpX);
+                entity.UnsafeRotate(centerPoint2D.X, centerPoint2D.Y, angle);
             foreach (Entity entity in source)
             {
                 Bounds tmpBounds = entity.Bounds;
-                if (((tmpBounds.XMax + in2 > SettingsData.Globals.WorkSheetWidth) || (tmpBounds.YMax + in2 > SettingsData.Globals.WorkSheetHeight)) || (tmpBounds.XMin < in2) || (tmpBounds.YMin < in2))
+                if (((tmpBounds.XMax + gap > SettingsData.Globals.WorkSheetWidth) || (tmpBounds.YMax + gap > SettingsData.Globals.WorkSheetHeight)) || (tmpBounds.XMin < gap) || (tmpBounds.YMin < gap))
                     return false;
                 foreach (Entity entity2 in this.dataBase.EntitiesOnSheetNumber(SettingsData.Globals.WorkSheet))
                 {
                     // Selected entities are skipped by EntityID because they rotate together.
-                    if (!list2.Contains(entity2.EntityID) && (((in2 == 0.0) && DataTools.Methods.Intersects(entity, entity2)) || ((in2 > 0.0) && DataTools.Methods.IsWithinDistance2D(entity, entity2, in2))))
+                    if (!selectedIds.Contains(entity2.EntityID) && (((gap == 0.0) && DataTools.Methods.Intersects(entity, entity2)) || ((gap > 0.0) && DataTools.Methods.IsWithinDistance2D(entity, entity2, gap))))
                         return false;
                 }
             }
             return true;
         }
 
-        private bool IsPlacementAllowed(Vector3 V3)
+        private bool IsPlacementAllowed(Vector3 offset)
         {
-            return this.IsOffsetAllowed(V3.X, V3.Y);
+            return this.IsOffsetAllowed(offset.X, offset.Y);
         }
 
         /// <summary>
@@ -461,30 +461,30 @@ namespace ArtNesting
         /// example, with a sheet width of 1000, a gap of 5, XMax 990 and an offset of 10, 1005 &gt;
         /// 1000 rejects the move.
         /// </summary>
-        private bool IsOffsetAllowed(double tmpx, double tmpy)
+        private bool IsOffsetAllowed(double dx, double dy)
         {
-            double tool = GetGapFromTextBox();
+            double gap = GetGapFromTextBox();
             Bounds bounds = GetSelectionBounds();
-            if ((((bounds.XMax + tmpx + tool) > SettingsData.Globals.WorkSheetWidth) || ((bounds.YMax + tmpy + tool) > SettingsData.Globals.WorkSheetHeight)) || ((bounds.XMin + tmpx) < tool) || ((bounds.YMin + tmpy) < tool))
+            if ((((bounds.XMax + dx + gap) > SettingsData.Globals.WorkSheetWidth) || ((bounds.YMax + dy + gap) > SettingsData.Globals.WorkSheetHeight)) || ((bounds.XMin + dx) < gap) || ((bounds.YMin + dy) < gap))
                 return false;
             List<Entity> source = new List<Entity>();
-            List<int> list2 = new List<int>();
+            List<int> selectedIds = new List<int>();
             foreach (Entity entity in this.GetEntities())
             {
-                list2.Add(entity.EntityID);
+                selectedIds.Add(entity.EntityID);
                 source.Add(Entity.Clone(entity));
             }
             foreach (Entity entity in source)
-                entity.UnsafeMove(tmpx, tmpy, 0.0);
+                entity.UnsafeMove(dx, dy, 0.0);
             foreach (Entity entity in source)
             {
                 foreach (Entity entity2 in this.dataBase.EntitiesOnSheetNumber(SettingsData.Globals.WorkSheet))
                 {
                     // When copying, the originals stay in place, so the moved copy must also clear
                     // them. A plain move skips the selected entities.
-                    if (!CopySelection && list2.Contains(entity2.EntityID))
+                    if (!CopySelection && selectedIds.Contains(entity2.EntityID))
                         continue;
-                    if ((((tool == 0.0) && DataTools.Methods.Intersects(entity, entity2)) || ((tool > 0.0) && DataTools.Methods.IsWithinDistance2D(entity, entity2, tool))))
+                    if ((((gap == 0.0) && DataTools.Methods.Intersects(entity, entity2)) || ((gap > 0.0) && DataTools.Methods.IsWithinDistance2D(entity, entity2, gap))))
                         return false;
                 }
             }
@@ -543,8 +543,8 @@ namespace ArtNesting
                 System.Windows.Forms.Application.DoEvents();
                 SetEnabledMethod.Invoke(SettingsData.Globals.MdiParent, new object[] {
                     false});
-                currentTemplateName2 = SettingsData.Globals.GetWorkSheetMaterial().Name;
-                currentGap = SettingsData.Globals.GetWorkSheetMaterial().Thickness;
+                lastMaterialName = SettingsData.Globals.GetWorkSheetMaterial().Name;
+                lastMaterialThickness = SettingsData.Globals.GetWorkSheetMaterial().Thickness;
                 // The fresh run records the worksheet material, clears the added sheets and starts
                 // counting from the current sheet.
                 this.addedSheets.Clear();
@@ -579,34 +579,34 @@ namespace ArtNesting
 
             bool nestUnselectedOnly = false;
             // Nesting only unselected items happens only on a rerun that carries a result with a
-            // non-empty ld and has LDsettings set.
+            // non-empty NestedParts and has LDsettings set.
             if (!createNewSettings && settingsData != null && settingsData.NestedParts != null && settingsData.NestedParts.Count > 0)
                 nestUnselectedOnly = LDsettings;
 
             if (nestUnselectedOnly == true)
             {
-                List<ClosedShape> list9;
-                List<IComplexShape> list10;
-                List<Group> list11;
-                this.CollectSheetShapes(out list9, out list10, out list11);
+                List<ClosedShape> shapes;
+                List<IComplexShape> complexShapes;
+                List<Group> groups;
+                this.CollectSheetShapes(out shapes, out complexShapes, out groups);
 
                 SettingsObject settingsOject2 = settingsOject;
                 NestingResult settingsData2 = settingsData;
                 // Selected shapes, groups and complex shapes are filtered out, and the previous
                 // result is passed on.
-                List<ClosedShape> shapeSubList = list9.Where(shape => !this.dataBase.IsSelected((Entity)shape)).ToList();
-                List<Group> groupSubList = list11.Where(group => !this.dataBase.IsSelected(group)).ToList();
-                List<IComplexShape> complexSubList = list10.Where(IsUnselectedComplexShapeItem).ToList();
+                List<ClosedShape> shapeSubList = shapes.Where(shape => !this.dataBase.IsSelected((Entity)shape)).ToList();
+                List<Group> groupSubList = groups.Where(group => !this.dataBase.IsSelected(group)).ToList();
+                List<IComplexShape> complexSubList = complexShapes.Where(IsUnselectedComplexShapeItem).ToList();
 
                 new NestingRun(settingsOject2, settingsData2, shapeSubList, groupSubList, complexSubList, dataBase.LayerSet, this.dataBase, bgw, false, progressReporter, createNewSettings);
                 return;
             }
 
-            List<ClosedShape> list15;
-            List<IComplexShape> list16;
-            List<Group> list17;
-            this.CollectSheetShapes(out list15, out list16, out list17);
-            new NestingRun(settingsOject, list15, list17, list16, dataBase.LayerSet, this.dataBase, bgw, false, progressReporter, createNewSettings);
+            List<ClosedShape> sheetShapes;
+            List<IComplexShape> sheetComplexShapes;
+            List<Group> sheetGroups;
+            this.CollectSheetShapes(out sheetShapes, out sheetComplexShapes, out sheetGroups);
+            new NestingRun(settingsOject, sheetShapes, sheetGroups, sheetComplexShapes, dataBase.LayerSet, this.dataBase, bgw, false, progressReporter, createNewSettings);
         }
 
         /// <summary>

@@ -66,16 +66,16 @@ namespace ArtNesting
         private BackgroundWorker nestWorker;
         private Cursor ResizeCursor;
         private bool cancelled;
-        private double cachedWidth;
-        private double cachedHeight;
-        private double cachedGapX;
-        private double cachedGapY;
+        private double dragStartX;
+        private double dragStartY;
+        private double dragEndX;
+        private double dragEndY;
         private Cursor previousCursor = Cursor.Current;
         private List<int> assignedMaterialIds;
         private List<int> pendingEntityIds;
         private Dictionary<string, Dictionary<double, List<Entity>>> entitiesByMaterial;
-        private string currentTemplateName2;
-        private double currentGap;
+        private string lastMaterialName;
+        private double lastMaterialThickness;
         private List<int> addedSheets = new List<int>();
         private int nestCount;
         #endregion

@@ -299,21 +299,21 @@ namespace ArtNesting
         /// </summary>
         private void AddEntityToMaterial(Entity entity)
         {
-            string text;
-            double num;
+            string materialName;
+            double thickness;
             if (entity.Properties == null)
             {
-                text = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Name;
-                num = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
+                materialName = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Name;
+                thickness = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
             }
             else if (entity.Properties.ContainsKey(ToolpathProperties.MATERIAL_NAME) && ((string) entity.Properties[ToolpathProperties.MATERIAL_NAME].Value != string.Empty))
             {
-                text = ((string) entity.Properties[ToolpathProperties.MATERIAL_NAME].Value).ToUpper();
+                materialName = ((string) entity.Properties[ToolpathProperties.MATERIAL_NAME].Value).ToUpper();
                 if (entity.Properties.ContainsKey(ToolpathProperties.MATERIAL_THICKNESS))
                 {
                     try
                     {
-                        num = double.Parse((string) entity.Properties[ToolpathProperties.MATERIAL_THICKNESS].Value);
+                        thickness = double.Parse((string) entity.Properties[ToolpathProperties.MATERIAL_THICKNESS].Value);
                     }
                     catch (Exception exception)
                     {
@@ -324,26 +324,26 @@ namespace ArtNesting
                         {
                             throw;
                         }
-                        num = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
+                        thickness = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
                     }
                 }
-                else if (text == SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Name)
+                else if (materialName == SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Name)
                 {
-                    num = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
+                    thickness = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
                 }
                 else
                 {
-                    num = 0;
+                    thickness = 0;
                 }
             }
             else
             {
-                text = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Name;
+                materialName = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Name;
                 if (entity.Properties.ContainsKey(ToolpathProperties.MATERIAL_THICKNESS))
                 {
                     try
                     {
-                        num = double.Parse((string) entity.Properties[ToolpathProperties.MATERIAL_THICKNESS].Value);
+                        thickness = double.Parse((string) entity.Properties[ToolpathProperties.MATERIAL_THICKNESS].Value);
                     }
                     catch (Exception exception2)
                     {
@@ -351,23 +351,23 @@ namespace ArtNesting
                         {
                             throw;
                         }
-                        num = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
+                        thickness = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
                     }
                 }
                 else
                 {
-                    num = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
+                    thickness = SettingsData.Globals.GetWorkSheetMaterial(entity.SheetNumber).Thickness;
                 }
             }
-            if (!this.entitiesByMaterial.ContainsKey(text))
+            if (!this.entitiesByMaterial.ContainsKey(materialName))
             {
-                this.entitiesByMaterial.Add(text, new Dictionary<double, List<Entity>>());
+                this.entitiesByMaterial.Add(materialName, new Dictionary<double, List<Entity>>());
             }
-            if (!this.entitiesByMaterial[text].ContainsKey(num))
+            if (!this.entitiesByMaterial[materialName].ContainsKey(thickness))
             {
-                this.entitiesByMaterial[text].Add(num, new List<Entity>());
+                this.entitiesByMaterial[materialName].Add(thickness, new List<Entity>());
             }
-            this.entitiesByMaterial[text][num].Add(entity);
+            this.entitiesByMaterial[materialName][thickness].Add(entity);
         }
 
         private void OnProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -386,8 +386,8 @@ namespace ArtNesting
         /// </summary>
         private void OnWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            bool flag = false;
-            this.InvokeOnUiThread(sender, ref e, ref flag);
+            bool handled = false;
+            this.InvokeOnUiThread(sender, ref e, ref handled);
         }
 
         private bool ProcessCompletion(object sender, ref RunWorkerCompletedEventArgs e, ref bool handled)
@@ -397,13 +397,13 @@ namespace ArtNesting
 
         private bool InvokeOnUiThread(object sender, ref RunWorkerCompletedEventArgs e, ref bool handled)
         {
-            bool flag = false;
+            bool result = false;
             object[] parameters = new object[] { sender, e, handled };
             try
             {
                 // Control.Invoke runs the callback on the UI thread and blocks until it returns.
                 // It hands back the callback's result and rethrows its exception on this thread.
-                flag = (bool) SettingsData.Globals.MdiParent.Invoke(new FormNesting.WorkerCompletedCallback(this.HandleNestingCompleted), parameters);
+                result = (bool) SettingsData.Globals.MdiParent.Invoke(new FormNesting.WorkerCompletedCallback(this.HandleNestingCompleted), parameters);
                 // The callback's handled flag is read back from slot 2 of the array, not from the
                 // local passed in.
                 handled = (bool) parameters[2];
@@ -418,7 +418,7 @@ namespace ArtNesting
                 }
                 ArtMessageBox.MessageBoxEx.Show(applicationException1.Message, "Error in Nesting", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
-            return flag;
+            return result;
         }
     }
 }

@@ -534,9 +534,9 @@ namespace ArtNesting
                     if (!cancelled)
                     {
                         cancelled = true;
-                        // currentTemplateName2 and currentGap still hold the previous pass's sheet
+                        // lastMaterialName and lastMaterialThickness still hold the previous pass's sheet
                         // material and thickness here, because they are only updated at 511.
-                        dialogResult = MessageBoxEx.Show(Globals.MdiParent, StringTable.Get(-939652717) + Environment.NewLine + Environment.NewLine + StringTable.Get(-939649025) + currentTemplateName2 + Environment.NewLine + StringTable.Get(-939653108) + Units.GetString(currentGap) + Units.UnitPostfix + Environment.NewLine + Environment.NewLine + StringTable.Get(-939652642), StringTable.Get(-939650917), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
+                        dialogResult = MessageBoxEx.Show(Globals.MdiParent, StringTable.Get(-939652717) + Environment.NewLine + Environment.NewLine + StringTable.Get(-939649025) + lastMaterialName + Environment.NewLine + StringTable.Get(-939653108) + Units.GetString(lastMaterialThickness) + Units.UnitPostfix + Environment.NewLine + Environment.NewLine + StringTable.Get(-939652642), StringTable.Get(-939650917), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
                     }
                 }
                 else if (!cancelled)
@@ -576,9 +576,9 @@ namespace ArtNesting
             }
             // This comparison must run before the two fields are overwritten with this sheet's
             // values.
-            sameMaterial = currentTemplateName2 == sheetMaterialName && currentGap == sheetThickness;
-            currentTemplateName2 = sheetMaterialName;
-            currentGap = sheetThickness;
+            sameMaterial = lastMaterialName == sheetMaterialName && lastMaterialThickness == sheetThickness;
+            lastMaterialName = sheetMaterialName;
+            lastMaterialThickness = sheetThickness;
             if (!silent)
             {
                 NestStartedMethod.Invoke(MdiParent, new object[1] { StringTable.Get(-939652449) });
