@@ -376,7 +376,7 @@ namespace ArtNesting
                 DPoint3D e = segment.P23D;
 
                 GetScreenPolylines().Add(new double[]{
-                    (double)s.X, (double)s.Y, (double)s.Z});
+                    s.X, s.Y, s.Z});
 
                 if (segment is DArc2D)
                 {
@@ -384,7 +384,7 @@ namespace ArtNesting
                     // example, a 90° arc adds points at 20, 40, 60 and 80 degrees past its start.
                     // An included angle of zero adds none. The arc points reuse the start Z.
                     double stepDegrees = 20;
-                    DArc2D arc = (DArc2D)((object)segment);
+                    DArc2D arc = (DArc2D)segment;
                     DPoint2D centre = arc.Centre;
                     double degrees = stepDegrees;
                     if (arc.IncludedAngleInRadians > 0)
@@ -395,7 +395,7 @@ namespace ArtNesting
                             Vector2D radius = direction.Times(arc.Radius);
                             Vector2D point = radius.Plus(centre.ToVector2D());
                             GetScreenPolylines().Add(new double[]{
-                                (double)point.X, (double)point.Y, (double)s.Z});
+                                point.X, point.Y, s.Z});
                             degrees += stepDegrees;
                         }
                     }
@@ -409,12 +409,12 @@ namespace ArtNesting
                             Vector2D radius = direction.Times(arc.Radius);
                             Vector2D point = radius.Plus(centre.ToVector2D());
                             GetScreenPolylines().Add(new double[]{
-                                (double)point.X, (double)point.Y, (double)s.Z});
+                                point.X, point.Y, s.Z});
                         }
                     }
                 }
                 GetScreenPolylines().Add(new double[]{
-                    (double)e.X, (double)e.Y, (double)e.Z});
+                    e.X, e.Y, e.Z});
             }
         }
 
@@ -590,15 +590,13 @@ namespace ArtNesting
                 List<Group> groups;
                 this.CollectSheetShapes(out shapes, out complexShapes, out groups);
 
-                SettingsObject settingsOject2 = settingsOject;
-                NestingResult settingsData2 = settingsData;
                 // Selected shapes, groups and complex shapes are filtered out, and the previous
                 // result is passed on.
                 List<ClosedShape> shapeSubList = shapes.Where(shape => !this.dataBase.IsSelected((Entity)shape)).ToList();
                 List<Group> groupSubList = groups.Where(group => !this.dataBase.IsSelected(group)).ToList();
                 List<IComplexShape> complexSubList = complexShapes.Where(IsUnselectedComplexShapeItem).ToList();
 
-                new NestingRun(settingsOject2, settingsData2, shapeSubList, groupSubList, complexSubList, dataBase.LayerSet, this.dataBase, bgw, false, progressReporter, createNewSettings);
+                new NestingRun(settingsOject, settingsData, shapeSubList, groupSubList, complexSubList, dataBase.LayerSet, this.dataBase, bgw, false, progressReporter, createNewSettings);
                 return;
             }
 

@@ -372,8 +372,7 @@ namespace ArtNesting
 
         private void OnProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            object[] objArray = new object[] { e.ProgressPercentage };
-            this.mdiCloseMethod.Invoke(this.MdiParent, objArray);
+            this.mdiCloseMethod.Invoke(this.MdiParent, new object[] { e.ProgressPercentage });
             // The shape line is only written once at least one shape has been completed.
             if (NestingRun.CompletedShapeCount > 0)
             {
