@@ -348,30 +348,30 @@ namespace ArtLabelPrinter
             {
                 DataRow dataRow = null;
 
-                foreach (DataRow obj in layoutData.Tables["ControlData"].Rows)
+                foreach (DataRow row in layoutData.Tables["ControlData"].Rows)
                 {
-                    dataRow = obj;
-                    if (obj["ctlType"].ToString() == (@"System.Windows.Forms.Label"))
+                    dataRow = row;
+                    if (row["ctlType"].ToString() == (@"System.Windows.Forms.Label"))
                     {
                         string s = ConvertDataField(dataRow["text"].ToString(), group);
                         string name = null;
 
                         name = s;
 
-                        FontStyle regular = FontStyle.Regular;
+                        FontStyle style = FontStyle.Regular;
                         if (Convert.ToBoolean(dataRow["fontBold"]))
                         {
-                            regular |= FontStyle.Bold;
+                            style |= FontStyle.Bold;
                         }
                         if (Convert.ToBoolean(dataRow["fontItalic"]))
                         {
-                            regular |= FontStyle.Italic;
+                            style |= FontStyle.Italic;
                         }
                         if (Convert.ToBoolean(dataRow["fontUnderline"]))
                         {
-                            regular |= FontStyle.Underline;
+                            style |= FontStyle.Underline;
                         }
-                        font = new Font(dataRow["FontName"].ToString(), Convert.ToSingle(dataRow["FontSize"]), regular, GraphicsUnit.Point);
+                        font = new Font(dataRow["FontName"].ToString(), Convert.ToSingle(dataRow["FontSize"]), style, GraphicsUnit.Point);
                         brush = new SolidBrush(Color.FromArgb(Convert.ToInt32(dataRow["foreColor"])));
 
                         int x = int.Parse(dataRow["Left"].ToString());
@@ -395,7 +395,7 @@ namespace ArtLabelPrinter
                         graphics.DrawString(name, font, brush, x, int.Parse(dataRow["Top"].ToString()), format);
 
                     }
-                    else if (obj["ctlType"].ToString() == (@"System.Windows.Forms.TextBox"))
+                    else if (row["ctlType"].ToString() == (@"System.Windows.Forms.TextBox"))
                     {
                         FontStyle style2 = FontStyle.Regular;
                         if (Convert.ToBoolean(dataRow["fontBold"]))
@@ -430,7 +430,7 @@ namespace ArtLabelPrinter
                         // field conversion.
                         graphics.DrawString(dataRow["Text"].ToString(), font2, brush2, new RectangleF(Convert.ToSingle(dataRow["Left"]), Convert.ToSingle(dataRow["Top"]), Convert.ToSingle(dataRow["Width"]), Convert.ToSingle(dataRow["Height"])), format2);
                     }
-                    else if (obj["ctlType"].ToString() == (@"System.Windows.Forms.PictureBox"))
+                    else if (row["ctlType"].ToString() == (@"System.Windows.Forms.PictureBox"))
                     {
                         if (dataRow["itemTag"].ToString().ToLower() == (@"cutshape"))
                         {
@@ -443,37 +443,37 @@ namespace ArtLabelPrinter
                                 // otherwise the Y flip in AddSegmentsToPath no longer lands inside
                                 // the box.
                                 drawingHeight = marginHeight;
-                                double num3 = group.Bounds.Width;
-                                double num4 = group.Bounds.Height;
+                                double fittedWidth = group.Bounds.Width;
+                                double fittedHeight = group.Bounds.Height;
                                 // Fit to the box width first, then shrink to the height if needed,
                                 // keeping the aspect ratio. For example, a 400x200 group in a
                                 // 100x80 box becomes 100x50, scale 0.25. A 200x400 group becomes
                                 // 100x200, then 40x80.
-                                num4 *= ((double)width) / num3;
-                                num3 *= ((double)width) / num3;
-                                if (num4 > height)
+                                fittedHeight *= ((double)width) / fittedWidth;
+                                fittedWidth *= ((double)width) / fittedWidth;
+                                if (fittedHeight > height)
                                 {
-                                    num3 *= ((double)height) / num4;
-                                    num4 *= ((double)height) / num4;
+                                    fittedWidth *= ((double)height) / fittedHeight;
+                                    fittedHeight *= ((double)height) / fittedHeight;
                                 }
-                                double num10 = num3 / group.Bounds.Width;
+                                double scale = fittedWidth / group.Bounds.Width;
                                 // Overwrites the page-wide tolerance so curves are flattened at
                                 // roughly one preview pixel. The next label recomputes it in
                                 // OnPrintPage.
                                 tolerance = Math.Min((group.Bounds.Height) / height, (group.Bounds.Width) / width);
-                                var vector5 = new Vector2D(group.Bounds.XMax, group.Bounds.YMax);
+                                var sourceOrigin = new Vector2D(group.Bounds.XMax, group.Bounds.YMax);
                                 // Translation1 is chosen so that, with drawingHeight equal to
                                 // marginHeight, the group's XMax maps to the right edge of the
                                 // fitted area and YMax maps to its top edge. The fitted area is
                                 // centred in the box. The "- marginHeight" cancels the
                                 // drawingHeight term in AddSegmentsToPath. Changing either value
                                 // alone shifts the preview off the box.
-                                var vector6 = new Vector2D((int)(Convert.ToInt32(dataRow["Left"].ToString()) + width - ((width - num3) / 2d)), (int)(Convert.ToInt32(dataRow["Top"].ToString()) + ((height - num4) / 2d)) - marginHeight);
-                                Pen pen2 = new Pen(Color.Black, 1f);
+                                var targetOrigin = new Vector2D((int)(Convert.ToInt32(dataRow["Left"].ToString()) + width - ((width - fittedWidth) / 2d)), (int)(Convert.ToInt32(dataRow["Top"].ToString()) + ((height - fittedHeight) / 2d)) - marginHeight);
+                                Pen pen = new Pen(Color.Black, 1f);
 
                                 foreach (Entity member in group)
                                 {
-                                    DrawEntity(graphics, member, num10, vector5, vector6, pen2, false);
+                                    DrawEntity(graphics, member, scale, sourceOrigin, targetOrigin, pen, false);
                                     // Other members of the same group are dropped so a group
                                     // prints one label only. Index 0 is kept because OnPrintPage
                                     // removes the current label itself after DrawLabel returns.
@@ -484,21 +484,21 @@ namespace ArtLabelPrinter
                             else
                             {
                                 drawingHeight = marginHeight;
-                                double num11 = entity.Bounds.Width;
-                                double num12 = entity.Bounds.Height;
-                                num12 *= ((double)width) / num11;
-                                num11 *= ((double)width) / num11;
-                                if (num12 > height)
+                                double fittedWidth = entity.Bounds.Width;
+                                double fittedHeight = entity.Bounds.Height;
+                                fittedHeight *= ((double)width) / fittedWidth;
+                                fittedWidth *= ((double)width) / fittedWidth;
+                                if (fittedHeight > height)
                                 {
-                                    num11 *= ((double)height) / num12;
-                                    num12 *= ((double)height) / num12;
+                                    fittedWidth *= ((double)height) / fittedHeight;
+                                    fittedHeight *= ((double)height) / fittedHeight;
                                 }
-                                double num13 = num11 / entity.Bounds.Width;
+                                double scale = fittedWidth / entity.Bounds.Width;
                                 tolerance = Math.Min((entity.Bounds.Height) / height, (entity.Bounds.Width) / width);
-                                var vector7 = new Vector2D(entity.Bounds.XMax, entity.Bounds.YMax);
-                                var vector8 = new Vector2D((int)(Convert.ToInt32(dataRow["Left"].ToString()) + width - ((width - num11) / 2d)), (int)(Convert.ToInt32(dataRow["Top"].ToString()) + ((height - num12) / 2d)) - marginHeight);
-                                Pen pen3 = new Pen(Color.Black, 1f);
-                                DrawEntity(graphics, entity, num13, vector7, vector8, pen3, false);
+                                var sourceOrigin = new Vector2D(entity.Bounds.XMax, entity.Bounds.YMax);
+                                var targetOrigin = new Vector2D((int)(Convert.ToInt32(dataRow["Left"].ToString()) + width - ((width - fittedWidth) / 2d)), (int)(Convert.ToInt32(dataRow["Top"].ToString()) + ((height - fittedHeight) / 2d)) - marginHeight);
+                                Pen pen = new Pen(Color.Black, 1f);
+                                DrawEntity(graphics, entity, scale, sourceOrigin, targetOrigin, pen, false);
                             }
                         }
                         else if (dataRow["itemTag"].ToString().ToLower() == (@"nest"))
@@ -512,11 +512,11 @@ namespace ArtLabelPrinter
                             // move to the next sheet, and OnEndPrint at the end of a job.
                             if (sheetImage == null)
                             {
-                                int left = Convert.ToInt32(dataRow["Width"].ToString());
-                                int num16 = Convert.ToInt32(dataRow["Height"].ToString());
-                                tolerance = Math.Min((sheetMaterial.Height) / num16, (sheetMaterial.Width) / left);
+                                int boxWidth = Convert.ToInt32(dataRow["Width"].ToString());
+                                int boxHeight = Convert.ToInt32(dataRow["Height"].ToString());
+                                tolerance = Math.Min((sheetMaterial.Height) / boxHeight, (sheetMaterial.Width) / boxWidth);
                                 Vector2D zero = Vector2D.Zero;
-                                Pen pen7 = new Pen(Properties.Settings.Default.nestNormalColor, (float)Properties.Settings.Default.nestNormalWidth)
+                                Pen sheetPen = new Pen(Properties.Settings.Default.nestNormalColor, (float)Properties.Settings.Default.nestNormalWidth)
                                 {
                                     StartCap = global::System.Drawing.Drawing2D.LineCap.Round,
                                     EndCap = global::System.Drawing.Drawing2D.LineCap.Round,
@@ -535,23 +535,23 @@ namespace ArtLabelPrinter
                                 drawingHeight = image.Height;
 
 
-                                foreach (ArtDataSet.Entity v4 in dataBase.EntitiesOnSheetNumber(labelEntities[0].SheetNumber))
+                                foreach (ArtDataSet.Entity sheetEntity in dataBase.EntitiesOnSheetNumber(labelEntities[0].SheetNumber))
                                 {
-                                    DrawEntity(g, v4, 1d, zero, zero, pen7, false);
+                                    DrawEntity(g, sheetEntity, 1d, zero, zero, sheetPen, false);
                                 }
-                                float num20 = image.Width;
-                                float num21 = image.Height;
-                                num21 *= ((float)left) / num20;
-                                num20 *= ((float)left) / num20;
-                                if (num21 > num16)
+                                float fittedWidth = image.Width;
+                                float fittedHeight = image.Height;
+                                fittedHeight *= ((float)boxWidth) / fittedWidth;
+                                fittedWidth *= ((float)boxWidth) / fittedWidth;
+                                if (fittedHeight > boxHeight)
                                 {
-                                    num20 *= ((float)num16) / num21;
-                                    num21 *= ((float)num16) / num21;
+                                    fittedWidth *= ((float)boxHeight) / fittedHeight;
+                                    fittedHeight *= ((float)boxHeight) / fittedHeight;
                                 }
                                 // Bounds are computed only when the cache is built and reused for
                                 // later labels, with the same width-then-height fit as the
                                 // previews, centred in the box.
-                                sheetImageBounds = new Rectangle(Convert.ToInt32(dataRow["Left"]) + ((int)((left - num20) / 2f)), Convert.ToInt32(dataRow["Top"]) + ((int)((num16 - num21) / 2f)), (int)num20, (int)num21);
+                                sheetImageBounds = new Rectangle(Convert.ToInt32(dataRow["Left"]) + ((int)((boxWidth - fittedWidth) / 2f)), Convert.ToInt32(dataRow["Top"]) + ((int)((boxHeight - fittedHeight) / 2f)), (int)fittedWidth, (int)fittedHeight);
                                 g.DrawRectangle(outline, new Rectangle(0, 0, (int)sheetMaterial.Width, (int)sheetMaterial.Height));
                                 sheetImage = (Bitmap)image.Clone();
                                 image.Dispose();
@@ -559,139 +559,139 @@ namespace ArtLabelPrinter
                             }
                             // Each label draws onto a clone so its highlighted part does not stay
                             // in the cached sheet image.
-                            using (Image image2 = (Image)sheetImage.Clone())
-                            using (Graphics graphics3 = Graphics.FromImage(image2))
+                            using (Image labelImage = (Image)sheetImage.Clone())
+                            using (Graphics labelGraphics = Graphics.FromImage(labelImage))
                             {
-                                drawingHeight = image2.Height;
+                                drawingHeight = labelImage.Height;
                                 outline.Color = Properties.Settings.Default.nestHighlightColor;
                                 outline.Width = (float)Properties.Settings.Default.nestHighlightWidth;
-                                DrawEntity(graphics3, labelEntities[0], 1.0, Vector2D.Zero, Vector2D.Zero, outline, true);
-                                graphics.DrawImage(image2, sheetImageBounds);
+                                DrawEntity(labelGraphics, labelEntities[0], 1.0, Vector2D.Zero, Vector2D.Zero, outline, true);
+                                graphics.DrawImage(labelImage, sheetImageBounds);
                             }
                         }
                         else if (dataRow["itemTag"].ToString().ToLower() == (@"compass"))
                         {
-                            Bitmap image3 = new Bitmap(780, 780, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                            Graphics graphics4 = Graphics.FromImage(image3);
+                            Bitmap compassImage = new Bitmap(780, 780, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                            Graphics compassGraphics = Graphics.FromImage(compassImage);
                             // DTheta is converted from radians to degrees for RotateTransform. The
                             // sign is negated so the compass turns against the part's rotation.
                             double angle = (0.0 - labelEntities[0].DTheta) * 57.29577951308232;
                             // The transforms rotate about the bitmap centre rather than its
                             // top-left corner.
-                            graphics4.TranslateTransform((float)image3.Width / 2, (float)image3.Height / 2);
-                            graphics4.RotateTransform((float)angle);
-                            graphics4.TranslateTransform(-(float)image3.Width / 2, -(float)image3.Height / 2);
-                            graphics4.TextRenderingHint = global::System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
+                            compassGraphics.TranslateTransform((float)compassImage.Width / 2, (float)compassImage.Height / 2);
+                            compassGraphics.RotateTransform((float)angle);
+                            compassGraphics.TranslateTransform(-(float)compassImage.Width / 2, -(float)compassImage.Height / 2);
+                            compassGraphics.TextRenderingHint = global::System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
                             if (Properties.Settings.Default.useSimpleCompass)
                             {
-                                graphics4.DrawImage(ImageResources.CompassBackground_Simple(), (image3.Width - ImageResources.CompassBackground_Simple().Width) / 2, (image3.Height - ImageResources.CompassBackground_Simple().Height) / 2, ImageResources.CompassBackground_Simple().Width, ImageResources.CompassBackground_Simple().Height);
+                                compassGraphics.DrawImage(ImageResources.CompassBackground_Simple(), (compassImage.Width - ImageResources.CompassBackground_Simple().Width) / 2, (compassImage.Height - ImageResources.CompassBackground_Simple().Height) / 2, ImageResources.CompassBackground_Simple().Width, ImageResources.CompassBackground_Simple().Height);
                             }
                             else
                             {
-                                graphics4.DrawImage(ImageResources.CompassBackground(), (image3.Width - ImageResources.CompassBackground().Width) / 2, (image3.Height - ImageResources.CompassBackground().Height) / 2, ImageResources.CompassBackground().Width, ImageResources.CompassBackground().Height);
+                                compassGraphics.DrawImage(ImageResources.CompassBackground(), (compassImage.Width - ImageResources.CompassBackground().Width) / 2, (compassImage.Height - ImageResources.CompassBackground().Height) / 2, ImageResources.CompassBackground().Width, ImageResources.CompassBackground().Height);
                             }
-                            Font font3 = new Font(@"Microsoft Sans Serif", 100f, FontStyle.Regular, GraphicsUnit.Pixel);
+                            Font symbolFont = new Font(@"Microsoft Sans Serif", 100f, FontStyle.Regular, GraphicsUnit.Pixel);
                             if (Properties.Settings.Default.drawEdgingSymbols)
                             {
-                                string str2 = null;
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol1", true)) != null)
+                                string symbol = null;
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol1", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(340, 5));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(340, 5));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol2", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol2", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(655, 333));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(655, 333));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol3", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol3", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(340, 658));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(340, 658));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol4", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol4", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(035, 333));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(035, 333));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol5", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol5", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(129, 130));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(129, 130));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol6", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol6", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(533, 130));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(533, 130));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol7", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol7", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(129, 536));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(129, 536));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol8", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol8", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(533, 536));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(533, 536));
                                 }
                                 // Symbols 9 to 16 reuse the positions of 1 to 8. If both of a pair
                                 // are set, they are drawn on top of each other.
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol9", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol9", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(340, 5));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(340, 5));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol10", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol10", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(655, 333));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(655, 333));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol11", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol11", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(340, 658));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(340, 658));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol12", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol12", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(035, 333));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(035, 333));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol13", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol13", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(129, 130));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(129, 130));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol14", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol14", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(533, 130));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(533, 130));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol15", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol15", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(129, 536));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(129, 536));
                                 }
-                                if ((str2 = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol16", true)) != null)
+                                if ((symbol = (string)labelEntities[0].PropertyGetValIfExist(@"IsEdgingSymbol16", true)) != null)
                                 {
-                                    graphics4.DrawString(str2, font3, Brushes.Black, (PointF)new Point(533, 536));
+                                    compassGraphics.DrawString(symbol, symbolFont, Brushes.Black, (PointF)new Point(533, 536));
                                 }
                             }
 
                             // The 780-pixel compass is scaled into the box with the same
                             // width-then-height fit and centred.
-                            int num25 = Convert.ToInt32(dataRow["Width"].ToString());
-                            int num26 = Convert.ToInt32(dataRow["Height"].ToString());
-                            float num27 = image3.Width;
-                            float num28 = image3.Height;
-                            num28 *= ((float)num25) / num27;
-                            num27 *= ((float)num25) / num27;
-                            if (num28 > num26)
+                            int boxWidth = Convert.ToInt32(dataRow["Width"].ToString());
+                            int boxHeight = Convert.ToInt32(dataRow["Height"].ToString());
+                            float fittedWidth = compassImage.Width;
+                            float fittedHeight = compassImage.Height;
+                            fittedHeight *= ((float)boxWidth) / fittedWidth;
+                            fittedWidth *= ((float)boxWidth) / fittedWidth;
+                            if (fittedHeight > boxHeight)
                             {
-                                num27 *= ((float)num26) / num28;
-                                num28 *= ((float)num26) / num28;
+                                fittedWidth *= ((float)boxHeight) / fittedHeight;
+                                fittedHeight *= ((float)boxHeight) / fittedHeight;
                             }
-                            Vector2D vector9 = new Vector2D((double)((int)((num25 - num27) / 2f)), (double)((int)((num26 - num28) / 2f)));
-                            graphics.DrawImage(image3, (float)(Convert.ToInt32(dataRow["Left"].ToString()) + ((int)vector9.X)), (float)(Convert.ToInt32(dataRow["Top"].ToString()) + ((int)vector9.Y)), num27, num28);
-                            image3.Dispose();
-                            graphics4.Dispose();
+                            Vector2D offset = new Vector2D((double)((int)((boxWidth - fittedWidth) / 2f)), (double)((int)((boxHeight - fittedHeight) / 2f)));
+                            graphics.DrawImage(compassImage, (float)(Convert.ToInt32(dataRow["Left"].ToString()) + ((int)offset.X)), (float)(Convert.ToInt32(dataRow["Top"].ToString()) + ((int)offset.Y)), fittedWidth, fittedHeight);
+                            compassImage.Dispose();
+                            compassGraphics.Dispose();
                         }
                         else if (dataRow["itemTag"].ToString().ToLower().StartsWith("Barcode".ToLower()))
                         {
                             string txt = dataRow["itemTag"].ToString();
                             // The expected form is Barcode-Symbology-Field. The limit of 3
                             // keeps any '-' inside the field text in the last part.
-                            string[] array = txt.Split(new char[] { '-' }, 3);
-                            if (array.Length >= 3)
+                            string[] parts = txt.Split(new char[] { '-' }, 3);
+                            if (parts.Length >= 3)
                             {
-                                string st = ConvertDataField(array[2], group);
+                                string st = ConvertDataField(parts[2], group);
                                 // Parsing ignores case. An unknown symbology name throws here,
                                 // outside the try below.
-                                BarcodeSymbology symbology = (BarcodeSymbology)Enum.Parse(typeof(BarcodeSymbology), array[1], true);
+                                BarcodeSymbology symbology = (BarcodeSymbology)Enum.Parse(typeof(BarcodeSymbology), parts[1], true);
                                 try
                                 {
                                     // A barcode that fails to build or draw leaves its box empty
@@ -956,20 +956,20 @@ namespace ArtLabelPrinter
             foreach (var line in ienum)
             {
                 item = line;
-                float num3 = (float)(((item.P2.X - Translation.X) * scale) + Translation1.X);
+                float endX = (float)(((item.P2.X - Translation.X) * scale) + Translation1.X);
                 // Y is flipped against drawingHeight because drawing coordinates grow upward and
                 // GDI+ coordinates grow downward. Every caller must set drawingHeight for its
                 // target surface first.
-                float num4 = (float)((drawingHeight - ((item.P2.Y - Translation.Y) * scale)) + Translation1.Y);
+                float endY = (float)((drawingHeight - ((item.P2.Y - Translation.Y) * scale)) + Translation1.Y);
                 // Only the first line adds its start point. Later lines add only P2, so the
                 // segments are treated as one connected chain.
                 if (pPointList.Count == 0)
                 {
-                    float num = (float)(((item.P1.X - Translation.X) * scale) + Translation1.X);
-                    float num2 = (float)((drawingHeight - ((item.P1.Y - Translation.Y) * scale)) + Translation1.Y);
-                    pPointList.Add(new PointF(num, num2));
+                    float startX = (float)(((item.P1.X - Translation.X) * scale) + Translation1.X);
+                    float startY = (float)((drawingHeight - ((item.P1.Y - Translation.Y) * scale)) + Translation1.Y);
+                    pPointList.Add(new PointF(startX, startY));
                 }
-                pPointList.Add(new PointF(num3, num4));
+                pPointList.Add(new PointF(endX, endY));
             }
             // Each call starts a new figure, so holes and contours stay separate subpaths within
             // one GraphicsPath.
