@@ -728,7 +728,7 @@ namespace ArtLabelPrinter
 
 			// The display document is opened once through the host and kept across later loads.
 			// Its result is cast to FormDisplay.
-			if ((object)displayForm == null)
+			if (displayForm == null)
 			{
 				object[] param = { "ArtAppInterface" };
 				displayForm = (ArtDisplay.FormDisplay)open_document.Invoke(SettingsData.Globals.MdiParent, param);
