@@ -366,9 +366,7 @@ internal sealed class NestingRun
 
         // The sheet outline is offset by half the gap minus the edge margin. For example, gap 4
         // and margin 10 give -8.
-        PolygonShape retVal = NestingShapeBuilder.CreateSegmentPolygon(segments, settings.Strategy.Gap / 2 - settings.Strategy.EdgeMargin);
-
-        return retVal;
+        return NestingShapeBuilder.CreateSegmentPolygon(segments, settings.Strategy.Gap / 2 - settings.Strategy.EdgeMargin);
     }
 
     #endregion Get back restrictions

@@ -708,8 +708,7 @@ static class NestingShapeBuilder
         double[] newX_Pts = x_points.ToArray();
         double[] newY_Pts = y_points.ToArray();
         double[] newBulges = bulges.ToArray();
-        PolygonShape temp = new PolygonShape(newX_Pts, newY_Pts, newBulges, pathLength);
-        return temp;
+        return new PolygonShape(newX_Pts, newY_Pts, newBulges, pathLength);
     }
     
     ///<summary>
@@ -736,8 +735,7 @@ static class NestingShapeBuilder
         double[] newX_Pts = x_points.ToArray();
         double[] newY_Pts = y_points.ToArray();
         double[] newBulges = bulges.ToArray();
-        PolygonShape temp = new PolygonShape(newX_Pts, newY_Pts, newBulges, pathLength);
-        return temp;
+        return new PolygonShape(newX_Pts, newY_Pts, newBulges, pathLength);
     }
 
 
