@@ -154,8 +154,8 @@ internal sealed class RailCutter
             }
             originalRailCut.Add(item);
          }
-         foreach (Entity item2 in originalRailCut) {
-            mDataSet.Delete(item2);
+         foreach (Entity railCut in originalRailCut) {
+            mDataSet.Delete(railCut);
          }
          SettingsData.Globals.GetWorkSheetMaterial(worksheetNumber).RemoveRailCut();
       }

@@ -62,13 +62,13 @@ namespace ArtNesting
 				{
 					// Iterates over a copy because matching items are removed from the live list
 					// inside the loop.
-					foreach ( Entity item in new List<Entity>( entitiesByMaterial[ name ][ thickness ] ) )
+					foreach ( Entity entity in new List<Entity>( entitiesByMaterial[ name ][ thickness ] ) )
 					{
 						try
 						{
-							if ( IsEntityRemovable( item, name, thickness ) )
+							if ( IsEntityRemovable( entity, name, thickness ) )
 							{
-								entitiesByMaterial[ name ][ thickness ].Remove( item );
+								entitiesByMaterial[ name ][ thickness ].Remove( entity );
 								if ( entitiesByMaterial[ name ][ thickness ].Count == 0 )
 								{
 									entitiesByMaterial[ name ].Remove( thickness );
@@ -77,7 +77,7 @@ namespace ArtNesting
 						}
 						catch ( ArgumentException )
 						{
-							entitiesByMaterial[ name ][ thickness ].Remove( item );
+							entitiesByMaterial[ name ][ thickness ].Remove( entity );
 							if ( entitiesByMaterial[ name ][ thickness ].Count == 0 )
 							{
 								entitiesByMaterial[ name ].Remove( thickness );
@@ -87,13 +87,13 @@ namespace ArtNesting
 				}
 				if ( entitiesByMaterial[ name ].ContainsKey( 0.0 ) )
 				{
-					foreach ( Entity item2 in new List<Entity>( entitiesByMaterial[ name ][ 0.0 ] ) )
+					foreach ( Entity entity in new List<Entity>( entitiesByMaterial[ name ][ 0.0 ] ) )
 					{
 						try
 						{
-							if ( IsEntityRemovable( item2, name, thickness ) )
+							if ( IsEntityRemovable( entity, name, thickness ) )
 							{
-								entitiesByMaterial[ name ][ 0.0 ].Remove( item2 );
+								entitiesByMaterial[ name ][ 0.0 ].Remove( entity );
 								if ( entitiesByMaterial[ name ][ 0.0 ].Count == 0 )
 								{
 									entitiesByMaterial[ name ].Remove( 0.0 );
@@ -102,7 +102,7 @@ namespace ArtNesting
 						}
 						catch ( ArgumentException )
 						{
-							entitiesByMaterial[ name ][ 0.0 ].Remove( item2 );
+							entitiesByMaterial[ name ][ 0.0 ].Remove( entity );
 							if ( entitiesByMaterial[ name ][ 0.0 ].Count == 0 )
 							{
 								entitiesByMaterial[ name ].Remove( 0.0 );
@@ -119,13 +119,13 @@ namespace ArtNesting
 			{
 				if ( entitiesByMaterial[ "" ].ContainsKey( thickness ) )
 				{
-					foreach ( Entity item3 in new List<Entity>( entitiesByMaterial[ "" ][ thickness ] ) )
+					foreach ( Entity entity in new List<Entity>( entitiesByMaterial[ "" ][ thickness ] ) )
 					{
 						try
 						{
-							if ( IsEntityRemovable( item3, name, thickness ) )
+							if ( IsEntityRemovable( entity, name, thickness ) )
 							{
-								entitiesByMaterial[ "" ][ thickness ].Remove( item3 );
+								entitiesByMaterial[ "" ][ thickness ].Remove( entity );
 								if ( entitiesByMaterial[ "" ][ thickness ].Count == 0 )
 								{
 									entitiesByMaterial[ "" ].Remove( thickness );
@@ -134,7 +134,7 @@ namespace ArtNesting
 						}
 						catch ( ArgumentException )
 						{
-							entitiesByMaterial[ "" ][ thickness ].Remove( item3 );
+							entitiesByMaterial[ "" ][ thickness ].Remove( entity );
 							if ( entitiesByMaterial[ "" ][ thickness ].Count == 0 )
 							{
 								entitiesByMaterial[ "" ].Remove( thickness );
@@ -144,13 +144,13 @@ namespace ArtNesting
 				}
 				if ( entitiesByMaterial[ "" ].ContainsKey( 0.0 ) )
 				{
-					foreach ( Entity item4 in new List<Entity>( entitiesByMaterial[ "" ][ 0.0 ] ) )
+					foreach ( Entity entity in new List<Entity>( entitiesByMaterial[ "" ][ 0.0 ] ) )
 					{
 						try
 						{
-							if ( IsEntityRemovable( item4, name, thickness ) )
+							if ( IsEntityRemovable( entity, name, thickness ) )
 							{
-								entitiesByMaterial[ "" ][ 0.0 ].Remove( item4 );
+								entitiesByMaterial[ "" ][ 0.0 ].Remove( entity );
 								if ( entitiesByMaterial[ "" ][ 0.0 ].Count == 0 )
 								{
 									entitiesByMaterial[ "" ].Remove( 0.0 );
@@ -159,7 +159,7 @@ namespace ArtNesting
 						}
 						catch ( ArgumentException )
 						{
-							entitiesByMaterial[ "" ][ 0.0 ].Remove( item4 );
+							entitiesByMaterial[ "" ][ 0.0 ].Remove( entity );
 							if ( entitiesByMaterial[ "" ][ 0.0 ].Count == 0 )
 							{
 								entitiesByMaterial[ "" ].Remove( 0.0 );

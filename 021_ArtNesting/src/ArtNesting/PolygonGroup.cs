@@ -169,11 +169,11 @@ namespace ArtNesting {
 				return this;
 			}
 			for(int halfDeg = minRot; halfDeg < 180; halfDeg += minRot) {
-				PolygonGroup tmp2 = RotateAbout(rotCenter, halfDeg);
-				Bounds tmp2Bounds = tmp2.ComputeBounds();
-				if(tmp2Bounds.Area < tmpBounds.Area) {
-					bestRotation = tmp2;
-					tmpBounds = tmp2Bounds;
+				PolygonGroup rotated = RotateAbout(rotCenter, halfDeg);
+				Bounds rotatedBounds = rotated.ComputeBounds();
+				if(rotatedBounds.Area < tmpBounds.Area) {
+					bestRotation = rotated;
+					tmpBounds = rotatedBounds;
 				}
 			}
 			bestRotation.original = this.Original;
