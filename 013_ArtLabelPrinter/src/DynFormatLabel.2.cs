@@ -631,15 +631,15 @@ namespace ArtLabelPrinter
                 ratio = System.Convert.ToSingle(c.Width) / System.Convert.ToSingle(c.Height);
                 ShowControlHandles(true);
                 BringHandlesToFront();
-                Type t1 = sender.GetType();
-                Type t2 = typeof(System.Windows.Forms.Label);
-                Type t3 = typeof(System.Windows.Forms.TextBox);
+                Type senderType = sender.GetType();
+                Type labelType = typeof(System.Windows.Forms.Label);
+                Type textBoxType = typeof(System.Windows.Forms.TextBox);
                 Size cpy = c.Size;
                 c.Size = cpy;
 
                 // Font, colour and alignment tools apply only to Labels and TextBoxes; they are
                 // disabled for pictures.
-                if ((t1.Equals(t2) | t1.Equals(t3)))
+                if ((senderType.Equals(labelType) | senderType.Equals(textBoxType)))
                 {
                     tscbForeColor.BackColor = System.Drawing.Color.FromArgb(c.ForeColor.ToArgb());
                     tscbFontSize.Text = System.Convert.ToString(c.Font.SizeInPoints);
@@ -1128,30 +1128,30 @@ namespace ArtLabelPrinter
         /// </summary>
         private void PaintEventCtrl_ControlAdded(object sender, ControlEventArgs e)
         {
-            Type t1 = typeof(Label);
-            Type t2 = typeof(TextBox);
-            Type t3 = typeof(PictureBox);
+            Type labelType = typeof(Label);
+            Type textBoxType = typeof(TextBox);
+            Type pictureBoxType = typeof(PictureBox);
             Control newControl = e.Control;
-            Type tctl = newControl.GetType();
+            Type controlType = newControl.GetType();
             // Delete works from whichever child has focus, not only from the form.
             newControl.KeyUp += new System.Windows.Forms.KeyEventHandler(pPanel_KeyUp); //add key event
             newControl.Resize += new EventHandler(ctl_Resize);
 
             newControl.Enter += new System.EventHandler(pPanel_Focus);
             newControl.Leave += new System.EventHandler(pPanel_Focus);
-            if (tctl.Equals(t1))
+            if (controlType.Equals(labelType))
             {
                 newControl.MouseDown += new System.Windows.Forms.MouseEventHandler(ctl_MouseDown);
                 newControl.MouseMove += new System.Windows.Forms.MouseEventHandler(ctl_MouseMove);
                 newControl.MouseUp += new System.Windows.Forms.MouseEventHandler(pPanel_MouseUp);
             }
-            else if (tctl.Equals(t2))
+            else if (controlType.Equals(textBoxType))
             {
                 newControl.MouseDown += new System.Windows.Forms.MouseEventHandler(ctl_MouseDown);
                 newControl.MouseMove += new System.Windows.Forms.MouseEventHandler(ctl_MouseMove);
                 newControl.MouseUp += new System.Windows.Forms.MouseEventHandler(pPanel_MouseUp);
             }
-            else if (tctl.Equals(t3))
+            else if (controlType.Equals(pictureBoxType))
             {
                 newControl.MouseDown += new System.Windows.Forms.MouseEventHandler(ctl_MouseDown);
                 newControl.MouseMove += new System.Windows.Forms.MouseEventHandler(ctl_MouseMove);
