@@ -239,7 +239,7 @@ namespace DalveRen
                                     UseCurrentSheet = true;
                                 }
                             }
-                            SettingsData.Material s = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
+                            SettingsData.Material sheetMaterial = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
                             // Distinct thicknesses per material name. Keys use the default
                             // case-sensitive comparer, so "Steel" and "STEEL" make separate
                             // entries. Example: (Steel, 3), (Steel, 1.5), (Steel, 3) give Steel →
@@ -251,7 +251,7 @@ namespace DalveRen
                                 {
                                     if (!UseCurrentSheet)
                                     {
-                                        if ((file.Material.ToUpper() == s.Name.ToUpper()) && (file.Thickness == s.Thickness))
+                                        if ((file.Material.ToUpper() == sheetMaterial.Name.ToUpper()) && (file.Thickness == sheetMaterial.Thickness))
                                         {
                                             UseCurrentSheet = true;
                                         }
