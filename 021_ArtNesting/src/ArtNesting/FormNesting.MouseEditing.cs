@@ -32,7 +32,7 @@ namespace ArtNesting
             if (IsCursorOverridden() == true)
                 return;
 
-            if (isCopyArmed && armedKeyCode == 16 && !IsMovingSelection() && !CopySelection && !IsDragging())
+            if (isCopyArmed && armedKeyCode == (int)Keys.ShiftKey && !IsMovingSelection() && !CopySelection && !IsDragging())
             {
                 displayForm.Art3D.Cursor = DragCursor;
                 NestStartedMethod.Invoke(MdiParent, new object[] {
@@ -40,10 +40,10 @@ namespace ArtNesting
             }
             else
             {
-                if (displayForm.Art3D.IntersectsSelectionNode(2, new System.Drawing.Point(e.X, e.Y)))
+                if (displayForm.Art3D.IntersectsSelectionNode((int)SelectionNode.Move, new System.Drawing.Point(e.X, e.Y)))
                     displayForm.Art3D.Cursor = System.Windows.Forms.Cursors.SizeAll;
                 else
-                    if (displayForm.Art3D.IntersectsSelectionNode(9, new System.Drawing.Point(e.X, e.Y)))
+                    if (displayForm.Art3D.IntersectsSelectionNode((int)SelectionNode.Rotate, new System.Drawing.Point(e.X, e.Y)))
                     displayForm.Art3D.Cursor = rotateCursor;
                 else
                     displayForm.Art3D.Cursor = System.Windows.Forms.Cursors.Default;
