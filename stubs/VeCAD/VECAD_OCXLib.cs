@@ -1,7 +1,7 @@
 // Stand-in for the VeCAD ActiveX control's COM object: the type library VECAD_OCXLib behind 001's AxVecad
 // wrapper (the interface _DVecad the wrapper forwards to, and the control object itself). The control is a CAD
 // system and is not rebuilt. There is no COM under Mono, so the wrapper attaches this plain stand-in in place of
-// the ActiveX instance (001_AxVECADOCXLib/src/AxVecadHost.cs). It keeps the drawing the program builds and reads
+// the ActiveX instance (AxVECAD_OCXLib/AxVecadHost.cs). It keeps the drawing the program builds and reads
 // back: entities (lines, arcs, circles, ellipses, polylines, text), layers, text styles, the selection and the
 // settings the program stores and reads, and it saves and opens that drawing in a file of its own. It draws
 // nothing, shows no dialogs, runs no interactive commands and raises no events. Registration, the control's
