@@ -299,12 +299,12 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
             // Long paths (400 or more segments) get 4 offset copies instead of 8, which limits the
             // number of segments added.
-            int num = (toolPath.Count < 400) ? 8 : 4;
+            int copyCount = (toolPath.Count < 400) ? 8 : 4;
             Color red = Color.Red;
 
-            // SelectToolpathChildObjectType is called num times so that each offset group has its own copy of the path
+            // SelectToolpathChildObjectType is called copyCount times so that each offset group has its own copy of the path
             // segments to move.
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < copyCount; i++)
             {
                 SelectToolpathChildObjectType(red, red, path0, path1, toolPath, entity.EntityID, entity.Layer,
                     lineScaleFactor);
@@ -312,35 +312,35 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
             foreach (Pair<bool, List<List<LineSegment>>> pair2 in path1.Values)
             {
-                int num2 = 0;
+                int segmentCount = 0;
                 foreach (List<LineSegment> list in pair2.Value2)
                 {
-                    num2 += list.Count;
+                    segmentCount += list.Count;
                 }
-                // The segments are split into num equal groups, and each group gets one of the
-                // offsets from vector3. When the total is not a multiple of num, the remainder
-                // makes j / num3 reach num, and that index is rejected by the empty catch.
-                int num3 = num2 / num;
-                int num4 = 0;
-                int num5 = 0;
-                for (int j = 0; j < num2; j++)
+                // The segments are split into copyCount equal groups, and each group gets one of the
+                // offsets from vector3. When the total is not a multiple of copyCount, the remainder
+                // makes j / segmentsPerOffset reach copyCount, and that index is rejected by the empty catch.
+                int segmentsPerOffset = segmentCount / copyCount;
+                int listIndex = 0;
+                int segmentIndex = 0;
+                for (int j = 0; j < segmentCount; j++)
                 {
                     try
                     {
                         // Moves to the next inner list once the current one has been consumed.
-                        while (num5 >= pair2.Value2[num4].Count)
+                        while (segmentIndex >= pair2.Value2[listIndex].Count)
                         {
-                            num4++;
-                            num5 = 0;
+                            listIndex++;
+                            segmentIndex = 0;
                         }
-                        LineSegment segment = pair2.Value2[num4][num5];
+                        LineSegment segment = pair2.Value2[listIndex][segmentIndex];
                         // Each group is shifted by one offset. The offsets are ±0.75 ×
                         // SelRectLineScaleFactor along X, along Y and along both diagonals, which
                         // thickens the highlighted path.
-                        Vector3 vector2 = vector3[j / num3];
+                        Vector3 vector2 = vector3[j / segmentsPerOffset];
                         segment.Set(segment.VertexType, Vector3.Add(segment.P1, vector2),
                             Vector3.Add(segment.P2, vector2), Vector3.Add(segment.Ref, vector2), segment.Color);
-                        num5++;
+                        segmentIndex++;
                     }
                     catch
                     {
@@ -350,28 +350,28 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
             foreach (Pair<bool, List<List<LineSegment>>> pair3 in path0.Values)
             {
-                int num6 = 0;
+                int segmentCount = 0;
                 foreach (List<LineSegment> list2 in pair3.Value2)
                 {
-                    num6 += list2.Count;
+                    segmentCount += list2.Count;
                 }
-                int num7 = num6 / num;
-                int num8 = 0;
-                int num9 = 0;
-                for (int k = 0; k < num6; k++)
+                int segmentsPerOffset = segmentCount / copyCount;
+                int listIndex = 0;
+                int segmentIndex = 0;
+                for (int k = 0; k < segmentCount; k++)
                 {
                     try
                     {
-                        while (num9 >= pair3.Value2[num8].Count)
+                        while (segmentIndex >= pair3.Value2[listIndex].Count)
                         {
-                            num8++;
-                            num9 = 0;
+                            listIndex++;
+                            segmentIndex = 0;
                         }
-                        LineSegment segment2 = pair3.Value2[num8][num9];
-                        Vector3 vector4 = vector3[k / num7];
+                        LineSegment segment2 = pair3.Value2[listIndex][segmentIndex];
+                        Vector3 vector4 = vector3[k / segmentsPerOffset];
                         segment2.Set(segment2.VertexType, Vector3.Add(segment2.P1, vector4),
                             Vector3.Add(segment2.P2, vector4), Vector3.Add(segment2.Ref, vector4), segment2.Color);
-                        num9++;
+                        segmentIndex++;
                     }
                     catch
                     {
@@ -428,16 +428,16 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     0.75f * m_CurrentView.SelRectLineScaleFactor, 0) 
             };
 
-            int num = 0;
+            int copyCount = 0;
 
             // Toolpath entities with only a few points (belonging to straight lines, etc.) are
             // rendered with 8 crosses at their start and end; toolpath entities with many
             // points (belonging to circles, arcs, splines, etc.) are rendered with 4 crosses
             // at their start and end.
-            num = (toolPath.Count < 400) ? 8 : 4;
+            copyCount = (toolPath.Count < 400) ? 8 : 4;
 
             System.Drawing.Color pathColor = System.Drawing.Color.Red;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < copyCount; i++)
             {
                 // Unlike the scaled variant, the node scale factor of the current view is passed
                 // here, not a caller-supplied factor.
@@ -447,33 +447,33 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
             foreach (Pair<bool, List<List<LineSegment>>> pair2 in path1.Values)
             {
-                int num2 = 0;
+                int segmentCount = 0;
                 foreach (List<LineSegment> list in pair2.Value2)
                 {
-                    num2 += list.Count;
+                    segmentCount += list.Count;
                 }
                 
-                // The same grouping as in HighlightToolPathScaled applies. num3 segments share one
+                // The same grouping as in HighlightToolPathScaled applies. segmentsPerOffset segments share one
                 // offset, and a remainder or a zero group size is swallowed by the catch.
-                int num3 = num2 / num;
-                int num4 = 0;
-                int num5 = 0;
+                int segmentsPerOffset = segmentCount / copyCount;
+                int listIndex = 0;
+                int segmentIndex = 0;
 
-                for (int j = 0; j < num2; j++)
+                for (int j = 0; j < segmentCount; j++)
                 {
                     try
                     {
                         // Moves to the next inner list once the current one has been consumed.
-                        while (num5 >= pair2.Value2[num4].Count)
+                        while (segmentIndex >= pair2.Value2[listIndex].Count)
                         {
-                            num4++;
-                            num5 = 0;
+                            listIndex++;
+                            segmentIndex = 0;
                         }
-                        LineSegment segment = pair2.Value2[num4][num5];
-                        Vector3 vector2 = vector3[j / num3];
+                        LineSegment segment = pair2.Value2[listIndex][segmentIndex];
+                        Vector3 vector2 = vector3[j / segmentsPerOffset];
                         segment.Set(segment.VertexType, Vector3.Add(segment.P1, vector2),
                             Vector3.Add(segment.P2, vector2), Vector3.Add(segment.Ref, vector2), segment.Color);
-                        num5++;
+                        segmentIndex++;
                     }
                     catch
                     {
@@ -483,28 +483,28 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
 
             foreach (Pair<bool, List<List<LineSegment>>> pair3 in path0.Values)
             {
-                int num6 = 0;
+                int segmentCount = 0;
                 foreach (List<LineSegment> list2 in pair3.Value2)
                 {
-                    num6 += list2.Count;
+                    segmentCount += list2.Count;
                 }
-                int num7 = num6 / num;
-                int num8 = 0;
-                int num9 = 0;
-                for (int k = 0; k < num6; k++)
+                int segmentsPerOffset = segmentCount / copyCount;
+                int listIndex = 0;
+                int segmentIndex = 0;
+                for (int k = 0; k < segmentCount; k++)
                 {
                     try
                     {
-                        while (num9 >= pair3.Value2[num8].Count)
+                        while (segmentIndex >= pair3.Value2[listIndex].Count)
                         {
-                            num8++;
-                            num9 = 0;
+                            listIndex++;
+                            segmentIndex = 0;
                         }
-                        LineSegment segment2 = pair3.Value2[num8][num9];
-                        Vector3 vector4 = vector3[k / num7];
+                        LineSegment segment2 = pair3.Value2[listIndex][segmentIndex];
+                        Vector3 vector4 = vector3[k / segmentsPerOffset];
                         segment2.Set(segment2.VertexType, Vector3.Add(segment2.P1, vector4),
                             Vector3.Add(segment2.P2, vector4), Vector3.Add(segment2.Ref, vector4), segment2.Color);
-                        num9++;
+                        segmentIndex++;
                     }
                     catch
                     {
