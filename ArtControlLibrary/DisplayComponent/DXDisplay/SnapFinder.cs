@@ -217,20 +217,20 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                     }
                     // FindNearestTwo yields the nearest and second-nearest keys of searchSegments.
                     // The second one is only used for intersections.
-                    object[] objArray = this.m_DataBase.FindNearestTwo(second.X, second.Y, searchDistance, Globals.WorkSheet, searchSegments);
-                    if ((objArray[0] != null) && searchSegments.ContainsKey(objArray[0]))
+                    object[] nearestKeys = this.m_DataBase.FindNearestTwo(second.X, second.Y, searchDistance, Globals.WorkSheet, searchSegments);
+                    if ((nearestKeys[0] != null) && searchSegments.ContainsKey(nearestKeys[0]))
                     {
-                        list = searchSegments[objArray[0]];
-                        tmpnearestEntity = objArray[0] as Entity;
+                        list = searchSegments[nearestKeys[0]];
+                        tmpnearestEntity = nearestKeys[0] as Entity;
                         // Keys from AdditionalSegmentsToSearch are bare segment lists, not
                         // entities, so nearestEntity stays null for them.
                         if ((tmpnearestEntity == null) || ((object)tmpnearestEntity.GetType() == typeof(IList<DSegment2D>)))
                         {
                             tmpnearestEntity = null;
                         }
-                        if ((Globals.SnapToIntersection && (objArray[1] != null)) && (objArray[0] != null))
+                        if ((Globals.SnapToIntersection && (nearestKeys[1] != null)) && (nearestKeys[0] != null))
                         {
-                            IEnumerable<DPoint2D> intersections = Intersections.Intersect(searchSegments[objArray[0]], searchSegments[objArray[1]]);
+                            IEnumerable<DPoint2D> intersections = Intersections.Intersect(searchSegments[nearestKeys[0]], searchSegments[nearestKeys[1]]);
                             foreach (DPoint2D intersection in intersections)
                             {
                                 if (this.CheckNearest((DPoint3D)intersection))
