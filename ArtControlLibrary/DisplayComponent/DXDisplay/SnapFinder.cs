@@ -178,8 +178,8 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
                 // The jump since the last pass is scaled by SelRectLineScaleFactor. Crosshairs,
                 // and with them ShouldSnapToThis, stay off while the cursor moves 40 or more
                 // scaled units between passes.
-                float num = (float)CydeDor.DPoint2D.Distance(this.lastMousePoint, second) * m_ART3Dx.m_CurrentView.SelRectLineScaleFactor;
-                this.showCrossHairs = num < 40f;
+                float scaledJump = (float)CydeDor.DPoint2D.Distance(this.lastMousePoint, second) * m_ART3Dx.m_CurrentView.SelRectLineScaleFactor;
+                this.showCrossHairs = scaledJump < 40f;
                 // Snaps are searched for again only when the mouse has moved since the last pass,
                 // so a still cursor keeps the last result without new geometry work.
                 if (this.lastMousePoint != second)
@@ -460,11 +460,11 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
         /// </summary>
         private bool CheckNearest(DPoint3D CandidatePoint)
         {
-            double num = CydeDor.DPoint2D.Distance(this.lastMousePoint, (DPoint2D)CandidatePoint);
-            if (num < this.tmpnearestDistance)
+            double distance = CydeDor.DPoint2D.Distance(this.lastMousePoint, (DPoint2D)CandidatePoint);
+            if (distance < this.tmpnearestDistance)
             {
                 this.tmpnearestPoint = CandidatePoint;
-                this.tmpnearestDistance = num;
+                this.tmpnearestDistance = distance;
                 return true;
             }
             return false;
@@ -483,13 +483,13 @@ namespace ArtControlLibrary.DisplayComponent.DXDisplay
             {
                 // The marker is five units of SelRectLineScaleFactor across, so it keeps its size
                 // on screen while zooming.
-                float num = m_ART3Dx.m_CurrentView.SelRectLineScaleFactor * 5f;
+                float markerSize = m_ART3Dx.m_CurrentView.SelRectLineScaleFactor * 5f;
                 if (this.m_Line == null)
                 {
                     this.m_Line = new Line(m_ART3Dx.m_pDevice);
                     this.m_Line.Width = 2f;
                 }
-                Microsoft.DirectX.Matrix matrix = Microsoft.DirectX.Matrix.Scaling(num, num, num);
+                Microsoft.DirectX.Matrix matrix = Microsoft.DirectX.Matrix.Scaling(markerSize, markerSize, markerSize);
                 // Scale first, then move to the snap point, then view and projection. Swapping
                 // scale and translation would also scale the position.
                 matrix = (m_ART3Dx.WorldMatrix * matrix) * Microsoft.DirectX.Matrix.Translation((float)this.nearestPoint3D.X, (float)this.nearestPoint3D.Y, (float)this.nearestPoint3D.Z);
