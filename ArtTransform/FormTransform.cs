@@ -1083,14 +1083,14 @@ namespace ArtTransform
 
         #region Copy Main Routines
         /// <summary>
-        /// Clones obj and adds the clone to the data set together with the cut-sequence entries
+        /// Clones original_entity and adds the clone to the data set together with the cut-sequence entries
         /// copied from the original and its parts.
         /// </summary>
-        private Entity Copy(Entity obj)
+        private Entity Copy(Entity original_entity)
         {            
-            Entity new_entity = Entity.Clone(obj);
+            Entity new_entity = Entity.Clone(original_entity);
             IList<KeyValuePair<Entity, int>> cut_sequence = data_set.CutOrderOfSheet(Globals.WorkSheet);            
-            List<KeyValuePair<Entity, int>> datapair = GetSuccessorPredecessor(obj, new_entity, cut_sequence);            
+            List<KeyValuePair<Entity, int>> datapair = GetSuccessorPredecessor(original_entity, new_entity, cut_sequence);            
             data_set.Add(new_entity, datapair);            
             return new_entity;
         }
@@ -1098,9 +1098,9 @@ namespace ArtTransform
         /// <summary>
         /// Drops the positions once sorted, so the result lists the clone's entries in cut order.
         /// </summary>
-        private static List<KeyValuePair<Entity, int>> GetSuccessorPredecessor(Entity obj, Entity new_entity, IList<KeyValuePair<Entity, int>> cut_sequence)
+        private static List<KeyValuePair<Entity, int>> GetSuccessorPredecessor(Entity original_entity, Entity new_entity, IList<KeyValuePair<Entity, int>> cut_sequence)
         {            
-            List<KeyValuePair<int, KeyValuePair<Entity, int>>> datapairs_nested = GetSuccessorPredecessorNested(obj, new_entity, cut_sequence);
+            List<KeyValuePair<int, KeyValuePair<Entity, int>>> datapairs_nested = GetSuccessorPredecessorNested(original_entity, new_entity, cut_sequence);
             List<KeyValuePair<Entity, int>> datapairs = new List<KeyValuePair<Entity, int>>();
             foreach (KeyValuePair<int, KeyValuePair<Entity, int>> keyvaluepair in datapairs_nested)
             {
@@ -1117,16 +1117,16 @@ namespace ArtTransform
         /// original that appears several times yields one entry per appearance; one that is absent
         /// yields none.
         /// </summary>
-        private static List<KeyValuePair<int, KeyValuePair<Entity, int>>> GetSuccessorPredecessorNested(Entity obj, Entity new_entity, IList<KeyValuePair<Entity, int>> cut_sequence)
+        private static List<KeyValuePair<int, KeyValuePair<Entity, int>>> GetSuccessorPredecessorNested(Entity original_entity, Entity new_entity, IList<KeyValuePair<Entity, int>> cut_sequence)
         {
             List<KeyValuePair<int, KeyValuePair<Entity, int>>> datapairs = new List<KeyValuePair<int, KeyValuePair<Entity, int>>>();
-            OpenContour original_contour = obj as OpenContour;
+            OpenContour original_contour = original_entity as OpenContour;
             if (original_contour != null)
             {
                 int count = 0;
                 foreach (KeyValuePair<Entity, int> keyvaluepair in cut_sequence)
                 {
-                    if (keyvaluepair.Key == obj)
+                    if (keyvaluepair.Key == original_entity)
                     {
                         datapairs.Add(new KeyValuePair<int, KeyValuePair<Entity, int>>(count, new KeyValuePair<Entity, int>(new_entity, keyvaluepair.Value)));
                     }
@@ -1136,7 +1136,7 @@ namespace ArtTransform
             }
             else
             {
-                ClosedShape destination_shape = obj as ClosedShape;
+                ClosedShape destination_shape = original_entity as ClosedShape;
                 if (destination_shape != null)
                 {
                     ClosedShape new_shape = (ClosedShape)new_entity;
@@ -1151,7 +1151,7 @@ namespace ArtTransform
                     int count = 0;
                     foreach (KeyValuePair<Entity, int> keyvaluepair in cut_sequence)
                     {
-                        if (keyvaluepair.Key == obj)
+                        if (keyvaluepair.Key == original_entity)
                         {
                             datapairs.Add(new KeyValuePair<int, KeyValuePair<Entity, int>>(count, new KeyValuePair<Entity, int>(new_entity, keyvaluepair.Value)));
                         }
@@ -1166,7 +1166,7 @@ namespace ArtTransform
                 {
                     // Anything that is neither an OpenContour nor a ClosedShape must implement
                     // IComplexShape, or this cast throws InvalidCastException.
-                    IComplexShape destination_shape2 = (IComplexShape)obj;
+                    IComplexShape destination_shape2 = (IComplexShape)original_entity;
                     IComplexShape new_shape2 = (IComplexShape)new_entity;
                     for (int index = 0; index < destination_shape2.ComponentShapes.Count; index++)
                     {
@@ -1175,7 +1175,7 @@ namespace ArtTransform
                     int count = 0;
                     foreach (KeyValuePair<Entity, int> keyvaluepair in cut_sequence)
                     {
-                        if (keyvaluepair.Key == obj)
+                        if (keyvaluepair.Key == original_entity)
                         {
                             datapairs.Add(new KeyValuePair<int, KeyValuePair<Entity, int>>(count, new KeyValuePair<Entity, int>(new_entity, keyvaluepair.Value)));
                         }
@@ -1226,11 +1226,11 @@ namespace ArtTransform
             //Stage two
             List<Entity> entity_new_list = new List<Entity>(DelegateFunctions.Map<Entity, Entity>(group_element.Entities, new OneToOne<Entity, Entity>(datum => { return Copy(datum); })));
             List<ClosedShape> closed_shape_new_list = new List<ClosedShape>();
-            foreach (Entity obj in entity_new_list)
+            foreach (Entity new_element in entity_new_list)
             {
-                if (obj is ClosedShape)
+                if (new_element is ClosedShape)
                 {
-                    closed_shape_new_list.Add((ClosedShape)obj);
+                    closed_shape_new_list.Add((ClosedShape)new_element);
                 }
             }            
             Group new_group = data_set.Group(entity_new_list);
@@ -1652,16 +1652,16 @@ namespace ArtTransform
         private void Scale(double scaleX, double scaleY, double scaleZ, ReferenceLocation reference_location, bool show_dynamics, IProgressReporter reporter)
         {
             Bounds bounds = null;
-            foreach (Entity obj in data_set.Selection)
+            foreach (Entity selected_entity in data_set.Selection)
             {
                 if (bounds == null)
                 {
-                    bounds = new Bounds(obj.Bounds);
+                    bounds = new Bounds(selected_entity.Bounds);
                     continue;
                 }
                 else
                 {
-                    bounds = bounds.Combine(obj.Bounds);
+                    bounds = bounds.Combine(selected_entity.Bounds);
                 }
             }
             // An empty selection returns here without resetting the pending command values or the
