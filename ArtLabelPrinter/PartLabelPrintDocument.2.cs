@@ -752,27 +752,27 @@ namespace ArtLabelPrinter
             if (pendingSheets == null)
             {
                 pendingSheets = new List<int>();
-                int num = PrinterSettings.FromPage;
-                while (num <= PrinterSettings.ToPage)
+                int sheetNumber = PrinterSettings.FromPage;
+                while (sheetNumber <= PrinterSettings.ToPage)
                 {
-                    if (Globals.GetWorkSheets().Contains(num))
+                    if (Globals.GetWorkSheets().Contains(sheetNumber))
                     {
-                        pendingSheets.Add(num);
+                        pendingSheets.Add(sheetNumber);
                     }
-                    num++;
+                    sheetNumber++;
                 }
             }
             if (pendingSheets.Count > 0)
             {
                 if (Globals.GetWorkSheets().Contains(pendingSheets[0]))
                 {
-                    List<Entity> list2 = new List<ArtDataSet.Entity>();
-                    list2.AddRange((IEnumerable<ArtDataSet.Entity>)dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
+                    List<Entity> sheetEntities = new List<ArtDataSet.Entity>();
+                    sheetEntities.AddRange((IEnumerable<ArtDataSet.Entity>)dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
 
                     List<Entity> entList = new List<ArtDataSet.Entity>();
                     foreach (string lName in Properties.Settings.Default.LabelLayers)
                     {
-                        entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(list2, lName));
+                        entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(sheetEntities, lName));
                     }
 
                     labelEntities.AddRange(entList);
@@ -791,13 +791,13 @@ namespace ArtLabelPrinter
             if (pendingSheets == null)
             {
                 pendingSheets = new List<int>();
-                List<Entity> list2 = new List<Entity>();
-                list2.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnSheetNumber(Globals.WorkSheet));
+                List<Entity> sheetEntities = new List<Entity>();
+                sheetEntities.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnSheetNumber(Globals.WorkSheet));
 
                 List<Entity> entList = new List<ArtDataSet.Entity>();
                 foreach (string lName in Properties.Settings.Default.LabelLayers)
                 {
-                    entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(list2, lName));
+                    entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(sheetEntities, lName));
                 }
 
                 labelEntities.AddRange(entList);
@@ -815,13 +815,13 @@ namespace ArtLabelPrinter
             {
                 if (Globals.GetWorkSheets().Contains(pendingSheets[0]))
                 {
-                    List<Entity> list2 = new List<Entity>();
-                    list2.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
+                    List<Entity> sheetEntities = new List<Entity>();
+                    sheetEntities.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
 
                     List<Entity> entList = new List<ArtDataSet.Entity>();
                     foreach (string lName in Properties.Settings.Default.LabelLayers)
                     {
-                        entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(list2, lName));
+                        entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(sheetEntities, lName));
                     }
 
                     labelEntities.AddRange(entList);
@@ -841,13 +841,13 @@ namespace ArtLabelPrinter
             {
                 pendingSheets = new List<int>();
 
-                List<Entity> list2 = new List<Entity>();
-                list2.AddRange(dataBase.Selection.Cast<Entity>());
+                List<Entity> selectedEntities = new List<Entity>();
+                selectedEntities.AddRange(dataBase.Selection.Cast<Entity>());
 
                 List<Entity> entList = new List<ArtDataSet.Entity>();
                 foreach (string lName in Properties.Settings.Default.LabelLayers)
                 {
-                    entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(list2, lName));
+                    entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(selectedEntities, lName));
                 }
 
                 sheetMaterial = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
@@ -930,16 +930,16 @@ namespace ArtLabelPrinter
             var closedToolPath = toolpath as ClosedToolPath;
             if (closedToolPath != null)
             {
-                var list = closedToolPath.LeadinSegments;
-                if (list != null)
+                var leadinSegments = closedToolPath.LeadinSegments;
+                if (leadinSegments != null)
                 {
-                    AddSegmentsToPath(ref path, list, scale, Translation, Translation1);
+                    AddSegmentsToPath(ref path, leadinSegments, scale, Translation, Translation1);
                     path.CloseFigure();
                 }
-                var list2 = closedToolPath.LeadoutSegments;
-                if (list2 != null)
+                var leadoutSegments = closedToolPath.LeadoutSegments;
+                if (leadoutSegments != null)
                 {
-                    AddSegmentsToPath(ref path, list2, scale, Translation, Translation1);
+                    AddSegmentsToPath(ref path, leadoutSegments, scale, Translation, Translation1);
                     path.CloseFigure();
                 }
             }
