@@ -767,12 +767,12 @@ namespace ArtLabelPrinter
                 if (Globals.GetWorkSheets().Contains(pendingSheets[0]))
                 {
                     List<Entity> sheetEntities = new List<ArtDataSet.Entity>();
-                    sheetEntities.AddRange((IEnumerable<ArtDataSet.Entity>)dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
+                    sheetEntities.AddRange(dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
 
                     List<Entity> entList = new List<ArtDataSet.Entity>();
                     foreach (string lName in Properties.Settings.Default.LabelLayers)
                     {
-                        entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(sheetEntities, lName));
+                        entList.AddRange(dataBase.EntitiesOnLayer(sheetEntities, lName));
                     }
 
                     labelEntities.AddRange(entList);
@@ -792,12 +792,12 @@ namespace ArtLabelPrinter
             {
                 pendingSheets = new List<int>();
                 List<Entity> sheetEntities = new List<Entity>();
-                sheetEntities.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnSheetNumber(Globals.WorkSheet));
+                sheetEntities.AddRange(dataBase.EntitiesOnSheetNumber(Globals.WorkSheet));
 
                 List<Entity> entList = new List<ArtDataSet.Entity>();
                 foreach (string lName in Properties.Settings.Default.LabelLayers)
                 {
-                    entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(sheetEntities, lName));
+                    entList.AddRange(dataBase.EntitiesOnLayer(sheetEntities, lName));
                 }
 
                 labelEntities.AddRange(entList);
@@ -809,19 +809,19 @@ namespace ArtLabelPrinter
             if (pendingSheets == null)
             {
                 pendingSheets = new List<int>();
-                pendingSheets.AddRange((IEnumerable<int>)Globals.GetWorkSheets());
+                pendingSheets.AddRange(Globals.GetWorkSheets());
             }
             if (pendingSheets.Count > 0)
             {
                 if (Globals.GetWorkSheets().Contains(pendingSheets[0]))
                 {
                     List<Entity> sheetEntities = new List<Entity>();
-                    sheetEntities.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
+                    sheetEntities.AddRange(dataBase.EntitiesOnSheetNumber(pendingSheets[0]));
 
                     List<Entity> entList = new List<ArtDataSet.Entity>();
                     foreach (string lName in Properties.Settings.Default.LabelLayers)
                     {
-                        entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(sheetEntities, lName));
+                        entList.AddRange(dataBase.EntitiesOnLayer(sheetEntities, lName));
                     }
 
                     labelEntities.AddRange(entList);
@@ -847,11 +847,11 @@ namespace ArtLabelPrinter
                 List<Entity> entList = new List<ArtDataSet.Entity>();
                 foreach (string lName in Properties.Settings.Default.LabelLayers)
                 {
-                    entList.AddRange((IEnumerable<Entity>)dataBase.EntitiesOnLayer(selectedEntities, lName));
+                    entList.AddRange(dataBase.EntitiesOnLayer(selectedEntities, lName));
                 }
 
                 sheetMaterial = Globals.GetWorkSheetMaterial(Globals.WorkSheet);
-                labelEntities.AddRange((IEnumerable<Entity>)entList);
+                labelEntities.AddRange(entList);
             }
         }
 
