@@ -374,17 +374,15 @@ namespace Tests
                 using (FormMain main = new FormMain())
                 {
                     main.Show();
-                    string saved = File.ReadAllText(post);
+                    DateTime saved = File.GetLastWriteTimeUtc(post);
                     main.Execute("Toolpath:NCWRITE\r\n");
 
                     // Written in the background, a file per sheet named with the sheet's number; the export ends by
-                    // saving the definition's file counter (the file is missing while it is written anew).
+                    // saving the definition's file counter. Its time is watched, not its text: a read that holds the
+                    // file open would make the export's rewrite fail.
                     DateTime end = DateTime.Now.AddSeconds(60);
-                    while (DateTime.Now < end)
-                    {
-                        try { if (File.ReadAllText(post) != saved) break; } catch (IOException) { }
+                    while (DateTime.Now < end && File.GetLastWriteTimeUtc(post) == saved)
                         Application.DoEvents();
-                    }
                     Assert.Equal(new[] { "%", "O1", "M30" }, File.ReadAllLines(Path.Combine(dir, "job" + Globals.WorkSheet + ".nc")));
                     main.Close();
                 }
