@@ -27,12 +27,10 @@ namespace ArtDataSet
         internal ClosedToolPath GetToolPathAtIndex(int index) { return GetRawClosedToolPath(index); }
         internal ClosedToolPath GetLinearToolPath(int index) { return GetRawClosedToolPath(index); }
 
-        /// <summary>The holes of the shape (lo, GetHoles) and its open contours (lp, GetOpenContours).</summary>
+        /// <summary>The holes of the shape (Shells, GetHoles) and its open contours (GetOpenContours).</summary>
         internal IList<ClosedShape> Shells { get { return Holes; } }
         internal IList<ClosedShape> GetHoles() { return Holes; }
-        internal IList<ClosedShape> lo() { return Holes; }
         internal IList<OpenContour> GetOpenContours() { return OpenContours; }
-        internal IList<OpenContour> lp() { return OpenContours; }
 
         /// <summary>The links that lead into this shape's closed tool paths.</summary>
         internal IList<LinkData> GetPredecessors()

@@ -175,13 +175,13 @@ namespace ArtDataSet.SaveFileTypes
                 // below can find them.
                 foreach (EntityData_1_6_0 entity_data in this.entities)
                 {
-                    if (entity_data.us())
+                    if (entity_data.HasContainingShape)
                     {
                         e_data.Add(entity_data);
                         continue;
                     }
 
-                    Entity entity = entity_data.uu();
+                    Entity entity = entity_data.GetEntity();
 
                     // A repeat of a top-level ID is dropped with a warning. A repeated ID among
                     // nested shapes makes Dictionary.Add throw ArgumentException, which the catch
@@ -195,7 +195,7 @@ namespace ArtDataSet.SaveFileTypes
                     // Only top-level entities go into shapes. Nested ones are reached through
                     // their parent.
                     shapes.Add(entity);
-                    dictionary.Add(entity_data.ut(), entity);
+                    dictionary.Add(entity_data.ID, entity);
 
                     ClosedShape closedShape = entity as ClosedShape;
                     if (closedShape != null)
@@ -284,20 +284,20 @@ namespace ArtDataSet.SaveFileTypes
 
                 foreach (EntityData_1_6_0 entity_data in e_data)
                 {
-                    if (dictionary.ContainsKey(entity_data.ur()))
+                    if (dictionary.ContainsKey(entity_data.ContainingShapeID))
                     {
-                        Entity orphan = entity_data.uu();
+                        Entity orphan = entity_data.GetEntity();
                         ClosedShape cs = orphan as ClosedShape;
 
                         // Any entry that is not a ClosedShape is cast to OpenContour. Any other
                         // type throws InvalidCastException, which is reported as file corruption.
                         if (cs == null)  // Open
                         {
-                            ((ClosedShape)dictionary[entity_data.ur()]).lp().Add((OpenContour)orphan);
+                            ((ClosedShape)dictionary[entity_data.ContainingShapeID]).OpenContours.Add((OpenContour)orphan);
                         }
                         else // Closed
                         {
-                            ((ClosedShape)dictionary[entity_data.ur()]).lo().Add(cs);
+                            ((ClosedShape)dictionary[entity_data.ContainingShapeID]).Holes.Add(cs);
                         }
                     }
                     else
@@ -307,8 +307,8 @@ namespace ArtDataSet.SaveFileTypes
                         // to shapes.
                         if (this.settings == null || this.settings.RestoreOrphans)
                         {
-                            Entity orphan = entity_data.uu();
-                            dictionary.Add(entity_data.ut(), orphan);
+                            Entity orphan = entity_data.GetEntity();
+                            dictionary.Add(entity_data.ID, orphan);
                             shapes.Add(orphan);
                         }
                         else
@@ -323,7 +323,7 @@ namespace ArtDataSet.SaveFileTypes
                 foreach (GroupData_1_4_1 group_data in this.groups)
                 {
                     // Groups that resolve to no entities are dropped.
-                    IList<Entity> entities = group_data.uz(dictionary);
+                    IList<Entity> entities = group_data.GetEntities(dictionary);
                     if (entities.Count > 0)
                     {
                         groups.Add(entities);
@@ -342,7 +342,7 @@ namespace ArtDataSet.SaveFileTypes
                         try
                         {
                             LinkData_1_5_0 link_data = (LinkData_1_5_0)savedLink;
-                            links.Add(link_data.vu((ClosedShape)dictionary[link_data.vo()], (ClosedShape)dictionary[link_data.vp()], link_data.vq() == -1 ? null : dictionary[link_data.vq()], link_data.vr() == -1 ? null : dictionary[link_data.vr()]));
+                            links.Add(link_data.ToMemoryData((ClosedShape)dictionary[link_data.PreviousEntity], (ClosedShape)dictionary[link_data.NextEntity], link_data.SourceRootEntity == -1 ? null : dictionary[link_data.SourceRootEntity], link_data.DestinationRootEntity == -1 ? null : dictionary[link_data.DestinationRootEntity]));
                         }
                         catch (KeyNotFoundException)
                         {

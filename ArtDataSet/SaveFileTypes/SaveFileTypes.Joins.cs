@@ -99,14 +99,9 @@ namespace ArtDataSet.SaveFileTypes
         internal Entity getEntity() { return ToSimpleText(); }
     }
 
-    /// <summary>ur/us/ut/uu: the ids, the dependence and the entity, as SaveDatabaseFormat_1_6_0 reads them.</summary>
     internal sealed partial class EntityData_1_6_0
     {
         internal Entity ToEntity() { return GetEntity(); }
-        internal Entity uu() { return GetEntity(); }
-        internal int ut() { return ID; }
-        internal bool us() { return HasContainingShape; }
-        internal int ur() { return ContainingShapeID; }
     }
 
     internal sealed partial class EntityData_1_6_0_Proto
@@ -128,7 +123,6 @@ namespace ArtDataSet.SaveFileTypes
     internal sealed partial class GroupData_1_4_1
     {
         internal IList<Entity> ToMemoryData(IDictionary<int, Entity> l) { return GetEntities(l); }
-        internal IList<Entity> uz(IDictionary<int, Entity> l) { return GetEntities(l); }
     }
 
     internal sealed partial class GroupData_1_4_1_Proto
@@ -137,14 +131,13 @@ namespace ArtDataSet.SaveFileTypes
     }
 
     /// <summary>
-    /// A link's two shapes (vo/vp) and its two root entities (vq/vr, -1 for none), and the link
-    /// itself (vu), under the names of the 1.5.0, 1.6.0 and 1.6.0 protobuf readers.
+    /// A link's two shapes and its two root entities (-1 for none), and the link itself, under the
+    /// names of the 1.5.0 and 1.6.0 protobuf readers.
     /// </summary>
     internal sealed partial class LinkData_1_5_0
     {
         internal LinkData GetLinkData(ClosedShape e, ClosedShape c, Entity r, Entity d) { return ToMemoryData(e, c, r, d); }
         internal LinkData ToLinkData(ClosedShape e, ClosedShape c, Entity r, Entity d) { return ToMemoryData(e, c, r, d); }
-        internal LinkData vu(ClosedShape e, ClosedShape c, Entity r, Entity d) { return ToMemoryData(e, c, r, d); }
 
         internal int PreviousEntityID { get { return PreviousEntity; } }
         internal int NextEntityID { get { return NextEntity; } }
@@ -154,9 +147,5 @@ namespace ArtDataSet.SaveFileTypes
         internal int GetSecondShapeID() { return NextEntity; }
         internal int GetFirstEntityID() { return SourceRootEntity; }
         internal int GetSecondEntityID() { return DestinationRootEntity; }
-        internal int vo() { return PreviousEntity; }
-        internal int vp() { return NextEntity; }
-        internal int vq() { return SourceRootEntity; }
-        internal int vr() { return DestinationRootEntity; }
     }
 }
