@@ -743,6 +743,7 @@ namespace CylaRen
                 z.NextCell = ConvertToInt(accessoryreader["NextCell"]);
                 z.MaterialType = accessoryreader["WkCellMat"].ToString();
 
+                MachController.I.Cells.Add(z);
                 successcount++;
             }
 
