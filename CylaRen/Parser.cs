@@ -52,8 +52,8 @@ namespace CylaRen
 				{
 					AxisType axisType = Functions.StringToAxis(x.Groups[1].Value);
                     Motor plotterMotor = MachController.I.getPrimaryMotorByAxis(axisType);
-					// Replaced with the primary motor's position, to three decimals.
-					interStr = Regex.Replace(interStr, x.Groups[0].Value, plotterMotor.Position.ToString("f3"), RegexOptions.IgnoreCase);
+					// Replaced with the primary motor's maximum acceleration, to three decimals.
+					interStr = Regex.Replace(interStr, x.Groups[0].Value, plotterMotor.MaximumAcceleration.ToString("f3"), RegexOptions.IgnoreCase);
 				}
 			}
             else if (unitStr.Contains("MBMESSAGE"))

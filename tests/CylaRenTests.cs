@@ -259,6 +259,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAxisMaximumAccelerationKeywordIsSentAsTheMotorsMaximumAcceleration()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+            // A fourth motor, on no axis (the one "G01" reads as), at rest at 0.
+            cylaRen.Controller.CurrentMotorConfig.Motors.Add(new Motor { Number = 4, AxisDefinition = AxisType.None, Scale = 1000, MaximumAcceleration = 500, Active = true });
+
+            object sent = ((ICylaRen)cylaRen).Parse("G01.MAXACCEL");
+
+            Assert.Equal("500.000", sent);
+            Assert.Contains("CMD = 500.000", Log());
+        }
+
+        [Fact]
         public void TheStatusPanelsButtonOpensThePendantSettings()
         {
             FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
