@@ -411,7 +411,11 @@ namespace VME_IO
         [DllImport("pcomm32W.dll")]
         public static extern int hex_long2(out char ch, int n);
 
-        [DllImport("pcomm32W.dll")]
+        /// <summary>
+        /// The PmacDPRBackgroundEx export also takes iConfirm and iTimeOut (see the four-argument
+        /// form), so this two-argument form binds the two-argument export PmacDPRBackground.
+        /// </summary>
+        [DllImport("pcomm32W.dll", EntryPoint = "PmacDPRBackground")]
         public static extern bool PmacDPRBackgroundEx(uint lDevice, int iMotor);
 
         /// <summary>
