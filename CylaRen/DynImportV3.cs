@@ -334,7 +334,7 @@ namespace CylaRen
                     {
                         
                         if (MessageBoxEx.Show(asnaptype + Environment.NewLine +
-                      "Do you want to assign a type?", "I don't know this tool type", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.OK)
+                      "Do you want to assign a type?", "I don't know this tool type", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                         {
                             using (DynListInput list = new DynListInput())
                             {
