@@ -130,10 +130,12 @@ namespace ArtDraw
                 && SettingsData.Units.TryParse(_zInput.Text, out d3))
             {
                 bool pin = _pinAxesCheck.Checked;
+                d2 = SettingsData.Units.toMM(d2);
+                d3 = SettingsData.Units.toMM(d3);
 
                 if (_cartesianRadio.Checked)
                 {
-                    d1 = SettingsData.Units.fromMM(d1);
+                    d1 = SettingsData.Units.toMM(d1);
                     FormDraw.Instance.Execute(string.Format("SETRECTPOS {0},{1},{2},{3}",
                         d1, d2, d3, pin));
                 }
@@ -179,6 +181,8 @@ namespace ArtDraw
                 && SettingsData.Units.TryParse(_zInput.Text, out d3))
             {
                 bool pin = _pinAxesCheck.Checked;
+                d2 = SettingsData.Units.toMM(d2);
+                d3 = SettingsData.Units.toMM(d3);
                 if (_cartesianRadio.Checked)
                 {
                     d1 = SettingsData.Units.toMM(d1);
@@ -188,10 +192,10 @@ namespace ArtDraw
                 else
                 {
                     FormDraw.Instance.Execute(string.Format("NODEADDRADII {0},{1},{2},{3}",
-                        d1, SettingsData.Units.fromMM(d2), d3, pin));
+                        d1, d2, d3, pin));
                 }
                 // put a canonical string in the text boxes
-                _xInput.Text = SettingsData.Units.GetFString(d1);
+                _xInput.Text = _cartesianRadio.Checked ? SettingsData.Units.GetFString(d1) : d1.ToString("0.00#");
                 _yInput.Text = SettingsData.Units.GetFString(d2);
                 _zInput.Text = SettingsData.Units.GetFString(d3);
                 

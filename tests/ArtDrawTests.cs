@@ -223,6 +223,44 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void NodesTypedInInchesIntoTheDrawingToolsAreSetInInches()
+        {
+            SettingsData.UnitType units = SettingsData.Globals.UIUnits;
+            try
+            {
+                SettingsData.Globals.UIUnits = SettingsData.UnitType.Inches;
+                using (FormMain main = new FormMain())
+                {
+                    main.Show();
+                    Activate(main, "Draw New Shape");
+                    DynDrawingTools tools = Field<DynDrawingTools>(main.Modules["DRAW"], "drawingTools");
+                    Cursor.Position = new System.Drawing.Point(tools.Left + tools.Width / 2, tools.Top + tools.Height / 2);
+                    // (2,0) in as X and Y, then 1 in at 0 degrees and 1 in at 90 degrees: (50.8,0), (76.2,0), (76.2,25.4) mm.
+                    foreach (string[] node in new[] { new[] { "_cartesianRadio", "2", "0" }, new[] { "_polarRadio", "0", "1" }, new[] { "_polarRadio", "90", "1" } })
+                    {
+                        Field<RadioButton>(tools, node[0]).Checked = true;
+                        Type(Field<TextBox>(tools, "_xInput"), node[1]);
+                        Type(Field<TextBox>(tools, "_yInput"), node[2]);
+                        Type(Field<TextBox>(tools, "_zInput"), "0");
+                        Field<Button>(tools, "_setCommandButton").PerformClick();
+                    }
+                    // Only the distance typed again keeps the angle Set left in the box: (76.2,50.8) mm.
+                    Type(Field<TextBox>(tools, "_yInput"), "1");
+                    Field<Button>(tools, "_setCommandButton").PerformClick();
+                    Field<Button>(tools, "_finishShapeAndJoinCommandButton").PerformClick();
+
+                    Entity shape = Assert.Single(main.DataBase);
+                    Assert.True(Near(shape.Bounds.XMin, 50.8) && Near(shape.Bounds.YMin, 0) && Near(shape.Bounds.XMax, 76.2) && Near(shape.Bounds.YMax, 50.8),
+                        shape.Bounds.XMin + " " + shape.Bounds.YMin + " " + shape.Bounds.XMax + " " + shape.Bounds.YMax);
+                }
+            }
+            finally
+            {
+                SettingsData.Globals.UIUnits = units;
+            }
+        }
+
         /// <summary>
         /// A 10 x 10 square drawn at the origin, opened for editing from the ribbon with its (10,0)
         /// node selected.
