@@ -209,7 +209,7 @@ namespace ArtDraw
                 // "Exact" moves the nodes to the typed point; "Relative" passes the values as an
                 // offset.
                 bool relative = radioNodeLocation.Checked;
-                FormDraw.Instance.MoveSelectedNodes(new DPoint2D(x, y), relative);
+                FormDraw.Instance.MoveSelectedNodes(new DPoint2D(Units.toMM(x), Units.toMM(y)), relative);
                 // Restarts the refresh so the boxes show the node's position after the move.
                 timerYieldFocus.Enabled = true;
             }

@@ -303,6 +303,36 @@ namespace Tests
         }
 
         [Fact]
+        public void ANodeMovedInInchesMovesByInches()
+        {
+            SettingsData.UnitType units = SettingsData.Globals.UIUnits;
+            try
+            {
+                SettingsData.Globals.UIUnits = SettingsData.UnitType.Inches;
+                using (FormMain main = new FormMain())
+                {
+                    main.Show();
+                    FormDraw draw = EditSquareAtItsCorner(main);
+                    DynEditingTools tools = Field<DynEditingTools>(draw, "editingTools");
+                    // The corner (10,0) goes to 1,0 in, then by 1,-1 in: (25.4,0), (50.8,-25.4) mm.
+                    foreach (var move in new[] { ("Exact", "1", "0", 25.4, 0.0), ("Relative", "1", "-1", 50.8, -25.4) })
+                    {
+                        Field<GroupBox>(tools, "moveGroup").Controls.OfType<RadioButton>().Single(r => r.Text == move.Item1).Checked = true;
+                        Field<TextBox>(tools, "txtX").Text = move.Item2;
+                        Field<TextBox>(tools, "txtY").Text = move.Item3;
+                        Field<Button>(tools, "btnMove2").PerformClick();
+                        DPoint3D at = draw.SelectedDrawingNode.CenterPoint;
+                        Assert.True(Near(at.X, move.Item4) && Near(at.Y, move.Item5), move + ": " + at.X + " " + at.Y);
+                    }
+                }
+            }
+            finally
+            {
+                SettingsData.Globals.UIUnits = units;
+            }
+        }
+
+        [Fact]
         public void TheEditingToolsFilletRoundsTheSelectedCorner()
         {
             using (FormMain main = new FormMain())
