@@ -315,6 +315,15 @@ namespace Tests
         }
 
         [Fact]
+        public void StarMirrorsAboutItsRightReferenceOnNegativeScale()
+        {
+            // As the rectangle above: a right reference moves the star right.
+            var star = new ParaStar(10, 10) { X = 3, Y = 2, Ref = ReferenceLocation.TopRight };
+            star.Scale(-1, -1);
+            Assert.Equal(13, star.X, 9);
+        }
+
+        [Fact]
         public void ShapeIsRebuiltForAnotherReferenceAndForCornerMatching()
         {
             var shape = new ParaRoundedRectangle(20, 10);

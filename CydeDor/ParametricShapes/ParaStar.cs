@@ -101,8 +101,8 @@ namespace CydeDor.ParametricShapes
             {
                 // A negative factor mirrors the shape by shifting its position by Width times the
                 // factor, and then only the magnitude is applied. For example, Width 10, scale -2
-                // and k=1 give X -= 20.
-                int k = (Ref.Code().EndsWith("C"))? -1 : 1;
+                // and a left reference (k=1) give X -= 20; a right reference moves it right.
+                int k = (Ref.Code().EndsWith("R"))? -1 : 1;
                 X += Width * scaleX * k;
                 scaleX = Math.Abs(scaleX);
             }
