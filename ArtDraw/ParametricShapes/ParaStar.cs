@@ -71,7 +71,7 @@ namespace ArtDraw.ParametricShapes
 			{
 				// A negative factor shifts X by Width * scaleX. For example, Width 100 and scaleX
 				// -0.5 give -50 with a left or center reference and +50 with a right reference.
-				int direction = Ref.ToString().EndsWith("Right") ? -1 : 1; // If we're using the left or center reference, we want the derivative = 1
+				int direction = Ref.ToString().EndsWith("R") ? -1 : 1; // If we're using the left or center reference, we want the derivative = 1
 				X += this.Width * scaleX * direction; // account for the fact that the reference is changing with the scale
 				scaleX = Math.Abs(scaleX);
 			}
