@@ -324,6 +324,17 @@ namespace Tests
         }
 
         [Fact]
+        public void StarMirrorsBelowItsBottomReferenceOnNegativeScale()
+        {
+            // The shape tool fixes the lower left corner when the upper right one is dragged: a drag
+            // past it down and left puts the star below and left of that corner.
+            var star = new ParaStar(10, 10) { Ref = ReferenceLocation.LowerLeft };
+            star.Scale(-1, -1);
+            Assert.Equal(-10, star.Bounds.YMin, 9);
+            Assert.Equal(0, star.Bounds.YMax, 9);
+        }
+
+        [Fact]
         public void ShapeIsRebuiltForAnotherReferenceAndForCornerMatching()
         {
             var shape = new ParaRoundedRectangle(20, 10);

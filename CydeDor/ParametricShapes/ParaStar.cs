@@ -108,7 +108,8 @@ namespace CydeDor.ParametricShapes
             }
             if (scaleY < 0)
             {
-                int k = (Ref.Code().StartsWith("C")) ? 1 : -1;
+                // A bottom reference moves Y down, as a left one moves X left.
+                int k = (Ref.Code().StartsWith("B")) ? 1 : -1;
                 Y += Width * scaleY * k;
                 scaleY = Math.Abs(scaleY);
             }
