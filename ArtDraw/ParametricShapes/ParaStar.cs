@@ -77,7 +77,7 @@ namespace ArtDraw.ParametricShapes
 			}
 			if (scaleY < 0) // stretching vertically to the top
 			{
-				int direction = Ref.ToString().StartsWith("Top") ? 1 : -1; // If we're using the top or middle reference, we want the derivative = 1
+				int direction = Ref.ToString().StartsWith("B") ? 1 : -1; // If we're using the bottom reference, we want the derivative = 1, as ParametricShape.Scale
 				Y += this.Height * scaleY * direction; // account for the fact that the reference is changing with the scale
 				scaleY = Math.Abs(scaleY);
 			}
