@@ -64,7 +64,7 @@ namespace CydeDor.ParametricShapes
                         // without touching the parent's descriptor.
                         ParametricPropertyDescriptor descriptor = new ParametricPropertyDescriptor(property);
                         if (property.Name == a.aw(154709089))
-                            descriptor.DisplayName = (shape != null && shape.MatchingCorners)? a.aw(154708877) : null;
+                            descriptor.displayName = (shape != null && shape.MatchingCorners)? a.aw(154708877) : null;
                         result.Add((PropertyDescriptor)descriptor);
                     }
                 }
@@ -89,8 +89,8 @@ namespace CydeDor.ParametricShapes
         {
             // The base property descriptor
             private PropertyDescriptor baseDescriptor;
-            // Display name
-            private string displayName;
+            // Display name, set by the type descriptor above; null keeps the base descriptor's
+            internal string displayName;
             // Constructor
             // <param name="basePropertyDescriptor">The base property descriptor.</param>
             public ParametricPropertyDescriptor(PropertyDescriptor basePropertyDescriptor)
@@ -99,17 +99,13 @@ namespace CydeDor.ParametricShapes
                 baseDescriptor = basePropertyDescriptor;
             }
             // Get the Display name
-            public string DisplayName
+            public override string DisplayName
             {
                 get
                 {
                     // A null override means no rename, and the base descriptor's display name is
                     // used.
                     return (displayName != null) ? displayName : base.DisplayName;
-                }
-                set
-                {
-                    displayName = value;
                 }
             }
 
