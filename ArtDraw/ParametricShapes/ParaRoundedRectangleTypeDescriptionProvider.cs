@@ -48,7 +48,7 @@ namespace ArtDraw.ParametricShapes
                     {
                         ParametricPropertyDescriptor pdNew = new ParametricPropertyDescriptor(pd);
                         if (pd.Name == "TopLeftRadius")
-                            pdNew.DisplayName = (_ots != null && _ots.MatchingCorners) ? "Corner Radius" : null;
+                            pdNew._nameOverride = (_ots != null && _ots.MatchingCorners) ? "Corner Radius" : null;
 
                         pdcNew.Add(pdNew);
                     }
@@ -71,14 +71,14 @@ namespace ArtDraw.ParametricShapes
         public class ParametricPropertyDescriptor : PropertyDescriptor
         {
             private PropertyDescriptor _basePropertyDescriptor;
-            private string _nameOverride;
+            internal string _nameOverride;
 
             public ParametricPropertyDescriptor(PropertyDescriptor basePropertyDescriptor) : base(basePropertyDescriptor)
             {
                 _basePropertyDescriptor = basePropertyDescriptor;
             }
 
-            public string DisplayName
+            public override string DisplayName
             {
                 get
                 {
@@ -86,7 +86,6 @@ namespace ArtDraw.ParametricShapes
                         return base.DisplayName;
                     return _nameOverride;
                 }
-                set { _nameOverride = value; }
             }
 
             public override object GetValue(object component)
