@@ -315,6 +315,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ShapeMirrorsBelowItsBottomReferenceOnNegativeScale()
+        {
+            // The shape tool fixes the lower left corner when the upper right one is dragged past it.
+            var rect = new ParaRectangle(10, 4) { Ref = ReferenceLocation.LowerLeft };
+            rect.Scale(1, -1);
+            Assert.Equal(-4, rect.Bounds.YMin, 9);
+            Assert.Equal(0, rect.Bounds.YMax, 9);
+        }
+
+        [Fact]
         public void StarMirrorsAboutItsRightReferenceOnNegativeScale()
         {
             // As the rectangle above: a right reference moves the star right.
