@@ -325,6 +325,15 @@ namespace Tests
         }
 
         [Fact]
+        public void GearMirrorsBelowItsBottomReferenceOnNegativeScale()
+        {
+            var gear = new ParaGear(10, 10) { Ref = ReferenceLocation.LowerLeft };
+            gear.Scale(-1, -1);
+            Assert.Equal(-10, gear.Bounds.YMin, 9);
+            Assert.Equal(0, gear.Bounds.YMax, 9);
+        }
+
+        [Fact]
         public void StarMirrorsAboutItsRightReferenceOnNegativeScale()
         {
             // As the rectangle above: a right reference moves the star right.

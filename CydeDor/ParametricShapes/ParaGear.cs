@@ -114,7 +114,8 @@ namespace CydeDor.ParametricShapes {
 				scaleX = Math.Abs(scaleX);
 			}
 			if(scaleY < 0) {
-				int pd = Ref.Code().StartsWith("T") ? 1 : -1;
+				// A bottom reference moves Y down, as a left one moves X left.
+				int pd = Ref.Code().StartsWith("B") ? 1 : -1;
 				Y += Width * scaleY * pd;
 				scaleY = Math.Abs(scaleY);
 			}
