@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using CydeDor;
@@ -111,8 +112,8 @@ namespace ArtManagedLibrary {
 		// Converts a double to the string representation that it will have after being round tripped (including the appropriate number of rounding digits).
 		static string ConvertDoubleToCode(double value) {
 			// A negative NUMDIGITS writes the default double text. Otherwise a fixed number of
-			// decimals is written: with 2, 3.14159 becomes "3.14" and 2 becomes "2.00". Both this
-			// and the double.Parse calls use the current culture.
+			// decimals is written: with 2, 3.14159 becomes "3.14" and 2 becomes "2.00". This uses the
+			// current culture; ParseCNCCommand reads G code values with the invariant one.
 			if (NUMDIGITS < 0)
 				return value.ToString();
 			return string.Format("{0:F" + NUMDIGITS + "}", value);
@@ -374,22 +375,22 @@ namespace ArtManagedLibrary {
 							lastCode = val2.Value;
 							break;
 						case "X":
-							result.X = double.Parse(val2.Value);
+							result.X = double.Parse(val2.Value, CultureInfo.InvariantCulture);
 							break;
 						case "Y":
-							result.Y = double.Parse(val2.Value);
+							result.Y = double.Parse(val2.Value, CultureInfo.InvariantCulture);
 							break;
 						case "Z":
-							result.Z = double.Parse(val2.Value);
+							result.Z = double.Parse(val2.Value, CultureInfo.InvariantCulture);
 							break;
 						case "I":
-							result.ArcCenterI = double.Parse(val2.Value);
+							result.ArcCenterI = double.Parse(val2.Value, CultureInfo.InvariantCulture);
 							break;
 						case "J":
-							result.ArcCenterJ = double.Parse(val2.Value);
+							result.ArcCenterJ = double.Parse(val2.Value, CultureInfo.InvariantCulture);
 							break;
 						case "F":
-							result.FeedRate = double.Parse(val2.Value);
+							result.FeedRate = double.Parse(val2.Value, CultureInfo.InvariantCulture);
 							break;
 					}
 				}
