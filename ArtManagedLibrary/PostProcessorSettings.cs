@@ -1417,8 +1417,8 @@ namespace ArtManagedLibrary {
         this.ReplacementList["<NEST_WIDTH>"] = ValToString(mmToOutput(bounds.Width), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
         this.ReplacementList["<NEST_HEIGHT>"] = ValToString(mmToOutput(bounds.Height), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
         this.ReplacementList["<NEST_X_MAX>"] = ValToString(mmToOutput(bounds.XMax), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
-        this.ReplacementList["<NEST_X_MIN>"] = ValToString(mmToOutput(bounds.YMax), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
-        this.ReplacementList["<NEST_Y_MAX>"] = ValToString(mmToOutput(bounds.XMin), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
+        this.ReplacementList["<NEST_X_MIN>"] = ValToString(mmToOutput(bounds.XMin), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
+        this.ReplacementList["<NEST_Y_MAX>"] = ValToString(mmToOutput(bounds.YMax), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
         this.ReplacementList["<NEST_Y_MIN>"] = ValToString(mmToOutput(bounds.YMin), this.MotionCoordTrailingZ, this.MotionCoordMaxDecimal);
       }
     }

@@ -353,5 +353,15 @@ namespace Tests
             // A preview shows the values in force without taking them as written.
             Assert.Equal("G01 X10 Y35", definition.ConvertBlockKeysToValues(block, false).Trim());
         }
+
+        [Fact]
+        public void NestBoundsAreWrittenUnderTheirOwnKeys()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings();
+            definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+            definition.ResetTempVariables();
+            definition.SetNestBounds(new Bounds(10, 20, 0, 110, 70, 0));
+            Assert.Equal("X10 Y20 X110 Y70", definition.ConvertBlockKeysToValues("X<NEST_X_MIN> Y<NEST_Y_MIN> X<NEST_X_MAX> Y<NEST_Y_MAX>").Trim());
+        }
     }
 }
