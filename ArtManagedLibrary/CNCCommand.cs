@@ -113,7 +113,7 @@ namespace ArtManagedLibrary {
 		static string ConvertDoubleToCode(double value) {
 			// A negative NUMDIGITS writes the default double text. Otherwise a fixed number of
 			// decimals is written: with 2, 3.14159 becomes "3.14" and 2 becomes "2.00". This uses the
-			// current culture; ParseCNCCommand reads G code values with the invariant one.
+			// current culture; ParseCNCCommand reads G code and feed values with the invariant one.
 			if (NUMDIGITS < 0)
 				return value.ToString();
 			return string.Format("{0:F" + NUMDIGITS + "}", value);
@@ -400,7 +400,7 @@ namespace ArtManagedLibrary {
 				CNCCommand result = new CNCCommand();
 				result.CommandType = CNCCommandTypeEnum.FCode;
 				Match match = otherCommandsRegex.Match(command);
-				result.FeedRate = double.Parse(match.Groups["F"].Value);
+				result.FeedRate = double.Parse(match.Groups["F"].Value, CultureInfo.InvariantCulture);
 				result.PrimaryCodeNumber = match.Groups["F"].Value.Trim();
 				return result;
 			} else if (generalCommandsRegex.IsMatch(command)) {

@@ -150,16 +150,18 @@ namespace Tests
             // A user whose culture writes 2,5: the program's dots are still decimal points.
             System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
-            CNCCommand arc;
+            CNCCommand arc, feed;
             try
             {
                 arc = CNCCommand.ParseCNCCommand("<G2 <X 1.5 <Y -2.25 <Z 0.5 <I 0.75 <J 0 <F 12.5>");
+                feed = CNCCommand.ParseCNCCommand("<F 12.5>");
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
             Assert.Equal(new double?[] { 1.5, -2.25, 0.5, 0.75, 0, 12.5 }, new[] { arc.X, arc.Y, arc.Z, arc.ArcCenterI, arc.ArcCenterJ, arc.FeedRate });
+            Assert.Equal(12.5, feed.FeedRate);
         }
 
         [Fact]
