@@ -118,7 +118,7 @@ namespace ArtManagedLibrary
         public string SpindleCode = "M3";
         public string SpindleCWRotation = "M3";
         public string SpindleCCRotation = "M4";
-        public string SpindleOffCode = "M4";
+        public string SpindleOffCode = "M5";
         public int SpindleRPMMax = 24000;
         public int SpindleRPMMin;
         public float SpindleRPMScale = 1;
