@@ -138,7 +138,7 @@ namespace ArtManagedLibrary {
     public string SpindleCode = "M03";
     public string SpindleCWRotation = "M3",
                   SpindleCCRotation = "M03",
-                  SpindleOffCode = "M03",
+                  SpindleOffCode = "M05",
                   SpindleBlock = "S[TOOL_SPINDLE_SPEED]";
 
     public int SpindleRPMMin = 0,
