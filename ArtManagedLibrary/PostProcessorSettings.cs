@@ -137,7 +137,7 @@ namespace ArtManagedLibrary {
 
     public string SpindleCode = "M03";
     public string SpindleCWRotation = "M3",
-                  SpindleCCRotation = "M03",
+                  SpindleCCRotation = "M04",
                   SpindleOffCode = "M05",
                   SpindleBlock = "S[TOOL_SPINDLE_SPEED]";
 
