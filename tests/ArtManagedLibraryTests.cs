@@ -272,22 +272,26 @@ namespace Tests
                 foreach (Entity shape in main.DataBase.ToList())
                     main.DataBase.SetSheetNumber(shape, Globals.WorkSheet);
 
-                // A user whose culture writes 2,5: the file still holds 12.5, as does an arc's value.
+                // A user whose culture writes 2,5: the file still holds 12.5, as do an arc's and a face's values.
                 System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
                 Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
-                string arc;
+                string arc, face;
                 try
                 {
                     DXFParserManaged.WriteToDXF(main.DataBase, dir + "\\copy.dxf", false, 1.0);
                     ArtManagedLibrary.OldDXF.DXFArc dxfArc = new ArtManagedLibrary.OldDXF.DXFArc();
                     dxfArc.setRadius(2.5);
                     arc = dxfArc.getDXF();
+                    ArtManagedLibrary.OldDXF.DXF3DFace dxfFace = new ArtManagedLibrary.OldDXF.DXF3DFace();
+                    dxfFace.setX1(2.5);
+                    face = dxfFace.getDXF();
                 }
                 finally
                 {
                     Thread.CurrentThread.CurrentCulture = culture;
                 }
                 Assert.Contains(Environment.NewLine + "2.5" + Environment.NewLine, arc);
+                Assert.Contains(Environment.NewLine + "2.5" + Environment.NewLine, face);
 
                 main.NewJob();
                 ReadDrawing(main, Path.Combine(dir, "copy.dxf"));
