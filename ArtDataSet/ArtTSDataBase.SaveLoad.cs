@@ -917,9 +917,9 @@ namespace ArtDataSet
                     ArtDataSet.SaveFileTypes.SaveDatabaseFormat_1_6_0_Proto BinarySaveFile =
                         new ArtDataSet.SaveFileTypes.SaveDatabaseFormat_1_6_0_Proto(this);
 
-                    saveStream = new System.IO.FileStream(filename, FileMode.Create);
-
                     Serializer.Serialize(memSaveStream, BinarySaveFile);
+
+                    saveStream = new System.IO.FileStream(filename, FileMode.Create);
 
                     byte[] byteStream = new byte[memSaveStream.Length];
 

@@ -194,6 +194,23 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void FailedProtobufSaveKeepsTheFileSavedBefore()
+        {
+            using (FormMain main = new FormMain())
+            {
+                BuildJob(main.DataBase);
+                string file = Path.Combine(folder, "job.tslr");
+                main.SaveJob(file);
+                byte[] saved = File.ReadAllBytes(file);
+                // A colour the protobuf format has no contract for: this save fails.
+                main.DataBase.First().AddPropertyValue("Colour", Color.Red);
+
+                Assert.Throws<SerializationException>(() => main.SaveJob(file));
+                Assert.Equal(saved, File.ReadAllBytes(file));
+            }
+        }
+
         /// <summary>The SOAP formatter the database reads with (its assembly is not referenced by the tests).</summary>
         private static IFormatter SoapFormatter()
         {
