@@ -837,7 +837,7 @@ namespace ArtDataSet
         this.LayerChanged(this, EventArgs.Empty);
     }
 
-    public event EventHandler<ValueChangingEventArgs<Layer>> LayerChanging;
+    public event EventHandler<ValueChangingEventArgs<string>> LayerChanging;
     private bool OnChangingLayer(string newLayer)
     {
       if (this.LayerChanging != null)
@@ -845,6 +845,7 @@ namespace ArtDataSet
         var args = new ValueChangingEventArgs<string>();
         args.Cancel = false;
         args.Value = newLayer;
+        this.LayerChanging(this, args);
         return args.Cancel;
       }
       return false;

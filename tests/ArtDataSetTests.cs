@@ -273,6 +273,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LayerChangingHandlerCanRefuseTheNewLayer()
+        {
+            ClosedShape shape = Shape(0, 0, "CUT");
+            object asked = null;
+            shape.LayerChanging += (s, e) => { asked = e.Value; e.Cancel = true; };
+
+            shape.Layer = "MARK";
+            Assert.Equal("MARK", asked);
+            Assert.Equal("CUT", shape.Layer);
+        }
+
+        [Fact]
         public void WindowSelectionTogglesAGroupOfTwo()
         {
             using (FormMain main = new FormMain())
