@@ -798,8 +798,8 @@ namespace ArtDataSet
         }
 
 
-        private event EventHandler<ValueChangingEventArgs<Layer>> _LayerChanging;
-        public event EventHandler<ValueChangingEventArgs<Layer>> LayerChanging
+        private event EventHandler<ValueChangingEventArgs<string>> _LayerChanging;
+        public event EventHandler<ValueChangingEventArgs<string>> LayerChanging
         {
             [MethodImplAttribute(MethodImplOptions.Synchronized)]
             add
@@ -821,6 +821,7 @@ namespace ArtDataSet
                 ValueChangingEventArgs<string> args = new ValueChangingEventArgs<string>();
                 args.Cancel = false;
                 args.Value = newValue;
+                _LayerChanging(this, args);
                 return args.Cancel;
             }
             return false;
