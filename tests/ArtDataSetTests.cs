@@ -273,6 +273,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ScaleTellsListenersTheScaledBounds()
+        {
+            using (FormMain main = new FormMain())
+            {
+                ArtTSDataBase db = main.DataBase;
+                ClosedShape shape = Shape(0, 0, "CUT");
+                db.Add(shape);
+                List<double> seen = new List<double>();
+                db.DataChanged += (s, e) => seen.Add(shape.Bounds.XMax);
+
+                db.ScaleEntity(shape, new DPoint3D(2, 2, 1));
+                Assert.Equal(15, shape.Bounds.XMax, 6);
+                Assert.Equal(15, seen.Last(), 6);
+            }
+        }
+
+        [Fact]
         public void LayerChangingHandlerCanRefuseTheNewLayer()
         {
             ClosedShape shape = Shape(0, 0, "CUT");
