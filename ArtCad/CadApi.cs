@@ -237,7 +237,7 @@ namespace ArtCad
         public const int CAD_CMD_VIEW_SW = 137; /* south-west isometric view */
         public const int CAD_CMD_VIEW_SE = 138; /* south-east isometric view */
         public const int CAD_CMD_VIEW_NE = 139; /* north-east isometric view */
-        public const int CAD_CMD_VIEW_NW = 130; /* north-west isometric view */
+        public const int CAD_CMD_VIEW_NW = 140; /* north-west isometric view */
         public const int CAD_CMD_VIEW_VPOINT = 141; /* beginning point of the 3D view*/
 
         public const int CAD_CMD_SW_VIEW_CURLAYER = 142; /* toggles displaying only current layer */
