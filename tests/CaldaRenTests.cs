@@ -405,6 +405,15 @@ namespace Tests
         }
 
         [Fact]
+        public void MouseSimulatorRefreshCursorLeavesTheCursorWhereItWas()
+        {
+            CaldaRen.EventManagers.MouseSimulator.SetCursorPosition(new Point(100, 100));
+            CaldaRen.EventManagers.MouseSimulator.RefreshCursor();
+            CaldaRen.EventManagers.MouseSimulator.RefreshCursor();
+            Assert.Equal(new Point(100, 100), Cursor.Position);
+        }
+
+        [Fact]
         public void XmlSerializationReadsBackPrintingSettings()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");

@@ -81,9 +81,10 @@ namespace CaldaRen.EventManagers
         public static void RefreshCursor()
         {
             Point ptpoint = Cursor.Position;
-            // The cursor is moved one pixel right and left there, so each call shifts it further:
-            // X of 100 becomes 101.
+            // The cursor is moved one pixel right and back, so it ends where it was.
             ptpoint.X++;
+            Cursor.Position = ptpoint;
+            ptpoint.X--;
             Cursor.Position = ptpoint;
             return;
         }
