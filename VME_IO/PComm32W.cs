@@ -411,10 +411,7 @@ namespace VME_IO
         [DllImport("pcomm32W.dll")]
         public static extern int hex_long2(out char ch, int n);
 
-        /// <summary>
-        /// The PmacDPRBackgroundEx export also takes iConfirm and iTimeOut (see the four-argument
-        /// form), so this two-argument form binds the two-argument export PmacDPRBackground.
-        /// </summary>
+        // PmacDPRBackgroundEx also takes iConfirm and iTimeOut; the two-argument form is PmacDPRBackground.
         [DllImport("pcomm32W.dll", EntryPoint = "PmacDPRBackground")]
         public static extern bool PmacDPRBackgroundEx(uint lDevice, int iMotor);
 
