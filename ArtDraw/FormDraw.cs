@@ -3867,6 +3867,9 @@ namespace ArtDraw
                 foreach (Entity entity in selectedShapes)
                 {
 
+                    // Holes, contours and components the expansion above added are offset once, with their parent's children below.
+                    if (selectedShapes.Any(s => s != entity && dataBase.GetEntityIDs(new List<Entity> { s }).Contains(entity.EntityID))) continue;
+
                     // The path worker takes a cut width and offsets by half of it.
                     double T1 = 2 * w.Offset;
                     double? AdjustMinLenth = minAdjust;

@@ -421,6 +421,35 @@ namespace Tests
         }
 
         [Fact]
+        public void AnInsideOffsetOfAShapeWithAHoleOffsetsTheHoleOnce()
+        {
+            using (FormMain main = new FormMain())
+            {
+                main.Show();
+                Run(main, "MAKESHAPE", "NODEADD 0,0,0,false", "NODEADD 30,0,0,false", "NODEADD 30,30,0,false", "NODEADD 0,30,0,false", "NODEFINISH");
+                ClosedShape square = (ClosedShape)main.DataBase.Single();
+                Entity hole = DrawSquare(main, 10, 10);
+                // A square 30 wide with a hole from 10 to 20, as the sorting tool nests them.
+                main.DataBase.AddChildElement(square, hole);
+                main.DataBase.SelectItems(new[] { square });
+
+                OnDialog<DynOffsetPathSettings>(dialog =>
+                {
+                    Field<NumericUpDown>(dialog, "offsetInput").Value = 2;
+                    Field<RadioButton>(dialog, "internalRadioButton").Checked = true;
+                    Field<RadioButton>(dialog, "roundRadioButton").Checked = true;
+                    Field<Button>(dialog, "okButton").PerformClick();
+                }, () => Activate(main, "Offset Selected Path"));
+
+                // The square's path 2 inside it and the hole's path 2 outside the hole, once each.
+                List<Entity> offsets = main.DataBase.GetEntitys(main.DataBase.ToArray()).Values.Where(e => e.EntityID != square.EntityID && e.EntityID != hole.EntityID).OrderBy(e => e.Bounds.XMin).ToList();
+                Assert.Equal(2, offsets.Count);
+                Assert.True(Near(offsets[0].Bounds.XMin, 2) && Near(offsets[0].Bounds.YMin, 2) && Near(offsets[0].Bounds.XMax, 28) && Near(offsets[0].Bounds.YMax, 28));
+                Assert.True(Near(offsets[1].Bounds.XMin, 8) && Near(offsets[1].Bounds.YMin, 8) && Near(offsets[1].Bounds.XMax, 22) && Near(offsets[1].Bounds.YMax, 22));
+            }
+        }
+
+        [Fact]
         public void ALineOfTextBecomesLetterShapes()
         {
             using (FormMain main = new FormMain())
