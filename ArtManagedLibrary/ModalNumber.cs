@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.Linq;
+using System.Globalization;
 
 namespace ArtManagedLibrary
 {
@@ -98,7 +99,7 @@ namespace ArtManagedLibrary
       get
       {
         if (relativeReference != null)
-          return double.Parse(relativeReference.GetString(true, true, true, false));
+          return double.Parse(relativeReference.GetString(true, true, true, false), CultureInfo.InvariantCulture);
         return lastOutputValue;
       }
       set

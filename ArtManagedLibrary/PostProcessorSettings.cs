@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 using System.Reflection;
 using CaldaRen;
 using SettingsData;
@@ -998,7 +999,7 @@ namespace ArtManagedLibrary {
                                             // properties.
                                             PropertyInfo pi = currentTool.GetType().GetProperty(ReplaceKeyMatchToValue[sp_key], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase);
                                             if (pi != null)
-                                              val = (pi.GetValue(currentTool, null) ?? string.Empty).ToString();
+                                              val = Convert.ToString(pi.GetValue(currentTool, null), CultureInfo.InvariantCulture);
                                             else {
                                               // The warning box appears once per key for the
                                               // lifetime of this instance.
@@ -1028,8 +1029,8 @@ namespace ArtManagedLibrary {
 
                                         if (val != null) {
                                           double val_tmp;
-                                          if (digits != null && double.TryParse(val, out val_tmp))
-                                            return val_tmp.ToString("F" + digits.Value);
+                                          if (digits != null && double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out val_tmp))
+                                            return val_tmp.ToString("F" + digits.Value, CultureInfo.InvariantCulture);
                                           else
                                             return val;
                                         }
@@ -1487,7 +1488,8 @@ namespace ArtManagedLibrary {
     /// <summary>
     /// The plus sign also goes on zero. Trailing zeros: 1.5 with 3 decimals gives "1.500" when
     /// shown and "1.5" when not. Zero or negative decimals round to a whole number. The decimal
-    /// separator follows the current culture.
+    /// separator is always a dot (invariant culture), whatever the user's culture, as a controller
+    /// reads it.
     /// </summary>
     public string ValToString(double val, bool showTrailingZ, int decimalPlaces) {
       string RadNeg = string.Empty;
@@ -1498,12 +1500,12 @@ namespace ArtManagedLibrary {
 
       if (decimalPlaces > 0) {
         if (showTrailingZ)
-          return RadNeg + val.ToString("0." + new string('0', decimalPlaces));
+          return RadNeg + val.ToString("0." + new string('0', decimalPlaces), CultureInfo.InvariantCulture);
         else
-          return RadNeg + val.ToString("0." + new string('#', decimalPlaces));
+          return RadNeg + val.ToString("0." + new string('#', decimalPlaces), CultureInfo.InvariantCulture);
       }
 
-      return RadNeg + val.ToString("0");
+      return RadNeg + val.ToString("0", CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -369,5 +369,34 @@ namespace Tests
             definition.SetNestBounds(new Bounds(10, 20, 0, 110, 70, 0));
             Assert.Equal("X10 Y20 X110 Y70", definition.ConvertBlockKeysToValues("X<NEST_X_MIN> Y<NEST_Y_MIN> X<NEST_X_MAX> Y<NEST_Y_MAX>").Trim());
         }
+
+        [Fact]
+        public void NumbersAreWrittenWithADotUnderACommaCulture()
+        {
+            // A user whose culture writes 2,5: the controller still reads 10.5, an arc centre measured from the
+            // last point written keeps its fraction, and a material size asked with 3 decimals keeps its value.
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                PostProcessorSettings definition = new PostProcessorSettings();
+                definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+                definition.ArcCenterIJK = ArcCenterType.VectorFromStartToCenter;
+                definition.ArcI = "I";
+                definition.ResetTempVariables();
+                var library = new ToolShopDataSet.MaterialLibraryDataTable();
+                definition.SetCurrentMaterial(new Material(library.AddMaterialLibraryRow("MDF", 12.5, 2440, 1220, 5, false)));
+
+                definition.SetPrevXYZ(10.5, 0, 0);
+                definition.SetNextXYZ(20.25, 0, 0);
+                definition.SetNextIJKRB(15.5, 0, 0, 5, 0);
+                Assert.Equal("G02 X20.25 I5 (12.500)",
+                    definition.ConvertBlockKeysToValues("G02 <X_POSITION> <I_RELATIVE_MIN> (<MATERIAL_THICK:3>)", true).Trim());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
