@@ -1545,12 +1545,12 @@ namespace ArtManagedLibrary {
       ret.Add("Nc_POS", "0");
       ret.Add("Nt_POS", "0");
 
-      ret.Add("[MOTION_SCALE_FACTOR_X]", this.MotionScaleFactorX.ToString());
-      ret.Add("[MOTION_SCALE_FACTOR_Y]", this.MotionScaleFactorY.ToString());
-      ret.Add("[MOTION_SCALE_FACTOR_Z]", this.MotionScaleFactorZ.ToString());
-      ret.Add("[MOTION_OFFSET_X]", this.OffsetX.ToString());
-      ret.Add("[MOTION_OFFSET_Y]", this.OffsetY.ToString());
-      ret.Add("[MOTION_OFFSET_Z]", this.OffsetZ.ToString());
+      ret.Add("[MOTION_SCALE_FACTOR_X]", this.MotionScaleFactorX.ToString(CultureInfo.InvariantCulture));
+      ret.Add("[MOTION_SCALE_FACTOR_Y]", this.MotionScaleFactorY.ToString(CultureInfo.InvariantCulture));
+      ret.Add("[MOTION_SCALE_FACTOR_Z]", this.MotionScaleFactorZ.ToString(CultureInfo.InvariantCulture));
+      ret.Add("[MOTION_OFFSET_X]", this.OffsetX.ToString(CultureInfo.InvariantCulture));
+      ret.Add("[MOTION_OFFSET_Y]", this.OffsetY.ToString(CultureInfo.InvariantCulture));
+      ret.Add("[MOTION_OFFSET_Z]", this.OffsetZ.ToString(CultureInfo.InvariantCulture));
 
       ret.Add("[FEED_CODE]", this.FeedCode);
       ret.Add("[F]", "0");

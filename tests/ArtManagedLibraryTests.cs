@@ -398,5 +398,26 @@ namespace Tests
                 Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        [Fact]
+        public void SettingsNumbersAreWrittenWithADotUnderACommaCulture()
+        {
+            // The old block form names the scale factors and offsets of the settings: a controller still reads 2.5.
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                PostProcessorSettings definition = new PostProcessorSettings();
+                definition.OffsetX = 2.5f;
+                definition.MotionScaleFactorY = 0.5f;
+                definition.ResetTempVariables();
+                Assert.Equal("G92 X2.5 (0.5) 0",
+                    definition.ConvertBlockKeysToValuesOld("G92 X[MOTION_OFFSET_X] ([MOTION_SCALE_FACTOR_Y]) <RESERVED_1>").Trim());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
