@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 using System.ComponentModel;
 using System.Reflection;
+using System.Globalization;
 using CaldaRen;
 using System.Xml.Serialization;
 using CydeDor;
@@ -1254,9 +1255,10 @@ namespace ArtManagedLibrary
             }
         }
         /// <summary>
-        /// The plus sign is added for zero too. Formatting uses the current culture's decimal
-        /// separator. With 3 places, 1.5 gives "1.500" with trailing zeros or "1.5" without, and
-        /// 2.0 gives "2". Zero or negative decimalPlaces rounds to a whole number.
+        /// The plus sign is added for zero too. Formatting uses the invariant culture, so the decimal
+        /// separator is a dot whatever the user's culture. With 3 places, 1.5 gives "1.500" with
+        /// trailing zeros or "1.5" without, and 2.0 gives "2". Zero or negative decimalPlaces rounds
+        /// to a whole number.
         /// </summary>
         public string ValToString(double val, bool showTrailingZ, int decimalPlaces)
         {
@@ -1272,16 +1274,16 @@ namespace ArtManagedLibrary
             {
                 if (showTrailingZ)
                 {
-                    return output + val.ToString("0." + new string('0', decimalPlaces));
+                    return output + val.ToString("0." + new string('0', decimalPlaces), CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    return output + val.ToString("0." + new string('#', decimalPlaces));
+                    return output + val.ToString("0." + new string('#', decimalPlaces), CultureInfo.InvariantCulture);
                 }
             }
             else
             {
-                return output + val.ToString("0");
+                return output + val.ToString("0", CultureInfo.InvariantCulture);
             }
         }
         /// <summary>
