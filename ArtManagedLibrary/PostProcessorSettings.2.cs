@@ -1317,12 +1317,12 @@ namespace ArtManagedLibrary
             dic.Add("%DB%", "0");
             dic.Add("%DE%", "0");
             dic.Add("%DD%", "0");
-            dic.Add("%SF%", this.MotionScaleFactorX.ToString());
-            dic.Add("%SFY%", this.MotionScaleFactorY.ToString());
-            dic.Add("%SFZ%", this.MotionScaleFactorZ.ToString());
-            dic.Add("%OFX%", this.OffsetX.ToString());
-            dic.Add("%OFY%", this.OffsetY.ToString());
-            dic.Add("%OFZ%", this.OffsetZ.ToString());
+            dic.Add("%SF%", this.MotionScaleFactorX.ToString(CultureInfo.InvariantCulture));
+            dic.Add("%SFY%", this.MotionScaleFactorY.ToString(CultureInfo.InvariantCulture));
+            dic.Add("%SFZ%", this.MotionScaleFactorZ.ToString(CultureInfo.InvariantCulture));
+            dic.Add("%OFX%", this.OffsetX.ToString(CultureInfo.InvariantCulture));
+            dic.Add("%OFY%", this.OffsetY.ToString(CultureInfo.InvariantCulture));
+            dic.Add("%OFZ%", this.OffsetZ.ToString(CultureInfo.InvariantCulture));
             dic.Add("%FTN%", this.FeedCode);
             dic.Add("%F%", "0");
             dic.Add("%F0%", this.FeedBlock);
