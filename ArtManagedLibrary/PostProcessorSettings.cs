@@ -992,7 +992,7 @@ namespace ArtManagedLibrary {
                                         if (ReplacementList.ContainsKey(token))
                                           val = ReplacementList[token];
                                         else if (token.StartsWith("<SP_")) {
-                                          string sp_key = token.Substring(3, token.Length - 3 - 1);
+                                          string sp_key = token.Substring(4, token.Length - 4 - 1);
 
                                           if (ReplaceKeyMatchToValue.ContainsKey(sp_key)) {
                                             // Property lookup ignores case and includes non-public
@@ -1011,7 +1011,7 @@ namespace ArtManagedLibrary {
                                           }
                                         }
                                         else if (token.StartsWith("<OP_")) {
-                                          string opt_key = token.Substring(3, token.Length - 3 - 1);
+                                          string opt_key = token.Substring(4, token.Length - 4 - 1);
                                           // <OP_ tokens need a current tool; without one they
                                           // become empty.
                                           if (currentTool != null) {

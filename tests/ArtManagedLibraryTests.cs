@@ -371,6 +371,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AToolsPropertiesAndOptionsAreWrittenByTheirNames()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings();
+            definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+            definition.ResetTempVariables();
+            definition.SetToolParameters(new System.Drawing.Size(6, 4));
+            Assert.Equal("T1 D6 H4", definition.ConvertBlockKeysToValues("T1 D<SP_WIDTH> H<OP_HEIGHT>").Trim());
+        }
+
+        [Fact]
         public void NumbersAreWrittenWithADotUnderACommaCulture()
         {
             // A user whose culture writes 2,5: the controller still reads 10.5, an arc centre measured from the
