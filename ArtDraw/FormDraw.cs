@@ -3864,11 +3864,11 @@ namespace ArtDraw
                 // Child shapes below take the opposite PathOffset side from their parent.
                 bool offsetToInternalFlag = !w.IsInternalOffset;
 
+                // Holes, contours and components the expansion above added are offset once, with their parent's children below.
+                HashSet<int> partsOfOthers = new HashSet<int>(selectedShapes.SelectMany(s => dataBase.GetEntityIDs(new List<Entity> { s }).Where(id => id != s.EntityID)));
                 foreach (Entity entity in selectedShapes)
                 {
-
-                    // Holes, contours and components the expansion above added are offset once, with their parent's children below.
-                    if (selectedShapes.Any(s => s != entity && dataBase.GetEntityIDs(new List<Entity> { s }).Contains(entity.EntityID))) continue;
+                    if (partsOfOthers.Contains(entity.EntityID)) continue;
 
                     // The path worker takes a cut width and offsets by half of it.
                     double T1 = 2 * w.Offset;
