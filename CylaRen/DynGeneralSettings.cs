@@ -125,15 +125,15 @@ namespace CylaRen
 			ObjectDict.Add("Users", FormCylaRen.I.UAC.Users.Cast<object>().ToList());
 			Collections.Add(FormCylaRen.I.UAC.Users);
 			Pullers.Add(FormCylaRen.I.UAC);
-			Types.Add(typeof(UserLogin)); 
+			Types.Add(typeof(Permission)); 
 			ObjectDict.Add("Permissions", FormCylaRen.I.UAC.Permissions.Cast<object>().ToList());
 			Collections.Add(FormCylaRen.I.UAC.Permissions);
 			Pullers.Add(FormCylaRen.I.UAC.Permissions);
-			Types.Add(typeof(UserLogin)); 
+			Types.Add(typeof(AccessoryButton)); 
 			ObjectDict.Add("Button Maps", MachController.I.ButtonManager.Items.Cast<object>().ToList());
 			Collections.Add(MachController.I.ButtonManager.Items);
 			Pullers.Add(MachController.I.ButtonManager);
-			Types.Add(typeof(CylaRen.Tools.Tool)); 
+			Types.Add(typeof(Cell)); 
 			ObjectDict.Add("Cells", MachController.I.Cells.Cast<object>().ToList());
 			Collections.Add(MachController.I.Cells);
 			Pullers.Add(MachController.I.Cells);

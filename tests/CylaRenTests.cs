@@ -412,6 +412,17 @@ namespace Tests
             Assert.Contains(accounts.Permissions, p => p.FunctionName == "Reference");
         }
 
+        [Fact]
+        public void AButtonMapMadeInTheSettingsIsAnAccessoryButton()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
+            int count = cylaRen.Controller.ButtonManager.Items.Count;
+
+            NewInSettings(cylaRen, "Button Maps");
+
+            Assert.Equal(count + 1, cylaRen.Controller.ButtonManager.Items.Count);
+        }
+
         private static List<DSegment2D> Square(double x, double y, double size)
         {
             return new List<DSegment2D>
