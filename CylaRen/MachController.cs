@@ -1573,8 +1573,8 @@ namespace CylaRen
         }
         /// <summary>
         /// Number n tests bit n % 8 of byte n / 8. A positive n returns 1 when the bit is set, a
-        /// negative n returns 1 when it is clear, and zero returns DesiredState or 0. Returns -1
-        /// when both name and number are null.
+        /// negative n returns 1 when it is clear, and zero returns DesiredState or 0. A name is
+        /// read as its number, e.g. "-401". Returns -1 when both name and number are null.
         /// </summary>
         public int GetStatus(string StatusName, int? StatusNumber, int? DesiredState)
         {
@@ -1585,6 +1585,7 @@ namespace CylaRen
             if (StatusName != null || StatusNumber != null)
             {
                 System.Windows.Forms.Application.DoEvents();
+                StatusNumber = StatusNumber ?? Convert.ToInt32(StatusName);
                 statusvaluetotest = Math.Abs(StatusNumber.Value) / 8;
                 offset = Math.Abs(StatusNumber.Value) % 8;
                 bitvalue = 1 << offset;

@@ -423,6 +423,24 @@ namespace Tests
             Assert.Equal(count + 1, cylaRen.Controller.ButtonManager.Items.Count);
         }
 
+        [Fact]
+        public void AToolInStatusGivenByItsBitNumberIsReadFromTheStatusBits()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+            // Off demo, with bit 401 (byte 50, bit 1) set.
+            cylaRen.Controller.Demo = false;
+            cylaRen.Controller.StatusBits[50] |= 2;
+            cylaRen.Controller.CurrentToolhead.ToolIn = "401";
+            try
+            {
+                Assert.True(cylaRen.Controller.CurrentToolhead.IsToolIn(null));
+            }
+            finally
+            {
+                cylaRen.Controller.Demo = true;
+            }
+        }
+
         private static List<DSegment2D> Square(double x, double y, double size)
         {
             return new List<DSegment2D>
