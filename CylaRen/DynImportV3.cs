@@ -606,7 +606,7 @@ namespace CylaRen
 
             Settings.I.FeedScaleMode = ConvertToInt(miscreader["FeedScaleMode"]);
 
-            if (miscreader.GetSchemaTable().Columns.Contains("PendantVer"))
+            if (miscreader.GetSchemaTable().Select("ColumnName = 'PendantVer'").Length > 0)
             {
                 Settings.I.PendantVer = ConvertToInt(miscreader["PendantVer"]);
             }
