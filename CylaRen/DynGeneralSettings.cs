@@ -298,7 +298,7 @@ namespace CylaRen
 									var NextObject = FilteredObjects.ElementAtOrDefault(NewIndex);
 									if (NextObject == null)
 										break;
-									if (Properties[0].GetValue(NextObject, null).ToString() != SearchObject.ToString())
+									if (Convert.ToString(Properties[0].GetValue(NextObject, null)) != Convert.ToString(SearchObject))
 									{
 										UpdateFilteredIndex(NewIndex);
 										SettingsGrid.SelectedObject = FilteredObjects.ElementAtOrDefault(GetFilteredIndex());

@@ -441,6 +441,29 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void NextDifferentFromANewUserWithNoNameGoesToANamedUser()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Supervisor", "AS235Se96rt");
+
+            // Users, New (an account with no name yet, shown last), then "< to >".
+            object shown = null;
+            WhenShown<DynMessageBox>(box => ClickButton(box, "Global Settings"));
+            WhenShown<DynGeneralSettings>(settings =>
+            {
+                ComboBox sections = Find<ComboBox>(settings, "SettingsTypeCombo");
+                sections.SelectedIndex = sections.FindStringExact("Users");
+                Find<Button>(settings, "NewObjectButton").PerformClick();
+                Find<Button>(settings, "NextDifferentButton").PerformClick();
+                shown = Find<PropertyGridTouch>(settings, "SettingsGrid").SelectedObject;
+                Find<Button>(settings, "CloseButton").PerformClick();
+            }, 200);
+            Field<ToolStripButtonEx>(cylaRen, "toolStripButtonModesButton10").PerformClick();
+            Check();
+
+            Assert.NotNull(Assert.IsType<UserLogin>(shown).Username);
+        }
+
         private static List<DSegment2D> Square(double x, double y, double size)
         {
             return new List<DSegment2D>
