@@ -631,6 +631,7 @@ namespace CylaRen
             this.tb_Shortcut1Up.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.tb_Shortcut1Up.Size = new System.Drawing.Size(422, 35);
             this.tb_Shortcut1Up.TabIndex = 15;
+            this.tb_Shortcut1Up.TextChanged += new System.EventHandler(this.tb_Shortcut1Up_TextChanged);
             // 
             // tb_Shortcut2Up
             // 
@@ -642,6 +643,7 @@ namespace CylaRen
             this.tb_Shortcut2Up.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.tb_Shortcut2Up.Size = new System.Drawing.Size(422, 35);
             this.tb_Shortcut2Up.TabIndex = 17;
+            this.tb_Shortcut2Up.TextChanged += new System.EventHandler(this.tb_Shortcut2Up_TextChanged);
             // 
             // lbShortcut1Up
             // 

@@ -586,9 +586,28 @@ namespace CylaRen
 
         }
 
+        private void tb_Shortcut1Up_TextChanged(object sender, EventArgs e)
+        {
+            if (selectedNode != null)
+            {
+                ((PendantMenuItem)selectedNode.Tag).Shortcut1Up = tb_Shortcut1Up.Text;
+            }
+        }
+
+        private void tb_Shortcut2Up_TextChanged(object sender, EventArgs e)
+        {
+            if (selectedNode != null)
+            {
+                ((PendantMenuItem)selectedNode.Tag).Shortcut2Up = tb_Shortcut2Up.Text;
+            }
+        }
+
         private void tb_Shortcut3Up_TextChanged(object sender, EventArgs e)
         {
-
+            if (selectedNode != null)
+            {
+                ((PendantMenuItem)selectedNode.Tag).Shortcut3Up = tb_Shortcut3Up.Text;
+            }
         }
 
         private void tb_UpYUp_TextChanged(object sender, EventArgs e)

@@ -290,6 +290,29 @@ namespace Tests
             Assert.NotEmpty(tree.Nodes);
         }
 
+        [Fact]
+        public void AShortcutsUpCommandsTypedInThePendantSettingsAreKept()
+        {
+            FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
+
+            // The main menu: its three shortcut Up commands typed in.
+            PendantMenuItem item = null;
+            WhenShown<DynPendantSettings>(settings =>
+            {
+                TreeView tree = Find<TreeView>(settings, "tv");
+                tree.SelectedNode = tree.Nodes[0];
+                item = (PendantMenuItem)tree.SelectedNode.Tag;
+                Find<TextBox>(settings, "tb_Shortcut1Up").Text = "STOP X";
+                Find<TextBox>(settings, "tb_Shortcut2Up").Text = "STOP Y";
+                Find<TextBox>(settings, "tb_Shortcut3Up").Text = "STOP Z";
+                settings.Close();
+            }, 100, settings => Find<TreeView>(settings, "tv").Nodes.Count > 0);
+            Find<Button>(cylaRen.DynStatus, "Pendant").PerformClick();
+            Check();
+
+            Assert.Equal(new[] { "STOP X", "STOP Y", "STOP Z" }, new[] { item.Shortcut1Up, item.Shortcut2Up, item.Shortcut3Up });
+        }
+
         /// <summary>
         /// Reference -> Global Settings -> the section -> New, then Close, which saves the
         /// settings; answer is set up just before New, for the dialogs New opens.
