@@ -2998,11 +2998,25 @@ namespace ArtToolPath
                 }
             }
             path.Clear();
+            // Each spur is lifted at both of its ends. A lift is kept as the joint it straddles:
+            // joint k runs from the end of path[k] into the next segment, and -1 is the closing
+            // joint of the route.
+            List<int> liftJoints = new List<int>();
             foreach (SegmentPath2 seg in pseudoPath)
             {
+                if (seg.forcedLiftBefore)
+                {
+                    liftJoints.Add(path.Count - 1);
+                    liftJoints.Add(path.Count);
+                }
                 foreach (DSegment2D d in seg.Segments)
                 {
                     path.Add(d);
+                }
+                if (seg.forcedLiftAfter)
+                {
+                    liftJoints.Add(path.Count - 2);
+                    liftJoints.Add(path.Count - 1);
                 }
             }
             if (!isOpenPath)
@@ -3011,6 +3025,22 @@ namespace ArtToolPath
                 {
                     DSegment2D.Swap(path);
                 }
+            }
+            // As in AddSharpKnifeInsideAndOutsideCorners, each lift starts tolerance/20 before the
+            // end of the segment at its joint and runs for tolerance/10. The swap turns joint k
+            // into joint Count - 2 - k, wrapping round.
+            foreach (int joint in liftJoints)
+            {
+                int k = joint < 0 ? path.Count - 1 : joint;
+                if (doSwap)
+                {
+                    k = (2 * path.Count - 2 - k) % path.Count;
+                }
+                SegmentLiftRange lift = new SegmentLiftRange();
+                lift.Length = tolerance / 10;
+                lift.StartSegment = k;
+                lift.StartPosition = Methods.Length2D(path[k]) - (tolerance / 20);
+                forcedLifts.Add(lift);
             }
         }
 
@@ -3180,6 +3210,7 @@ namespace ArtToolPath
                             {
                                 DSegment2D added = new DLine2D(useDoint, point);
                                 previousSegments.Add(added);
+                                pseudoPath[previous].forcedLiftAfter = true;
                                 break;
                             }
                         }
@@ -3222,6 +3253,7 @@ namespace ArtToolPath
                     {
                         DSegment2D added = new DLine2D(point, useDoint);
                         thisSegments.Insert(0, added);
+                        pseudoPath[mid].forcedLiftBefore = true;
                         return;
                     }
                 }

@@ -107,6 +107,22 @@ namespace Tests
         }
 
         [Fact]
+        public void KnifeSpursAtBluntCornersAreLiftedAtBothEnds()
+        {
+            var path = Square(0, 0, 10);
+            IList<SegmentPath.SegmentLiftRange> lifts;
+
+            SegmentPath.AddSharpKnifeInsideAndOutsideCorners2(path, null, true, false, 1, 1, 30, 0.01, true, false, out lifts);
+
+            // The four sides and a spur of length 1 on each side of each corner. Every spur is
+            // lifted where it starts and where it ends: a lift straddles the end of a segment.
+            Assert.Equal(12, path.Count);
+            var spurs = Enumerable.Range(0, 12).Where(i => Math.Abs(CydeDor.Methods.Length2D(path[i]) - 1) < 1e-9);
+            Assert.Equal(spurs.SelectMany(i => new[] { (i + 11) % 12, i }).OrderBy(i => i), lifts.Select(l => l.StartSegment).OrderBy(i => i));
+            Assert.All(lifts, l => Assert.Equal(CydeDor.Methods.Length2D(path[l.StartSegment]), l.StartPosition + l.Length / 2, 9));
+        }
+
+        [Fact]
         public void LinesArcsAndCirclesIntersect()
         {
             var crossing = Intersections.Intersect(new DLine2D(0, 0, 10, 10), new DLine2D(0, 10, 10, 0));
