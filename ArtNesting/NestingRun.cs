@@ -1438,7 +1438,7 @@ internal sealed class NestingRun
             }
 
             // With exactly four back segments the box-based overflow is returned. For any other
-            // outline, the summed clip area of each shape against the back outline is returned
+            // outline, the summed area of each shape lying outside the back outline is returned
             // instead.
             if (GetSegments().Count == 4)
                 return hardViolation;
@@ -1446,7 +1446,7 @@ internal sealed class NestingRun
             double overlapp = 0;
             foreach (PolygonShape ps in sampleNestingGroup.Shapes)
             {
-                IList<DSegment2D> and = PathBoolean.DoBoolean(PathBoolean.ClipType.Intersection, ps.GetSegments(), GetSegments());
+                IList<DSegment2D> and = PathBoolean.DoBoolean(PathBoolean.ClipType.Difference, ps.GetSegments(), GetSegments());
                 if (and != null)
                 {
                     overlapp += Math.Abs(CydeDor.Methods.Area(and));
