@@ -234,12 +234,12 @@ namespace ArtManagedLibrary
 					}
 				case "XPOSITION_ARC_PREV":
 					{
-						currentPP.SetNextXYZ(currentPP.OutputTomm(val), null, null);
+						currentPP.SetPrevXYZ(currentPP.OutputTomm(val), null, null);
 						return true;
 					}
 				case "YPOSITION_ARC_PREV":
 					{
-						currentPP.SetNextXYZ(null, currentPP.OutputTomm(val), null);
+						currentPP.SetPrevXYZ(null, currentPP.OutputTomm(val), null);
 						return true;
 					}
 				case "ZPOSITION_ARC_PREV":

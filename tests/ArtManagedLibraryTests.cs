@@ -381,6 +381,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AMacroSettingThePreviousArcXChangesThePreviousPosition()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings();
+            definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+            definition.ResetTempVariables();
+            definition.SetPrevXYZ(1, 0, 0);
+            definition.SetNextXYZ(10, 0, 0);
+            MachineOutput machine = new MachineOutput(null, null);
+            typeof(MachineOutput).GetField("currentPP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(machine, definition);
+            typeof(MachineOutput).GetMethod("ExportMachSetVariable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(machine, new object[] { "XPOSITION_ARC_PREV", "5" });
+            Assert.Equal("X10 X5", definition.ConvertBlockKeysToValues("X<F_POS> X<N_POS>").Trim());
+        }
+
+        [Fact]
         public void NumbersAreWrittenWithADotUnderACommaCulture()
         {
             // A user whose culture writes 2,5: the controller still reads 10.5, an arc centre measured from the
