@@ -244,7 +244,7 @@ namespace ArtManagedLibrary
 					}
 				case "ZPOSITION_ARC_PREV":
 					{
-						currentPP.SetPrevXYZ(currentPP.OutputTomm(val), null, null);
+						currentPP.SetPrevXYZ(null, null, currentPP.OutputTomm(val));
 						return true;
 					}
 				case "IPOSITION_ARC_PREV":

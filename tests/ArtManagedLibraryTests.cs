@@ -395,6 +395,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AMacroSettingThePreviousArcZChangesThePreviousZ()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings();
+            definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+            definition.ResetTempVariables();
+            definition.SetNextXYZ(1, 0, 2);
+            MachineOutput machine = new MachineOutput(null, null);
+            typeof(MachineOutput).GetField("currentPP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(machine, definition);
+            typeof(MachineOutput).GetMethod("ExportMachSetVariable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(machine, new object[] { "ZPOSITION_ARC_PREV", "5" });
+            Assert.Equal("X1 Z5", definition.ConvertBlockKeysToValues("X<N_POS> Z<Nt_POS>").Trim());
+        }
+
+        [Fact]
         public void NumbersAreWrittenWithADotUnderACommaCulture()
         {
             // A user whose culture writes 2,5: the controller still reads 10.5, an arc centre measured from the
