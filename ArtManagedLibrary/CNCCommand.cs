@@ -18,7 +18,7 @@ namespace ArtManagedLibrary {
 					return string.Empty;
 				case CNCCommandTypeEnum.Comment:
 				{
-					StringBuilder sb = new StringBuilder("\'");
+					StringBuilder sb = new StringBuilder("(");
 					AppendParameterText(sb);
 					sb.Append(')');
 					return sb.ToString();

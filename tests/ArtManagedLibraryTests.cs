@@ -145,6 +145,16 @@ namespace Tests
         }
 
         [Fact]
+        public void CommentTextReadsBackAsAComment()
+        {
+            CNCCommand comment = new CNCCommand();
+            comment.CommandType = CNCCommandTypeEnum.Comment;
+            comment.Parameters.Add("part 1");
+            Assert.Equal("(\"part 1\")", comment.GetCommandText());
+            Assert.Same(CNCCommand.None, CNCCommand.ParseCNCCommand(comment.GetCommandText()));
+        }
+
+        [Fact]
         public void GCodeCoordinatesReadTheSameUnderACommaCulture()
         {
             // A user whose culture writes 2,5: the program's dots are still decimal points.
