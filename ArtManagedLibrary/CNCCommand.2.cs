@@ -644,7 +644,7 @@ namespace ArtManagedLibrary
       if (fRegex.IsMatch(command))
       {
         Match m = fRegex.Match(command);
-        return new CNCCommand() { ctype = CNCCommandTypeEnum.FCode, feedRate = double.Parse(m.Groups["FNUM"].Value, CultureInfo.InvariantCulture) };
+        return new CNCCommand() { ctype = CNCCommandTypeEnum.FCode, feedRate = double.Parse(m.Groups["FNUM"].Value, CultureInfo.InvariantCulture), primaryCodeNumber = m.Groups["FNUM"].Value };
       }
       #endregion
 
