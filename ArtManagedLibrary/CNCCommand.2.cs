@@ -186,7 +186,7 @@ namespace ArtManagedLibrary
         if (i.HasValue) gsb.Append(" I" + FormatNum(i.Value));
         if (j.HasValue) gsb.Append(" J" + FormatNum(j.Value));
         // The feed rate is written without FormatNum, so it is not rounded to NUMDIGITS.
-        if (feedRate.HasValue) gsb.Append(" F" + feedRate.Value);
+        if (feedRate.HasValue) gsb.Append(" F" + feedRate.Value.ToString(CultureInfo.InvariantCulture));
         return gsb.ToString();
       case CNCCommandTypeEnum.MCode:
         return GetCodeText("M");
@@ -303,9 +303,9 @@ namespace ArtManagedLibrary
     {
       if (NUMDIGITS < 0)
       {
-        return num.ToString();
+        return num.ToString(CultureInfo.InvariantCulture);
       }
-      return string.Format("{0:0." + new String('#', NUMDIGITS) + "}", num);
+      return string.Format(CultureInfo.InvariantCulture, "{0:0." + new String('#', NUMDIGITS) + "}", num);
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ namespace ArtManagedLibrary {
 					if (ArcCenterI.HasValue) sb.Append(" <I " + ConvertDoubleToCode(ArcCenterI.Value));
 					if (ArcCenterJ.HasValue) sb.Append(" <J " + ConvertDoubleToCode(ArcCenterJ.Value));
 					// The feed rate is written with default formatting, not NUMDIGITS.
-					if (FeedRate.HasValue) sb.Append(" <F" + FeedRate.Value);
+					if (FeedRate.HasValue) sb.Append(" <F" + FeedRate.Value.ToString(CultureInfo.InvariantCulture));
 					return sb.ToString();
 				}
 				case CNCCommandTypeEnum.MCode:
@@ -113,10 +113,10 @@ namespace ArtManagedLibrary {
 		static string ConvertDoubleToCode(double value) {
 			// A negative NUMDIGITS writes the default double text. Otherwise a fixed number of
 			// decimals is written: with 2, 3.14159 becomes "3.14" and 2 becomes "2.00". This uses the
-			// current culture; ParseCNCCommand reads G code and feed values with the invariant one.
+			// invariant culture, as ParseCNCCommand reads G code and feed values with it.
 			if (NUMDIGITS < 0)
-				return value.ToString();
-			return string.Format("{0:F" + NUMDIGITS + "}", value);
+				return value.ToString(CultureInfo.InvariantCulture);
+			return string.Format(CultureInfo.InvariantCulture, "{0:F" + NUMDIGITS + "}", value);
 		}
 
 		/// <summary>

@@ -175,6 +175,21 @@ namespace Tests
         }
 
         [Fact]
+        public void GCodeTextReadsBackUnderACommaCulture()
+        {
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("<G1 <X 1.50 <Y -2.25 <F12.5", CNCCommand.ParseCNCCommand("<G1 <X 1.5 <Y -2.25 <F 12.5").GetCommandText());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ConflictingMaterialSettingsStopTheProgram()
         {
             List<CNCCommand> commands = new[] { "Mat <Steel>", "<F 200>", "Mat <Steel>", "Mat <Brass>" }.Select(CNCCommand.ParseCNCCommand).ToList();
