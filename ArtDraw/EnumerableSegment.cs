@@ -57,7 +57,6 @@ namespace ArtDraw
         /// This hooks those events on changes so as to know when things have changed that would invalidate 
         /// our segments and bounds.
         /// </summary>        
-        [NonSerialized]
         HookedList<DPoint3D> _midPoints;
 
         /// <summary>
@@ -339,6 +338,7 @@ namespace ArtDraw
         /// someone knows to recompute the segments.        
         /// </summary>
         /// <typeparam name="T"></typeparam>
+        [Serializable]
         public partial class HookedList<T> : List<T>
         {
             /// <summary>

@@ -181,6 +181,21 @@ namespace Tests
             Assert.Equal(0, spline.Z2);
         }
 
+        [Fact]
+        public void ASplineKeepsItsPathThroughBinarySerialization()
+        {
+            DSpline2D spline = new DSpline2D(new DPoint3D(0, 0, 0), new DPoint3D(10, 0, 0));
+            spline.ExtendTo(new DPoint3D(20, 5, 0));
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, spline);
+            stream.Position = 0;
+            DSpline2D loaded = (DSpline2D)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream);
+
+            Assert.Equal(2, loaded.MidPoints.Count);
+            Assert.True(Near(loaded.P23D.X, 20) && Near(loaded.P23D.Y, 5));
+            Assert.True(Near(loaded.Bounds.XMax, 20) && Near(loaded.Bounds.YMax, 5));
+        }
+
         /// <summary>Focuses the box and types the value, then lets the window's timer run before the next box.</summary>
         private static void Type(TextBox box, string value)
         {
