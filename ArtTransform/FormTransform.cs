@@ -449,7 +449,7 @@ namespace ArtTransform
                         int rows = Convert.ToInt32(InputStack[3]);
                         int cols = Convert.ToInt32(InputStack[4]);
                         int gap = Convert.ToInt32(InputStack[5]);
-                        ArrayCopy(offsetX, offsetY, offsetZ, rows, cols, true, false, (gap == 0) ? false : true);
+                        ArrayCopy(offsetX, offsetY, offsetZ, cols, rows, true, false, (gap == 0) ? false : true);
                     }
                     InputStack.Clear();
                     InputStack.Add(string.Empty);
@@ -498,7 +498,7 @@ namespace ArtTransform
                         int rows = Convert.ToInt32(InputStack[3]);
                         int cols = Convert.ToInt32(InputStack[4]);
                         int gap = Convert.ToInt32(InputStack[5]);
-                        ArrayCopy(offsetX, offsetY, offsetZ, rows, cols, false, false, (gap == 0) ? false : true);
+                        ArrayCopy(offsetX, offsetY, offsetZ, cols, rows, false, false, (gap == 0) ? false : true);
                     }
                     InputStack.Clear();
                     InputStack.Add(string.Empty);

@@ -263,7 +263,7 @@ namespace Tests
                 AddSquare(0, 0, 10);
                 main.Execute("SELECT:" + Constants.SELECT_ALL);
 
-                // Gaps of 5 and 2 between the copies: the pitch is the shape's size plus the gap.
+                // Gaps of 5 and 2 between the copies: the pitch is the shape's size plus the gap. Two rows of three columns.
                 main.Execute("TRANSFORM:arraycopy 5,2,0,2,3,0");
 
                 List<Bounds> shapes = db.EntitiesOnSheetNumber(Globals.WorkSheet).Select(e => e.Bounds).ToList();
@@ -271,8 +271,8 @@ namespace Tests
                 HashSet<string> corners = new HashSet<string>(shapes.Select(b => Math.Round(b.XMin, 6) + "," + Math.Round(b.YMin, 6)));
                 Assert.Equal(6, corners.Count);
                 Assert.Contains("0,0", corners);
-                Assert.Equal(new[] { 0.0, 15.0 }, shapes.Select(b => Math.Round(b.XMin, 6)).Distinct().OrderBy(x => x));
-                Assert.Equal(new[] { 0.0, 12.0, 24.0 }, shapes.Select(b => Math.Round(b.YMin, 6)).Distinct().OrderBy(y => y));
+                Assert.Equal(new[] { 0.0, 15.0, 30.0 }, shapes.Select(b => Math.Round(b.XMin, 6)).Distinct().OrderBy(x => x));
+                Assert.Equal(new[] { 0.0, 12.0 }, shapes.Select(b => Math.Round(b.YMin, 6)).Distinct().OrderBy(y => y));
             }
         }
 
