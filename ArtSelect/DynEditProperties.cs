@@ -82,7 +82,7 @@ namespace ArtSelect
                     CProp cProp1 = null;
                     if (propsTotal.Count > 0)
                       cProp1 = propsTotal.Find(a => a.Name == value.Name);
-                    if (cProp1 == null) propsTotal.Add(value);
+                    if (cProp1 == null) propsTotal.Add(new CProp(value.Name, value.Value));
                     else if (cProp1.Value == null) cProp1.Value = value.Value;
                     else if (value.Value.ToString() != cProp1.Value.ToString())
                     {

@@ -165,6 +165,26 @@ namespace Tests
         }
 
         [Fact]
+        public void OpeningEditPropertiesLeavesTheFirstItemsEmptyAttributeEmpty()
+        {
+            using (Start())
+            {
+                AddSquare(0, 0, 10);
+                AddSquare(20, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+                Entity first = db.Selection[0];
+                first.AddPropertyValue("TAG", null);
+                db.Selection[1].AddPropertyValue("TAG", "B");
+
+                // Edit Properties, cancelled as it opens.
+                WhenDialogOpens<DynEditProperties>(dialog => Field<Button>(dialog, "btnCancel").PerformClick(),
+                    () => Field<ToolStripMenuItem>(main.Modules["SELECT"], "toolStripMenuItemProperties").PerformClick());
+
+                Assert.Null(first.Properties["TAG"].Value);
+            }
+        }
+
+        [Fact]
         public void SelectionMovesRotatesAboutItsCentreAndScales()
         {
             using (Start())
