@@ -66,7 +66,7 @@ namespace ArtSelect
         /// Merges attributes by name across the selection. The first value seen for a name stays in
         /// propsTotal, and later values that differ are gathered per name in propsMixed. Example:
         /// if A has COLOR=red and B has COLOR=blue, COLOR shows red and propsMixed holds COLOR with
-        /// [blue].
+        /// [blue]. A null value counts as none: a later value fills it, and a later null is skipped.
         /// </summary>
         private void ReadDataSetAndFillView()
         {
@@ -84,7 +84,7 @@ namespace ArtSelect
                       cProp1 = propsTotal.Find(a => a.Name == value.Name);
                     if (cProp1 == null) propsTotal.Add(new CProp(value.Name, value.Value));
                     else if (cProp1.Value == null) cProp1.Value = value.Value;
-                    else if (value.Value.ToString() != cProp1.Value.ToString())
+                    else if (value.Value != null && value.Value.ToString() != cProp1.Value.ToString())
                     {
                         bool isFirstDifference = false;
                         CProp cProp2 = null;

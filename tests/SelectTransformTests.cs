@@ -185,6 +185,30 @@ namespace Tests
         }
 
         [Fact]
+        public void EditPropertiesListsAnAttributeALaterItemHasNoValueFor()
+        {
+            using (Start())
+            {
+                AddSquare(0, 0, 10);
+                AddSquare(20, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+                db.Selection[0].AddPropertyValue("TAG", "A");
+                db.Selection[1].AddPropertyValue("TAG", null);
+
+                List<string> names = new List<string>();
+                WhenDialogOpens<DynEditProperties>(dialog =>
+                    {
+                        foreach (DataGridViewRow row in Field<DataGridView>(dialog, "dataGridView1").Rows)
+                            names.Add(row.Cells["attributeName"].Value as string);
+                        Field<Button>(dialog, "btnCancel").PerformClick();
+                    },
+                    () => Field<ToolStripMenuItem>(main.Modules["SELECT"], "toolStripMenuItemProperties").PerformClick());
+
+                Assert.Contains("TAG", names);
+            }
+        }
+
+        [Fact]
         public void SelectionMovesRotatesAboutItsCentreAndScales()
         {
             using (Start())
