@@ -209,6 +209,31 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAttributeEditedInEditPropertiesKeepsItsName()
+        {
+            using (Start())
+            {
+                ClosedShape shape = AddSquare(0, 0, 10);
+                main.Execute("SELECT:" + Constants.SELECT_ALL);
+
+                WhenDialogOpens<DynEditProperties>(dialog =>
+                    {
+                        foreach (DataGridViewRow row in Field<DataGridView>(dialog, "dataGridView1").Rows)
+                            if ((row.Cells["attributeName"].Value as string) == "DefaultProperty1")
+                            {
+                                row.Cells["modified"].Value = true;
+                                row.Cells["attributeValue"].Value = "X";
+                            }
+                        Field<Button>(dialog, "btnOK").PerformClick();
+                    },
+                    () => Field<ToolStripMenuItem>(main.Modules["SELECT"], "toolStripMenuItemProperties").PerformClick());
+
+                Assert.Equal("X", shape.Properties["DefaultProperty1"].Value);
+                Assert.Equal(3, shape.Properties.Count);
+            }
+        }
+
+        [Fact]
         public void SelectionMovesRotatesAboutItsCentreAndScales()
         {
             using (Start())
