@@ -188,6 +188,16 @@ namespace Tests
         }
 
         [Fact]
+        public void CodabarTakesItsOwnStartAndStopLetters()
+        {
+            BarcodeDraw codabar = BarcodeDrawFactory.GetSymbology(BarcodeSymbology.Codabar);
+            // A to D, in either case, each have their own bars; text without them goes between A and A.
+            Assert.Equal(codabar.Encode("A40156B"), codabar.Encode("a40156b"));
+            Assert.NotEqual(codabar.Encode("A40156B"), codabar.Encode("C40156D"));
+            Assert.Equal(codabar.Encode("A40156A"), codabar.Encode("40156"));
+        }
+
+        [Fact]
         public void SerializableDictionaryRoundTrips()
         {
             var dictionary = new SerializableDictionary<int, string>(new Dictionary<int, string> { { 1, "one" }, { 7, "seven" } });

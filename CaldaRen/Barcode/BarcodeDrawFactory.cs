@@ -489,7 +489,7 @@ namespace CaldaRen.Barcode
                 {
                     throw new ArgumentException("Codabar cannot hold " + text, "text");
                 }
-                string data = "T" + text + "T";
+                string data = text.Length > 0 && "ABCDabcd".IndexOf(text[0]) >= 0 ? text : "T" + text + "T";
                 List<bool> modules = new List<bool>();
                 foreach (Glyph glyph in factory.GetGlyphs(data, false))
                 {

@@ -48,7 +48,7 @@ namespace CaldaRen.Barcode
             List<Glyph> result = new List<Glyph>();
             for (int i = 0; i < text.Length; i++)
             {
-                result.AddRange(GetGlyphs(text[i], allowComposite));
+                result.AddRange(GetGlyphs(char.ToUpperInvariant(text[i]), allowComposite));
             }
             return result.ToArray();
         }
@@ -57,7 +57,7 @@ namespace CaldaRen.Barcode
         {
             if (this.baseGlyphs_ == null)
             {
-                baseGlyphs_ = new BarGlyph[20] {
+                baseGlyphs_ = new BarGlyph[24] {
                     new VaryLengthGlyph('0', 3, 7),
                     new VaryLengthGlyph('1', 6, 7),
                     new VaryLengthGlyph('2', 9, 7),
@@ -74,10 +74,14 @@ namespace CaldaRen.Barcode
                     new VaryLengthGlyph('/', 0x1B, 7),
                     new VaryLengthGlyph('.', 0x1C, 7),
                     new VaryLengthGlyph('+', 0x13, 7),
+                    new VaryLengthGlyph('A', 0x1A, 7),
+                    new VaryLengthGlyph('B', 0x29, 7),
+                    new VaryLengthGlyph('C', 0xB, 7),
+                    new VaryLengthGlyph('D', 0xE, 7),
                     new VaryLengthGlyph('T', 0x1A, 7),
-                    new VaryLengthGlyph('*', 0x1A, 7),
-                    new VaryLengthGlyph('N', 0x1A, 7),
-                    new VaryLengthGlyph('E', 0x1A, 7)
+                    new VaryLengthGlyph('*', 0xB, 7),
+                    new VaryLengthGlyph('N', 0x29, 7),
+                    new VaryLengthGlyph('E', 0xE, 7)
                 };
             }
             return baseGlyphs_;
