@@ -198,6 +198,14 @@ namespace Tests
         }
 
         [Fact]
+        public void CodabarDrawsTheStandardBars()
+        {
+            // A, 4, 0, 1, 5, 6, A: 1 wide element (3 modules) per set bit of b s b s b s b, one space between.
+            Assert.Equal("101110001000101011101000101010100011101010111000101110101000101000101011101011100010001",
+                string.Concat(BarcodeDrawFactory.GetSymbology(BarcodeSymbology.Codabar).Encode("40156").Select(b => b ? "1" : "0")));
+        }
+
+        [Fact]
         public void SerializableDictionaryRoundTrips()
         {
             var dictionary = new SerializableDictionary<int, string>(new Dictionary<int, string> { { 1, "one" }, { 7, "seven" } });
