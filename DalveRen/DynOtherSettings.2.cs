@@ -299,8 +299,7 @@ namespace DalveRen
 					if (ext==".DXF" || ext==".NCD")
 					{                    
 						defaultListFileDXFtextbox.Text = openDialog.FileName;
-						// The settings value is written only through the browse dialog. Text typed
-						// into the box is validated but never saved.
+						// Text typed into the box is stored when it is validated.
 						Properties.Settings.Default.DefaultListFileDXF = openDialog.FileName;
 						SaveSettings();
 					}
@@ -355,9 +354,9 @@ namespace DalveRen
                     return;
             }
 
-            // An empty path is accepted and clears any error; only a non-empty path that does not
-            // exist on disk is flagged. The error does not cancel focus change, since e.Cancel is
-            // never set.
+            // An empty path is accepted, clears any error and is stored like an existing one; only
+            // a non-empty path that does not exist on disk is flagged. The error does not cancel
+            // focus change, since e.Cancel is never set.
             if (defaultListFileDXFtextbox.Text != string.Empty && !File.Exists(defaultListFileDXFtextbox.Text))
             {
                 errorProvider.SetError(defaultListFileDXFtextbox, " Please select a valid DXF or NC file, or uncheck the 'Use Default List File' checkbox. ");
@@ -365,6 +364,8 @@ namespace DalveRen
             else
             {
                 errorProvider.SetError(defaultListFileDXFtextbox, null);
+                Properties.Settings.Default.DefaultListFileDXF = defaultListFileDXFtextbox.Text;
+                SaveSettings();
             }
         }
 

@@ -324,8 +324,8 @@ namespace DalveRen {
             }
 
             // An empty path counts as valid. Validation only shows or clears the error; it never
-            // sets e.Cancel, so focus can still leave. Typed text is never written to the
-            // settings; only the browse button stores DefaultListFileDXF.
+            // sets e.Cancel, so focus can still leave. Typed text that is valid is stored in
+            // DefaultListFileDXF, as the browse button stores its file.
             if (defaultListFileDXFtextbox.Text != string.Empty && !File.Exists(defaultListFileDXFtextbox.Text))
             {
                 this.errorProvider.SetError(defaultListFileDXFtextbox, Resources.pth_02);
@@ -333,6 +333,8 @@ namespace DalveRen {
             else
             {
                 this.errorProvider.SetError(defaultListFileDXFtextbox, null);
+                Properties.Settings.Default.DefaultListFileDXF = this.defaultListFileDXFtextbox.Text;
+                this.SaveSettings();
             }
         }       
 

@@ -433,5 +433,29 @@ namespace Tests
                 main.Close();
             }
         }
+
+        [Fact]
+        public void APathTypedIntoTheListFileBoxIsStored()
+        {
+            string list = WriteList("typed.xlsx", new object[] { "part1.dxf", 1, "MDF", 18 });
+            string old = DalveRen.Properties.Settings.Default.DefaultListFileDXF;
+            try
+            {
+                using (DynOtherSettings settings = new DynOtherSettings { errorProvider = new ErrorProvider() })
+                using (Form host = new Form())
+                {
+                    // The host's page holds the list file box, as ATPOtherSettingsStart puts it.
+                    host.Controls.Add(settings.ListFileGroupBox);
+                    host.Show();
+                    settings.ListFileGroupBox.Controls.OfType<TextBox>().Single().Text = list;
+                    host.ValidateChildren();
+                }
+                Assert.Equal(list, DalveRen.Properties.Settings.Default.DefaultListFileDXF);
+            }
+            finally
+            {
+                DalveRen.Properties.Settings.Default.DefaultListFileDXF = old;
+            }
+        }
     }
 }
