@@ -817,7 +817,9 @@ namespace CylaRen
                     ts.ImageScalingSize = new Size(48, 48);        
                     int width = 0;
 
-                    foreach (ToolStripItem tsbtn in ts.Items)
+                    // A copy of the items is walked: under Mono, what DoEvents runs below now and then
+                    // changes ts.Items, which ended the loop with "Collection was modified".
+                    foreach (ToolStripItem tsbtn in new ArrayList(ts.Items))
                     {
                         if (tsbtn.GetType() == typeof(ToolStripButtonEx))
                         {
