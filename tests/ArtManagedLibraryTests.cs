@@ -406,30 +406,28 @@ namespace Tests
         }
 
         [Fact]
-        public void AMacroSettingThePreviousArcXChangesThePreviousPosition()
+        public void AMacroSettingThePreviousArcPositionChangesThePreviousPosition()
         {
-            PostProcessorSettings definition = new PostProcessorSettings();
-            definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
-            definition.ResetTempVariables();
-            definition.SetPrevXYZ(1, 0, 0);
-            definition.SetNextXYZ(10, 0, 0);
-            MachineOutput machine = new MachineOutput(null, null);
-            typeof(MachineOutput).GetField("currentPP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(machine, definition);
-            typeof(MachineOutput).GetMethod("ExportMachSetVariable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(machine, new object[] { "XPOSITION_ARC_PREV", "5" });
-            Assert.Equal("X10 X5", definition.ConvertBlockKeysToValues("X<F_POS> X<N_POS>").Trim());
-        }
+            Func<string, PostProcessorSettings, PostProcessorSettings> setByMacro = (variable, definition) =>
+            {
+                MachineOutput machine = new MachineOutput(null, null);
+                typeof(MachineOutput).GetField("currentPP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(machine, definition);
+                typeof(MachineOutput).GetMethod("ExportMachSetVariable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(machine, new object[] { variable, "5" });
+                return definition;
+            };
+            PostProcessorSettings x = new PostProcessorSettings();
+            x.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+            x.ResetTempVariables();
+            x.SetPrevXYZ(1, 0, 0);
+            x.SetNextXYZ(10, 0, 0);
+            Assert.Equal("X10 X5", setByMacro("XPOSITION_ARC_PREV", x).ConvertBlockKeysToValues("X<F_POS> X<N_POS>").Trim());
 
-        [Fact]
-        public void AMacroSettingThePreviousArcZChangesThePreviousZ()
-        {
-            PostProcessorSettings definition = new PostProcessorSettings();
-            definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
-            definition.ResetTempVariables();
-            definition.SetNextXYZ(1, 0, 2);
-            MachineOutput machine = new MachineOutput(null, null);
-            typeof(MachineOutput).GetField("currentPP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(machine, definition);
-            typeof(MachineOutput).GetMethod("ExportMachSetVariable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(machine, new object[] { "ZPOSITION_ARC_PREV", "5" });
-            Assert.Equal("X1 Z5", definition.ConvertBlockKeysToValues("X<N_POS> Z<Nt_POS>").Trim());
+            // The previous Z, and not the previous X.
+            PostProcessorSettings z = new PostProcessorSettings();
+            z.BlockDelimiterIndex = BlockDelimiterEnum.Space;
+            z.ResetTempVariables();
+            z.SetNextXYZ(1, 0, 2);
+            Assert.Equal("X1 Z5", setByMacro("ZPOSITION_ARC_PREV", z).ConvertBlockKeysToValues("X<N_POS> Z<Nt_POS>").Trim());
         }
 
         [Fact]
