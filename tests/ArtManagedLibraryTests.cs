@@ -155,16 +155,18 @@ namespace Tests
         }
 
         [Fact]
-        public void GCodeCoordinatesReadTheSameUnderACommaCulture()
+        public void GCodeCoordinatesReadAndWriteTheSameUnderACommaCulture()
         {
-            // A user whose culture writes 2,5: the program's dots are still decimal points.
+            // A user whose culture writes 2,5: the program's dots are still decimal points, read and written.
             System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
             CNCCommand arc, feed;
+            string text;
             try
             {
                 arc = CNCCommand.ParseCNCCommand("<G2 <X 1.5 <Y -2.25 <Z 0.5 <I 0.75 <J 0 <F 12.5>");
                 feed = CNCCommand.ParseCNCCommand("<F 12.5>");
+                text = CNCCommand.ParseCNCCommand("<G1 <X 1.5 <Y -2.25 <F 12.5").GetCommandText();
             }
             finally
             {
@@ -172,21 +174,7 @@ namespace Tests
             }
             Assert.Equal(new double?[] { 1.5, -2.25, 0.5, 0.75, 0, 12.5 }, new[] { arc.X, arc.Y, arc.Z, arc.ArcCenterI, arc.ArcCenterJ, arc.FeedRate });
             Assert.Equal(12.5, feed.FeedRate);
-        }
-
-        [Fact]
-        public void GCodeTextReadsBackUnderACommaCulture()
-        {
-            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
-            try
-            {
-                Assert.Equal("<G1 <X 1.50 <Y -2.25 <F12.5", CNCCommand.ParseCNCCommand("<G1 <X 1.5 <Y -2.25 <F 12.5").GetCommandText());
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            Assert.Equal("<G1 <X 1.50 <Y -2.25 <F12.5", text);
         }
 
         [Fact]
