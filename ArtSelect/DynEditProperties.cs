@@ -153,12 +153,12 @@ namespace ArtSelect
                 attributeName = this.dataGridView1.Rows[index].Cells["attributeName"].Value as string;
                 // The blank new-row line has no name and is skipped.
                 if (attributeName == null) continue;
-                // Names are compared upper-cased; a ticked row is written under its own name. Two
-                // ticked rows with the same upper-cased name make Dictionary.Add throw ArgumentException.
+                // Names are compared upper-cased; a ticked row is written under its own name. Of two
+                // ticked rows with the same upper-cased name, the later one is written.
                 attributeName = attributeName.ToUpper();
                 // An untouched check box cell holds null, not false.
                 if (this.dataGridView1.Rows[index].Cells["modified"].Value != null && (bool)this.dataGridView1.Rows[index].Cells["modified"].Value)
-                    dictionary.Add((attributeName).ToString(), new CProp(this.dataGridView1.Rows[index].Cells["attributeName"].Value as string, this.dataGridView1.Rows[index].Cells["attributeValue"].Value));
+                    dictionary[(attributeName).ToString()] = new CProp(this.dataGridView1.Rows[index].Cells["attributeName"].Value as string, this.dataGridView1.Rows[index].Cells["attributeValue"].Value);
                 stringList.Add((attributeName));
             }
             foreach (Entity entity in selection)
