@@ -224,11 +224,16 @@ namespace Tests
                                 row.Cells["modified"].Value = true;
                                 row.Cells["attributeValue"].Value = "X";
                             }
+                            else if ((row.Cells["attributeName"].Value as string) == "DefaultProperty2")
+                                row.Cells["modified"].Value = true;
+                        // A new ticked row repeating a ticked name: the later row is written.
+                        Field<DataGridView>(dialog, "dataGridView1").Rows.Add(true, "DefaultProperty2", "Y");
                         Field<Button>(dialog, "btnOK").PerformClick();
                     },
                     () => Field<ToolStripMenuItem>(main.Modules["SELECT"], "toolStripMenuItemProperties").PerformClick());
 
                 Assert.Equal("X", shape.Properties["DefaultProperty1"].Value);
+                Assert.Equal("Y", shape.Properties["DefaultProperty2"].Value);
                 Assert.Equal(3, shape.Properties.Count);
             }
         }
