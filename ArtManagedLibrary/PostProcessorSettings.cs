@@ -893,7 +893,7 @@ namespace ArtManagedLibrary {
       if (BlockDelimiterIndex != BlockDelimiterEnum.None) {
         var Delim = Delimiter;
         CodeBlock = Regex.Replace(CodeBlock,
-          Delimiter + "+", Delim,
+          "(" + Regex.Escape(Delimiter) + ")+", Delim,
           RegexOptions.IgnoreCase | RegexOptions.Singleline);
       }
 
@@ -1046,7 +1046,7 @@ namespace ArtManagedLibrary {
 
       // Runs of the delimiter left by empty replacements collapse to one. With no delimiter the
       // pattern matches only empty text and changes nothing.
-      replace = Regex.Replace(replace, "(" + Delimiter + ")+", Delimiter);
+      replace = Regex.Replace(replace, "(" + Regex.Escape(Delimiter) + ")+", Delimiter);
 
       // A line that reduces to just OMIT_LINE is dropped. Elsewhere the marker becomes the G-code
       // modal, which in commit mode prints only when the G-code changed.
@@ -1070,7 +1070,7 @@ namespace ArtManagedLibrary {
       if (BlockDelimiterIndex != BlockDelimiterEnum.None) {
         var Delim = Delimiter;
         CodeBlock = Regex.Replace(CodeBlock,
-          Delimiter + "+", Delim,
+          "(" + Regex.Escape(Delimiter) + ")+", Delim,
           RegexOptions.IgnoreCase | RegexOptions.Singleline);
       }
 
