@@ -374,6 +374,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AUserDefinedDelimiterIsWrittenAsTyped()
+        {
+            PostProcessorSettings definition = new PostProcessorSettings();
+            definition.BlockDelimiterIndex = BlockDelimiterEnum.UserDef;
+            definition.BlockDelimiterDefined = ".";
+            definition.ResetTempVariables();
+            definition.SetNextXYZ(10, 20, null);
+            Assert.Equal("G01.X10.Y20", definition.ConvertBlockKeysToValues("G01..<X_POSITION>.<Y_POSITION>").Trim());
+            definition.BlockDelimiterDefined = string.Empty;
+            Assert.Equal("G01X10Y20", definition.ConvertBlockKeysToValues("G01<X_POSITION><Y_POSITION>").Trim());
+        }
+
+        [Fact]
         public void NestBoundsAreWrittenUnderTheirOwnKeys()
         {
             PostProcessorSettings definition = new PostProcessorSettings();
