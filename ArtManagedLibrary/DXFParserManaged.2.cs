@@ -381,7 +381,7 @@ namespace ArtManagedLibrary
       List<KeyValuePair<DSegment2D, string>> PointElements = new List<KeyValuePair<DSegment2D, string>>();
 
       // Every coordinate and length read below is multiplied by this factor; angles, bulges and
-      // ratios are not. Unknown or empty unit names leave it at 1. Example: with "MM" a coordinate
+      // ratios are not. Unknown or empty unit names leave it at 1. Example: with "INCH" a coordinate
       // of 2 becomes 50.8.
       double factor = 1.0;
       try
@@ -394,19 +394,19 @@ namespace ArtManagedLibrary
 	      factor = 1.0;
 	      break;
 	    case "INCH":
-	      factor = 10.0;
-	      break;
-	    case "FOOT":
-	      factor = 1000.0;
-	      break;
-	    case "MICRON":
-	      factor = 0.0000254;
-	      break;
-	    case "MM":
 	      factor = 25.4;
 	      break;
-	    case "YARD":
+	    case "FOOT":
 	      factor = 304.8;
+	      break;
+	    case "MICRON":
+	      factor = 0.001;
+	      break;
+	    case "MM":
+	      factor = 1.0;
+	      break;
+	    case "YARD":
+	      factor = 914.4;
 	      break;
 	    default:
 	      factor = 1.0;
