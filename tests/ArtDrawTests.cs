@@ -209,6 +209,19 @@ namespace Tests
             }
         }
 
+        /// <summary>Types each node (its radio button, the two values, Z 0) into the drawing tools and sets it.</summary>
+        private static void SetNodes(DynDrawingTools tools, params string[][] nodes)
+        {
+            foreach (string[] node in nodes)
+            {
+                Field<RadioButton>(tools, node[0]).Checked = true;
+                Type(Field<TextBox>(tools, "_xInput"), node[1]);
+                Type(Field<TextBox>(tools, "_yInput"), node[2]);
+                Type(Field<TextBox>(tools, "_zInput"), "0");
+                Field<Button>(tools, "_setCommandButton").PerformClick();
+            }
+        }
+
         [Fact]
         public void NodesTypedIntoTheDrawingToolsAndSetMakeAShape()
         {
@@ -220,14 +233,7 @@ namespace Tests
                 // The pointer rests on the window, as while typing into it.
                 Cursor.Position = new System.Drawing.Point(tools.Left + tools.Width / 2, tools.Top + tools.Height / 2);
                 // (200,0) as X and Y, then (260,0) and (260,40) as angle and distance from the last node.
-                foreach (string[] node in new[] { new[] { "_cartesianRadio", "200", "0" }, new[] { "_polarRadio", "0", "60" }, new[] { "_polarRadio", "90", "40" } })
-                {
-                    Field<RadioButton>(tools, node[0]).Checked = true;
-                    Type(Field<TextBox>(tools, "_xInput"), node[1]);
-                    Type(Field<TextBox>(tools, "_yInput"), node[2]);
-                    Type(Field<TextBox>(tools, "_zInput"), "0");
-                    Field<Button>(tools, "_setCommandButton").PerformClick();
-                }
+                SetNodes(tools, new[] { "_cartesianRadio", "200", "0" }, new[] { "_polarRadio", "0", "60" }, new[] { "_polarRadio", "90", "40" });
                 Field<Button>(tools, "_finishShapeAndJoinCommandButton").PerformClick();
 
                 Entity shape = Assert.Single(main.DataBase);
@@ -252,14 +258,7 @@ namespace Tests
                     DynDrawingTools tools = Field<DynDrawingTools>(main.Modules["DRAW"], "drawingTools");
                     Cursor.Position = new System.Drawing.Point(tools.Left + tools.Width / 2, tools.Top + tools.Height / 2);
                     // (2,0) in as X and Y, then 1 in at 0 degrees and 1 in at 90 degrees: (50.8,0), (76.2,0), (76.2,25.4) mm.
-                    foreach (string[] node in new[] { new[] { "_cartesianRadio", "2", "0" }, new[] { "_polarRadio", "0", "1" }, new[] { "_polarRadio", "90", "1" } })
-                    {
-                        Field<RadioButton>(tools, node[0]).Checked = true;
-                        Type(Field<TextBox>(tools, "_xInput"), node[1]);
-                        Type(Field<TextBox>(tools, "_yInput"), node[2]);
-                        Type(Field<TextBox>(tools, "_zInput"), "0");
-                        Field<Button>(tools, "_setCommandButton").PerformClick();
-                    }
+                    SetNodes(tools, new[] { "_cartesianRadio", "2", "0" }, new[] { "_polarRadio", "0", "1" }, new[] { "_polarRadio", "90", "1" });
                     // Only the distance typed again keeps the angle Set left in the box: (76.2,50.8) mm.
                     Type(Field<TextBox>(tools, "_yInput"), "1");
                     Field<Button>(tools, "_setCommandButton").PerformClick();
@@ -292,6 +291,23 @@ namespace Tests
             return draw;
         }
 
+        /// <summary>
+        /// Moves the selected node by each (mode, X, Y) through the editing tools and checks that it lands on the
+        /// expected (X, Y) in millimetres.
+        /// </summary>
+        private static void MoveNode(FormDraw draw, DynEditingTools tools, params (string, string, string, double, double)[] moves)
+        {
+            foreach (var move in moves)
+            {
+                Field<GroupBox>(tools, "moveGroup").Controls.OfType<RadioButton>().Single(r => r.Text == move.Item1).Checked = true;
+                Field<TextBox>(tools, "txtX").Text = move.Item2;
+                Field<TextBox>(tools, "txtY").Text = move.Item3;
+                Field<Button>(tools, "btnMove2").PerformClick();
+                DPoint3D at = draw.SelectedDrawingNode.CenterPoint;
+                Assert.True(Near(at.X, move.Item4) && Near(at.Y, move.Item5), move + ": " + at.X + " " + at.Y);
+            }
+        }
+
         [Fact]
         public void ANodeMovedExactlyOrRelativelyIsSavedWhenTheEditingToolsClose()
         {
@@ -301,15 +317,7 @@ namespace Tests
                 FormDraw draw = EditSquareAtItsCorner(main);
                 DynEditingTools tools = Field<DynEditingTools>(draw, "editingTools");
                 // The corner (10,0) goes to (0,0), to (15,0), then by (5,-5) to (20,-5).
-                foreach (var move in new[] { ("Exact", "0", "0", 0.0, 0.0), ("Exact", "15", "0", 15.0, 0.0), ("Relative", "5", "-5", 20.0, -5.0) })
-                {
-                    Field<GroupBox>(tools, "moveGroup").Controls.OfType<RadioButton>().Single(r => r.Text == move.Item1).Checked = true;
-                    Field<TextBox>(tools, "txtX").Text = move.Item2;
-                    Field<TextBox>(tools, "txtY").Text = move.Item3;
-                    Field<Button>(tools, "btnMove2").PerformClick();
-                    DPoint3D at = draw.SelectedDrawingNode.CenterPoint;
-                    Assert.True(Near(at.X, move.Item4) && Near(at.Y, move.Item5), move + ": " + at.X + " " + at.Y);
-                }
+                MoveNode(draw, tools, ("Exact", "0", "0", 0.0, 0.0), ("Exact", "15", "0", 15.0, 0.0), ("Relative", "5", "-5", 20.0, -5.0));
                 tools.Close();
 
                 Entity saved = main.DataBase.Single();
@@ -330,15 +338,7 @@ namespace Tests
                     FormDraw draw = EditSquareAtItsCorner(main);
                     DynEditingTools tools = Field<DynEditingTools>(draw, "editingTools");
                     // The corner (10,0) goes to 1,0 in, then by 1,-1 in: (25.4,0), (50.8,-25.4) mm.
-                    foreach (var move in new[] { ("Exact", "1", "0", 25.4, 0.0), ("Relative", "1", "-1", 50.8, -25.4) })
-                    {
-                        Field<GroupBox>(tools, "moveGroup").Controls.OfType<RadioButton>().Single(r => r.Text == move.Item1).Checked = true;
-                        Field<TextBox>(tools, "txtX").Text = move.Item2;
-                        Field<TextBox>(tools, "txtY").Text = move.Item3;
-                        Field<Button>(tools, "btnMove2").PerformClick();
-                        DPoint3D at = draw.SelectedDrawingNode.CenterPoint;
-                        Assert.True(Near(at.X, move.Item4) && Near(at.Y, move.Item5), move + ": " + at.X + " " + at.Y);
-                    }
+                    MoveNode(draw, tools, ("Exact", "1", "0", 25.4, 0.0), ("Relative", "1", "-1", 50.8, -25.4));
                 }
             }
             finally

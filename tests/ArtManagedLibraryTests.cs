@@ -154,24 +154,33 @@ namespace Tests
             Assert.Same(CNCCommand.None, CNCCommand.ParseCNCCommand(comment.GetCommandText()));
         }
 
-        [Fact]
-        public void GCodeCoordinatesReadAndWriteTheSameUnderACommaCulture()
+        /// <summary>Runs the work as a user whose culture writes 2,5, then puts the culture back.</summary>
+        internal static void UnderACommaCulture(Action work)
         {
-            // A user whose culture writes 2,5: the program's dots are still decimal points, read and written.
             System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
-            CNCCommand arc, feed;
-            string text;
             try
             {
-                arc = CNCCommand.ParseCNCCommand("<G2 <X 1.5 <Y -2.25 <Z 0.5 <I 0.75 <J 0 <F 12.5>");
-                feed = CNCCommand.ParseCNCCommand("<F 12.5>");
-                text = CNCCommand.ParseCNCCommand("<G1 <X 1.5 <Y -2.25 <F 12.5").GetCommandText();
+                work();
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        [Fact]
+        public void GCodeCoordinatesReadAndWriteTheSameUnderACommaCulture()
+        {
+            // A user whose culture writes 2,5: the program's dots are still decimal points, read and written.
+            CNCCommand arc = null, feed = null;
+            string text = null;
+            UnderACommaCulture(() =>
+            {
+                arc = CNCCommand.ParseCNCCommand("<G2 <X 1.5 <Y -2.25 <Z 0.5 <I 0.75 <J 0 <F 12.5>");
+                feed = CNCCommand.ParseCNCCommand("<F 12.5>");
+                text = CNCCommand.ParseCNCCommand("<G1 <X 1.5 <Y -2.25 <F 12.5").GetCommandText();
+            });
             Assert.Equal(new double?[] { 1.5, -2.25, 0.5, 0.75, 0, 12.5 }, new[] { arc.X, arc.Y, arc.Z, arc.ArcCenterI, arc.ArcCenterJ, arc.FeedRate });
             Assert.Equal(12.5, feed.FeedRate);
             Assert.Equal("<G1 <X 1.50 <Y -2.25 <F12.5", text);
@@ -286,10 +295,8 @@ namespace Tests
                     main.DataBase.SetSheetNumber(shape, Globals.WorkSheet);
 
                 // A user whose culture writes 2,5: the file still holds 12.5, as do an arc's and a face's values.
-                System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-                Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
-                string arc, face;
-                try
+                string arc = null, face = null;
+                UnderACommaCulture(() =>
                 {
                     DXFParserManaged.WriteToDXF(main.DataBase, dir + "\\copy.dxf", false, 1.0);
                     ArtManagedLibrary.OldDXF.DXFArc dxfArc = new ArtManagedLibrary.OldDXF.DXFArc();
@@ -298,11 +305,7 @@ namespace Tests
                     ArtManagedLibrary.OldDXF.DXF3DFace dxfFace = new ArtManagedLibrary.OldDXF.DXF3DFace();
                     dxfFace.setX1(2.5);
                     face = dxfFace.getDXF();
-                }
-                finally
-                {
-                    Thread.CurrentThread.CurrentCulture = culture;
-                }
+                });
                 Assert.Contains(Environment.NewLine + "2.5" + Environment.NewLine, arc);
                 Assert.Contains(Environment.NewLine + "2.5" + Environment.NewLine, face);
 
@@ -436,9 +439,7 @@ namespace Tests
         {
             // A user whose culture writes 2,5: the controller still reads 10.5, an arc centre measured from the
             // last point written keeps its fraction, and a material size asked with 3 decimals keeps its value.
-            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
-            try
+            UnderACommaCulture(() =>
             {
                 PostProcessorSettings definition = new PostProcessorSettings();
                 definition.BlockDelimiterIndex = BlockDelimiterEnum.Space;
@@ -453,20 +454,14 @@ namespace Tests
                 definition.SetNextIJKRB(15.5, 0, 0, 5, 0);
                 Assert.Equal("G02 X20.25 I5 (12.500)",
                     definition.ConvertBlockKeysToValues("G02 <X_POSITION> <I_RELATIVE_MIN> (<MATERIAL_THICK:3>)", true).Trim());
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
         }
 
         [Fact]
         public void SettingsNumbersAreWrittenWithADotUnderACommaCulture()
         {
             // The old block form names the scale factors and offsets of the settings: a controller still reads 2.5.
-            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
-            try
+            UnderACommaCulture(() =>
             {
                 PostProcessorSettings definition = new PostProcessorSettings();
                 definition.OffsetX = 2.5f;
@@ -474,11 +469,7 @@ namespace Tests
                 definition.ResetTempVariables();
                 Assert.Equal("G92 X2.5 (0.5) 0",
                     definition.ConvertBlockKeysToValuesOld("G92 X[MOTION_OFFSET_X] ([MOTION_SCALE_FACTOR_Y]) <RESERVED_1>").Trim());
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
         }
     }
 }

@@ -559,17 +559,11 @@ namespace Tests
         {
             FormCylaRen cylaRen = StartLoggedIn("Operator", "123");
             Tool tool = cylaRen.Controller.CurrentToolhead.CurrentTool;
-            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            ArtManagedLibraryTests.UnderACommaCulture(() =>
             {
                 Assert.Equal("G00X1.500Y2.250F1000.5", tool.CutRapid(1.5, 2.25, null, 1000.5, true));
                 tool.CutSegment(new DLine2D(0, 0, 1.5, 2.25));
-            }
-            finally
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-            }
+            });
             Assert.Contains("CODE = G01X1.500Y2.250Z0.000F6000", Log());
         }
     }
