@@ -11,6 +11,11 @@ namespace ArtTouch
     {
         private System.ComponentModel.IContainer components;
 
+        public FingerPreview()
+        {
+            InitializeComponent();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)
