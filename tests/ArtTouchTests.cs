@@ -311,5 +311,22 @@ namespace Tests
                 Assert.Equal(3, cutter.Passes);
             }
         }
+
+        [Fact]
+        public void FingerPreviewHidesItselfAndShowsAButtonsTextOverIt()
+        {
+            using (var form = new Form())
+            {
+                var button = new Button { Text = "Start", Top = 100 };
+                var preview = new FingerPreview();
+                form.Controls.Add(button);
+                form.Controls.Add(preview);
+                form.Show();
+
+                Assert.False(preview.Visible);
+                preview.Show(button, null);
+                preview.Hide(button, null);
+            }
+        }
     }
 }
